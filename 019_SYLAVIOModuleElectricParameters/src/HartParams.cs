@@ -1,0 +1,30 @@
+using SYLAVIO.Module.Electric.Enums;
+using SYLAVIO.Conversion;
+using SelreFen.IO.Profile;
+
+namespace SYLAVIO.Module.Electric.Parameters
+{
+    [iProfileContract]
+    public class HartParams : ElectricChannelParams
+    {
+        public override ElectricalChannelCode ChannelCode
+        {
+            get
+            {
+                // Any group other than CHA, not only a second group, maps to the AI2 HART code.
+                return IsCHAGroup == ChannelGroup.CHA ? ElectricalChannelCode.AI1_HART : ElectricalChannelCode.AI2_HART;
+            }
+        }
+
+        public HartParams(ChannelGroup ischaGroup, Wires wire)
+            : base(ischaGroup, wire)
+        {
+        }
+
+        public override ElectricChannelParams Clone()
+        {
+            // The copy is rebuilt from group and wire alone.
+            return new HartParams(this.IsCHAGroup, this.Wire);
+        }
+    }
+}
