@@ -1,5 +1,4 @@
 using Localization;
-using SYLAVIO.Application;
 using SYLAVIO.Conversion.Electric;
 using SYLAVIO.Instrument;
 using SYLAVIO.Procedure;

@@ -1,0 +1,56 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using SYLAVIO.Apps.AppBase;
+
+namespace SYLAVIO
+{
+    /// <summary>
+    /// The main window: one tile for each registered application; a tap opens it.
+    /// </summary>
+    public class MainWindow : Form
+    {
+        private readonly FlowLayoutPanel tiles = new FlowLayoutPanel();
+
+        public MainWindow()
+        {
+            Text = "SYLAVIO";
+            ClientSize = new Size(640, 480);
+            FormBorderStyle = FormBorderStyle.None;
+            StartPosition = FormStartPosition.Manual;
+            Location = new Point(0, 0);
+            tiles.Dock = DockStyle.Fill;
+            tiles.AutoScroll = true;
+            Controls.Add(tiles);
+
+            foreach (IApplication app in Applications.Apps)
+            {
+                Button tile = new Button();
+                tile.Size = new Size(150, 110);
+                tile.Image = app.AppImage;
+                tile.Text = app.AppName;
+                tile.TextImageRelation = TextImageRelation.ImageAboveText;
+                tile.Tag = app;
+                tile.Click += Tile_Click;
+                tiles.Controls.Add(tile);
+            }
+            Activated += (s, e) => RefreshEnable();
+        }
+
+        /// <summary>
+        /// An application may be disabled by the state of the device, so this is read each time the
+        /// window comes back.
+        /// </summary>
+        private void RefreshEnable()
+        {
+            foreach (Control tile in tiles.Controls)
+                tile.Enabled = ((IApplication)tile.Tag).Enable;
+        }
+
+        private void Tile_Click(object sender, EventArgs e)
+        {
+            ((IApplication)((Control)sender).Tag).Open();
+            RefreshEnable();
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Configuration;
+using System.Windows.Forms;
+using SYLAVIO.Resources;
+
+namespace SYLAVIO
+{
+    public static class Program
+    {
+        /// <summary>
+        /// Sets the language, registers the applications and runs the main window.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Start();
+            Application.EnableVisualStyles();
+            Application.Run(new MainWindow());
+        }
+
+        /// <summary>
+        /// Everything the program sets going before its main window opens.
+        /// </summary>
+        public static void Start()
+        {
+            StringsManager.SetCurrentLanguage(ConfigurationManager.AppSettings["Language"] ?? "en-US");
+        }
+    }
+}

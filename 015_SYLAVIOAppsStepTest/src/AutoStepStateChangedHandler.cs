@@ -1,0 +1,4 @@
+namespace SYLAVIO.Apps.StepTest
+{
+    public delegate void AutoStepStateChangedHandler(AutoStepProgress state);
+}
