@@ -5,6 +5,8 @@ using System.Data.SQLite;
 using System.IO;
 using SelreFen.Application.Core;
 using SelreFen.Data.SQLite;
+using SYLAVIO.Module.Controller;
+using Stubs.Devices;
 using Xunit;
 
 namespace SYLAVIO.Tests
@@ -47,6 +49,35 @@ namespace SYLAVIO.Tests
                 SQLiteHelper.DropTable(conn, "T");
             }
             File.Delete(file);
+        }
+
+        [Fact]
+        public void ControllerReachesItsTargetAndCallsBackOnceSettled()
+        {
+            DeviceSettings.Set("Simulation", "TimeScale", 0);
+            Controller controller = Controller.Entity;
+            double start = DeviceSimulator.SimTime;
+            double arrivedAt = double.NaN, arrivedTarget = double.NaN;
+            controller.SetTargetValue(50, controller.MaxControlSpeed, 0,
+                delegate(double target, int delay) { arrivedTarget = target; arrivedAt = DeviceSimulator.SimTime; }, 2, 0.5, 0.5);
+            for (int i = 0; i < 180 && double.IsNaN(arrivedAt); i++)
+                DeviceSimulator.Step(10);
+
+            Assert.Equal(50, arrivedTarget);
+            Assert.True(controller.TargetArrived);
+            Assert.InRange(controller.PV, 49.5, 50.5);
+            // Not before the 2 minutes of settling within the band.
+            Assert.True(arrivedAt - start >= 120);
+
+            // Stopping drops a pending callback.
+            bool called = false;
+            controller.SetTargetValue(60, controller.MaxControlSpeed, 0, delegate(double t, int d) { called = true; }, 0, 0.5, 0.5);
+            DeviceSimulator.Step(10);
+            controller.SetMeasure();
+            DeviceSimulator.Step(600);
+            Assert.False(called);
+            Assert.False(controller.IsControlling);
+            DeviceSettings.ClearOverrides();
         }
     }
 }

@@ -1,0 +1,103 @@
+using SelreFen.Application.Core;
+using SelreFen.Conversion;
+using SYLAVIO.Core.Module;
+using Stubs.Devices;
+
+namespace SYLAVIO.Module.Controller
+{
+    /// <summary>
+    /// The plug-in reference probe (a PRT), read in the controller's unit; its resistance is the
+    /// secondary value (SV).
+    /// </summary>
+    public class ExternalReferenceChannel : BaseChannel
+    {
+        private static readonly object creating = new object();
+        private static ExternalReferenceChannel entity;
+
+        public static ExternalReferenceChannel Entity
+        {
+            get
+            {
+                lock (creating)
+                {
+                    if (entity == null)
+                        entity = new ExternalReferenceChannel();
+                    return entity;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Settled: within 0.05 degree for a minute.
+        /// </summary>
+        private ExternalReferenceChannel()
+            : base("EXT", 60, 0.05)
+        {
+            DeviceSimulator.Stepped += delegate() { CheckStability(DeviceSimulator.SimTime, PV); };
+            DeviceSimulator.Start();
+        }
+
+        public bool IsOnline
+        {
+            get { return DeviceSimulator.ExternalOnline; }
+        }
+
+        /// <summary>
+        /// NaN while no probe is plugged in.
+        /// </summary>
+        public override double PV
+        {
+            get { return Controller.Entity.ExtRefTemperature; }
+        }
+
+        public override string UnitName
+        {
+            get { return Controller.Entity.UnitName; }
+        }
+
+        public override int Decimals
+        {
+            get { return ControlConfigSettings.ExternalResolution; }
+        }
+
+        public override bool IsPVOverRange
+        {
+            get
+            {
+                double pv = PV;
+                return IsOnline && (pv < Controller.Entity.LRV || pv > Controller.Entity.URV);
+            }
+        }
+
+        public TemperatureParams TemperatureParams
+        {
+            get { return new TemperatureParams(DeviceSettings.GetString("ExternalProbe", "Name", "PRT")); }
+        }
+
+        /// <summary>
+        /// The probe's resistance.
+        /// </summary>
+        public double SV
+        {
+            get
+            {
+                double t = DeviceSimulator.ExternalTemperature;
+                return double.IsNaN(t) ? double.NaN : DeviceSimulator.Pt100Resistance(t);
+            }
+        }
+
+        public Unit SVUnit
+        {
+            get { return ElectricUnit.Ohm; }
+        }
+
+        public string SVText
+        {
+            get
+            {
+                double sv = SV;
+                return double.IsNaN(sv) ? "---" : TextConverter.Format(sv, 3);
+            }
+        }
+    }
+}
