@@ -8,9 +8,13 @@ namespace SYLAVIO.Conversion.Electric { }
 namespace SYLAVIO.Instrument.Calibrator.Fluke714 { }
 namespace SYLAVIO.Instrument.Device { }
 namespace SYLAVIO.Instrument.Sensor.Base { }
+namespace SYLAVIO.Module.Electric.Physicals { }
+namespace SYLAVIO.Module.Electric.Utils { }
 namespace SYLAVIO.OS.Communication.Protocol { }
 namespace SYLAVIO.Procedure { }
 namespace SYLAVIO.Resources.Strings { }
+namespace SYLAVIO.SDCControls { }
+namespace SYLAVIO.SDCore { }
 namespace SYLAVIO.SYLAVIOBase { }
 namespace SYLAVIO.UI.Components.Chart { }
 namespace SYLAVIO.UI.Components.Controls.Graph { }

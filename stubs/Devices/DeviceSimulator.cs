@@ -377,8 +377,6 @@ namespace Stubs.Devices
                     ice = 0.999;
                 }
             }
-            // The cell's heat reaches the block through the well.
-            block += (cell - block) * (1 - Math.Exp(-dt / Math.Max(1.0, DeviceSettings.GetDouble("Cell", "CouplingTimeConstant", 600.0))));
         }
     }
 }

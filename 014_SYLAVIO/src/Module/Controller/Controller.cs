@@ -42,6 +42,8 @@ namespace SYLAVIO.Module.Controller
         private readonly object sync = new object();
         private readonly ControlOptions ctrlOptions = new ControlOptions();
         private readonly ControllerLiveData livedata = new ControllerLiveData();
+        private readonly InternalReferenceChannel intRef;
+        private readonly ExternalReferenceChannel extRef;
         private readonly StabilityMonitor arrival = new StabilityMonitor(DefaultStableMinutes * 60, DefaultStableBand);
 
         private TemperatureReference tempReference = TemperatureReference.Internal;
@@ -60,6 +62,9 @@ namespace SYLAVIO.Module.Controller
             DeviceSimulator.Stepped += OnStepped;
             DeviceSimulator.Ticked += OnTicked;
             DeviceSimulator.Start();
+            // The reference channels follow their probes from the start.
+            intRef = InternalReferenceChannel.Entity;
+            extRef = ExternalReferenceChannel.Entity;
         }
 
         /// <summary>
@@ -223,12 +228,12 @@ namespace SYLAVIO.Module.Controller
 
         public bool IsIntRefStabled
         {
-            get { return InternalReferenceChannel.Entity.PVStabled; }
+            get { return intRef.PVStabled; }
         }
 
         public bool IsExtRefStabled
         {
-            get { return ExternalReferenceChannel.Entity.PVStabled; }
+            get { return extRef.PVStabled; }
         }
 
         public ControlOptions CtrlOptions

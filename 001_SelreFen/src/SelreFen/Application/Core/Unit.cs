@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace SelreFen.Application.Core
 {
@@ -9,14 +8,10 @@ namespace SelreFen.Application.Core
     /// </summary>
     public abstract class Unit
     {
-        private static readonly List<Unit> units = new List<Unit>();
-
         protected Unit(int id, string name)
         {
             Id = id;
             Name = name;
-            lock (units)
-                units.Add(this);
         }
 
         public int Id { get; private set; }
@@ -28,21 +23,17 @@ namespace SelreFen.Application.Core
         /// </summary>
         public static Unit ParseText(string text)
         {
-            // The static fields of the subclasses register the units on first use.
-            TemperatureUnit.C.GetHashCode();
-            ElectricUnit.V.GetHashCode();
             if (text == null)
                 return null;
             text = text.Trim();
             int id;
             bool isId = int.TryParse(text, out id);
-            lock (units)
+            Unit[] units = { TemperatureUnit.C, TemperatureUnit.F, TemperatureUnit.K,
+                ElectricUnit.V, ElectricUnit.mV, ElectricUnit.mA, ElectricUnit.Ohm };
+            foreach (Unit unit in units)
             {
-                foreach (Unit unit in units)
-                {
-                    if (isId ? unit.Id == id : unit.Name == text)
-                        return unit;
-                }
+                if (isId ? unit.Id == id : unit.Name == text)
+                    return unit;
             }
             return null;
         }

@@ -1,0 +1,84 @@
+using SYLAVIO.Core.Module;
+using SYLAVIO.Module.Electric.Enums;
+using SYLAVIO.Module.Electric.Parameters;
+using SYLAVIO.Resources;
+using Stubs.Devices;
+
+namespace SYLAVIO.Module.Electric
+{
+    /// <summary>
+    /// An electrical channel reading the switch contact of the unit under test. While the channel
+    /// is in use, each opening or closing raises OnSwitchStatusChanged with the controller's
+    /// reading at that moment.
+    /// </summary>
+    public class SwitchChannel : ElectricalChannel
+    {
+        private readonly object sync = new object();
+        private SwitchStatus status;
+
+        internal SwitchChannel(ChannelGroup group)
+            : base(ElectricalChannelItem.开关量测量, group, 0.5)
+        {
+            status = DeviceSimulator.IsContactClosed(ChannelIndex) ? SwitchStatus.Close : SwitchStatus.Open;
+            DeviceSimulator.Stepped += OnStepped;
+        }
+
+        public event OnSwitchStatusChangedEventHandler OnSwitchStatusChanged;
+
+        /// <summary>
+        /// The setup the channel was loaded with (dry contact, three wires, before any).
+        /// </summary>
+        public SwitchParams SwitchParams
+        {
+            get
+            {
+                return ChannelParams as SwitchParams
+                    ?? new SwitchParams(IsInCHAGroup ? ChannelGroup.CHA : ChannelGroup.CHB, Wires.Three, SwitchCategory.DryContact);
+            }
+        }
+
+        /// <summary>
+        /// The state of the contact.
+        /// </summary>
+        public SwitchStatus SwichStatu
+        {
+            get { lock (sync) return status; }
+        }
+
+        /// <summary>
+        /// 1 while the contact is closed, 0 while open.
+        /// </summary>
+        public override double PV
+        {
+            get { return SwichStatu == SwitchStatus.Close ? 1 : 0; }
+        }
+
+        public override string PVText
+        {
+            get { return StringsManager.GetString(SwichStatu == SwitchStatus.Close ? "DRADETO_Task_SwitchTest_Close" : "DRADETO_Task_SwitchTest_Open"); }
+        }
+
+        public override string UnitName
+        {
+            get { return string.Empty; }
+        }
+
+        private void OnStepped()
+        {
+            SwitchStatus now = DeviceSimulator.IsContactClosed(ChannelIndex) ? SwitchStatus.Close : SwitchStatus.Open;
+            bool changed;
+            lock (sync)
+            {
+                changed = now != status;
+                status = now;
+            }
+            if (!changed || !IsLoaded)
+                return;
+            Controller.Controller controller = Controller.Controller.Entity;
+            SwitchAction action = new SwitchAction(now, controller.PV, controller.TemperatureUnit);
+            OnSwitchStatusChangedEventHandler handler = OnSwitchStatusChanged;
+            if (handler != null)
+                handler(this, ref action);
+        }
+    }
+}
