@@ -1,6 +1,8 @@
 using System;
 using System.Configuration;
 using System.Windows.Forms;
+using SYLAVIO.Module.Controller;
+using SYLAVIO.Module.Electric;
 using SYLAVIO.Resources;
 
 namespace SYLAVIO
@@ -24,6 +26,9 @@ namespace SYLAVIO
         public static void Start()
         {
             StringsManager.SetCurrentLanguage(ConfigurationManager.AppSettings["Language"] ?? "en-US");
+            // The device modules, on their stand-ins (stubs/Devices).
+            GC.KeepAlive(Controller.Entity);
+            GC.KeepAlive(Electricity.Entity);
         }
     }
 }

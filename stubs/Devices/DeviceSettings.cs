@@ -25,7 +25,7 @@ namespace Stubs.Devices
         /// </summary>
         public static string FileName
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "devices.ini"); }
+            get { return Path.Combine(Path.GetDirectoryName(typeof(DeviceSettings).Assembly.Location), "devices.ini"); }
         }
 
         public static string GetString(string section, string key, string defaultValue)

@@ -48,8 +48,9 @@ namespace SYLAVIO.Module.Controller
 
         private TemperatureReference tempReference = TemperatureReference.Internal;
         private bool isControlling;
-        private double targetValue = double.NaN;
-        private double controlSpeed = double.NaN;
+        // Kept in °C and °C/min, so a change of the unit does not change them.
+        private double targetCelsius = double.NaN;
+        private double speedCelsius = double.NaN;
         private double arrivedBand = DefaultArrivedBand;
         private bool targetArrived;
         private OnTargetValueArrivedTickHandler arrivedCallback;
@@ -102,7 +103,7 @@ namespace SYLAVIO.Module.Controller
         /// </summary>
         public double TargetValue
         {
-            get { lock (sync) return targetValue; }
+            get { lock (sync) return FromCelsius(targetCelsius); }
         }
 
         public bool IsControlling
@@ -287,11 +288,11 @@ namespace SYLAVIO.Module.Controller
             {
                 restart = tempReference != reference && isControlling;
                 tempReference = reference;
-                target = targetValue;
-                speed = controlSpeed;
+                target = targetCelsius;
+                speed = speedCelsius;
             }
             if (restart)
-                DeviceSimulator.SetControl(ToCelsius(target), RateToCelsius(speed), reference == TemperatureReference.External);
+                DeviceSimulator.SetControl(target, speed, reference == TemperatureReference.External);
         }
 
         #endregion
@@ -309,8 +310,8 @@ namespace SYLAVIO.Module.Controller
             bool external;
             lock (sync)
             {
-                targetValue = Math.Max(SetpointLower, Math.Min(SetpointUpper, target));
-                controlSpeed = rate > 0 ? Math.Min(rate, MaxControlSpeed) : MaxControlSpeed;
+                targetCelsius = ToCelsius(Math.Max(SetpointLower, Math.Min(SetpointUpper, target)));
+                speedCelsius = RateToCelsius(rate > 0 ? Math.Min(rate, MaxControlSpeed) : MaxControlSpeed);
                 this.arrivedBand = arrivedBand;
                 arrival.WindowSeconds = Math.Max(0, stableMinutes) * 60;
                 arrival.Band = stableBand;
@@ -321,10 +322,10 @@ namespace SYLAVIO.Module.Controller
                 arrivedAt = double.NaN;
                 isControlling = true;
                 external = tempReference == TemperatureReference.External;
-                target = targetValue;
-                rate = controlSpeed;
+                target = targetCelsius;
+                rate = speedCelsius;
             }
-            DeviceSimulator.SetControl(ToCelsius(target), RateToCelsius(rate), external);
+            DeviceSimulator.SetControl(target, rate, external);
         }
 
         /// <summary>
@@ -335,7 +336,7 @@ namespace SYLAVIO.Module.Controller
         {
             double rate;
             lock (sync)
-                rate = double.IsNaN(controlSpeed) ? MaxControlSpeed : controlSpeed;
+                rate = double.IsNaN(speedCelsius) ? MaxControlSpeed : RateFromCelsius(speedCelsius);
             SetTargetValue(target, rate, 0, null, (int)(arrival.WindowSeconds / 60), arrivedBand, arrival.Band);
         }
 
@@ -361,7 +362,7 @@ namespace SYLAVIO.Module.Controller
         {
             lock (sync)
             {
-                controlSpeed = MaxControlSpeed;
+                speedCelsius = DeviceSimulator.MaxRate;
                 arrivedBand = DefaultArrivedBand;
                 arrival.WindowSeconds = DefaultStableMinutes * 60;
                 arrival.Band = DefaultStableBand;
@@ -383,7 +384,7 @@ namespace SYLAVIO.Module.Controller
             {
                 if (!isControlling)
                     return;
-                if (double.IsNaN(pv) || Math.Abs(pv - targetValue) > arrivedBand)
+                if (double.IsNaN(pv) || Math.Abs(pv - FromCelsius(targetCelsius)) > arrivedBand)
                 {
                     arrival.Clear();
                     targetArrived = false;
@@ -398,7 +399,7 @@ namespace SYLAVIO.Module.Controller
                 {
                     callback = arrivedCallback;
                     arrivedCallback = null;
-                    target = targetValue;
+                    target = FromCelsius(targetCelsius);
                     delay = arrivedDelay;
                 }
             }
