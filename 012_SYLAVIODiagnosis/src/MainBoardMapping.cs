@@ -15,7 +15,7 @@ namespace SYLAVIO.Diagnosis
 
         private static int _decimals = 3;
         private static List<IDiagnosisable> _diagItems = new List<IDiagnosisable>();
-        public static DeviceType ControlType = DeviceType.Unknown;
+        public static DeviceType ControlType = SelfTestManager.ControlType;
 
         /// <summary>
         /// 主板自检项初始化
@@ -23,8 +23,8 @@ namespace SYLAVIO.Diagnosis
         static MainBoardMapping()
         {
             
-            // Runs once, on first access; the result depends on ControlType having been set
-            // beforehand.
+            // Runs once, on first access; ControlType starts as SelfTestManager.ControlType, which
+            // InitialRunningDiagnosis sets beforehand.
             InitItems(ControlType);
             DiagnosisManager.Register(_diagItems);
         }

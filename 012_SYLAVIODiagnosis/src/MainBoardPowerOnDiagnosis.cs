@@ -263,12 +263,12 @@ namespace SYLAVIO.Diagnosis
             // this check as well as item 109.
             bool result = false;
             //已经挂载了SD卡
-            if (Directory.Exists(@"\Storage_Card"))
+            if (Directory.Exists("Storage_Card"))
             {
                 string fileName = Guid.NewGuid().ToString();//每次检测都生成一个全新的文件名，避免可能出现的缓存
                 // The test file lives in \Temp, so the round trip goes from Temp to the card and
                 // back.
-                string checkPath = string.Format(@"{0}\{1}.txt", @"\Temp", fileName);
+                string checkPath = string.Format("{0}/{1}.txt", "Temp", fileName);
                 bool IsCardWriteValidityCheckOK = false;//检查SD卡的可读写性之一：复制写入是否成功，做为是否已经写入进去的依据
                 bool IsCardReadValidityCheckOK = false;//检查SD卡的可读写性之一：复制读取是否成功，做为是否已经读取出来的依据
 
@@ -290,7 +290,7 @@ namespace SYLAVIO.Diagnosis
                 #region 复制文件
 
                 //尝试复制一个文件
-                string destSDFilePath = string.Format(@"\Storage_Card\{0}", Path.GetFileName(checkPath));
+                string destSDFilePath = string.Format("Storage_Card/{0}", Path.GetFileName(checkPath));
                 // Needed because FileCopy appends instead of overwriting.
                 if (File.Exists(destSDFilePath))
                     File.Delete(destSDFilePath);
@@ -437,7 +437,9 @@ namespace SYLAVIO.Diagnosis
         private static bool SD_CheckItemCallback(DiagnosisItem item)
         {
             //检查SD卡挂载及读写是否正常
-            bool sdmount_rst = !IsSDCardNormal();
+            // A card that fails part-way (a copy missing, no Temp folder) counts as a failed check.
+            bool sdmount_rst = true;
+            try { sdmount_rst = !IsSDCardNormal(); } catch { }
             ushort err_code = 108;
 
             // The override comes after the file round trip, so virtual mode still writes to the
@@ -464,7 +466,7 @@ namespace SYLAVIO.Diagnosis
         private static bool SD_NormalItemCallback(DiagnosisItem item)
         {
             //检查SD卡是否挂载
-            bool b_rst = !Directory.Exists(@"\Storage_Card");
+            bool b_rst = !Directory.Exists("Storage_Card");
             // Only checks that the card folder exists; read and write are covered by item 108.
             ushort err_code = 109;
 

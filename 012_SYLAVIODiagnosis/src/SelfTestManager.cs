@@ -128,8 +128,8 @@ namespace SYLAVIO.Diagnosis
             // ADC开始监测
             _mainboardTimer.Change(0, 5000);
 
-            // Must be set before MainBoardMapping is first touched: its static constructor builds
-            // the item list from ControlType.
+            // Must be set before MainBoardMapping is first touched: its ControlType starts as this
+            // value, and its static constructor builds the item list from it.
             _controlType = (DeviceType)controllerType;
             // 主板映射
             MainBoardMapping.ControlType = ControlType;

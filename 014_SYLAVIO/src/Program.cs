@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Windows.Forms;
+using SYLAVIO.Diagnosis;
 using SYLAVIO.Resources;
 
 namespace SYLAVIO
@@ -24,6 +25,12 @@ namespace SYLAVIO
         public static void Start()
         {
             StringsManager.SetCurrentLanguage(ConfigurationManager.AppSettings["Language"] ?? "en-US");
+
+            // Power-on self test, then the running diagnosis of the supply rails; faults go to the
+            // diagnosis logs.
+            SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
+            MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
+            SelfTestManager.StartRunningDiagnosis();
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using SelreFen.Application.Core;
 
 namespace SYLAVIO.Diagnosis.Log
 {
@@ -112,6 +113,7 @@ namespace SYLAVIO.Diagnosis.Log
                         // The cast keeps only the low 16 bits, so 65537 becomes 1. Any parse error
                         // falls to the catch and yields false.
                         var code = (ushort)int.Parse(sp[1]);  
+                        log = new DiagnosisLog((DateTimeEx)datetime, code, sp[2], sp[3], sp.Length > 4 ? sp[4] : string.Empty);
                         return true;
                     }
                     catch { }
@@ -164,14 +166,18 @@ namespace SYLAVIO.Diagnosis.Log
                     ++nNeedRead;
 
                 --_OffsetFromEnd;
-                if (-_OffsetFromEnd >= _Reader.BaseStream.Length)
+                // Past the first byte: the line begins at the start of the file.
+                if (-_OffsetFromEnd > _Reader.BaseStream.Length)
+                {
+                    _Reader.BaseStream.Seek(0, SeekOrigin.Begin);
                     break;
+                }
 
                 _Reader.BaseStream.Seek(_OffsetFromEnd, SeekOrigin.End);
             }
 
             byte[] data = new byte[nNeedRead];
-            // Reads forward from just past the newline that ended the scan.
+            // Reads forward from just past the newline that ended the scan, or from the start.
             _Reader.BaseStream.Read(data, 0, data.Length);
 
             return Encoding.UTF8.GetString(data, 0, nNeedRead);

@@ -198,7 +198,7 @@ namespace SYLAVIO.Diagnosis.Log
                 if (Directory.Exists(_fileDir)) Directory.Delete(_fileDir, true);
                 if (!Directory.Exists(_fileDir)) Directory.CreateDirectory(_fileDir);
                 _fileName = string.Format(@"{0}{1}", _fileDir, "\\log.txt");
-                _Writer = new StreamWriter(_fileName, false, System.Text.Encoding.UTF8);
+                _Writer = new StreamWriter(_fileName, false, new UTF8Encoding(false));
                 _Writer.AutoFlush = true;
             }
         }
@@ -225,7 +225,7 @@ namespace SYLAVIO.Diagnosis.Log
                     // makes MoveTo fail.
                     _Writer.Close();
                     fileInfo.MoveTo(destFileName);
-                    // Written without a byte-order mark, unlike the initial open, so the
+                    // Written without a byte-order mark, like the other opens, so the
                     // rolled-over file does not start with one.
                     UTF8Encoding utfCode = new UTF8Encoding(false);
                     _Writer = new StreamWriter(_fileName, false, utfCode);
