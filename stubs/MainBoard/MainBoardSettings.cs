@@ -9,7 +9,8 @@ using System.IO;
 namespace SYLAVIO.Core.Platform
 {
     /// <summary>
-    /// The key=value lines of MainBoard.ini; a missing file or key gives the default.
+    /// The key=value lines of MainBoard.ini (";" starts a comment); a missing file or key gives the
+    /// default.
     /// </summary>
     public static class MainBoardSettings
     {
@@ -35,7 +36,7 @@ namespace SYLAVIO.Core.Platform
             foreach (string line in File.ReadAllLines(FileName))
             {
                 int i = line.IndexOf('=');
-                if (i > 0 && !line.TrimStart().StartsWith("#"))
+                if (i > 0 && !line.TrimStart().StartsWith(";"))
                     values[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim();
             }
             return values;
