@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Windows.Forms;
+using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
 using SYLAVIO.Resources;
@@ -29,6 +30,12 @@ namespace SYLAVIO
             // The device modules, on their stand-ins (stubs/Devices).
             GC.KeepAlive(Controller.Entity);
             GC.KeepAlive(Electricity.Entity);
+
+            // Power-on self test, then the running diagnosis of the supply rails; faults go to the
+            // diagnosis logs.
+            SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
+            MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
+            SelfTestManager.StartRunningDiagnosis();
         }
     }
 }
