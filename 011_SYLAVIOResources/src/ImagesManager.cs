@@ -61,7 +61,11 @@ namespace SYLAVIO.Resources
 
         public static Image List_UnChecked { get { return GetImage("List_UnChecked"); } }
 
+        public static Image Home { get { return GetImage("Home"); } }
+
         public static Image Maintenance { get { return GetImage("Maintenance"); } }
+
+        public static Image OK { get { return GetImage("OK"); } }
 
         public static Image ProgressBarDown { get { return GetImage("ProgressBarDown"); } }
 
