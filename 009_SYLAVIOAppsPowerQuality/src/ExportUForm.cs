@@ -188,23 +188,24 @@ namespace SYLAVIO.Apps.PowerQuality
           // Success closes the form with a 5-second message. Failure shows a message but leaves
           // the form open.
           IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportSuccess"),
-            StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"),
+            StringsManager.GetString("DRADETO_Applications_PowerQuality"),
             MessageBoxButtons.OK,
-            MessageBoxIcon.Error,
+            MessageBoxIcon.Information,
             5000);
         }
         catch
         {
           IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportFailed"),
-          StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"),
+          StringsManager.GetString("DRADETO_Applications_PowerQuality"),
           MessageBoxButtons.OK,
-          MessageBoxIcon.Information);
+          MessageBoxIcon.Error);
+          return;
         }
       }
       else
       {
         IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_USBNotFound"),
-          StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"),
+          StringsManager.GetString("DRADETO_Applications_PowerQuality"),
           MessageBoxButtons.OK,
           MessageBoxIcon.Information);
 

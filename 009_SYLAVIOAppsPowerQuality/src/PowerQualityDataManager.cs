@@ -41,9 +41,7 @@ namespace SYLAVIO.Apps.PowerQuality
         {
             get
             {
-                // After ConnectionClose the field still holds the disposed connection, because
-                // only the local parameter is set to null there. The getter then does not reopen
-                // it.
+                // ConnectionClose() clears the field, so the next use opens the database again.
                 if (_SqlConn == null)
                 {
                     InitializeDatabase();
@@ -328,6 +326,7 @@ namespace SYLAVIO.Apps.PowerQuality
         public static void ConnectionClose()
         {
             ConnectionClose(SqlConn);
+            _SqlConn = null;
         }
 
         /// <summary>

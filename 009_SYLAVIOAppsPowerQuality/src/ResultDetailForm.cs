@@ -12,14 +12,12 @@ using SelreFen.Application.Core;
 using SYLAVIO.Core;
 using SYLAVIO.Windows;
 using SYLAVIO.Windows.Forms;
-using SYLAVIO.Applications.Event;
 using SYLAVIO.UI.Components;
 using SYLAVIO.UI.Components.ATMScreen;
 using SYLAVIO.UI.Components.DLoggerChart;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Resources;
 using SelreFen.Drawing;
-using SYLAVIO.Applications.Control;
 
 namespace SYLAVIO.Apps.PowerQuality
 {
@@ -379,7 +377,7 @@ namespace SYLAVIO.Apps.PowerQuality
         {
             liName.TailText = dataInfo.Name;
             liOperator.TailText = dataInfo.Operator;
-            liExecuteTime.TailText = dataInfo.StartTime.ToDateString();
+            liExecuteTime.TailText = DateTimeEx.ToDateString(dataInfo.StartTime);
             liNotes.TailText = dataInfo.Note;
         }
 
@@ -394,7 +392,8 @@ namespace SYLAVIO.Apps.PowerQuality
             // Only indices present in both series are plotted, so a longer voltage or frequency
             // series is cut to the shorter one's length. With 250 voltage and 240 frequency
             // samples, 240 of each are drawn.
-            int minCount = Math.Min(dataInfo.VoltData.Count, dataInfo.FrequencyData.Count);
+            // A record saved without samples loads with no lists, which counts as 0.
+            int minCount = Math.Min(dataInfo.IsHasVoltData ? dataInfo.VoltData.Count : 0, dataInfo.IsHasFrequencyData ? dataInfo.FrequencyData.Count : 0);
 
             // The X axis always spans 0 to 300, the same span used by the nominal and limit lines,
             // whatever the sample count.

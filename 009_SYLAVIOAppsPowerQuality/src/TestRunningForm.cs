@@ -145,7 +145,9 @@ namespace SYLAVIO.Apps.PowerQuality
             // The record's Guid names the image file, so each test gets its own file in the photo
             // folder.
             info.ScreenImagePath = string.Format("{0}\\{1}.png", PowerQualityDataManager.PROFILES_PHOTO_PATH, info.Guid.ToString());
-            image.Save(info.ScreenImagePath, ImageFormat.Png);
+            // Written through a file stream, so the file lies where the export looks for it.
+            using (System.IO.Stream file = System.IO.File.Create(info.ScreenImagePath))
+                image.Save(file, ImageFormat.Png);
             StopLogging();
 
             using (SaveForm frm = new SaveForm(info.Name, info.Operator, info.Note))

@@ -67,6 +67,8 @@ namespace SYLAVIO.Resources
 
         public static Image OK { get { return GetImage("OK"); } }
 
+        public static Image PowerQuality { get { return GetImage("PowerQuality"); } }
+
         public static Image ProgressBarDown { get { return GetImage("ProgressBarDown"); } }
 
         public static Image RTD { get { return GetImage("RTD"); } }
@@ -96,6 +98,8 @@ namespace SYLAVIO.Resources
         public static Image Task_NotPassed { get { return GetImage("Task_NotPassed"); } }
 
         public static Image Task_Passed { get { return GetImage("Task_Passed"); } }
+
+        public static Image TemperatureControlDataLogging { get { return GetImage("TemperatureControlDataLogging"); } }
 
         public static Image TemperatureController { get { return GetImage("TemperatureController"); } }
 

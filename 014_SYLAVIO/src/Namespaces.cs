@@ -16,6 +16,7 @@ namespace SYLAVIO.Resources.Strings { }
 namespace SYLAVIO.SDCControls { }
 namespace SYLAVIO.SDCore { }
 namespace SYLAVIO.SYLAVIOBase { }
+namespace SYLAVIO.UI.Components.ATMScreen { }
 namespace SYLAVIO.UI.Components.Chart { }
 namespace SYLAVIO.UI.Components.Controls.Graph { }
 namespace SYLAVIO.UI.Components.Data { }
@@ -28,5 +29,6 @@ namespace SYLAVIO.UI.Settings.SettingConfigValues { }
 namespace SYLAVIO.XD.CMCCalulate { }
 namespace SYLAVIO.xdExceptionV2 { }
 namespace SelreFen.Conversion { }
+namespace SelreFen.Data.DLogger { }
 namespace SelreFen.IO.Log { }
 namespace SelreFen.OS { }

@@ -1,6 +1,8 @@
 using System;
 using System.Configuration;
 using System.Windows.Forms;
+using SYLAVIO.Apps.AppBase;
+using SYLAVIO.Apps.PowerQuality;
 using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
@@ -36,6 +38,8 @@ namespace SYLAVIO
             SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
             MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
             SelfTestManager.StartRunningDiagnosis();
+
+            Applications.Register(new PowerQualityApp());
         }
     }
 }
