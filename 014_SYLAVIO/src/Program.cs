@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.PowerQuality;
+using SYLAVIO.Apps.TemperatureControlDataLogging;
 using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
@@ -40,6 +41,7 @@ namespace SYLAVIO
             SelfTestManager.StartRunningDiagnosis();
 
             Applications.Register(new PowerQualityApp());
+            Applications.Register(new TemControlDataLoggingApp());
         }
     }
 }

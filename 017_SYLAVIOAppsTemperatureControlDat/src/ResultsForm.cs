@@ -90,7 +90,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                  new Rectangle(r.Left+4, r.Top + h, w , h), ucGenericPageList<TemControlDataLoggingInfo, TemControlDataLoggingInfo>.MiddleLeftFormat);
             g.DrawString(info.Note, largeFont, textBrush,
                 new Rectangle(r.Left +w, r.Top, w , h), ucGenericPageList<TemControlDataLoggingInfo, TemControlDataLoggingInfo>.MiddleRightFormat);
-            g.DrawString(info.StartTime.ToDateTimeString(" "), largeFont, textBrush,
+            g.DrawString(DateTimeEx.ToDateTimeString(info.StartTime, " "), largeFont, textBrush,
                 new Rectangle(r.Left + w, r.Top + h, w, h), ucGenericPageList<TemControlDataLoggingInfo, TemControlDataLoggingInfo>.MiddleRightFormat);
         }
         private List<object> GetData(int index, int count)

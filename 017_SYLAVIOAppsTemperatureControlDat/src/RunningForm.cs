@@ -17,6 +17,7 @@ using SYLAVIO.UI.Components;
 using SYLAVIO.UI.Components.DLoggerChart;
 
 using SYLAVIO.Resources;
+using SYLAVIO.Apps.PowerQuality;
 
 namespace SYLAVIO.Apps.TemperatureControlDataLogging
 {
@@ -1128,7 +1129,9 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             Image ScreenFC = Graphic.ScreenShot(new Rectangle(0, 0, 540, 480));
             // The image is written even if the user then cancels the dialog, and it stays on disk
             // while the form remains open.
-            ScreenFC.Save(_dataInfo.DataImagePath, System.Drawing.Imaging.ImageFormat.Png);
+            // Written through a file stream, so the file lies where deleting it looks.
+            using (System.IO.Stream file = System.IO.File.Create(_dataInfo.DataImagePath))
+                ScreenFC.Save(file, System.Drawing.Imaging.ImageFormat.Png);
 
             bool isCanceled = false;
             SaveForm sf = new SaveForm(_dataInfo.Name, _dataInfo.Operator, _dataInfo.Note);

@@ -209,6 +209,8 @@ using SelreFen.Application.Core;
         public static void ConnectionClose()
         {
             ConnectionClose(SqlConn);
+            // Cleared so that the next use of SqlConn opens the database again.
+            _SqlConn = null;
         }
 
         public static void ConnectionClose(SQLiteConnection conn)

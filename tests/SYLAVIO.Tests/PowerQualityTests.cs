@@ -15,6 +15,7 @@ using SYLAVIO.Resources;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 
 namespace SYLAVIO.Tests
 {
@@ -332,63 +333,9 @@ namespace SYLAVIO.Tests
             return info;
         }
 
-        private static List<LBItem> Rows(ucListBox list)
-        {
-            var items = (Dictionary<int, LBItem>)typeof(ucListBox).GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
-            return items.OrderBy(p => p.Key).Select(p => p.Value).ToList();
-        }
-
         private static IEnumerable<string> Names(ucListBox list)
         {
             return Rows(list).Select(r => ((PowerInfo)r.BindingContext).Name);
-        }
-
-        internal static void Press(NumericBox box, params string[] keys)
-        {
-            foreach (string key in keys)
-                box.Press(key);
-        }
-
-        internal static void Press(KeypadBox box, params string[] keys)
-        {
-            foreach (string key in keys)
-                box.Press(key);
-        }
-
-        internal static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        internal static object Call(object owner, string name, params object[] args)
-        {
-            return owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
-        }
-
-        /// <summary>
-        /// Runs action on the next form of type T that is shown (within the modal loop that shows
-        /// it).
-        /// </summary>
-        internal static void WhenShown<T>(Action<T> action) where T : Form
-        {
-            List<Form> before = Application.OpenForms.Cast<Form>().ToList();
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                T form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && !before.Contains(f));
-                if (form == null)
-                    return;
-                timer.Dispose();
-                action(form);
-            };
-            timer.Start();
-        }
-
-        internal static void After(int ms, Action action)
-        {
-            Timer timer = new Timer { Interval = ms };
-            timer.Tick += (s, e) => { timer.Dispose(); action(); };
-            timer.Start();
         }
 
         #endregion
