@@ -110,7 +110,7 @@ namespace SelreFen.Formulae.Temperature
         /// </summary>
         protected static double ToCelsius(double value, int unitId)
         {
-            return TemperatureUnit.ConvertToCelsius(value, Units.GetUnitById(unitId) as TemperatureUnit);
+            return TemperatureUnit.ConvertToCelsius(value, Unit.ParseText(unitId.ToString()) as TemperatureUnit);
         }
         #endregion
     }
