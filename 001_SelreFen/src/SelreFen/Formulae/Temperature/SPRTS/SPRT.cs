@@ -75,7 +75,7 @@ namespace SelreFen.Formulae.Temperature.SPRTS
         /// <summary>
         /// The reference function Wr at tC °C.
         /// </summary>
-        public static double ReferenceW(double tC)
+        private static double ReferenceW(double tC)
         {
             double t90 = tC + 273.15;
             if (t90 < Ttpw)
@@ -86,7 +86,7 @@ namespace SelreFen.Formulae.Temperature.SPRTS
         /// <summary>
         /// The temperature in °C where the reference function is Wr.
         /// </summary>
-        public static double ReferenceTemperature(double wr)
+        private static double ReferenceTemperature(double wr)
         {
             if (wr < 1)
                 return Bi.Evaluate((Math.Pow(wr, 1.0 / 6) - 0.65) / 0.35) * Ttpw - 273.15;
