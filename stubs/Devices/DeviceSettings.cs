@@ -76,6 +76,7 @@ namespace Stubs.Devices
         {
             lock (sync)
             {
+                Reload();
                 overrides[section + "." + key] = Convert.ToString(value, CultureInfo.InvariantCulture);
             }
         }

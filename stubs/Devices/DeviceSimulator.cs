@@ -353,9 +353,11 @@ namespace Stubs.Devices
             if (ice <= 0)
             {
                 cell += (block - cell) * follow;
-                if (cell <= DeviceSettings.GetDouble("Cell", "FreezeAt", -6.0))
+                if (cell <= DeviceSettings.GetDouble("Cell", "FreezeAt", -5.0))
                 {
+                    // The heat set free also warms the block a little (BlockJump of the cell's jump).
                     ice = (tpw - cell) / latent;
+                    block += (tpw - cell) * DeviceSettings.GetDouble("Cell", "BlockJump", 0.2);
                     cell = tpw;
                 }
             }
