@@ -33,6 +33,7 @@ namespace SYLAVIO.Apps.Snapshot
             this.liStartIndex.TailText = SnapshotProfile.StartIdx.ToString();
 
             this.toolBar.BottomButton.Image = ImagesManager.ResultView;
+            this.toolBar.BottomButton.DialogResult = DialogResult.None;
             this.toolBar.BottomButton.Tapped += new EventHandler(this.BottomButton_Click);
 
             // Storage amount applies only to local storage (index 0); when it is hidden, the rows
@@ -190,15 +191,15 @@ namespace SYLAVIO.Apps.Snapshot
         }
 
         /// <summary>
-        /// Storage amount becomes visible with the other rows whenever capture is turned on,
-        /// whatever the storage path is, so its visibility can differ from the storage path rule
-        /// here.
+        /// Storage amount becomes visible with the other rows when capture is turned on, for local
+        /// storage only, as the storage path rule has it.
         /// </summary>
         private void liEnabled_OnOptionsSelectedChanged(object sender, EventArgs e)
         {
             SnapshotProfile.Enabled = (0 == this.liEnabled.SelectedIndex);
-            this.liStorageCapacity.Visible = this.liStoragePath.Visible = this.liFilePrefix.Visible =
+            this.liStoragePath.Visible = this.liFilePrefix.Visible =
                 this.liFileName.Visible = SnapshotProfile.Enabled;
+            this.liStorageCapacity.Visible = SnapshotProfile.Enabled && 0 == this.liStoragePath.SelectedIndex;
             this.liStartIndex.Visible = (SnapshotProfile.Enabled && SnapshotProfile.FileNameIdx != 0);
 
             if (0 == this.liEnabled.SelectedIndex)
@@ -222,7 +223,7 @@ namespace SYLAVIO.Apps.Snapshot
         {
             // This is a relative path; clear uses the same folder, so both must be changed
             // together.
-            string targetFolder = "Storage_Card\\SnapshotImages";
+            string targetFolder = "Storage_Card/SnapshotImages";
             string[] files = new string[]{};
             List<string> fileSource = new List<string>();
 
@@ -258,7 +259,7 @@ namespace SYLAVIO.Apps.Snapshot
             {
                 // Deleting is recursive and removes the folder itself, not only the images; later
                 // captures are expected to recreate it.
-                string targetFolder = "Storage_Card\\SnapshotImages";
+                string targetFolder = "Storage_Card/SnapshotImages";
                 if (Directory.Exists(targetFolder))
                     Directory.Delete(targetFolder, true);
             }
@@ -342,6 +343,7 @@ namespace SYLAVIO.Apps.Snapshot
             this.liStorageCapacity.TabIndex = 14;
             this.liStorageCapacity.TailImage = null;
             this.liStorageCapacity.Visible = false;
+            this.liStorageCapacity.Tapped += new System.EventHandler(this.liStorageCapacity_Click);
             // 
             // liStoragePath
             // 

@@ -25,8 +25,9 @@ namespace SYLAVIO.Apps.Snapshot
 
         public override void Open()
         {
-            // Modal; the view and its images are disposed once the dialog returns.
-            using (SnapshotView snapshotForm = new SnapshotView())
+            // Modal; the settings screen opens the view of the images and is disposed once the
+            // dialog returns.
+            using (Snapshot snapshotForm = new Snapshot())
             {
                 snapshotForm.ShowDialog();
             }
@@ -36,9 +37,9 @@ namespace SYLAVIO.Apps.Snapshot
         {
             // Only the storage card folder is removed; the hard disk location the view can read
             // from is left in place.
-            if (Directory.Exists(@"\Storage_Card\SnapshotImages"))
+            if (Directory.Exists("Storage_Card/SnapshotImages"))
             {
-                Directory.Delete(@"\Storage_Card\SnapshotImages", true);
+                Directory.Delete("Storage_Card/SnapshotImages", true);
             }
             string SnapshotPath = string.Format(@"{0}\Snapshot.txt",FilePath.Profiles);
             if (File.Exists(SnapshotPath))
@@ -54,7 +55,7 @@ namespace SYLAVIO.Apps.Snapshot
         /// </summary>
         public override int GetDatasCount()
         {
-            string path = @"Storage_Card\SnapshotImages";
+            string path = "Storage_Card/SnapshotImages";
             if (Directory.Exists(path))
             {
                 string[] files = Directory.GetFiles(path);
@@ -84,7 +85,7 @@ namespace SYLAVIO.Apps.Snapshot
         /// </summary>
         public override string GetDataConfigInfo(int index)
         {
-            string path = @"Storage_Card\SnapshotImages";
+            string path = "Storage_Card/SnapshotImages";
             if (Directory.Exists(path))
             {
                 string[] files = Directory.GetFiles(path);
@@ -126,10 +127,10 @@ namespace SYLAVIO.Apps.Snapshot
 
         public override void DeleteData(string fileName)
         {
-            string path = @"Storage_Card\SnapshotImages";
+            string path = "Storage_Card/SnapshotImages";
             // The name is given without extension and only a .png file is deleted; jpg and bmp
             // captures with that name are left.
-            string definePath = string.Format(@"{0}\{1}.png", path, fileName);
+            string definePath = string.Format("{0}/{1}.png", path, fileName);
             if (Directory.Exists(path) == true && File.Exists(definePath) == true)
                 File.Delete(definePath);
         }

@@ -39,21 +39,24 @@ namespace SYLAVIO.Apps.Snapshot
             this.SuspendLayout();
             // The folder only follows the storage setting while the profile is enabled; otherwise
             // it always falls back to the storage card.
-            string ImagesPaths = (SnapshotProfile.Enabled ? (SnapshotProfile.StoragePathIdx == 0 ? "Storage_Card" : "Hard Disk") : "Storage_Card") + @"\SnapshotImages";
+            string ImagesPaths = (SnapshotProfile.Enabled ? (SnapshotProfile.StoragePathIdx == 0 ? "Storage_Card" : "Hard Disk") : "Storage_Card") + "/SnapshotImages";
             if (Directory.Exists(ImagesPaths))
             {
                 files = Directory.GetFiles(ImagesPaths);
             }
+            List<string> names = new List<string>();
             foreach (string fileName in files)
             {
                 try
                 {
-                    // Files that fail to decode are skipped, so imgs can be shorter than files and
-                    // an index into one need not match the other.
+                    // Files that fail to decode are skipped, in files as in imgs, so one index
+                    // serves both.
                     imgs.Add(new Bitmap(fileName));
+                    names.Add(fileName);
                 }
                 catch { }
             }
+            files = names.ToArray();
             flipPanel = new ucFlipPanel();
             flipPanel.Size = new System.Drawing.Size(640, 480);
             flipPanel.Location = new System.Drawing.Point(0, 0);
@@ -70,9 +73,7 @@ namespace SYLAVIO.Apps.Snapshot
             if (imgs.Count != 0 && imgs[currentIdx] != null)
             {
                 pbImage.Image = imgs[currentIdx];
-                lblTitle.Text = files[currentIdx].Substring(files[currentIdx].LastIndexOf(@"\") + 1);
-                // The total comes from files, not imgs, so an undecodable file still counts toward
-                // it; with 3 files the first shows as (1/3).
+                lblTitle.Text = Path.GetFileName(files[currentIdx]);
                 lblNO.Text = string.Format("({0}/{1})", currentIdx + 1, files.Length);
             }
             
@@ -134,7 +135,7 @@ namespace SYLAVIO.Apps.Snapshot
                 // Labels and image are refreshed only when the index actually moved.
                 if (temp != currentIdx)
                 {
-                    lblTitle.Text = files[currentIdx].Substring(files[currentIdx].LastIndexOf(@"\") + 1);
+                    lblTitle.Text = Path.GetFileName(files[currentIdx]);
                     lblNO.Text = string.Format("({0}/{1})", currentIdx + 1, files.Length);
                     pbImage.Image = imgs[currentIdx];
                     flipPanel.Refresh();
@@ -172,6 +173,11 @@ namespace SYLAVIO.Apps.Snapshot
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                foreach (Image img in imgs)
+                    img.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -1,6 +1,9 @@
 using System;
 using System.Configuration;
 using System.Windows.Forms;
+using SYLAVIO.Apps.AppBase;
+using SYLAVIO.Apps.Snapshot;
+using SYLAVIO.Core.FunctionKeys;
 using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
@@ -36,6 +39,9 @@ namespace SYLAVIO
             SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
             MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
             SelfTestManager.StartRunningDiagnosis();
+
+            Applications.Register(new SnapshotApp());
+            FunctionKeysManager.Start();
         }
     }
 }
