@@ -101,10 +101,12 @@ namespace SYLAVIO.Apps.ThermalCalculator
 
             titleBar.Title = StringsManager.GetString("DRADETO_Applications_ThermalCalculator");
 
-            // Setting the index can raise liElecType_OnOptionsSelectedChanged, which replaces the
-            // sensor with the type's default; the stored sensor is applied after this so that it
-            // wins.
+            // Setting the index can raise liElecType_OnOptionsSelectedChanged, which would replace
+            // the stored sensor name with the type's default; the handler is detached meanwhile so
+            // that the stored sensor, applied below, wins.
+            liElecType.OnOptionsSelectedChanged -= liElecType_OnOptionsSelectedChanged;
             liElecType.SelectedIndex = ThermalSettings.iSensorType;
+            liElecType.OnOptionsSelectedChanged += liElecType_OnOptionsSelectedChanged;
             lblCJCUnit.Text = cjcUnit.Name;
             lblTempCUnit.Text = TemperatureUnit.C.Name;
             lblTempKUnit.Text = TemperatureUnit.K.Name;
