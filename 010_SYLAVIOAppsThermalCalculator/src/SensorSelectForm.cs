@@ -392,7 +392,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
         /// <summary>
         /// No tail image is shown on any row.
         /// </summary>
-        private static Image GetTailImage(LBItem item)
+        private Image GetTailImage(LBItem item)
         {
             return null;
         }

@@ -4,6 +4,8 @@ namespace Localization { }
 namespace SYLAVIO.AttachedForm { }
 namespace SYLAVIO.Bridge { }
 namespace SYLAVIO.Communication { }
+namespace SYLAVIO.Core.Components { }
+namespace SYLAVIO.Core.Eventing { }
 namespace SYLAVIO.Conversion.Electric { }
 namespace SYLAVIO.Instrument.Calibrator.Fluke714 { }
 namespace SYLAVIO.Instrument.Device { }
