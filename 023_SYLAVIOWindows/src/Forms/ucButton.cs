@@ -51,6 +51,11 @@ namespace SYLAVIO.Windows.Forms
             set { transParent = value; Invalidate(); }
         }
 
+        protected override Size DefaultSize
+        {
+            get { return new Size(75, 23); }
+        }
+
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);

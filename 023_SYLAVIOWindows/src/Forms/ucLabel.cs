@@ -76,6 +76,11 @@ namespace SYLAVIO.Windows.Forms
             set { border = value; Invalidate(); }
         }
 
+        protected override Size DefaultSize
+        {
+            get { return new Size(100, 23); }
+        }
+
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);
