@@ -2,6 +2,8 @@ using System;
 using System.Configuration;
 using System.Windows.Forms;
 using SYLAVIO.Diagnosis;
+using SYLAVIO.Module.Controller;
+using SYLAVIO.Module.Electric;
 using SYLAVIO.Resources;
 
 namespace SYLAVIO
@@ -25,6 +27,9 @@ namespace SYLAVIO
         public static void Start()
         {
             StringsManager.SetCurrentLanguage(ConfigurationManager.AppSettings["Language"] ?? "en-US");
+            // The device modules, on their stand-ins (stubs/Devices).
+            GC.KeepAlive(Controller.Entity);
+            GC.KeepAlive(Electricity.Entity);
 
             // Power-on self test, then the running diagnosis of the supply rails; faults go to the
             // diagnosis logs.
