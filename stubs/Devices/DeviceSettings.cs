@@ -25,7 +25,7 @@ namespace Stubs.Devices
         /// </summary>
         public static string FileName
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "devices.ini"); }
+            get { return Path.Combine(Path.GetDirectoryName(typeof(DeviceSettings).Assembly.Location), "devices.ini"); }
         }
 
         public static string GetString(string section, string key, string defaultValue)
@@ -76,6 +76,7 @@ namespace Stubs.Devices
         {
             lock (sync)
             {
+                Reload();
                 overrides[section + "." + key] = Convert.ToString(value, CultureInfo.InvariantCulture);
             }
         }
