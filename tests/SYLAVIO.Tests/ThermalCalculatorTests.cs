@@ -1,17 +1,292 @@
 using System;
+using System.Data.SQLite;
+using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
 using SelreFen.Application.Core;
+using SelreFen.Formulae.Temperature;
 using SelreFen.Formulae.Temperature.NTCS;
 using SelreFen.Formulae.Temperature.PRTS;
 using SelreFen.Formulae.Temperature.RTDS;
 using SelreFen.Formulae.Temperature.SPRTS;
 using SelreFen.Formulae.Temperature.TCS;
+using SelreFen.SensorLib.DataAccess;
+using SelreFen.SensorLib.Enums;
+using SelreFen.SensorLib.Sensors;
+using SYLAVIO.Apps.ThermalCalculator;
+using SYLAVIO.Core;
+using SYLAVIO.UI.Components;
+using SYLAVIO.Windows.Forms;
 using Xunit;
 
 namespace SYLAVIO.Tests
 {
     public class ThermalCalculatorTests
     {
+        #region Jobs (010-J1..J8)
+
+        [Fact]
+        public void OpenShowsTheStoredTypeAndSensorAtZeroCelsius()
+        {
+            ThermalSettings.iSensorType = 0;
+            ThermalSettings.SensorName = "J";
+            string sensor = null, elec = null;
+            WhenShown<ThermalCalculatorForm>(f =>
+            {
+                sensor = Field<ucListItem>(f, "liSensorType").TailText;
+                elec = Field<ucTextBox>(f, "txtElecValue").Text;
+                f.Close();
+            });
+
+            new ThermalCalculatorApp().Open();
+
+            Assert.Equal("J", sensor);
+            Assert.Equal("0", elec);
+        }
+
+        [Fact]
+        public void FactoryRestoreStoresRtdPt100()
+        {
+            ThermalSettings.iSensorType = 0;
+            ThermalSettings.SensorName = "J";
+
+            new ThermalCalculatorApp().FactoryRestore(Roles.SYLAVIO_USER);
+
+            JObject file = JObject.Parse(File.ReadAllText(ThermalSettings.FILEPATH));
+            Assert.Equal(1, (int)file["iSensorType"]);
+            Assert.Equal(RTD.Pt100_385.Name, (string)file["SensorName"]);
+            Assert.Same(RTD.Pt100_385, ThermalSettings.GetSensor());
+        }
+
+        [Fact]
+        public void ConversionTypeResetsToTheTypeDefaultSensor()
+        {
+            ThermalSettings.iSensorType = 1;
+            using (ThermalCalculatorForm form = ShownCalculator())
+            {
+                Field<ucListOptionsItem>(form, "liElecType").SelectedIndex = 0;
+
+                Assert.Equal("K", Field<ucListItem>(form, "liSensorType").TailText);
+                Assert.Equal("mV", Field<ucLabel>(form, "lblElecUnit").Text);
+                Assert.True(Field<ucPanel>(form, "panelCJC").Visible);
+                Assert.Equal(0, ThermalSettings.iSensorType);
+                Assert.Equal("K", ThermalSettings.SensorName);
+            }
+        }
+
+        [Fact]
+        public void UserSensorPickedFromTheSensorLibraryIsUsedAndKeptForNextOpen()
+        {
+            RTDCVDSensor stored = new RTDCVDSensor
+            {
+                Id = Guid.NewGuid(), Type = SensorType.RTDCVD, Name = "Probe " + Guid.NewGuid().ToString("N").Substring(0, 6),
+                TemperatureUnitId = TemperatureUnit.C.Id, TMin = -50, TMax = 400,
+                R0 = 100.02, A = 3.9083E-3, B = -5.775E-7, C = -4.183E-12, eMin = 80, eMax = 250
+            };
+            TableUUTSensor.AddSensor(stored);
+            try
+            {
+                ThermalSettings.iSensorType = 1;
+                using (ThermalCalculatorForm form = ShownCalculator())
+                {
+                    WhenShown<SensorSelectForm>(f =>
+                    {
+                        ucListBox cvds = Field<ucListBox>(f, "lbCVD");
+                        // The sensor stored last is listed first.
+                        cvds.OnItemClicked(new LBItem(cvds.GetData(0, 1)[0], Rectangle.Empty, null, null, null));
+                    });
+                    Tap(Field<ucListItem>(form, "liSensorType"));
+
+                    Assert.Equal(stored.Name, Field<ucListItem>(form, "liSensorType").TailText);
+                    Assert.Equal("100.02", Field<ucTextBox>(form, "txtElecValue").Text);
+                    Assert.Equal("Ω", Field<ucLabel>(form, "lblElecUnit").Text);
+                }
+                using (ThermalCalculatorForm reopened = ShownCalculator())
+                    Assert.Equal(stored.Name, Field<ucListItem>(reopened, "liSensorType").TailText);
+            }
+            finally
+            {
+                using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + TableUUTSensor.DBSource))
+                using (SQLiteCommand cmd = new SQLiteCommand("DELETE FROM UUTSensor WHERE Id = @Id", conn))
+                {
+                    conn.Open();
+                    cmd.Parameters.AddWithValue("@Id", stored.Id.ToString());
+                    cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        [Fact]
+        public void ThermocoupleListShowsTheConvertibleTypes()
+        {
+            using (SensorSelectForm form = new SensorSelectForm(true))
+            {
+                ucListBox tcs = Field<ucListBox>(form, "lbTC");
+                object j = tcs.GetData(0, tcs.TotalItemCount).Single(s => ((TC)s).Name == "J");
+                tcs.OnItemClicked(new LBItem(j, Rectangle.Empty, null, null, null));
+
+                Assert.Equal(8, tcs.TotalItemCount);
+                Assert.Same(TC.J, form.Sensor);
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void TemperatureEntryGivesTheThermocoupleEmf()
+        {
+            ThermalSettings.iSensorType = 0;
+            ThermalSettings.SensorName = "K";
+            using (ThermalCalculatorForm form = ShownCalculator())
+            {
+                Enter(Field<ucTextBox>(form, "txtTempCValue"), "100");
+
+                Assert.Equal("4.09623", Field<ucTextBox>(form, "txtElecValue").Text);
+                Assert.Equal("212", Field<ucTextBox>(form, "txtTempFValue").Text);
+            }
+        }
+
+        [Fact]
+        public void ElectricalEntryGivesTheTemperature()
+        {
+            ThermalSettings.iSensorType = 1;
+            ThermalSettings.SensorName = RTD.Pt100_385.Name;
+            using (ThermalCalculatorForm form = ShownCalculator())
+            {
+                Enter(Field<ucTextBox>(form, "txtElecValue"), "138.5055");
+
+                Assert.Equal("100", Field<ucTextBox>(form, "txtTempCValue").Text);
+                Assert.Equal("373.15", Field<ucTextBox>(form, "txtTempKValue").Text);
+            }
+        }
+
+        [Fact]
+        public void ColdJunctionEntryRepeatsTheLastConversion()
+        {
+            ThermalSettings.iSensorType = 0;
+            ThermalSettings.SensorName = "K";
+            using (ThermalCalculatorForm form = ShownCalculator())
+            {
+                Enter(Field<ucTextBox>(form, "txtTempCValue"), "100");
+                Enter(Field<ucTextBox>(form, "txtCJCValue"), "25");
+                Assert.Equal("3.09599", Field<ucTextBox>(form, "txtElecValue").Text);
+
+                Enter(Field<ucTextBox>(form, "txtElecValue"), "4.096");
+                Enter(Field<ucTextBox>(form, "txtCJCValue"), "0");
+                Assert.Equal("4.096", Field<ucTextBox>(form, "txtElecValue").Text);
+                Assert.Equal(Math.Round(TC.K.ConvertToTemperature(4.096), 4).ToString(), Field<ucTextBox>(form, "txtTempCValue").Text);
+            }
+        }
+
+        [Fact]
+        public void ColdJunctionUnitConvertsTheValueThroughCelsius()
+        {
+            ThermalSettings.iSensorType = 0;
+            using (ThermalCalculatorForm form = ShownCalculator())
+            {
+                Enter(Field<ucTextBox>(form, "txtCJCValue"), "25");
+                WhenShown<RadioListForm>(f => Tap(f.Controls.OfType<ucPanel>().Single().Controls.OfType<ucListItem>().Single(r => r.HeadText == "°F")));
+                Tap(Field<ucLabel>(form, "lblCJCUnit"));
+
+                Assert.Equal("°F", Field<ucLabel>(form, "lblCJCUnit").Text);
+                Assert.Equal("77.0000", Field<ucTextBox>(form, "txtCJCValue").Text);
+            }
+        }
+
+        #endregion
+
+        #region Rules and error paths of the calculator
+
+        [Fact]
+        public void EmfBeyondTheRangeOnceTheColdJunctionIsAddedBeepsAndKeepsTheTemperatures()
+        {
+            ThermalSettings.iSensorType = 0;
+            ThermalSettings.SensorName = "K";
+            using (ThermalCalculatorForm form = ShownCalculator())
+            {
+                Enter(Field<ucTextBox>(form, "txtTempCValue"), "100");
+                Enter(Field<ucTextBox>(form, "txtCJCValue"), "25");
+                int beeps = Sound.ErrorCount;
+
+                Enter(Field<ucTextBox>(form, "txtElecValue"), "54.5");
+
+                Assert.Equal(beeps + 1, Sound.ErrorCount);
+                Assert.Equal("100", Field<ucTextBox>(form, "txtTempCValue").Text);
+                Assert.Equal("212", Field<ucTextBox>(form, "txtTempFValue").Text);
+            }
+        }
+
+        [Fact]
+        public void StoredNameNotFoundGivesTheTypeDefault()
+        {
+            ThermalSettings.iSensorType = 0;
+            ThermalSettings.SensorName = "No such sensor";
+            Assert.Same(TC.K, ThermalSettings.GetSensor());
+            ThermalSettings.iSensorType = 1;
+            Assert.Same(RTD.Pt100_385, ThermalSettings.GetSensor());
+        }
+
+        #endregion
+
+        #region Helpers
+
+        private static ThermalCalculatorForm ShownCalculator()
+        {
+            ThermalCalculatorForm form = new ThermalCalculatorForm();
+            form.Show();
+            return form;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
+        /// A tap: the control's click.
+        /// </summary>
+        private static void Tap(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Taps the box and keys the number into the NumericBox it opens, then OK.
+        /// </summary>
+        private static void Enter(ucTextBox box, string number)
+        {
+            WhenShown<NumericBox>(f =>
+            {
+                f.Press("C");
+                foreach (char key in number)
+                    f.Press(key.ToString());
+                f.Press("OK");
+            });
+            Tap(box);
+        }
+
+        /// <summary>
+        /// Runs answer on the next form of type T once it is shown (from inside its modal loop).
+        /// </summary>
+        private static void WhenShown<T>(Action<T> answer) where T : Form
+        {
+            Timer timer = new Timer();
+            timer.Interval = 20;
+            timer.Tick += delegate
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null)
+                    return;
+                timer.Dispose();
+                answer(form);
+            };
+            timer.Start();
+        }
+
+        #endregion
+
         #region Formulae against published reference values
 
         // NIST Monograph 175 / IEC 60584-1 (ITS-90) table values, reference junction at 0 °C.
