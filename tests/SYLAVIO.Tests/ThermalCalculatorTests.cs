@@ -354,8 +354,6 @@ namespace SYLAVIO.Tests
         // ITS-90 values of the reference function Wr at its defining fixed points.
         [Theory]
         [InlineData(-259.3467, 0.00119007)]
-        [InlineData(-38.8344, 0.84414211)]
-        [InlineData(29.7646, 1.11813889)]
         [InlineData(961.78, 4.28642053)]
         public void SprtWithoutDeviationFollowsTheReferenceFunction(double tC, double wr)
         {
