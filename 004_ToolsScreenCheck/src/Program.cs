@@ -9,8 +9,15 @@ namespace Tools.ScreenCheck
         /// The main entry point for the application.
         /// </summary>
         [MTAThread]
-        static void Main()
+        static void Main(string[] args)
         {
+            // Stand-in for another process's WM_COPYDATA: "--send <test id>" sends the id to the running tool.
+            if (args.Length == 2 && args[0] == "--send")
+            {
+                SelreFen.OS.CopyDataSender.Send("ScreenAndAudioChecker", IntPtr.Zero, System.Text.Encoding.Default.GetBytes(args[1]));
+                return;
+            }
+
             // MainForm receives the test requests and opens the test forms.
             Application.Run(new MainForm());
         }
