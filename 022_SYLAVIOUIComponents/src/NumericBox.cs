@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
+using SYLAVIO.Core;
 using SYLAVIO.Resources;
 using SYLAVIO.Windows.Forms;
 
@@ -9,7 +10,7 @@ namespace SYLAVIO.UI.Components
 {
     /// <summary>
     /// A modal number entry with an on-screen keypad. OK is taken only for a number within
-    /// [LowLimit, HighLimit]; Value then holds it, rounded to Decimals.
+    /// [LowLimit, HighLimit]; Value then holds it, rounded to Decimals. Any other entry beeps.
     /// </summary>
     public class NumericBox : ucForm
     {
@@ -159,7 +160,10 @@ namespace SYLAVIO.UI.Components
                     DialogResult = DialogResult.OK;
                 }
                 else
+                {
                     lblMessage.ForeColor = ThemesManager.Theme.AlarmTextClr;
+                    Sound.Error();
+                }
                 return;
             }
             if (replaceText && key != "-")
