@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.Snapshot;
 using SYLAVIO.Core.FunctionKeys;
+using SYLAVIO.Apps.ThermalCalculator;
 using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
@@ -34,13 +35,16 @@ namespace SYLAVIO
             GC.KeepAlive(Controller.Entity);
             GC.KeepAlive(Electricity.Entity);
 
+            Applications.Register(new ThermalCalculatorApp());
+            Applications.Register(new SnapshotApp());
+
             // Power-on self test, then the running diagnosis of the supply rails; faults go to the
             // diagnosis logs.
             SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
             MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
             SelfTestManager.StartRunningDiagnosis();
 
-            Applications.Register(new SnapshotApp());
+            // The function keys, e.g. the snapshot key, on every screen.
             FunctionKeysManager.Start();
         }
     }
