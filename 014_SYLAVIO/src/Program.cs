@@ -1,6 +1,13 @@
 using System;
 using System.Configuration;
 using System.Windows.Forms;
+using SYLAVIO.Apps.AppBase;
+using SYLAVIO.Apps.Snapshot;
+using SYLAVIO.Core.FunctionKeys;
+using SYLAVIO.Apps.ThermalCalculator;
+using SYLAVIO.Diagnosis;
+using SYLAVIO.Module.Controller;
+using SYLAVIO.Module.Electric;
 using SYLAVIO.Resources;
 
 namespace SYLAVIO
@@ -24,6 +31,21 @@ namespace SYLAVIO
         public static void Start()
         {
             StringsManager.SetCurrentLanguage(ConfigurationManager.AppSettings["Language"] ?? "en-US");
+            // The device modules, on their stand-ins (stubs/Devices).
+            GC.KeepAlive(Controller.Entity);
+            GC.KeepAlive(Electricity.Entity);
+
+            Applications.Register(new ThermalCalculatorApp());
+            Applications.Register(new SnapshotApp());
+
+            // Power-on self test, then the running diagnosis of the supply rails; faults go to the
+            // diagnosis logs.
+            SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
+            MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
+            SelfTestManager.StartRunningDiagnosis();
+
+            // The function keys, e.g. the snapshot key, on every screen.
+            FunctionKeysManager.Start();
         }
     }
 }
