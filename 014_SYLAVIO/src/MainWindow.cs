@@ -35,6 +35,7 @@ namespace SYLAVIO
                 tiles.Controls.Add(tile);
             }
             Activated += (s, e) => RefreshEnable();
+            RefreshEnable();
         }
 
         /// <summary>

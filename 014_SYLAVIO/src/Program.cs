@@ -8,6 +8,7 @@ using SYLAVIO.Apps.ThermalCalculator;
 using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
+using SYLAVIO.Apps.TPWRealization;
 using SYLAVIO.Resources;
 
 namespace SYLAVIO
@@ -37,6 +38,7 @@ namespace SYLAVIO
 
             Applications.Register(new ThermalCalculatorApp());
             Applications.Register(new SnapshotApp());
+            Applications.Register(new TPWRealizationApp());
 
             // Power-on self test, then the running diagnosis of the supply rails; faults go to the
             // diagnosis logs.
