@@ -8,6 +8,7 @@ using SYLAVIO.Apps.ThermalCalculator;
 using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
+using SYLAVIO.Apps.Dehumidification;
 using SYLAVIO.Apps.TPWRealization;
 using SYLAVIO.Resources;
 
@@ -39,6 +40,7 @@ namespace SYLAVIO
             Applications.Register(new ThermalCalculatorApp());
             Applications.Register(new SnapshotApp());
             Applications.Register(new TPWRealizationApp());
+            Applications.Register(new DehumidificationApp());
 
             // Power-on self test, then the running diagnosis of the supply rails; faults go to the
             // diagnosis logs.
