@@ -79,6 +79,8 @@ namespace SYLAVIO.Resources
 
         public static Image Start { get { return GetImage("Start"); } }
 
+        public static Image StepTest { get { return GetImage("StepTest"); } }
+
         public static Image Stop { get { return GetImage("Stop"); } }
 
         public static Image SurfaceThermometer { get { return GetImage("SurfaceThermometer"); } }

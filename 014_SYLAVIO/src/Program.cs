@@ -9,6 +9,7 @@ using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
 using SYLAVIO.Apps.Dehumidification;
+using SYLAVIO.Apps.StepTest;
 using SYLAVIO.Apps.TPWRealization;
 using SYLAVIO.Resources;
 
@@ -41,6 +42,7 @@ namespace SYLAVIO
             Applications.Register(new SnapshotApp());
             Applications.Register(new TPWRealizationApp());
             Applications.Register(new DehumidificationApp());
+            Applications.Register(new StepTestApp());
 
             // Power-on self test, then the running diagnosis of the supply rails; faults go to the
             // diagnosis logs.

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using SYLAVIO.Apps.AppBase;
+using SYLAVIO.Apps.StepTest;
+using SYLAVIO.Module.Controller;
+using Stubs.Devices;
+using Xunit;
+
+namespace SYLAVIO.Tests
+{
+    public class StepTestTests
+    {
+        [Fact]
+        public void BothWaysOverThreePointsStepsDownAndUpAndKeepsOneRecordForTheDataMembers()
+        {
+            DeviceSettings.Set("Simulation", "TimeScale", 0);
+            IApplication app = new StepTestApp();
+            int count = app.GetDatasCount();
+            StepTestRunner runner = new StepTestRunner(new double[] { 50, 30, 70 }, 0, 1, 0);
+            runner.Interval = 10;
+            List<AutoStepProgress> states = new List<AutoStepProgress>();
+            List<string> steps = new List<string>();
+            runner.Param.OnStepStateChanged += state =>
+            {
+                states.Add(state);
+                if (state == AutoStepProgress.Stepping)
+                    steps.Add(Controller.Entity.TargetValue + (runner.Param.IsUp ? "up" : "down"));
+            };
+            try
+            {
+                runner.Start();
+                for (int i = 0; i < 3000 && runner.Param.State != AutoStepProgress.Completed; i++)
+                {
+                    DeviceSimulator.Step(5);
+                    Thread.Sleep(15);
+                }
+
+                Assert.Equal(new[] { "70down", "50down", "30down", "30up", "50up", "70up" }, steps);
+                Assert.Equal(Enumerable.Repeat(new[] { AutoStepProgress.Stepping, AutoStepProgress.Stabilizing }, 6)
+                    .SelectMany(s => s).Concat(new[] { AutoStepProgress.Completed }), states);
+                Assert.False(Controller.Entity.IsControlling);
+                Assert.Equal(count + 1, app.GetDatasCount());
+                string record = app.GetDataConfigInfo(count);
+                Assert.Contains(runner.Info.Guid, record);
+                Assert.Equal(6, runner.Info.Datas.Count);
+
+                app.DeleteData(runner.Info.Guid);
+                Assert.Equal(count, app.GetDatasCount());
+                Assert.Equal(string.Empty, app.GetDataConfigInfo(count));
+            }
+            finally
+            {
+                DeviceSettings.ClearOverrides();
+            }
+        }
+    }
+}
