@@ -2,6 +2,8 @@ using System;
 using System.Configuration;
 using System.Windows.Forms;
 using SYLAVIO.Resources;
+using SYLAVIO.Apps.AppBase;
+using SYLAVIO.Apps.SwitchTest;
 
 namespace SYLAVIO
 {
@@ -24,6 +26,7 @@ namespace SYLAVIO
         public static void Start()
         {
             StringsManager.SetCurrentLanguage(ConfigurationManager.AppSettings["Language"] ?? "en-US");
+            Applications.Register(new SwitchTestApp());
         }
     }
 }

@@ -85,8 +85,8 @@ namespace SYLAVIO.Apps.SwitchTest {
 
             this.liSwitchType.Visible = this.isEnable;
             this.liChannelOpen.SelectedIndex = this.isEnable ? 0 : 1;
-            // Only the shown text comes from param; ChSwitchType keeps its default until the user
-            // picks a type.
+            // The shown type is the one returned unless the user picks another.
+            this.ChSwitchType = sParams.SwitchType;
             this.liSwitchType.TailText = SwitchParams.GetSwitchTypeName(sParams.SwitchType);
         }
 
