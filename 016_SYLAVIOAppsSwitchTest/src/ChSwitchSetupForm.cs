@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using SYLAVIO.Resources;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
