@@ -27,7 +27,7 @@ namespace SYLAVIO.Apps.SwitchTest
 
             liName.TailText = info.Name;
             liOperator.TailText = info.Operator;
-            liExecuteTime.TailText = info.StartTime.ToDateString();
+            liExecuteTime.TailText = DateTimeEx.ToDateString(info.StartTime);
             liNotes.TailText = info.Note;
 
             lblData.Text = GetChannelText("CH A", info.TestConfig.ChaSwitchEnable, info.TestConfig.ChaSwitchType, info.TestData.ChaActions)

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
 using SYLAVIO.Resources;
+using SYLAVIO.Core.Module;
 using SYLAVIO.Module.Electric;
 using SYLAVIO.Module.Electric.Parameters;
 using SYLAVIO.Apps.SwitchTest.Model;
@@ -24,7 +25,7 @@ namespace SYLAVIO.Apps.SwitchTest
         /// The rows shown under each channel are the last ones recorded; the saved result keeps
         /// them all.
         /// </summary>
-        private const int SHOWN_ACTIONS = 8;
+        private const int SHOWN_ACTIONS = 16;
 
         private SwitchInfo info;
         private bool isRecording = false;
@@ -148,7 +149,7 @@ namespace SYLAVIO.Apps.SwitchTest
                     UnitName = action.Unit == null ? string.Empty : action.Unit.Name
                 });
             }
-            UIHelper.UIThread(this, delegate()
+            UIHelper.UIThreadSafe(this, delegate()
             {
                 ShowActions();
             });
@@ -226,6 +227,7 @@ namespace SYLAVIO.Apps.SwitchTest
             // lblChA
             // 
             this.lblChA.Alignment = SYLAVIO.Windows.Forms.Alignment.TopLeft;
+            this.lblChA.Font = new System.Drawing.Font("Lucida Sans Unicode", 12F, System.Drawing.FontStyle.Regular);
             this.lblChA.Location = new System.Drawing.Point(5, 60);
             this.lblChA.Name = "lblChA";
             this.lblChA.Size = new System.Drawing.Size(265, 415);
@@ -234,6 +236,7 @@ namespace SYLAVIO.Apps.SwitchTest
             // lblChB
             // 
             this.lblChB.Alignment = SYLAVIO.Windows.Forms.Alignment.TopLeft;
+            this.lblChB.Font = new System.Drawing.Font("Lucida Sans Unicode", 12F, System.Drawing.FontStyle.Regular);
             this.lblChB.Location = new System.Drawing.Point(272, 60);
             this.lblChB.Name = "lblChB";
             this.lblChB.Size = new System.Drawing.Size(265, 415);

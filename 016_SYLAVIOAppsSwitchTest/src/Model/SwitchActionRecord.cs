@@ -1,4 +1,4 @@
-using SYLAVIO.Module.Electric;
+using SYLAVIO.Core.Module;
 using SYLAVIO.Resources;
 
 namespace SYLAVIO.Apps.SwitchTest.Model
