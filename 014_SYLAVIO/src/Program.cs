@@ -1,6 +1,9 @@
 using System;
 using System.Configuration;
 using System.Windows.Forms;
+using SYLAVIO.Diagnosis;
+using SYLAVIO.Module.Controller;
+using SYLAVIO.Module.Electric;
 using SYLAVIO.Resources;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.SwitchTest;
@@ -26,7 +29,17 @@ namespace SYLAVIO
         public static void Start()
         {
             StringsManager.SetCurrentLanguage(ConfigurationManager.AppSettings["Language"] ?? "en-US");
+            // The device modules, on their stand-ins (stubs/Devices).
+            GC.KeepAlive(Controller.Entity);
+            GC.KeepAlive(Electricity.Entity);
+
             Applications.Register(new SwitchTestApp());
+
+            // Power-on self test, then the running diagnosis of the supply rails; faults go to the
+            // diagnosis logs.
+            SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
+            MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
+            SelfTestManager.StartRunningDiagnosis();
         }
     }
 }
