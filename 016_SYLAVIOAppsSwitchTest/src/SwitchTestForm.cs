@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using SYLAVIO.Windows.Forms;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Resources;
+using SYLAVIO.Core;
 using SYLAVIO.Module.Electric;
 using SYLAVIO.Module.Electric.Enums;
 using SYLAVIO.Module.Electric.Parameters;
@@ -75,6 +76,16 @@ namespace SYLAVIO.Apps.SwitchTest
                 form.Title = item.HeadText;
                 if (form.ShowDialog() == DialogResult.OK)
                 {
+                    bool loaded = form.IsEnable
+                        ? Electricity.Entity.LoadChannels(isCHA ? ElectricalChannel.CHA_Switch : ElectricalChannel.CHB_Switch, new SwitchParams(group, Wires.Three, form.ChSwitchType))
+                        : Electricity.Entity.LoadChannels(isCHA ? ElectricalChannel.CHA_None : ElectricalChannel.CHB_None, null);
+                    // A module that does not answer keeps the channel as it was.
+                    if (!loaded)
+                    {
+                        Sound.Error();
+                        return;
+                    }
+
                     if (isCHA)
                     {
                         config.ChaSwitchEnable = form.IsEnable;
@@ -85,13 +96,6 @@ namespace SYLAVIO.Apps.SwitchTest
                         config.ChbSwitchEnable = form.IsEnable;
                         config.ChbSwitchType = form.ChSwitchType;
                     }
-
-                    if (form.IsEnable)
-                        Electricity.Entity.LoadChannels(isCHA ? ElectricalChannel.CHA_Switch : ElectricalChannel.CHB_Switch,
-                            new SwitchParams(group, Wires.Three, form.ChSwitchType));
-                    else
-                        Electricity.Entity.LoadChannels(isCHA ? ElectricalChannel.CHA_None : ElectricalChannel.CHB_None, null);
-
                     ShowChannel(item, form.IsEnable, form.ChSwitchType);
                 }
             }
