@@ -7,7 +7,6 @@ using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
 using SYLAVIO.Resources;
-using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.SwitchTest;
 
 namespace SYLAVIO
@@ -35,8 +34,6 @@ namespace SYLAVIO
             GC.KeepAlive(Controller.Entity);
             GC.KeepAlive(Electricity.Entity);
 
-            Applications.Register(new SwitchTestApp());
-
             // Power-on self test, then the running diagnosis of the supply rails; faults go to the
             // diagnosis logs.
             SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
@@ -44,6 +41,7 @@ namespace SYLAVIO
             SelfTestManager.StartRunningDiagnosis();
 
             Applications.Register(new PowerQualityApp());
+            Applications.Register(new SwitchTestApp());
         }
     }
 }

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using SelreFen.Application.Core;
 using Stubs.Devices;
-using SYLAVIO.Apps.PowerQuality;
 using SYLAVIO.Apps.SwitchTest;
 using SYLAVIO.Apps.SwitchTest.Model;
 using SYLAVIO.Core.Module;
@@ -18,6 +17,7 @@ using SYLAVIO.Module.Electric.Parameters;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
 using Xunit;
+using SaveForm = SYLAVIO.Apps.PowerQuality.SaveForm;
 
 namespace SYLAVIO.Tests
 {
