@@ -3,6 +3,9 @@ using System.Configuration;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.PowerQuality;
+using SYLAVIO.Apps.Snapshot;
+using SYLAVIO.Core.FunctionKeys;
+using SYLAVIO.Apps.ThermalCalculator;
 using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
@@ -34,14 +37,19 @@ namespace SYLAVIO
             GC.KeepAlive(Controller.Entity);
             GC.KeepAlive(Electricity.Entity);
 
+            Applications.Register(new ThermalCalculatorApp());
+            Applications.Register(new SnapshotApp());
+            Applications.Register(new PowerQualityApp());
+            Applications.Register(new SwitchTestApp());
+
             // Power-on self test, then the running diagnosis of the supply rails; faults go to the
             // diagnosis logs.
             SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
             MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
             SelfTestManager.StartRunningDiagnosis();
 
-            Applications.Register(new PowerQualityApp());
-            Applications.Register(new SwitchTestApp());
+            // The function keys, e.g. the snapshot key, on every screen.
+            FunctionKeysManager.Start();
         }
     }
 }
