@@ -157,6 +157,7 @@ namespace SYLAVIO.Apps.SwitchTest
             // lblData
             // 
             this.lblData.Alignment = SYLAVIO.Windows.Forms.Alignment.TopLeft;
+            this.lblData.Font = new System.Drawing.Font("Lucida Sans Unicode", 12F, System.Drawing.FontStyle.Regular);
             this.lblData.Location = new System.Drawing.Point(5, 5);
             this.lblData.Name = "lblData";
             this.lblData.Size = new System.Drawing.Size(510, 415);
