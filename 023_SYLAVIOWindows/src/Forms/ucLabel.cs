@@ -94,6 +94,15 @@ namespace SYLAVIO.Windows.Forms
                 Tapped(this, e);
         }
 
+        /// <summary>
+        /// A second tap soon after the first is one more tap, not a double click.
+        /// </summary>
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            base.OnDoubleClick(e);
+            OnClick(e);
+        }
+
         protected override void OnPaintBackground(PaintEventArgs e)
         {
             Color back = (transparent && Parent != null) ? Parent.BackColor : BackColor;

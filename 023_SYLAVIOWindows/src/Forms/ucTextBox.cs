@@ -67,6 +67,15 @@ namespace SYLAVIO.Windows.Forms
                 Tapped(this, e);
         }
 
+        /// <summary>
+        /// A second tap soon after the first is one more tap, not a double click.
+        /// </summary>
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            base.OnDoubleClick(e);
+            OnClick(e);
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             Rectangle rect = new Rectangle(4, 0, Width - 8, Height);
