@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
+using SYLAVIO.Apps.PowerQuality;
 using SYLAVIO.Apps.Snapshot;
 using SYLAVIO.Core.FunctionKeys;
 using SYLAVIO.Apps.ThermalCalculator;
@@ -12,6 +13,7 @@ using SYLAVIO.Apps.Dehumidification;
 using SYLAVIO.Apps.StepTest;
 using SYLAVIO.Apps.TPWRealization;
 using SYLAVIO.Resources;
+using SYLAVIO.Apps.SwitchTest;
 
 namespace SYLAVIO
 {
@@ -40,6 +42,8 @@ namespace SYLAVIO
 
             Applications.Register(new ThermalCalculatorApp());
             Applications.Register(new SnapshotApp());
+            Applications.Register(new PowerQualityApp());
+            Applications.Register(new SwitchTestApp());
             Applications.Register(new TPWRealizationApp());
             Applications.Register(new DehumidificationApp());
             Applications.Register(new StepTestApp());
