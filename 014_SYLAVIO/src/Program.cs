@@ -4,10 +4,17 @@ using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.PowerQuality;
 using SYLAVIO.Apps.TemperatureControlDataLogging;
+using SYLAVIO.Apps.Snapshot;
+using SYLAVIO.Core.FunctionKeys;
+using SYLAVIO.Apps.ThermalCalculator;
 using SYLAVIO.Diagnosis;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
+using SYLAVIO.Apps.Dehumidification;
+using SYLAVIO.Apps.StepTest;
+using SYLAVIO.Apps.TPWRealization;
 using SYLAVIO.Resources;
+using SYLAVIO.Apps.SwitchTest;
 
 namespace SYLAVIO
 {
@@ -34,14 +41,23 @@ namespace SYLAVIO
             GC.KeepAlive(Controller.Entity);
             GC.KeepAlive(Electricity.Entity);
 
+            Applications.Register(new ThermalCalculatorApp());
+            Applications.Register(new SnapshotApp());
+            Applications.Register(new PowerQualityApp());
+            Applications.Register(new TemControlDataLoggingApp());
+            Applications.Register(new SwitchTestApp());
+            Applications.Register(new TPWRealizationApp());
+            Applications.Register(new DehumidificationApp());
+            Applications.Register(new StepTestApp());
+
             // Power-on self test, then the running diagnosis of the supply rails; faults go to the
             // diagnosis logs.
             SelfTestManager.InitialRunningDiagnosis(int.Parse(ConfigurationManager.AppSettings["ControllerType"] ?? "1"));
             MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
             SelfTestManager.StartRunningDiagnosis();
 
-            Applications.Register(new PowerQualityApp());
-            Applications.Register(new TemControlDataLoggingApp());
+            // The function keys, e.g. the snapshot key, on every screen.
+            FunctionKeysManager.Start();
         }
     }
 }

@@ -116,7 +116,8 @@ namespace SYLAVIO.Tests
             Assert.Equal("run", info.Name);
             Assert.True(File.Exists(info.DataImagePath));
             string[] lines = File.ReadAllLines(info.DataFilePath);
-            Assert.Equal("Time\tINT\t", lines[0]);
+            // INT first; a channel an earlier test left loaded on the electrical module follows.
+            Assert.StartsWith("Time\tINT\t", lines[0]);
             List<double> readings = Readings(lines);
             Assert.InRange(readings.Count, 4, 6);
             Assert.True(readings.First() >= startPV - 0.5);

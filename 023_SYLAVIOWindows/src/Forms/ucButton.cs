@@ -51,6 +51,11 @@ namespace SYLAVIO.Windows.Forms
             set { transParent = value; Invalidate(); }
         }
 
+        protected override Size DefaultSize
+        {
+            get { return new Size(75, 23); }
+        }
+
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);
@@ -76,6 +81,15 @@ namespace SYLAVIO.Windows.Forms
             base.OnClick(e);
             if (Tapped != null)
                 Tapped(this, e);
+        }
+
+        /// <summary>
+        /// A second tap soon after the first is one more tap, not a double click.
+        /// </summary>
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            base.OnDoubleClick(e);
+            OnClick(e);
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)

@@ -76,6 +76,11 @@ namespace SYLAVIO.Windows.Forms
             set { border = value; Invalidate(); }
         }
 
+        protected override Size DefaultSize
+        {
+            get { return new Size(100, 23); }
+        }
+
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);
@@ -87,6 +92,15 @@ namespace SYLAVIO.Windows.Forms
             base.OnClick(e);
             if (Tapped != null)
                 Tapped(this, e);
+        }
+
+        /// <summary>
+        /// A second tap soon after the first is one more tap, not a double click.
+        /// </summary>
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            base.OnDoubleClick(e);
+            OnClick(e);
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)
