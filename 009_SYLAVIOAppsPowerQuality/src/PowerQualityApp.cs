@@ -41,10 +41,12 @@ namespace SYLAVIO.Apps.PowerQuality
 
         public override void FactoryRestore(Roles role)
         {
-            // FactoryReset deletes the photo folder and drops the table; the table is made again by
-            // the next InitializeDatabase.
+            // FactoryReset deletes the photo folder and drops the table; the table is made again at
+            // once, so the remote calls find it (empty) before the app is opened again.
             PowerQualityDataManager.InitializeDatabase();
             PowerQualityDataManager.FactoryReset(role);
+            PowerQualityDataManager.ConnectionClose();
+            PowerQualityDataManager.InitializeDatabase();
             PowerQualityDataManager.ConnectionClose();
         }
 

@@ -52,8 +52,11 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                 DeleteFiles(info);
             }
 
-            // The table is dropped; the next InitializeDatabase makes it again.
+            // The table is dropped and made again at once, so the remote calls find it (empty)
+            // before the app is opened again.
             TemControlDataManager.FactoryReset(role);
+            TemControlDataManager.ConnectionClose();
+            TemControlDataManager.InitializeDatabase();
             TemControlDataManager.ConnectionClose();
         }
 

@@ -281,7 +281,8 @@ namespace SYLAVIO.Tests
         [Fact]
         public void FactoryRestoreEmptiesTheResultsForAnAdministratorOnly()
         {
-            PowerQualityDataManager.AddPowerInfo(NewInfo("a", 1));
+            PowerInfo info = NewInfo("a", 1);
+            PowerQualityDataManager.AddPowerInfo(info);
             PowerQualityDataManager.ConnectionClose();
             PowerQualityApp app = new PowerQualityApp();
 
@@ -290,8 +291,9 @@ namespace SYLAVIO.Tests
             PowerQualityDataManager.ConnectionClose();
 
             app.FactoryRestore(Roles.Administrator);
-            Assert.False(Directory.Exists(PowerQualityDataManager.PROFILES_PHOTO_PATH));
-            Assert.Equal(0, PowerQualityDataManager.GetCount());
+            Assert.False(File.Exists(info.ScreenImagePath));
+            // The remote count finds the emptied table before the app is opened again.
+            Assert.Equal(0, app.GetDatasCount());
         }
 
         [Fact]

@@ -233,6 +233,8 @@ namespace SYLAVIO.Tests
 
             new TemControlDataLoggingApp().FactoryRestore(Roles.SYLAVIO_USER);
 
+            // The remote count finds the emptied table before the app is opened again.
+            Assert.Equal(0, new TemControlDataLoggingApp().GetDatasCount());
             using (SYLAVIO.Apps.TemperatureControlDataLogging.ResultsForm form = new SYLAVIO.Apps.TemperatureControlDataLogging.ResultsForm())
                 Assert.Equal(0, Field<ucListBox>(form, "_listBox").TotalItemCount);
             Assert.False(File.Exists(info.DataFilePath));
