@@ -219,13 +219,21 @@ namespace SYLAVIO.Tests
             PowerQualityDataManager.AddPowerInfo(NewInfo("empty", 0));
             List<PowerInfo> heads = PowerQualityDataManager.LoadHeadPage(0, 2);
 
-            using (ResultDetailForm form = new ResultDetailForm(PowerQualityDataManager.LoadInfo(heads[1].Guid)))
+            // A tap on the older row of the results list opens it.
+            string[] shown = null;
+            using (ResultsForm results = new ResultsForm(true))
             {
-                Assert.Equal("full", Field<ucListItem>(form, "liName").TailText);
-                Assert.Equal("Max:230.4", Field<ucLabel>(form, "lblVoltMax").Text);
-                Assert.Equal("Min:229.8", Field<ucLabel>(form, "lblVoltMin").Text);
-                Assert.Equal("Avg:50.01", Field<ucLabel>(form, "lblFreAvg").Text);
+                ucListBox list = Field<ucListBox>(results, "_listBox");
+                list.Update();
+                WhenShown<ResultDetailForm>(form =>
+                {
+                    shown = new[] { Field<ucListItem>(form, "liName").TailText, Field<ucLabel>(form, "lblVoltMax").Text,
+                        Field<ucLabel>(form, "lblVoltMin").Text, Field<ucLabel>(form, "lblFreAvg").Text };
+                    form.DialogResult = DialogResult.Cancel;
+                });
+                Call(results, "OnItemClicked", Rows(list)[1]);
             }
+            Assert.Equal(new[] { "full", "Max:230.4", "Min:229.8", "Avg:50.01" }, shown);
             PowerInfo empty = PowerQualityDataManager.LoadInfo(heads[0].Guid);
             Assert.Null(empty.VoltData);
             using (ResultDetailForm form = new ResultDetailForm(empty))

@@ -74,6 +74,7 @@ namespace SYLAVIO.Tests
                     Press(box, "C", "6", "0", "OK");
                 });
                 Call(form, "liEndTem_Click", form, EventArgs.Empty);
+                Assert.Equal(60, JsonConvert.DeserializeObject<TemControlDataLoggingProfile>(File.ReadAllText(TemControlDataLoggingProfile.FILEPATH)).EndTem);
                 Field<ucListOptionsItem>(form, "liFluctuation").SelectedIndex = 1;
                 Assert.False(Field<ucListItem>(form, "liFluctuationTime").Visible);
             }
