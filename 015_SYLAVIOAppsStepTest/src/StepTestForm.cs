@@ -83,7 +83,7 @@ namespace SYLAVIO.Apps.StepTest
                 {
                     try
                     {
-                        points = Array.ConvertAll(keyPad.PadText.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries),
+                        points = Array.ConvertAll(keyPad.PadText.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries),
                             p => double.Parse(p, CultureInfo.InvariantCulture));
                     }
                     catch (FormatException)

@@ -1,9 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.StepTest;
 using SYLAVIO.Module.Controller;
+using SYLAVIO.UI.Components;
+using SYLAVIO.Windows.Forms;
 using Stubs.Devices;
 using Xunit;
 
@@ -52,6 +57,25 @@ namespace SYLAVIO.Tests
             finally
             {
                 DeviceSettings.ClearOverrides();
+            }
+        }
+
+        [Fact]
+        public void StepPointsAreKeyedOnTheKeypadWhichHasNoCommaKey()
+        {
+            using (StepTestForm form = new StepTestForm())
+            {
+                form.Show();
+                ucListItem points = PowerQualityTests.Field<ucListItem>(form, "liPoints");
+                PowerQualityTests.WhenShown<KeypadBox>(pad =>
+                {
+                    pad.PadText = "";
+                    PowerQualityTests.Press(pad, "2", "0", "Space", "4", "0", "Space", "6", "0");
+                    pad.DialogResult = DialogResult.OK;
+                });
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(points, new object[] { EventArgs.Empty });
+
+                Assert.Equal("20,40,60", points.TailText);
             }
         }
     }
