@@ -320,6 +320,9 @@ namespace SYLAVIO.Tests
             // 54.5 mV is inside type K's range, but not once 25 °C at the junction is added.
             Assert.Throws<ArgumentOutOfRangeException>(() => TC.K.ConvertToTemperature(54.5, 25));
             Assert.Throws<ArgumentOutOfRangeException>(() => TC.T.ConvertToElectrical(401));
+            // Type B converts from 250 °C; its reference junction still sits near 0 °C.
+            Assert.Equal(3.154, TC.B.ConvertToElectrical(800, 0), 3);
+            Assert.Equal(800, TC.B.ConvertToTemperature(TC.B.ConvertToElectrical(800, 25), 25), 6);
         }
 
         // IEC 60751 Pt100 table: 18.52 Ω at -200 °C, 60.26 Ω at -100 °C, 390.48 Ω at 850 °C.

@@ -151,7 +151,16 @@ namespace SelreFen.Formulae.Temperature.TCS
         public override double ConvertToElectrical(double tC)
         {
             CheckTemperature(tC);
-            tC = Math.Max(TMin, Math.Min(TMax, tC));
+            return Emf(Math.Max(TMin, Math.Min(TMax, tC)));
+        }
+
+        /// <summary>
+        /// The reference function at tC, kept within the range it is published for: the
+        /// reference junction may lie below TMin (type B).
+        /// </summary>
+        private double Emf(double tC)
+        {
+            tC = Math.Max(emf[0].Lower, Math.Min(emf[emf.Length - 1].Upper, tC));
             PowerSeries series = Array.Find(emf, s => s.Contains(tC));
             double e = series.Evaluate(tC);
             if (exponential != null && tC > 0)
@@ -164,7 +173,7 @@ namespace SelreFen.Formulae.Temperature.TCS
         /// </summary>
         public override double ConvertToElectrical(double tC, double cjcC)
         {
-            return ConvertToElectrical(tC) - ConvertToElectrical(cjcC);
+            return ConvertToElectrical(tC) - Emf(cjcC);
         }
 
         /// <summary>
@@ -183,7 +192,7 @@ namespace SelreFen.Formulae.Temperature.TCS
         /// </summary>
         public double ConvertToTemperature(double e, double cjcC)
         {
-            return ConvertToTemperature(e + ConvertToElectrical(cjcC));
+            return ConvertToTemperature(e + Emf(cjcC));
         }
         #endregion
     }
