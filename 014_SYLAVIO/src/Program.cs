@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.PowerQuality;
+using SYLAVIO.Apps.TemperatureControlDataLogging;
 using SYLAVIO.Apps.Snapshot;
 using SYLAVIO.Core.FunctionKeys;
 using SYLAVIO.Apps.ThermalCalculator;
@@ -43,6 +44,7 @@ namespace SYLAVIO
             Applications.Register(new ThermalCalculatorApp());
             Applications.Register(new SnapshotApp());
             Applications.Register(new PowerQualityApp());
+            Applications.Register(new TemControlDataLoggingApp());
             Applications.Register(new SwitchTestApp());
             Applications.Register(new TPWRealizationApp());
             Applications.Register(new DehumidificationApp());
