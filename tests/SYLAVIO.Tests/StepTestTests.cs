@@ -66,11 +66,11 @@ namespace SYLAVIO.Tests
             using (StepTestForm form = new StepTestForm())
             {
                 form.Show();
-                ucListItem points = PowerQualityTests.Field<ucListItem>(form, "liPoints");
-                PowerQualityTests.WhenShown<KeypadBox>(pad =>
+                ucListItem points = FormDriver.Field<ucListItem>(form, "liPoints");
+                FormDriver.WhenShown<KeypadBox>(pad =>
                 {
                     pad.PadText = "";
-                    PowerQualityTests.Press(pad, "2", "0", "Space", "4", "0", "Space", "6", "0");
+                    FormDriver.Press(pad, "2", "0", "Space", "4", "0", "Space", "6", "0");
                     pad.DialogResult = DialogResult.OK;
                 });
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(points, new object[] { EventArgs.Empty });
