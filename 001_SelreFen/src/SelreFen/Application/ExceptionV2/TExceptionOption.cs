@@ -7,14 +7,10 @@ namespace SelreFen.Application.ExceptionV2
     public class TExceptionOption
     {
         private byte _loglevel;
-        private bool _isListed;
-        private bool _isPrompted;
 
         public TExceptionOption(byte loglevel, bool isListed, bool isPrompted)
         {
             _loglevel = loglevel;
-            _isListed = isListed;
-            _isPrompted = isPrompted;
         }
 
         /// <summary>

@@ -10,19 +10,13 @@ namespace SelreFen.Formulae.Temperature
     /// </summary>
     public abstract class TemperatureSensor
     {
-        protected TemperatureSensor(string id, string sn, string name, string displayName)
+        protected TemperatureSensor(string name)
         {
-            this.Id = id;
-            this.SN = sn;
             this.Name = name;
-            this.DisplayName = displayName;
         }
 
         #region Properties
-        public string Id { get; private set; }
-        public string SN { get; private set; }
         public string Name { get; private set; }
-        public string DisplayName { get; private set; }
         public abstract int ElectricalUnitId { get; }
         /// <summary>°C</summary>
         public double TMin { get; protected set; }

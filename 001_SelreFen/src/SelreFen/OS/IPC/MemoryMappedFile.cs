@@ -16,14 +16,8 @@ namespace SelreFen.OS.IPC
 
         public MemoryMappedFile(string name, int size)
         {
-            Name = name;
-            Size = size;
             map = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateFromFile(Path.Combine(SharedMemoryFolder, name), FileMode.OpenOrCreate, null, size);
         }
-
-        public string Name { get; private set; }
-
-        public int Size { get; private set; }
 
         /// <summary>
         /// A view of length bytes from offset, for reading and writing.

@@ -20,7 +20,7 @@ namespace SelreFen.Formulae.Temperature.NTCS
         /// </summary>
         public NTC(string id, string sn, string name, string displayName, int unitId,
                    double tMin, double tMax, double Rn, double Tn, double B)
-            : base(id, sn, name, displayName)
+            : base(name)
         {
             this.rn = Rn;
             this.tnK = ToCelsius(Tn, unitId) + ZeroCelsius;

@@ -19,7 +19,7 @@ namespace SelreFen.Formulae.Temperature.NTCS
         /// </summary>
         public NTC_Steinhart_Hart2(string id, string sn, string name, string displayName, int unitId,
                                    double tMin, double tMax, double a, double b, double c)
-            : base(id, sn, name, displayName)
+            : base(name)
         {
             this.a = a;
             this.b = b;

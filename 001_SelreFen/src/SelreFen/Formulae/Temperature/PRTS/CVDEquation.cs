@@ -15,7 +15,7 @@ namespace SelreFen.Formulae.Temperature.PRTS
         public CVDEquation(string id, string sn, string name, string displayName, int unitId,
                            double R0, double A, double B, double C,
                            double eMin, double eMax, double tMin, double tMax)
-            : base(id, sn, name, displayName)
+            : base(name)
         {
             this.R0 = R0;
             this.A = A;
@@ -30,8 +30,8 @@ namespace SelreFen.Formulae.Temperature.PRTS
         /// <summary>
         /// A curve over tMin..tMax °C; the electrical limits follow from the equation.
         /// </summary>
-        protected CVDEquation(string id, string sn, string name, double R0, double A, double B, double C, double tMin, double tMax)
-            : base(id, sn, name, name)
+        protected CVDEquation(string name, double R0, double A, double B, double C, double tMin, double tMax)
+            : base(name)
         {
             this.R0 = R0;
             this.A = A;

@@ -24,7 +24,7 @@ namespace SelreFen.Formulae.Temperature.RTDS
         #endregion
 
         private RTD(string name, double r0, double a, double b, double c, double tMin, double tMax)
-            : base(name, string.Empty, name, r0, a, b, c, tMin, tMax)
+            : base(name, r0, a, b, c, tMin, tMax)
         {
         }
 
@@ -32,7 +32,7 @@ namespace SelreFen.Formulae.Temperature.RTDS
         /// A user sensor (isUser) on the curve of baseRTD with its own R0.
         /// </summary>
         public RTD(RTD baseRTD, double r0, string name, string id, string sn, bool isUser)
-            : base(id, sn, name, r0, baseRTD.A, baseRTD.B, baseRTD.C, baseRTD.TMin, baseRTD.TMax)
+            : base(name, r0, baseRTD.A, baseRTD.B, baseRTD.C, baseRTD.TMin, baseRTD.TMax)
         {
         }
 

@@ -35,16 +35,5 @@ namespace SelreFen.Formulae.Temperature.SERIES
                 sum = sum * x + coefficients[i];
             return sum;
         }
-
-        /// <summary>
-        /// The slope of the series at x.
-        /// </summary>
-        public double Derivative(double x)
-        {
-            double sum = 0;
-            for (int i = coefficients.Length - 1; i >= 1; i--)
-                sum = sum * x + i * coefficients[i];
-            return sum;
-        }
     }
 }

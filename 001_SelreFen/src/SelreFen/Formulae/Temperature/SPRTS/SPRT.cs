@@ -48,7 +48,7 @@ namespace SelreFen.Formulae.Temperature.SPRTS
                     double tMin, double tMax, double Rtp, double W660_323,
                     double a, double b, double c, double d, double a4, double b4,
                     SPRT_LR_Type lrType, SRPT_HR_Type hrType)
-            : base(id, sn, name, displayName)
+            : base(name)
         {
             this.rtp = Rtp;
             this.w660 = W660_323;

@@ -110,7 +110,7 @@ namespace SelreFen.Formulae.Temperature.TCS
         /// published inverse starts at 250 °C.
         /// </summary>
         private TC(string name, double tMin, double tMax, PowerSeries[] emf, PowerSeries[] inverse, double[] exponential)
-            : base(name, string.Empty, name, name)
+            : base(name)
         {
             this.emf = emf;
             this.inverse = inverse;
