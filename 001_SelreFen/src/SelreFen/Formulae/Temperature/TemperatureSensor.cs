@@ -10,6 +10,9 @@ namespace SelreFen.Formulae.Temperature
     /// </summary>
     public abstract class TemperatureSensor
     {
+        /// <summary>0 °C in kelvin.</summary>
+        protected const double ZeroCelsius = 273.15;
+
         protected TemperatureSensor(string name)
         {
             this.Name = name;
@@ -45,6 +48,18 @@ namespace SelreFen.Formulae.Temperature
         /// The temperature in °C at the electrical value e.
         /// </summary>
         public abstract double ConvertToTemperature(double e);
+
+        /// <summary>
+        /// Sets TMin..TMax (°C), and EMin..EMax to the lower and the higher of the electrical
+        /// values at its ends, whether the value rises or falls with temperature.
+        /// </summary>
+        protected void SetLimits(double tMin, double tMax)
+        {
+            this.TMin = tMin;
+            this.TMax = tMax;
+            this.EMin = Math.Min(ConvertToElectrical(TMin), ConvertToElectrical(TMax));
+            this.EMax = Math.Max(ConvertToElectrical(TMin), ConvertToElectrical(TMax));
+        }
 
         protected void CheckTemperature(double tC)
         {

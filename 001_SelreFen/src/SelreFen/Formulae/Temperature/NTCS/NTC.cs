@@ -10,7 +10,6 @@ namespace SelreFen.Formulae.Temperature.NTCS
     /// </summary>
     public class NTC : TemperatureSensor
     {
-        private const double ZeroCelsius = 273.15;
         private readonly double rn;
         private readonly double tnK;
         private readonly double b;
@@ -25,10 +24,7 @@ namespace SelreFen.Formulae.Temperature.NTCS
             this.rn = Rn;
             this.tnK = ToCelsius(Tn, unitId) + ZeroCelsius;
             this.b = B;
-            this.TMin = ToCelsius(tMin, unitId);
-            this.TMax = ToCelsius(tMax, unitId);
-            this.EMin = ConvertToElectrical(TMax);
-            this.EMax = ConvertToElectrical(TMin);
+            SetLimits(ToCelsius(tMin, unitId), ToCelsius(tMax, unitId));
         }
 
         public override int ElectricalUnitId

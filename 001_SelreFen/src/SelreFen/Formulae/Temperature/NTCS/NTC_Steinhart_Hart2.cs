@@ -9,7 +9,6 @@ namespace SelreFen.Formulae.Temperature.NTCS
     /// </summary>
     public class NTC_Steinhart_Hart2 : TemperatureSensor
     {
-        private const double ZeroCelsius = 273.15;
         private readonly double a;
         private readonly double b;
         private readonly double c;
@@ -24,10 +23,7 @@ namespace SelreFen.Formulae.Temperature.NTCS
             this.a = a;
             this.b = b;
             this.c = c;
-            this.TMin = ToCelsius(tMin, unitId);
-            this.TMax = ToCelsius(tMax, unitId);
-            this.EMin = ConvertToElectrical(TMax);
-            this.EMax = ConvertToElectrical(TMin);
+            SetLimits(ToCelsius(tMin, unitId), ToCelsius(tMax, unitId));
         }
 
         public override int ElectricalUnitId

@@ -37,10 +37,7 @@ namespace SelreFen.Formulae.Temperature.PRTS
             this.A = A;
             this.B = B;
             this.C = C;
-            this.TMin = tMin;
-            this.TMax = tMax;
-            this.EMin = Resistance(tMin);
-            this.EMax = Resistance(tMax);
+            SetLimits(tMin, tMax);
         }
 
         #region Properties
@@ -56,18 +53,13 @@ namespace SelreFen.Formulae.Temperature.PRTS
         #endregion
 
         #region Methods
-        private double Resistance(double tC)
+        public override double ConvertToElectrical(double tC)
         {
+            CheckTemperature(tC);
             double r = 1 + A * tC + B * tC * tC;
             if (tC < 0)
                 r += C * (tC - 100) * tC * tC * tC;
             return R0 * r;
-        }
-
-        public override double ConvertToElectrical(double tC)
-        {
-            CheckTemperature(tC);
-            return Resistance(tC);
         }
 
         /// <summary>

@@ -60,10 +60,7 @@ namespace SelreFen.Formulae.Temperature.SPRTS
             this.b4 = b4;
             this.lrType = lrType;
             this.hrType = hrType;
-            this.TMin = ToCelsius(tMin, unitId);
-            this.TMax = ToCelsius(tMax, unitId);
-            this.EMin = ConvertToElectrical(TMin);
-            this.EMax = ConvertToElectrical(TMax);
+            SetLimits(ToCelsius(tMin, unitId), ToCelsius(tMax, unitId));
         }
 
         public override int ElectricalUnitId
@@ -77,7 +74,7 @@ namespace SelreFen.Formulae.Temperature.SPRTS
         /// </summary>
         private static double ReferenceW(double tC)
         {
-            double t90 = tC + 273.15;
+            double t90 = tC + ZeroCelsius;
             if (t90 < Ttpw)
                 return Math.Exp(A.Evaluate((Math.Log(t90 / Ttpw) + 1.5) / 1.5));
             return Ci.Evaluate((t90 - 754.15) / 481);
@@ -89,7 +86,7 @@ namespace SelreFen.Formulae.Temperature.SPRTS
         private static double ReferenceTemperature(double wr)
         {
             if (wr < 1)
-                return Bi.Evaluate((Math.Pow(wr, 1.0 / 6) - 0.65) / 0.35) * Ttpw - 273.15;
+                return Bi.Evaluate((Math.Pow(wr, 1.0 / 6) - 0.65) / 0.35) * Ttpw - ZeroCelsius;
             return Di.Evaluate((wr - 2.64) / 1.64);
         }
 

@@ -115,10 +115,7 @@ namespace SelreFen.Formulae.Temperature.TCS
             this.emf = emf;
             this.inverse = inverse;
             this.exponential = exponential;
-            this.TMin = tMin;
-            this.TMax = tMax;
-            this.EMin = ConvertToElectrical(TMin);
-            this.EMax = ConvertToElectrical(TMax);
+            SetLimits(tMin, tMax);
         }
 
         #region Properties
