@@ -84,6 +84,21 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
+        public void OptionsRowTakesASecondTapAsOneMoreTap()
+        {
+            using (ucListOptionsItem item = new ucListOptionsItem())
+            {
+                int taps = 0;
+                item.OptionsTexts = new[] { "ON", "OFF" };
+                item.Tapped += (s, e) => taps++;
+                FormDriver.Call(item, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 500, 20, 0));
+                FormDriver.Call(item, "OnDoubleClick", System.EventArgs.Empty);
+                Assert.Equal(1, taps);
+                Assert.Equal(1, item.SelectedIndex);
+            }
+        }
+
+        [Fact]
         public void MessageBoxLeftUnansweredDoesNotAnswerOk()
         {
             Assert.Equal(DialogResult.Cancel, IMessageBox.Show("Stop the test?", "Power Quality",

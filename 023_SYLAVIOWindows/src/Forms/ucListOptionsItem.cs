@@ -100,15 +100,6 @@ namespace SYLAVIO.Windows.Forms
             base.OnClick(e);
         }
 
-        /// <summary>
-        /// A second tap soon after the first is one more tap, not a double click.
-        /// </summary>
-        protected override void OnDoubleClick(EventArgs e)
-        {
-            base.OnDoubleClick(e);
-            OnClick(e);
-        }
-
         protected override void PaintTail(Graphics g, Rectangle rect)
         {
             int x = TailRight - optionsTexts.Length * OptionWidth;
