@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 using SYLAVIO.Resources;
@@ -9,21 +8,15 @@ namespace SYLAVIO.Windows.Forms
     /// A button with a text and/or an image that raises Tapped when it is tapped; it shows the
     /// active colour while pressed.
     /// </summary>
-    public class ucButton : Control
+    public class ucButton : ucTapControl
     {
         private Image image;
         private bool border = true;
         private bool transParent;
         private bool pressed;
 
-        /// <summary>
-        /// Raised on a tap, with the button as sender.
-        /// </summary>
-        public event EventHandler Tapped;
-
         public ucButton()
         {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
             ForeColor = ThemesManager.Theme.TextClr;
         }
 
@@ -56,12 +49,6 @@ namespace SYLAVIO.Windows.Forms
             get { return new Size(75, 23); }
         }
 
-        protected override void OnTextChanged(EventArgs e)
-        {
-            base.OnTextChanged(e);
-            Invalidate();
-        }
-
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
@@ -74,22 +61,6 @@ namespace SYLAVIO.Windows.Forms
             pressed = false;
             Invalidate();
             base.OnMouseUp(e);
-        }
-
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            if (Tapped != null)
-                Tapped(this, e);
-        }
-
-        /// <summary>
-        /// A second tap soon after the first is one more tap, not a double click.
-        /// </summary>
-        protected override void OnDoubleClick(EventArgs e)
-        {
-            base.OnDoubleClick(e);
-            OnClick(e);
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)

@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 using SYLAVIO.Resources;
@@ -8,7 +7,7 @@ namespace SYLAVIO.Windows.Forms
     /// <summary>
     /// A text label that raises Tapped when it is tapped. "\n" in Text starts a new line.
     /// </summary>
-    public class ucLabel : Control
+    public class ucLabel : ucTapControl
     {
         private string localizableTextKeyword = string.Empty;
         private Alignment alignment = Alignment.MiddleCenter;
@@ -16,14 +15,8 @@ namespace SYLAVIO.Windows.Forms
         private bool transparent = true;
         private bool border;
 
-        /// <summary>
-        /// Raised on a tap, with the label as sender.
-        /// </summary>
-        public event EventHandler Tapped;
-
         public ucLabel()
         {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
             ForeColor = ThemesManager.Theme.TextClr;
         }
 
@@ -79,28 +72,6 @@ namespace SYLAVIO.Windows.Forms
         protected override Size DefaultSize
         {
             get { return new Size(100, 23); }
-        }
-
-        protected override void OnTextChanged(EventArgs e)
-        {
-            base.OnTextChanged(e);
-            Invalidate();
-        }
-
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            if (Tapped != null)
-                Tapped(this, e);
-        }
-
-        /// <summary>
-        /// A second tap soon after the first is one more tap, not a double click.
-        /// </summary>
-        protected override void OnDoubleClick(EventArgs e)
-        {
-            base.OnDoubleClick(e);
-            OnClick(e);
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)

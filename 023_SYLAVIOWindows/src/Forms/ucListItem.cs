@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 using SYLAVIO.Resources;
@@ -9,7 +8,7 @@ namespace SYLAVIO.Windows.Forms
     /// One row of a list: head image and head text at the left, the tail text (and its unit) at
     /// the right, then the tail image (the detail arrow) in Navigation style. A tap raises Tapped.
     /// </summary>
-    public class ucListItem : Control
+    public class ucListItem : ucTapControl
     {
         private string headText = string.Empty;
         private string localizableHeadTextKeyword = string.Empty;
@@ -21,14 +20,8 @@ namespace SYLAVIO.Windows.Forms
         private ListItemStyle itemStyle = ListItemStyle.Navigation;
         private bool border;
 
-        /// <summary>
-        /// Raised on a tap, with the row as sender.
-        /// </summary>
-        public event EventHandler Tapped;
-
         public ucListItem()
         {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
             Size = new Size(530, 55);
             Font = new Font("Arial", 14F, FontStyle.Regular);
             ForeColor = ThemesManager.Theme.TextClr;
@@ -126,22 +119,6 @@ namespace SYLAVIO.Windows.Forms
                     return Width - tailImage.Width - 8;
                 return Width - 8;
             }
-        }
-
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            if (Tapped != null)
-                Tapped(this, e);
-        }
-
-        /// <summary>
-        /// A second tap soon after the first is one more tap, not a double click.
-        /// </summary>
-        protected override void OnDoubleClick(EventArgs e)
-        {
-            base.OnDoubleClick(e);
-            OnClick(e);
         }
 
         protected override void OnPaint(PaintEventArgs e)

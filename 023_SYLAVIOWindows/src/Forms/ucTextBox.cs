@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 using SYLAVIO.Resources;
@@ -10,19 +9,13 @@ namespace SYLAVIO.Windows.Forms
     /// entry form then and writes Text back. A caret after the text shows where input goes when
     /// IsShowCaret.
     /// </summary>
-    public class ucTextBox : Control
+    public class ucTextBox : ucTapControl
     {
         private int maxLength = 32767;
         private bool isShowCaret = true;
 
-        /// <summary>
-        /// Raised on a tap, with the box as sender.
-        /// </summary>
-        public event EventHandler Tapped;
-
         public ucTextBox()
         {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
             ForeColor = ThemesManager.Theme.TextClr;
             BackColor = ThemesManager.Theme.FormBackColor;
             InputIndex = -1;
@@ -52,28 +45,6 @@ namespace SYLAVIO.Windows.Forms
         {
             get { return base.Text; }
             set { base.Text = value != null && value.Length > maxLength ? value.Substring(0, maxLength) : value; }
-        }
-
-        protected override void OnTextChanged(EventArgs e)
-        {
-            base.OnTextChanged(e);
-            Invalidate();
-        }
-
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            if (Tapped != null)
-                Tapped(this, e);
-        }
-
-        /// <summary>
-        /// A second tap soon after the first is one more tap, not a double click.
-        /// </summary>
-        protected override void OnDoubleClick(EventArgs e)
-        {
-            base.OnDoubleClick(e);
-            OnClick(e);
         }
 
         protected override void OnPaint(PaintEventArgs e)

@@ -9,7 +9,7 @@ namespace SYLAVIO.Windows.Forms
     /// An 80x80 icon button of the tool bar. A tap raises Tapped and then, unless DialogResult is
     /// None, gives DialogResult to the form, which closes a modal form.
     /// </summary>
-    public class ucToolButton : Control
+    public class ucToolButton : ucTapControl
     {
         private Image image;
         private bool isUpBorder;
@@ -17,14 +17,8 @@ namespace SYLAVIO.Windows.Forms
         private bool transParent = true;
         private bool pressed;
 
-        /// <summary>
-        /// Raised on a tap, with the button as sender.
-        /// </summary>
-        public event EventHandler Tapped;
-
         public ucToolButton()
         {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
             Size = new Size(80, 80);
             DialogResult = DialogResult.None;
         }
@@ -84,20 +78,9 @@ namespace SYLAVIO.Windows.Forms
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
-            if (Tapped != null)
-                Tapped(this, e);
             Form form = FindForm();
             if (DialogResult != DialogResult.None && form != null)
                 form.DialogResult = DialogResult;
-        }
-
-        /// <summary>
-        /// A second tap soon after the first is one more tap, not a double click.
-        /// </summary>
-        protected override void OnDoubleClick(EventArgs e)
-        {
-            base.OnDoubleClick(e);
-            OnClick(e);
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)
