@@ -52,15 +52,6 @@ namespace SYLAVIO.UI.Components
             ResumeLayout(false);
         }
 
-        /// <summary>
-        /// The text shown.
-        /// </summary>
-        public string Message
-        {
-            get { return lblText.Text; }
-            set { lblText.Text = value; }
-        }
-
         private void Button_Tapped(object sender, EventArgs e)
         {
             DialogResult = (DialogResult)((Control)sender).Tag;

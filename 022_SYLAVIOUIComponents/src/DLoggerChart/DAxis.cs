@@ -1,15 +1,15 @@
 namespace SYLAVIO.UI.Components.DLoggerChart
 {
     /// <summary>
-    /// An axis of a ucLogChart: its title, its length in pixels, the number of grid divisions, the
-    /// range shown and the decimals of its labels.
+    /// An axis of a ucLogChart: its title, the number of grid divisions, the range shown and the
+    /// decimals of its labels. The length in pixels the callers pass is not kept: the chart lays
+    /// its axes over its own GridArea.
     /// </summary>
     public class DAxis
     {
         public DAxis(string title, int pixelLength, int divisions, double min, double max, int decimals)
         {
             Title = title;
-            PixelLength = pixelLength;
             Divisions = divisions;
             Min = min;
             Max = max;
@@ -17,8 +17,6 @@ namespace SYLAVIO.UI.Components.DLoggerChart
         }
 
         public string Title { get; private set; }
-
-        public int PixelLength { get; private set; }
 
         public int Divisions { get; private set; }
 
