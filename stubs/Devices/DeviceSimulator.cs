@@ -25,7 +25,6 @@ namespace Stubs.Devices
 
         private static double simTime;
         private static double block = double.NaN;
-        private static double lastStepRate;
         private static bool controlling;
         private static double target;
         private static double rate;
@@ -100,42 +99,6 @@ namespace Stubs.Devices
                     Initialize();
                     return CellPresent ? cell : block + DeviceSettings.GetDouble("ExternalProbe", "Offset", 0.05);
                 }
-            }
-        }
-
-        public static bool Controlling { get { lock (state) return controlling; } }
-
-        /// <summary>
-        /// Heating (+) or cooling (-) power in percent, from the holding power the block needs
-        /// against the room and the ramp it is making.
-        /// </summary>
-        public static double OutputPowerPercent
-        {
-            get
-            {
-                lock (state)
-                {
-                    Initialize();
-                    if (!controlling)
-                        return 0;
-                    double span = Math.Max(1.0, Math.Abs(DeviceSettings.GetDouble("Controller", "URV", 140) - Ambient));
-                    double power = 60.0 * (block - Ambient) / span + 40.0 * lastStepRate / MaxRate;
-                    return Math.Max(-100.0, Math.Min(100.0, power));
-                }
-            }
-        }
-
-        /// <summary>
-        /// The fan runs for cooling and, a little, for a hot block.
-        /// </summary>
-        public static double FanSpeedPercent
-        {
-            get
-            {
-                double power = OutputPowerPercent;
-                double span = Math.Max(1.0, Math.Abs(DeviceSettings.GetDouble("Controller", "URV", 140) - Ambient));
-                double hot = Math.Max(0.0, BlockTemperature - Ambient) / span * 30.0;
-                return Math.Max(0.0, Math.Min(100.0, Math.Max(0.0, -power) + hot));
             }
         }
 
@@ -293,7 +256,6 @@ namespace Stubs.Devices
         private static void StepModel(double dt)
         {
             simTime += dt;
-            double before = block;
             double tau = Math.Max(0.1, DeviceSettings.GetDouble("Block", "TimeConstant", 20.0));
             bool cellPresent = CellPresent;
             if (controlling)
@@ -318,7 +280,6 @@ namespace Stubs.Devices
                 cell = block;
                 ice = 0;
             }
-            lastStepRate = (block - before) / dt * 60.0;
 
             for (int i = 0; i < 2; i++)
             {

@@ -3,15 +3,10 @@ using Stubs.Devices;
 namespace SYLAVIO.Core.Settings
 {
     /// <summary>
-    /// What this instrument is: its serial number and the modules it is fitted with.
+    /// What this instrument is: the modules it is fitted with.
     /// </summary>
     public static class DRADETOHost
     {
-        public static string SerialNumber
-        {
-            get { return DeviceSettings.GetString("Device", "SerialNumber", "SN0000000"); }
-        }
-
         /// <summary>
         /// The electrical measuring module is fitted.
         /// </summary>

@@ -6,11 +6,6 @@ namespace SYLAVIO.Core.Settings
     public static class SystemSettings
     {
         /// <summary>
-        /// The ramp rate of the controller is limited.
-        /// </summary>
-        public static bool SlewRateLimit { get; set; }
-
-        /// <summary>
         /// Number of the last backup of the rolled-over notification log.
         /// </summary>
         public static int NotificationRollBackupIndex { get; set; }

@@ -40,7 +40,6 @@ namespace SYLAVIO.Module.Controller
         private const double DefaultStableBand = 0.5;
 
         private readonly object sync = new object();
-        private readonly ControlOptions ctrlOptions = new ControlOptions();
         private readonly ControllerLiveData livedata = new ControllerLiveData();
         private readonly InternalReferenceChannel intRef;
         private readonly ExternalReferenceChannel extRef;
@@ -93,11 +92,6 @@ namespace SYLAVIO.Module.Controller
             get { return FromCelsius(DeviceSimulator.ExternalTemperature); }
         }
 
-        public double SV
-        {
-            get { return TargetValue; }
-        }
-
         /// <summary>
         /// The last target given; NaN before the first.
         /// </summary>
@@ -134,11 +128,6 @@ namespace SYLAVIO.Module.Controller
                 }
                 return unit as TemperatureUnit ?? TemperatureUnit.C;
             }
-        }
-
-        public Unit Unit
-        {
-            get { return TemperatureUnit; }
         }
 
         public override string UnitName
@@ -193,7 +182,7 @@ namespace SYLAVIO.Module.Controller
         {
             get
             {
-                return CtrlOptions.SetpointLimits.Enabled
+                return DeviceSettings.GetBool("Controller", "SetpointLimits", false)
                     ? FromCelsius(DeviceSettings.GetDouble("Controller", "SetpointLower", DeviceSettings.GetDouble("Controller", "LRV", -35)))
                     : LRV;
             }
@@ -203,7 +192,7 @@ namespace SYLAVIO.Module.Controller
         {
             get
             {
-                return CtrlOptions.SetpointLimits.Enabled
+                return DeviceSettings.GetBool("Controller", "SetpointLimits", false)
                     ? FromCelsius(DeviceSettings.GetDouble("Controller", "SetpointUpper", DeviceSettings.GetDouble("Controller", "URV", 140)))
                     : URV;
             }
@@ -217,16 +206,6 @@ namespace SYLAVIO.Module.Controller
             get { return RateFromCelsius(DeviceSimulator.MaxRate); }
         }
 
-        public double OutputPowerPercent
-        {
-            get { return DeviceSimulator.OutputPowerPercent; }
-        }
-
-        public double FanSpeedPercent
-        {
-            get { return DeviceSimulator.FanSpeedPercent; }
-        }
-
         public bool IsIntRefStabled
         {
             get { return intRef.PVStabled; }
@@ -235,11 +214,6 @@ namespace SYLAVIO.Module.Controller
         public bool IsExtRefStabled
         {
             get { return extRef.PVStabled; }
-        }
-
-        public ControlOptions CtrlOptions
-        {
-            get { return ctrlOptions; }
         }
 
         public ControllerLiveData Livedata

@@ -1,13 +1,10 @@
-using SelreFen.Application.Core;
-using SelreFen.Conversion;
 using SYLAVIO.Core.Module;
 using Stubs.Devices;
 
 namespace SYLAVIO.Module.Controller
 {
     /// <summary>
-    /// The plug-in reference probe (a PRT), read in the controller's unit; its resistance is the
-    /// secondary value (SV).
+    /// The plug-in reference probe (a PRT), read in the controller's unit.
     /// </summary>
     public class ExternalReferenceChannel : BaseChannel
     {
@@ -66,37 +63,6 @@ namespace SYLAVIO.Module.Controller
             {
                 double pv = PV;
                 return IsOnline && (pv < Controller.Entity.LRV || pv > Controller.Entity.URV);
-            }
-        }
-
-        public TemperatureParams TemperatureParams
-        {
-            get { return new TemperatureParams(DeviceSettings.GetString("ExternalProbe", "Name", "PRT")); }
-        }
-
-        /// <summary>
-        /// The probe's resistance.
-        /// </summary>
-        public double SV
-        {
-            get
-            {
-                double t = DeviceSimulator.ExternalTemperature;
-                return double.IsNaN(t) ? double.NaN : DeviceSimulator.Pt100Resistance(t);
-            }
-        }
-
-        public Unit SVUnit
-        {
-            get { return ElectricUnit.Ohm; }
-        }
-
-        public string SVText
-        {
-            get
-            {
-                double sv = SV;
-                return double.IsNaN(sv) ? "---" : TextConverter.Format(sv, 3);
             }
         }
     }

@@ -65,14 +65,6 @@ namespace SYLAVIO.Module.Electric
             get { return Enabled && DeviceSettings.GetBool("Electric", "Online", true); }
         }
 
-        /// <summary>
-        /// The 24 V loop supply for the unit under test is on.
-        /// </summary>
-        public bool Supply24VEnabled
-        {
-            get { return DeviceSettings.GetBool("Electric", "Supply24V", false); }
-        }
-
         public ElectricCategory Category
         {
             get
