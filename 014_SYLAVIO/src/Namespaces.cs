@@ -30,7 +30,5 @@ namespace SYLAVIO.UI.SYLAVIOMessageBox { }
 namespace SYLAVIO.UI.Settings.SettingConfigValues { }
 namespace SYLAVIO.XD.CMCCalulate { }
 namespace SYLAVIO.xdExceptionV2 { }
-namespace SelreFen.Conversion { }
 namespace SelreFen.Data.DLogger { }
 namespace SelreFen.IO.Log { }
-namespace SelreFen.OS { }
