@@ -110,22 +110,7 @@ namespace Stubs.Devices
             {
                 try
                 {
-                    string section = string.Empty;
-                    foreach (string raw in File.ReadAllLines(file))
-                    {
-                        string line = raw;
-                        int comment = line.IndexOf(';');
-                        if (comment >= 0)
-                            line = line.Substring(0, comment);
-                        line = line.Trim();
-                        if (line.StartsWith("[") && line.EndsWith("]"))
-                            section = line.Substring(1, line.Length - 2).Trim();
-                        else if (line.Contains("="))
-                        {
-                            int eq = line.IndexOf('=');
-                            read[section + "." + line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
-                        }
-                    }
+                    read = Read(file);
                 }
                 catch (IOException)
                 {
@@ -136,6 +121,31 @@ namespace Stubs.Devices
             }
             values = read;
             overrides.Clear();
+        }
+
+        /// <summary>
+        /// The values of a settings file written as devices.ini is, by "Section.Key".
+        /// </summary>
+        internal static Dictionary<string, string> Read(string file)
+        {
+            Dictionary<string, string> read = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            string section = string.Empty;
+            foreach (string raw in File.ReadAllLines(file))
+            {
+                string line = raw;
+                int comment = line.IndexOf(';');
+                if (comment >= 0)
+                    line = line.Substring(0, comment);
+                line = line.Trim();
+                if (line.StartsWith("[") && line.EndsWith("]"))
+                    section = line.Substring(1, line.Length - 2).Trim();
+                else if (line.Contains("="))
+                {
+                    int eq = line.IndexOf('=');
+                    read[section + "." + line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+                }
+            }
+            return read;
         }
     }
 }

@@ -1,16 +1,15 @@
 // Stand-in for the calibrator's main board: reads the simulated readings of the supply-rail ADC and
 // the radio drivers from MainBoard.ini beside the program. The file is read again at every reading,
 // so a user can change a rail or a driver while the program runs.
-using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using Stubs.Devices;
 
 namespace SYLAVIO.Core.Platform
 {
     /// <summary>
-    /// The key=value lines of MainBoard.ini (";" starts a comment); a missing file or key gives the
-    /// default.
+    /// The [MainBoard] section of MainBoard.ini, read as devices.ini is (DeviceSettings.Read); a
+    /// missing file or key gives the default.
     /// </summary>
     public static class MainBoardSettings
     {
@@ -19,27 +18,13 @@ namespace SYLAVIO.Core.Platform
         public static string GetString(string key, string defaultValue)
         {
             string value;
-            return Read().TryGetValue(key, out value) ? value : defaultValue;
+            return File.Exists(FileName) && DeviceSettings.Read(FileName).TryGetValue("MainBoard." + key, out value) ? value : defaultValue;
         }
 
         public static float GetFloat(string key, float defaultValue)
         {
             float value;
             return float.TryParse(GetString(key, null), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
-        }
-
-        private static Dictionary<string, string> Read()
-        {
-            Dictionary<string, string> values = new Dictionary<string, string>();
-            if (!File.Exists(FileName))
-                return values;
-            foreach (string line in File.ReadAllLines(FileName))
-            {
-                int i = line.IndexOf('=');
-                if (i > 0 && !line.TrimStart().StartsWith(";"))
-                    values[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim();
-            }
-            return values;
         }
     }
 }
