@@ -28,11 +28,6 @@ namespace SYLAVIO.Module.Electric.Parameters
             return new SwitchParams(IsCHAGroup, Wire, SwitchType);
         }
 
-        public override ElectricChannelParams Copy(ChannelGroup isCHAGroup)
-        {
-            return new SwitchParams(isCHAGroup, Wire, SwitchType);
-        }
-
         /// <summary>
         /// The shown name of a kind of contact (string key DRADETO_SwitchCategory_&lt;kind&gt;).
         /// </summary>
