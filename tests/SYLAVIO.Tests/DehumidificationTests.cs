@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SelreFen.Application.Core;
@@ -10,16 +9,12 @@ using SYLAVIO.UI.Base.Application.Dehumidification;
 using SYLAVIO.UI.Components;
 using Stubs.Devices;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 
 namespace SYLAVIO.Tests
 {
     public class DehumidificationTests
     {
-        private static void Tap(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
-        }
-
         /// <summary>
         /// Steps the simulation and the form's timer until the form gives its result.
         /// </summary>

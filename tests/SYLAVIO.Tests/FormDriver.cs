@@ -34,6 +34,37 @@ namespace SYLAVIO.Tests
                 box.Press(key);
         }
 
+        /// <summary>
+        /// A tap: the control's click.
+        /// </summary>
+        public static void Tap(Control control)
+        {
+            Raise(control, "OnClick", EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Raises an event of the control through its On... method, as its input does.
+        /// </summary>
+        public static void Raise(Control control, string handler, EventArgs e)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        /// <summary>
+        /// Taps the control and keys the number into the NumericBox it opens, then OK.
+        /// </summary>
+        public static void Enter(Control control, string number)
+        {
+            WhenShown<NumericBox>(f =>
+            {
+                f.Press("C");
+                foreach (char key in number)
+                    f.Press(key.ToString());
+                f.Press("OK");
+            });
+            Tap(control);
+        }
+
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);

@@ -2,12 +2,12 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using SYLAVIO.Core.Platform;
 using SYLAVIO.Windows.Forms;
 using Tools.ScreenCheck;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 
 namespace SYLAVIO.Tests
 {
@@ -115,16 +115,6 @@ namespace SYLAVIO.Tests
             byte[] state = new byte[3];
             Array.Copy(File.ReadAllBytes(SharedMemory), state, 3);
             return state;
-        }
-
-        private static void Tap(Control button)
-        {
-            Raise(button, "OnClick", EventArgs.Empty);
-        }
-
-        private static void Raise(Control control, string handler, EventArgs e)
-        {
-            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
         }
 
         private static int ScreenColor(int x, int y)

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using SelreFen.Application.Core;
 using SYLAVIO.Apps.Snapshot;
@@ -14,6 +13,7 @@ using SYLAVIO.Resources;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 
 namespace SYLAVIO.Tests
 {
@@ -387,66 +387,13 @@ namespace SYLAVIO.Tests
             return form;
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static void Call(object owner, string name, params object[] args)
-        {
-            owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
-        }
-
-        /// <summary>
-        /// A tap: the control's click.
-        /// </summary>
-        private static void Tap(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
-        }
-
         /// <summary>
         /// A horizontal drag over the panel by dx pixels (negative: to the left).
         /// </summary>
         private static void Swipe(Control panel, int dx)
         {
-            MethodInfo down = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
-            MethodInfo up = typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
-            down.Invoke(panel, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 320 - dx / 2, 240, 0) });
-            up.Invoke(panel, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 320 + dx / 2, 240, 0) });
-        }
-
-        /// <summary>
-        /// Taps the row and keys the number into the NumericBox it opens, then OK.
-        /// </summary>
-        private static void Enter(ucListItem row, string number)
-        {
-            WhenShown<NumericBox>(f =>
-            {
-                f.Press("C");
-                foreach (char key in number)
-                    f.Press(key.ToString());
-                f.Press("OK");
-            });
-            Tap(row);
-        }
-
-        /// <summary>
-        /// Runs answer on the next form of type T once it is shown (from inside its modal loop).
-        /// </summary>
-        private static void WhenShown<T>(Action<T> answer) where T : Form
-        {
-            Timer timer = new Timer();
-            timer.Interval = 20;
-            timer.Tick += delegate
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null)
-                    return;
-                timer.Dispose();
-                answer(form);
-            };
-            timer.Start();
+            Raise(panel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 320 - dx / 2, 240, 0));
+            Raise(panel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 320 + dx / 2, 240, 0));
         }
 
         #endregion

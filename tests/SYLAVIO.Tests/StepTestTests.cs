@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
@@ -73,7 +72,7 @@ namespace SYLAVIO.Tests
                     FormDriver.Press(pad, "2", "0", "Space", "4", "0", "Space", "6", "0");
                     pad.DialogResult = DialogResult.OK;
                 });
-                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(points, new object[] { EventArgs.Empty });
+                FormDriver.Tap(points);
 
                 Assert.Equal("20,40,60", points.TailText);
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using SelreFen.Application.Core;
@@ -17,6 +16,7 @@ using SYLAVIO.Module.Electric.Parameters;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 using SaveForm = SYLAVIO.Apps.PowerQuality.SaveForm;
 
 namespace SYLAVIO.Tests
@@ -139,7 +139,7 @@ namespace SYLAVIO.Tests
                 {
                     ucListBox list = Field<ucListBox>(form, "lbItems");
                     list.Update();
-                    Invoke(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
+                    Raise(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
                     Tap(list);
                     Tap(BottomButton(form));
                 }
@@ -252,44 +252,10 @@ namespace SYLAVIO.Tests
             return info.Guid;
         }
 
-        /// <summary>
-        /// Runs act once on the first shown form of type T, from the message loop of the modal
-        /// form that shows it.
-        /// </summary>
-        private static void WhenShown<T>(Action<T> act) where T : Form
-        {
-            EventHandler idle = null;
-            idle = delegate(object sender, EventArgs e)
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null)
-                    return;
-                Application.Idle -= idle;
-                act(form);
-            };
-            Application.Idle += idle;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private static ucToolButton BottomButton(Form form)
         {
             return Field<ucToolBar>(form, "toolBar").BottomButton;
         }
-
-        private static void Tap(Control control)
-        {
-            Invoke(control, "OnClick", EventArgs.Empty);
-        }
-
-        private static void Invoke(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-        }
-
         #endregion
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SYLAVIO.Apps.TPWRealization;
@@ -9,16 +8,12 @@ using SYLAVIO.Resources;
 using SYLAVIO.UI.Components;
 using Stubs.Devices;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 
 namespace SYLAVIO.Tests
 {
     public class TPWRealizationTests
     {
-        private static void Tap(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
-        }
-
         [Fact]
         public void TileIsEnabledOnlyWhenTheRangeSpansZero()
         {

@@ -3,7 +3,6 @@ using System.Data.SQLite;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using SelreFen.Application.Core;
@@ -21,6 +20,7 @@ using SYLAVIO.Core;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 
 namespace SYLAVIO.Tests
 {
@@ -237,52 +237,6 @@ namespace SYLAVIO.Tests
             ThermalCalculatorForm form = new ThermalCalculatorForm();
             form.Show();
             return form;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        /// <summary>
-        /// A tap: the control's click.
-        /// </summary>
-        private static void Tap(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
-        }
-
-        /// <summary>
-        /// Taps the box and keys the number into the NumericBox it opens, then OK.
-        /// </summary>
-        private static void Enter(ucTextBox box, string number)
-        {
-            WhenShown<NumericBox>(f =>
-            {
-                f.Press("C");
-                foreach (char key in number)
-                    f.Press(key.ToString());
-                f.Press("OK");
-            });
-            Tap(box);
-        }
-
-        /// <summary>
-        /// Runs answer on the next form of type T once it is shown (from inside its modal loop).
-        /// </summary>
-        private static void WhenShown<T>(Action<T> answer) where T : Form
-        {
-            Timer timer = new Timer();
-            timer.Interval = 20;
-            timer.Tick += delegate
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null)
-                    return;
-                timer.Dispose();
-                answer(form);
-            };
-            timer.Start();
         }
 
         #endregion
