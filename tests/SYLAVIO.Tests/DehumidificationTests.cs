@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using System.Windows.Forms;
 using SelreFen.Application.Core;
 using SYLAVIO.Apps.Dehumidification;
@@ -15,19 +14,6 @@ namespace SYLAVIO.Tests
 {
     public class DehumidificationTests
     {
-        /// <summary>
-        /// Steps the simulation and the form's timer until the form gives its result.
-        /// </summary>
-        private static void RunUntilClosed(Form form)
-        {
-            for (int i = 0; i < 2000 && form.DialogResult == DialogResult.None; i++)
-            {
-                DeviceSimulator.Step(5);
-                Thread.Sleep(15);
-                System.Windows.Forms.Application.DoEvents();
-            }
-        }
-
         [Fact]
         public void OpeningRunsTheCycleToItsEndAndLeavesTheControllerMeasuring()
         {
@@ -42,7 +28,7 @@ namespace SYLAVIO.Tests
                     form.Show();
                     Assert.True(Dehumidification.Entity.IsRunning);
                     Assert.Equal(60, Controller.Entity.TargetValue);
-                    RunUntilClosed(form);
+                    RunUntil(() => form.DialogResult != DialogResult.None);
 
                     Assert.Equal(DialogResult.OK, form.DialogResult);
                     Assert.Equal(100, Dehumidification.Entity.Progress);
@@ -70,7 +56,7 @@ namespace SYLAVIO.Tests
                     form.Show();
                     DeviceSimulator.Step(30);
                     Tap(((ucToolBar)form.Controls["toolBar"]).TopButton);
-                    RunUntilClosed(form);
+                    RunUntil(() => form.DialogResult != DialogResult.None);
 
                     Assert.Equal(DialogResult.Cancel, form.DialogResult);
                     Assert.False(Dehumidification.Entity.IsRunning);

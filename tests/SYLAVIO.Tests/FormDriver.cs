@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using SYLAVIO.UI.Components;
+using Stubs.Devices;
 
 namespace SYLAVIO.Tests
 {
@@ -92,6 +93,20 @@ namespace SYLAVIO.Tests
                 action(form);
             };
             timer.Start();
+        }
+
+        /// <summary>
+        /// Steps the simulated devices 5 s at a time, letting the run threads and the forms' timers
+        /// go between the steps, until done (at most 3000 steps).
+        /// </summary>
+        public static void RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 3000 && !done(); i++)
+            {
+                DeviceSimulator.Step(5);
+                System.Threading.Thread.Sleep(15);
+                Application.DoEvents();
+            }
         }
 
         public static void After(int ms, Action action)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.StepTest;
@@ -34,11 +33,7 @@ namespace SYLAVIO.Tests
             try
             {
                 runner.Start();
-                for (int i = 0; i < 3000 && runner.Param.State != AutoStepProgress.Completed; i++)
-                {
-                    DeviceSimulator.Step(5);
-                    Thread.Sleep(15);
-                }
+                FormDriver.RunUntil(() => runner.Param.State == AutoStepProgress.Completed);
 
                 Assert.Equal(new[] { "70down", "50down", "30down", "30up", "50up", "70up" }, steps);
                 Assert.Equal(Enumerable.Repeat(new[] { AutoStepProgress.Stepping, AutoStepProgress.Stabilizing }, 6)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using System.Windows.Forms;
 using SYLAVIO.Apps.TPWRealization;
 using SYLAVIO.Module.Controller;
@@ -71,11 +70,7 @@ namespace SYLAVIO.Tests
                 using (TPWRealizationForm form = new TPWRealizationForm())
                 {
                     Tap(((ucToolBar)form.Controls["toolBar"]).BottomButton);
-                    for (int i = 0; i < 3000 && engine.Status != TWPTestStatus.TPWMaintain; i++)
-                    {
-                        DeviceSimulator.Step(5);
-                        Thread.Sleep(15);
-                    }
+                    RunUntil(() => engine.Status == TWPTestStatus.TPWMaintain);
 
                     Assert.Equal(string.Join(",", new[] { TWPTestStatus.SlefCheck, TWPTestStatus.Cooling, TWPTestStatus.Freezing,
                         TWPTestStatus.TPWRealization, TWPTestStatus.TPWMaintainPrepare, TWPTestStatus.MeltStart,
