@@ -14,6 +14,7 @@ using SYLAVIO.Resources;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 
 namespace SYLAVIO.Tests
 {
@@ -387,16 +388,6 @@ namespace SYLAVIO.Tests
             return form;
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static void Call(object owner, string name, params object[] args)
-        {
-            owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
-        }
-
         /// <summary>
         /// A tap: the control's click.
         /// </summary>
@@ -429,24 +420,6 @@ namespace SYLAVIO.Tests
                 f.Press("OK");
             });
             Tap(row);
-        }
-
-        /// <summary>
-        /// Runs answer on the next form of type T once it is shown (from inside its modal loop).
-        /// </summary>
-        private static void WhenShown<T>(Action<T> answer) where T : Form
-        {
-            Timer timer = new Timer();
-            timer.Interval = 20;
-            timer.Tick += delegate
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null)
-                    return;
-                timer.Dispose();
-                answer(form);
-            };
-            timer.Start();
         }
 
         #endregion

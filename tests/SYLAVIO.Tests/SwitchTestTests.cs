@@ -17,6 +17,7 @@ using SYLAVIO.Module.Electric.Parameters;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 using SaveForm = SYLAVIO.Apps.PowerQuality.SaveForm;
 
 namespace SYLAVIO.Tests
@@ -250,29 +251,6 @@ namespace SYLAVIO.Tests
             info.TestData.ChaActions.Add(new SwitchActionRecord { Seconds = 1.5, Status = SwitchStatus.Close, Value = 23, UnitName = "°C" });
             SwitchTestDataManager.AddInfo(info);
             return info.Guid;
-        }
-
-        /// <summary>
-        /// Runs act once on the first shown form of type T, from the message loop of the modal
-        /// form that shows it.
-        /// </summary>
-        private static void WhenShown<T>(Action<T> act) where T : Form
-        {
-            EventHandler idle = null;
-            idle = delegate(object sender, EventArgs e)
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null)
-                    return;
-                Application.Idle -= idle;
-                act(form);
-            };
-            Application.Idle += idle;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         private static ucToolButton BottomButton(Form form)
