@@ -256,6 +256,7 @@ namespace SYLAVIO.Tests
         {
             return Field<ucToolBar>(form, "toolBar").BottomButton;
         }
+
         #endregion
     }
 }
