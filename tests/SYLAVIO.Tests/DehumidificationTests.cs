@@ -1,6 +1,4 @@
 using System;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using SelreFen.Application.Core;
 using SYLAVIO.Apps.Dehumidification;
@@ -10,29 +8,12 @@ using SYLAVIO.UI.Base.Application.Dehumidification;
 using SYLAVIO.UI.Components;
 using Stubs.Devices;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 
 namespace SYLAVIO.Tests
 {
     public class DehumidificationTests
     {
-        private static void Tap(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
-        }
-
-        /// <summary>
-        /// Steps the simulation and the form's timer until the form gives its result.
-        /// </summary>
-        private static void RunUntilClosed(Form form)
-        {
-            for (int i = 0; i < 2000 && form.DialogResult == DialogResult.None; i++)
-            {
-                DeviceSimulator.Step(5);
-                Thread.Sleep(15);
-                System.Windows.Forms.Application.DoEvents();
-            }
-        }
-
         [Fact]
         public void OpeningRunsTheCycleToItsEndAndLeavesTheControllerMeasuring()
         {
@@ -47,7 +28,7 @@ namespace SYLAVIO.Tests
                     form.Show();
                     Assert.True(Dehumidification.Entity.IsRunning);
                     Assert.Equal(60, Controller.Entity.TargetValue);
-                    RunUntilClosed(form);
+                    RunUntil(() => form.DialogResult != DialogResult.None);
 
                     Assert.Equal(DialogResult.OK, form.DialogResult);
                     Assert.Equal(100, Dehumidification.Entity.Progress);
@@ -75,7 +56,7 @@ namespace SYLAVIO.Tests
                     form.Show();
                     DeviceSimulator.Step(30);
                     Tap(((ucToolBar)form.Controls["toolBar"]).TopButton);
-                    RunUntilClosed(form);
+                    RunUntil(() => form.DialogResult != DialogResult.None);
 
                     Assert.Equal(DialogResult.Cancel, form.DialogResult);
                     Assert.False(Dehumidification.Entity.IsRunning);

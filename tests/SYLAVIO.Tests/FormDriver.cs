@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using SYLAVIO.UI.Components;
+using Stubs.Devices;
 
 namespace SYLAVIO.Tests
 {
@@ -34,6 +35,37 @@ namespace SYLAVIO.Tests
                 box.Press(key);
         }
 
+        /// <summary>
+        /// A tap: the control's click.
+        /// </summary>
+        public static void Tap(Control control)
+        {
+            Raise(control, "OnClick", EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Raises an event of the control through its On... method, as its input does.
+        /// </summary>
+        public static void Raise(Control control, string handler, EventArgs e)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        /// <summary>
+        /// Taps the control and keys the number into the NumericBox it opens, then OK.
+        /// </summary>
+        public static void Enter(Control control, string number)
+        {
+            WhenShown<NumericBox>(f =>
+            {
+                f.Press("C");
+                foreach (char key in number)
+                    f.Press(key.ToString());
+                f.Press("OK");
+            });
+            Tap(control);
+        }
+
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
@@ -61,6 +93,20 @@ namespace SYLAVIO.Tests
                 action(form);
             };
             timer.Start();
+        }
+
+        /// <summary>
+        /// Steps the simulated devices 5 s at a time, letting the run threads and the forms' timers
+        /// go between the steps, until done (at most 3000 steps).
+        /// </summary>
+        public static void RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 3000 && !done(); i++)
+            {
+                DeviceSimulator.Step(5);
+                System.Threading.Thread.Sleep(15);
+                Application.DoEvents();
+            }
         }
 
         public static void After(int ms, Action action)

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.StepTest;
@@ -35,11 +33,7 @@ namespace SYLAVIO.Tests
             try
             {
                 runner.Start();
-                for (int i = 0; i < 3000 && runner.Param.State != AutoStepProgress.Completed; i++)
-                {
-                    DeviceSimulator.Step(5);
-                    Thread.Sleep(15);
-                }
+                FormDriver.RunUntil(() => runner.Param.State == AutoStepProgress.Completed);
 
                 Assert.Equal(new[] { "70down", "50down", "30down", "30up", "50up", "70up" }, steps);
                 Assert.Equal(Enumerable.Repeat(new[] { AutoStepProgress.Stepping, AutoStepProgress.Stabilizing }, 6)
@@ -73,7 +67,7 @@ namespace SYLAVIO.Tests
                     FormDriver.Press(pad, "2", "0", "Space", "4", "0", "Space", "6", "0");
                     pad.DialogResult = DialogResult.OK;
                 });
-                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(points, new object[] { EventArgs.Empty });
+                FormDriver.Tap(points);
 
                 Assert.Equal("20,40,60", points.TailText);
             }
