@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using SYLAVIO.Apps.TPWRealization;
 using SYLAVIO.Module.Controller;
@@ -9,16 +7,12 @@ using SYLAVIO.Resources;
 using SYLAVIO.UI.Components;
 using Stubs.Devices;
 using Xunit;
+using static SYLAVIO.Tests.FormDriver;
 
 namespace SYLAVIO.Tests
 {
     public class TPWRealizationTests
     {
-        private static void Tap(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
-        }
-
         [Fact]
         public void TileIsEnabledOnlyWhenTheRangeSpansZero()
         {
@@ -76,11 +70,7 @@ namespace SYLAVIO.Tests
                 using (TPWRealizationForm form = new TPWRealizationForm())
                 {
                     Tap(((ucToolBar)form.Controls["toolBar"]).BottomButton);
-                    for (int i = 0; i < 3000 && engine.Status != TWPTestStatus.TPWMaintain; i++)
-                    {
-                        DeviceSimulator.Step(5);
-                        Thread.Sleep(15);
-                    }
+                    RunUntil(() => engine.Status == TWPTestStatus.TPWMaintain);
 
                     Assert.Equal(string.Join(",", new[] { TWPTestStatus.SlefCheck, TWPTestStatus.Cooling, TWPTestStatus.Freezing,
                         TWPTestStatus.TPWRealization, TWPTestStatus.TPWMaintainPrepare, TWPTestStatus.MeltStart,
