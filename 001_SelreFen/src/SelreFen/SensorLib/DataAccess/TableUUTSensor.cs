@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using Newtonsoft.Json;
+using SelreFen.Data.SQLite;
 using SelreFen.SensorLib.Enums;
 using SelreFen.SensorLib.Sensors;
 using SYLAVIO.Core;
@@ -24,9 +25,8 @@ namespace SelreFen.SensorLib.DataAccess
         {
             Directory.CreateDirectory(Path.GetDirectoryName(DBSource));
             using (SQLiteConnection conn = Open())
-            using (SQLiteCommand cmd = new SQLiteCommand("CREATE TABLE IF NOT EXISTS UUTSensor (Id VARCHAR(36) PRIMARY KEY, Type INTEGER, Data TEXT)", conn))
             {
-                cmd.ExecuteNonQuery();
+                SQLiteHelper.Execute(conn, "CREATE TABLE IF NOT EXISTS UUTSensor (Id VARCHAR(36) PRIMARY KEY, Type INTEGER, Data TEXT)");
             }
         }
 
