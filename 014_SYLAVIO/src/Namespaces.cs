@@ -31,4 +31,3 @@ namespace SYLAVIO.UI.Settings.SettingConfigValues { }
 namespace SYLAVIO.XD.CMCCalulate { }
 namespace SYLAVIO.xdExceptionV2 { }
 namespace SelreFen.Data.DLogger { }
-namespace SelreFen.IO.Log { }
