@@ -1,0 +1,7 @@
+namespace SelreFen.Protocols.SCPI
+{
+    /// <summary>
+    /// Runs a matched command; false when it failed.
+    /// </summary>
+    public delegate bool OnCommandEventHandler(CommandInfo commandInfo);
+}
