@@ -1,18 +1,96 @@
+using System.Collections.Generic;
+using System.IO;
 using Stubs.Devices;
 
 namespace SYLAVIO.Core.Settings
 {
     /// <summary>
-    /// What this instrument is: the modules it is fitted with.
+    /// What this instrument is: the modules it is fitted with, its identity and the features that are
+    /// switched on. The host profile is kept as Name=Value lines in DRADETOHost.txt of the profiles folder.
     /// </summary>
     public static class DRADETOHost
     {
+        private static readonly object fileLock = new object();
+
+        private static string FileName
+        {
+            get { return string.Format(@"{0}\DRADETOHost.txt", FilePath.Profiles); }
+        }
+
         /// <summary>
         /// The electrical measuring module is fitted.
         /// </summary>
         public static bool ElectricEnable
         {
             get { return DeviceSettings.GetBool("Electric", "Fitted", true); }
+        }
+
+        /// <summary>
+        /// The instrument's serial number.
+        /// </summary>
+        public static string SerialNumber
+        {
+            get { return Get("SerialNumber") ?? string.Empty; }
+            set { Set("SerialNumber", value ?? string.Empty); }
+        }
+
+        /// <summary>
+        /// The HART feature is on (default).
+        /// </summary>
+        public static bool HARTEnable
+        {
+            get { return Get("HARTEnable") != bool.FalseString; }
+            set { Set("HARTEnable", value.ToString()); }
+        }
+
+        /// <summary>
+        /// The documenting (task) feature is on (default).
+        /// </summary>
+        public static bool TASKEnable
+        {
+            get { return Get("TASKEnable") != bool.FalseString; }
+            set { Set("TASKEnable", value.ToString()); }
+        }
+
+        /// <summary>
+        /// The value in the file, or null.
+        /// </summary>
+        public static string Get(string name)
+        {
+            string value;
+            lock (fileLock)
+                return Load().TryGetValue(name, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// Keeps a value in the file.
+        /// </summary>
+        public static void Set(string name, string value)
+        {
+            lock (fileLock)
+            {
+                Dictionary<string, string> values = Load();
+                values[name] = value;
+                List<string> lines = new List<string>();
+                foreach (KeyValuePair<string, string> pair in values)
+                    lines.Add(pair.Key + "=" + pair.Value);
+                File.WriteAllLines(FileName, lines.ToArray());
+            }
+        }
+
+        private static Dictionary<string, string> Load()
+        {
+            Dictionary<string, string> values = new Dictionary<string, string>();
+            if (File.Exists(FileName))
+            {
+                foreach (string line in File.ReadAllLines(FileName))
+                {
+                    int i = line.IndexOf('=');
+                    if (i > 0)
+                        values[line.Substring(0, i)] = line.Substring(i + 1);
+                }
+            }
+            return values;
         }
     }
 }
