@@ -28,6 +28,14 @@ namespace SYLAVIO.Tests
         }
 
         /// <summary>
+        /// Empties the error queue.
+        /// </summary>
+        public static void ClearErrors()
+        {
+            while (SCPICommandRegister.ScpiListener.Entity.GetNextError() != "0,\"No error\"") { }
+        }
+
+        /// <summary>
         /// Runs a line; the answer, or null when none came.
         /// </summary>
         public static string Query(string line)

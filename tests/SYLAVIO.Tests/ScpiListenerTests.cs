@@ -28,11 +28,6 @@ namespace SYLAVIO.Tests
             Listener.Entity.AddUnits(new[] { new SelreFen.Protocols.SCPI.ScpiListener.UnitInfo(SelreFen.Protocols.SCPI.ScpiListener.UnitType.VoltageUnit, "mv", "v", 0.001) });
         }
 
-        private static void ClearErrors()
-        {
-            while (Listener.Entity.GetNextError() != "0,\"No error\"") { }
-        }
-
         [Fact]
         public void HeadersMatchLongAndShortFormsOptionalNodesAndSuffixes()
         {
@@ -41,7 +36,7 @@ namespace SYLAVIO.Tests
             Assert.Equal("2:Current/Character", ScpiDriver.Query("SOUR:TEST:ELEC:CHIN2? current"));
             Assert.Equal("1:Volt/Character", ScpiDriver.Query("TESTING:ELECTRICITY:CHINFO? VOLT"));
 
-            ClearErrors();
+            ScpiDriver.ClearErrors();
             Assert.Null(ScpiDriver.Query("TESTI?"));
             Assert.Null(ScpiDriver.Query("TEST:ELEC:CHIN3? Volt"));
             Assert.Equal("-113,\"Undefined header;TESTI?\"", Listener.Entity.GetNextError());
@@ -57,7 +52,7 @@ namespace SYLAVIO.Tests
             Assert.Equal(":HART/Character|0/Boolean", ScpiDriver.Query("TEST:FEAT hart,0"));
             Assert.Equal(":RESult/Character|id1,id2/UnquotedString", ScpiDriver.Query("TEST:DEL RES,id1,id2"));
 
-            ClearErrors();
+            ScpiDriver.ClearErrors();
             Assert.Null(ScpiDriver.Query("TEST:FEAT 2"));
             Assert.StartsWith("-104,\"Data type error;TEST:FEAT 2\"", Listener.Entity.GetNextError());
         }
@@ -65,7 +60,7 @@ namespace SYLAVIO.Tests
         [Fact]
         public void CommandsOfOneLineAnswerTogetherAndFailuresAreQueued()
         {
-            ClearErrors();
+            ScpiDriver.ClearErrors();
             Assert.Equal(":;:", ScpiDriver.Query("TEST?;TEST:SCAL?"));
             Assert.Null(ScpiDriver.Query("TEST:FAIL 1;TEST:FAIL 2"));
             Assert.Equal("-200,\"Execution error;TEST:FAIL 1\"", Listener.Entity.GetNextError());
@@ -81,7 +76,7 @@ namespace SYLAVIO.Tests
             ScpiDriver.Register("TRACe:STOP", "StopTrace");
             ScpiDriver.Register("TRACe:CATalog?", "QueryTraceCatalog");
             ScpiDriver.Register("TRACe#(-1)[:DATA]?", "QueryTraceData");
-            ClearErrors();
+            ScpiDriver.ClearErrors();
             Assert.Null(ScpiDriver.Query("NOSUCH:HEADer 1"));
             Assert.Equal("-113,\"Undefined header;NOSUCH:HEADer\";0,\"No error\"", ScpiDriver.Query("SYST:ERR?;SYST:ERR:NEXT?"));
 

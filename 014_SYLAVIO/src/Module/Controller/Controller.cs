@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using SelreFen.Application.Core;
 using SYLAVIO.Core.Module;
 using SYLAVIO.Module.Controller.LiveData;
 using Stubs.Devices;
+using SYLAVIO.Core.Settings;
 
 namespace SYLAVIO.Module.Controller
 {
@@ -154,12 +156,21 @@ namespace SYLAVIO.Module.Controller
 
         public double LRV
         {
-            get { return FromCelsius(DeviceSettings.GetDouble("Controller", "LRV", -35)); }
+            get { return FromCelsius(HostRange("RangeLRV", DeviceSettings.GetDouble("Controller", "LRV", -35))); }
         }
 
         public double URV
         {
-            get { return FromCelsius(DeviceSettings.GetDouble("Controller", "URV", 140)); }
+            get { return FromCelsius(HostRange("RangeURV", DeviceSettings.GetDouble("Controller", "URV", 140))); }
+        }
+
+        /// <summary>
+        /// The range end kept in the host profile (DIAGnostic:RANGe), else the board's, in °C.
+        /// </summary>
+        private static double HostRange(string name, double board)
+        {
+            double value;
+            return double.TryParse(DRADETOHost.Get(name), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : board;
         }
 
         /// <summary>
