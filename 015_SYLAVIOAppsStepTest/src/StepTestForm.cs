@@ -83,8 +83,13 @@ namespace SYLAVIO.Apps.StepTest
                 {
                     try
                     {
-                        points = Array.ConvertAll(keyPad.PadText.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries),
-                            p => double.Parse(p, CultureInfo.InvariantCulture));
+                        points = Array.ConvertAll(keyPad.PadText.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries), p =>
+                        {
+                            double point;
+                            if (!double.TryParse(p, NumberStyles.Float, CultureInfo.InvariantCulture, out point) || double.IsNaN(point) || double.IsInfinity(point))
+                                throw new FormatException();
+                            return point;
+                        });
                     }
                     catch (FormatException)
                     {

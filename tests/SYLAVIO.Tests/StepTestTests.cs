@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.StepTest;
+using SYLAVIO.Core;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.UI.Components;
 using SYLAVIO.Windows.Forms;
@@ -55,7 +56,7 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
-        public void StepPointsAreKeyedOnTheKeypadWhichHasNoCommaKey()
+        public void StepPointsAreKeyedOnTheKeypadWhichHasNoCommaKeyAndAPointThatIsNoFiniteNumberIsRefused()
         {
             using (StepTestForm form = new StepTestForm())
             {
@@ -70,6 +71,18 @@ namespace SYLAVIO.Tests
                 FormDriver.Tap(points);
 
                 Assert.Equal("20,40,60", points.TailText);
+                int beeps = Sound.ErrorCount;
+                foreach (string entry in new[] { "30 4x5", "30 1e999", "NaN" })
+                {
+                    FormDriver.WhenShown<KeypadBox>(pad =>
+                    {
+                        pad.PadText = entry;
+                        pad.DialogResult = DialogResult.OK;
+                    });
+                    FormDriver.Tap(points);
+                }
+                Assert.Equal("20,40,60", points.TailText);
+                Assert.Equal(beeps + 3, Sound.ErrorCount);
             }
         }
     }
