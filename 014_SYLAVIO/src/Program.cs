@@ -15,6 +15,8 @@ using SYLAVIO.Apps.StepTest;
 using SYLAVIO.Apps.TPWRealization;
 using SYLAVIO.Resources;
 using SYLAVIO.Apps.SwitchTest;
+using SYLAVIO.Core.Settings;
+using SYLAVIO.SCPI;
 
 namespace SYLAVIO
 {
@@ -36,7 +38,7 @@ namespace SYLAVIO
         /// </summary>
         public static void Start()
         {
-            StringsManager.SetCurrentLanguage(ConfigurationManager.AppSettings["Language"] ?? "en-US");
+            StringsManager.SetCurrentLanguage(DRADETOHost.Get("Language") ?? ConfigurationManager.AppSettings["Language"] ?? "en-US");
             // The device modules, on their stand-ins (stubs/Devices).
             GC.KeepAlive(Controller.Entity);
             GC.KeepAlive(Electricity.Entity);
@@ -58,6 +60,9 @@ namespace SYLAVIO
 
             // The function keys, e.g. the snapshot key, on every screen.
             FunctionKeysManager.Start();
+
+            // The box the remote captcha command shows.
+            SCPICommand.RegisterCaptchaBox(SCPICommand.ShowCaptchaBox);
         }
     }
 }

@@ -8,6 +8,11 @@ namespace SYLAVIO.Resources.Themes
     public class Theme
     {
         /// <summary>
+        /// The name the remote interface shows and selects the theme by.
+        /// </summary>
+        public string Name { get; set; } = "Default";
+
+        /// <summary>
         /// Background of the forms and of the controls that do not paint their own.
         /// </summary>
         public Color FormBackColor { get; set; } = Color.White;

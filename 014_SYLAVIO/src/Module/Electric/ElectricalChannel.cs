@@ -172,7 +172,7 @@ namespace SYLAVIO.Module.Electric
 
         public override int Decimals
         {
-            get { return item == ElectricalChannelItem.热电阻测量 || item == ElectricalChannelItem.电压测MV ? 3 : 4; }
+            get { return System.Math.Min(ControlConfigSettings.ElectricResolution, item == ElectricalChannelItem.热电阻测量 || item == ElectricalChannelItem.电压测MV ? 3 : 4); }
         }
 
         /// <summary>

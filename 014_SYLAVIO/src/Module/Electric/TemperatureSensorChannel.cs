@@ -29,7 +29,7 @@ namespace SYLAVIO.Module.Electric
 
         public override int Decimals
         {
-            get { return 3; }
+            get { return Controller.ControlConfigSettings.ChannelTemperatureResolution; }
         }
     }
 }
