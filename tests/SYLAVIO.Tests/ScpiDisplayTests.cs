@@ -112,14 +112,7 @@ namespace SYLAVIO.Tests
             }
             finally
             {
-                foreach (string dir in Directory.GetDirectories("/proc").Where(d => File.Exists(d + "/cmdline")))
-                {
-                    int pid;
-                    string cmdline = "";
-                    try { cmdline = File.ReadAllText(dir + "/cmdline"); } catch (IOException) { }
-                    if (cmdline.Contains("Tools.ScreenCheck.exe") && int.TryParse(Path.GetFileName(dir), out pid))
-                        Process.GetProcessById(pid).Kill();
-                }
+                ((Process)typeof(SYLAVIO.SCPI.SCPICommand).GetField("screenCheckProcess", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))?.Kill();
             }
         }
 

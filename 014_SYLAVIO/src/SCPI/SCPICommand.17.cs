@@ -315,6 +315,7 @@ namespace SYLAVIO.SCPI
         #region 屏幕及音频检测
         private const string ScreenCheckWindow = "ScreenAndAudioChecker";
         private static readonly string[] screenCheckTests = { "DEAD_PIXEL_TEST", "DRAWER_TEST", "AUDIO_TEST" };
+        private static Process screenCheckProcess;
 
         /// <summary>
         /// DIAG:SCRE:CHEC &lt;test&gt;: starts Tools.ScreenCheck when it does not run and opens the test there
@@ -366,7 +367,7 @@ namespace SYLAVIO.SCPI
                     {
                         File.Delete(CopyDataSender.GetAddressFile(ScreenCheckWindow));
                         string folder = Path.GetDirectoryName(typeof(SCPICommand).Assembly.Location);
-                        Process.Start(new ProcessStartInfo(Path.Combine(folder, "Tools.ScreenCheck.exe")) { UseShellExecute = false, WorkingDirectory = folder });
+                        screenCheckProcess = Process.Start(new ProcessStartInfo(Path.Combine(folder, "Tools.ScreenCheck.exe")) { UseShellExecute = false, WorkingDirectory = folder });
                         started = true;
                     }
                     Thread.Sleep(200);
