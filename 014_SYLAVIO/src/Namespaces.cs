@@ -6,6 +6,8 @@ namespace SYLAVIO.Bridge { }
 namespace SYLAVIO.Communication { }
 namespace SYLAVIO.Core.Components { }
 namespace SYLAVIO.Core.Eventing { }
+namespace SYLAVIO.Documenting.Constants { }
+namespace SYLAVIO.Documenting.Resolutions { }
 namespace SYLAVIO.Conversion.Electric { }
 namespace SYLAVIO.Instrument.Calibrator.Fluke714 { }
 namespace SYLAVIO.Instrument.Device { }
@@ -15,6 +17,7 @@ namespace SYLAVIO.Module.Electric.Utils { }
 namespace SYLAVIO.OS.Communication.Protocol { }
 namespace SYLAVIO.Procedure { }
 namespace SYLAVIO.Resources.Strings { }
+namespace SYLAVIO.Resources.Themes.Testing { }
 namespace SYLAVIO.SDCControls { }
 namespace SYLAVIO.SDCore { }
 namespace SYLAVIO.SYLAVIOBase { }
