@@ -14,13 +14,5 @@ namespace SYLAVIO.Core.Settings
         {
             get { return DeviceSettings.GetBool("Electric", "Fitted", true); }
         }
-
-        /// <summary>
-        /// The documenting feature (tasks, instruments, results) is enabled.
-        /// </summary>
-        public static bool TASKEnable
-        {
-            get { return DeviceSettings.GetBool("Features", "TASK", true); }
-        }
     }
 }
