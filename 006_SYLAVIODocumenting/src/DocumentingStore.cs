@@ -49,7 +49,8 @@ namespace SYLAVIO.Documenting
         }
 
         /// <summary>
-        /// Bytes that are no record of the type throw ProtoException.
+        /// Bytes that are no record of the type throw ProtoException, cut-off bytes
+        /// EndOfStreamException.
         /// </summary>
         public static T Deserialize<T>(byte[] data)
         {

@@ -58,7 +58,7 @@ namespace SYLAVIO.Documenting
         /// <summary>
         /// An instrument record from its type name (e.g. DIInstrumentGauge) and protobuf bytes. A
         /// name that is no instrument record type throws ArgumentException, bytes that are no
-        /// such record ProtoException.
+        /// such record ProtoException (cut off: EndOfStreamException).
         /// </summary>
         public static DIInstrument LoadDIInstrument(string typeName, byte[] data)
         {
@@ -129,7 +129,8 @@ namespace SYLAVIO.Documenting
         }
 
         /// <summary>
-        /// A task record from its protobuf bytes; bytes that are no task throw ProtoException.
+        /// A task record from its protobuf bytes; bytes that are no task throw ProtoException, cut-off bytes
+        /// EndOfStreamException.
         /// </summary>
         public static DITask LoadDITask(byte[] data)
         {
@@ -215,7 +216,8 @@ namespace SYLAVIO.Documenting
 
         #region Results
         /// <summary>
-        /// A result record from its protobuf bytes; bytes that are no result throw ProtoException.
+        /// A result record from its protobuf bytes; bytes that are no result throw ProtoException, cut-off bytes
+        /// EndOfStreamException.
         /// </summary>
         public static DIResult LoadDIResult(byte[] data)
         {
