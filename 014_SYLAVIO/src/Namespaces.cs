@@ -59,3 +59,10 @@ namespace SelreFen.Database { }
 namespace SelreFen.IO.Zip { }
 namespace SelreFen.ReportSystem { }
 namespace SelreFen.Temperature { }
+namespace SYLAVIO.CloudClient.Data { }
+namespace SYLAVIO.CloudClient.GetwayBS { }
+namespace SYLAVIO.CloudClient.Network { }
+namespace SYLAVIO.CloudClient.UI { }
+namespace SYLAVIO.Core.IO { }
+namespace SYLAVIO.Module.Electricity { }
+namespace VeriChartService.Value { }

@@ -9,5 +9,10 @@ namespace SYLAVIO.Core.Settings
         /// Number of the last backup of the rolled-over notification log.
         /// </summary>
         public static int NotificationRollBackupIndex { get; set; }
+
+        /// <summary>
+        /// The controller ramps no faster than the set rate.
+        /// </summary>
+        public static bool SlewRateLimit { get; set; }
     }
 }

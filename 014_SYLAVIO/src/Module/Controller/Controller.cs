@@ -119,7 +119,7 @@ namespace SYLAVIO.Module.Controller
         {
             get
             {
-                Unit unit = Unit.ParseText(DeviceSettings.GetString("Controller", "Unit", "°C"));
+                Unit unit = SelreFen.Application.Core.Unit.ParseText(DeviceSettings.GetString("Controller", "Unit", "°C"));
                 if (unit == null)
                 {
                     switch (DeviceSettings.GetString("Controller", "Unit", "C").Trim().ToUpperInvariant())
@@ -230,6 +230,42 @@ namespace SYLAVIO.Module.Controller
         public ControllerLiveData Livedata
         {
             get { return livedata; }
+        }
+
+        public TemperatureUnit Unit
+        {
+            get { return TemperatureUnit; }
+        }
+
+        /// <summary>
+        /// The user's set-point limits.
+        /// </summary>
+        public ControlOptions CtrlOptions
+        {
+            get { return new ControlOptions(DeviceSettings.GetBool("Controller", "SetpointLimits", false)); }
+        }
+
+        /// <summary>
+        /// Duty of the heater/cooler output: what holds the block away from the room plus what
+        /// drives it towards the target; 0 while only measuring.
+        /// </summary>
+        public double OutputPowerPercent
+        {
+            get
+            {
+                double block = DeviceSimulator.BlockTemperature;
+                lock (sync)
+                    return isControlling ? Math.Min(100, Math.Abs(block - DeviceSimulator.Ambient) * 0.5 + Math.Abs(targetCelsius - block) * 10) : 0;
+            }
+        }
+
+        /// <summary>
+        /// The fan runs with the output power, and at full speed while the block is hotter than
+        /// 50 °C above the room.
+        /// </summary>
+        public double FanSpeedPercent
+        {
+            get { return DeviceSimulator.BlockTemperature - DeviceSimulator.Ambient > 50 ? 100 : OutputPowerPercent; }
         }
 
         #endregion

@@ -1,3 +1,6 @@
+using SelreFen.Application.Core;
+using SelreFen.Conversion;
+using SelreFen.Formulae.Temperature.RTDS;
 using SYLAVIO.Core.Module;
 using Stubs.Devices;
 
@@ -10,6 +13,8 @@ namespace SYLAVIO.Module.Controller
     {
         private static readonly object creating = new object();
         private static ExternalReferenceChannel entity;
+
+        private ExternalRefTemperatureParams temperatureParams = new ExternalRefTemperatureParams(RTD.Pt100_385);
 
         public static ExternalReferenceChannel Entity
         {
@@ -37,6 +42,33 @@ namespace SYLAVIO.Module.Controller
         public bool IsOnline
         {
             get { return DeviceSimulator.ExternalOnline; }
+        }
+
+        /// <summary>
+        /// The probe's sensor (a Pt100 until another is set).
+        /// </summary>
+        public ExternalRefTemperatureParams TemperatureParams
+        {
+            get { return temperatureParams; }
+            set { temperatureParams = value ?? new ExternalRefTemperatureParams(RTD.Pt100_385); }
+        }
+
+        /// <summary>
+        /// The probe's electrical reading (resistance) from its sensor's curve.
+        /// </summary>
+        public double SV
+        {
+            get { return TemperatureParams.Sensor.ConvertToElectrical(DeviceSimulator.ExternalTemperature); }
+        }
+
+        public Unit SVUnit
+        {
+            get { return Units.GetUnitById(TemperatureParams.Sensor.ElectricalUnitId); }
+        }
+
+        public string SVText
+        {
+            get { return TextConverter.Format(SV, 3); }
         }
 
         /// <summary>

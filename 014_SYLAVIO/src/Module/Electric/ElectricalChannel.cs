@@ -67,8 +67,14 @@ namespace SYLAVIO.Module.Electric
                             channel = new SwitchChannel(group);
                             break;
                         case ElectricalChannelItem.热电阻:
-                        case ElectricalChannelItem.热电偶:
                             channel = new TemperatureSensorChannel(item, group);
+                            break;
+                        case ElectricalChannelItem.热电偶:
+                        case ElectricalChannelItem.开关TC:
+                            channel = new TCChannel(item, group);
+                            break;
+                        case ElectricalChannelItem.HART测控:
+                            channel = new ElectricalHartChannel(group);
                             break;
                         default:
                             channel = new ElectricalChannel(item, group, 0.01);
@@ -215,6 +221,29 @@ namespace SYLAVIO.Module.Electric
         public string ScaleUnit
         {
             get { return UnitName; }
+        }
+
+        /// <summary>
+        /// The channel has a second value (e.g. a sensor's electrical reading) to show.
+        /// </summary>
+        public virtual bool SVVisible
+        {
+            get { return false; }
+        }
+
+        public virtual double SV
+        {
+            get { return double.NaN; }
+        }
+
+        public virtual Unit SVUnit
+        {
+            get { return Unit; }
+        }
+
+        public virtual int SVDecimals
+        {
+            get { return Decimals; }
         }
     }
 }

@@ -16,6 +16,8 @@ namespace SYLAVIO.Module.Electric
         private readonly object sync = new object();
         private ElectricalChannel cha;
         private ElectricalChannel chb;
+        private readonly CJCChannel cjca = new CJCChannel("CJCA");
+        private readonly CJCChannel cjcb = new CJCChannel("CJCB");
 
         public static Electricity Entity
         {
@@ -56,6 +58,24 @@ namespace SYLAVIO.Module.Electric
         {
             get { lock (sync) return chb; }
         }
+
+        /// <summary>
+        /// The cold-junction sensors of channel groups A and B.
+        /// </summary>
+        public CJCChannel CJCA
+        {
+            get { return cjca; }
+        }
+
+        public CJCChannel CJCB
+        {
+            get { return cjcb; }
+        }
+
+        /// <summary>
+        /// The 24 V loop supply output is on.
+        /// </summary>
+        public bool Supply24VEnabled { get; set; }
 
         /// <summary>
         /// The module is fitted and answers.

@@ -15,6 +15,7 @@ namespace SYLAVIO.Module.Electric
     {
         private readonly object sync = new object();
         private SwitchStatus status;
+        private readonly System.Collections.Generic.List<SwitchAction> actions = new System.Collections.Generic.List<SwitchAction>();
 
         internal SwitchChannel(ChannelGroup group)
             : base(ElectricalChannelItem.开关量测量, group, 0.5)
@@ -63,6 +64,30 @@ namespace SYLAVIO.Module.Electric
             get { return string.Empty; }
         }
 
+        /// <summary>
+        /// How many of the last two contact changes (while in use) are kept: 0, 1 or 2.
+        /// </summary>
+        public int GetSwitchValueCount()
+        {
+            lock (sync) return actions.Count;
+        }
+
+        /// <summary>
+        /// The earlier of the last two contact changes.
+        /// </summary>
+        public SwitchAction GetSwitchActionFirst()
+        {
+            lock (sync) return actions[0];
+        }
+
+        /// <summary>
+        /// The later of the last two contact changes.
+        /// </summary>
+        public SwitchAction GetSwitchActionSecond()
+        {
+            lock (sync) return actions[1];
+        }
+
         private void OnStepped()
         {
             SwitchStatus now = DeviceSimulator.IsContactClosed(ChannelIndex) ? SwitchStatus.Close : SwitchStatus.Open;
@@ -76,6 +101,12 @@ namespace SYLAVIO.Module.Electric
                 return;
             Controller.Controller controller = Controller.Controller.Entity;
             SwitchAction action = new SwitchAction(now, controller.PV, controller.TemperatureUnit);
+            lock (sync)
+            {
+                actions.Add(action);
+                if (actions.Count > 2)
+                    actions.RemoveAt(0);
+            }
             OnSwitchStatusChangedEventHandler handler = OnSwitchStatusChanged;
             if (handler != null)
                 handler(this, ref action);

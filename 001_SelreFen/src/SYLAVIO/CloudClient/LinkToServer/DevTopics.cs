@@ -14,5 +14,9 @@ namespace SYLAVIO.CloudClient.LinkToServer
         /// </summary>
         public static string SUBTopic_ESLW = "ES/LW";
         public static string SUBTopic_IO = "SER/DEV/{0}/IO";
+        /// <summary>
+        /// The server sets the live-data interval (milliseconds, as text) here.
+        /// </summary>
+        public static string SUBTopic_Interval = "SER/DEV/{0}/LD";
     }
 }

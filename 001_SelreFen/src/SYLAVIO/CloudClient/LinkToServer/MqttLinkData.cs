@@ -120,6 +120,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
                     break;
                 case ElectricalChannelItem.电压接收:
                 case ElectricalChannelItem.电流接收:
+                case ElectricalChannelItem.电流测MA:
                     LDchannel = new LDEle_Channel(channel);
                     break;
                 case ElectricalChannelItem.电压测MV:
@@ -131,6 +132,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
                     LDchannel = new LDSensor_Channel(channel);
                     break;
                 case ElectricalChannelItem.转换开关:
+                case ElectricalChannelItem.开关量测量:
                     LDchannel = new LDSwitch_Channel(channel);
                     break;
                 case ElectricalChannelItem.HART测控:
@@ -140,12 +142,12 @@ namespace SYLAVIO.CloudClient.LinkToServer
                     break;
                 case ElectricalChannelItem.电流输出:
                     break;                
-                case ElectricalChannelItem.开关量测量:
-                    break;
-                // These items are mapped to the TC form, whose constructor casts to TCChannel.
-                case ElectricalChannelItem.电流测MA:
                 case ElectricalChannelItem.开关量输出:
+                    break;
                 case ElectricalChannelItem.开关RTD:
+                    LDchannel = new LDSensor_Channel(channel);
+                    break;
+                // The TC form's constructor casts to TCChannel.
                 case ElectricalChannelItem.开关TC:
                     LDchannel = new LDTC_Channel(channel);
                     break;                
@@ -206,16 +208,16 @@ namespace SYLAVIO.CloudClient.LinkToServer
             : base(channel)
         {
             // Any item other than voltage receive is labelled Current.
-            ChannelType = (channel.Item == ElectricalChannelItem.电压接收) ? ChannelType.Voltage : ChannelType.Current;
+            ChannelType = (channel.Item == ElectricalChannelItem.电压接收) ? ChannelType.V : ChannelType.mA;
             Name = channel.Name;
 
             PV = new LDValue();
             PV.Value = channel.PV;
             PV.UnitId = channel.Unit.Id;
             PV.Value_Decimal = channel.Decimals;
-            // Over-range is reported as OverLow here. The sensor subclass overwrites it with
-            // OverHigh or NaN.
-            PV.OverRange = channel.IsPVOverRange ? ValueStatus.OverLow : ValueStatus.Normal;
+            // Over-range is reported as OverRange here. The sensor subclass overwrites it with
+            // NaN when there is no reading.
+            PV.OverRange = channel.IsPVOverRange ? ValueStatus.OverRange : ValueStatus.Normal;
         }
         
     }
@@ -247,7 +249,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
             if (channel.PVText.Contains("---"))
                 PV.OverRange = ValueStatus.OverAndNaN;
             else
-                PV.OverRange = channel.IsPVOverRange ? ValueStatus.OverHigh : ValueStatus.Normal;
+                PV.OverRange = channel.IsPVOverRange ? ValueStatus.OverRange : ValueStatus.Normal;
             IsSVVisible = channel.SVVisible;
             if (channel.SVVisible)
             {
@@ -258,7 +260,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
                 SV.Value_Decimal = channel.SVDecimals;
                 // If the channel is not a TemperatureSensorChannel, the cast yields null and this
                 // throws when SV is visible.
-                SV.OverRange = tempChannel.IsSVOverRange ? ValueStatus.OverLow : ValueStatus.Normal;
+                SV.OverRange = tempChannel.IsSVOverRange ? ValueStatus.OverRange : ValueStatus.Normal;
             }
 
         }
@@ -330,7 +332,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
                     PV.OverRange = ValueStatus.OverAndNaN;
                 }
                 else
-                    PV.OverRange = ch.IsPVOverRange ? ValueStatus.OverHigh : ValueStatus.Normal;
+                    PV.OverRange = ch.IsPVOverRange ? ValueStatus.OverRange : ValueStatus.Normal;
             }
 
             if (IsSVVisible)

@@ -57,13 +57,25 @@ namespace SelreFen.MqttR.Client
 			if (AutoReconnect)
 			{
 				// Each Connect builds a new MqttClient and re-subscribes, so the retry loop never
-				// reuses the closed client. If Connect throws, the exception leaves this handler
-				// and the loop ends.
-				while (Connect() != MqttMsgConnack.CONN_ACCEPTED)
+				// reuses the closed client. A Connect that throws (no broker yet) counts as a failed
+				// attempt; turning AutoReconnect off ends the loop.
+				while (!TryReconnect())
 				{
+					if (!AutoReconnect) return;
 					System.Threading.Thread.Sleep(AutoReconnectPeriod);
 				}
 				if (MqttRReConnectedEvent != null) MqttRReConnectedEvent(sender);
+			}
+		}
+		private bool TryReconnect()
+		{
+			try
+			{
+				return Connect() == MqttMsgConnack.CONN_ACCEPTED;
+			}
+			catch (Exception)
+			{
+				return false;
 			}
 		}
 		/// <summary>
@@ -86,11 +98,12 @@ namespace SelreFen.MqttR.Client
 				// to RPCReceviedEvent.
 				string c = String.Format("@@/{0}/{1}/#", _deviceType, ClientId);
 
-				// Subscribe is issued before Connect on the new client, using QoS 0.
-				MqttClient.Subscribe(new string[] { c }, new byte[] { new byte() });
-		
 				// The fourth argument passes true to the library's Connect for every session.
 				byte ret = MqttClient.Connect(ClientId, mqttBrokerOptions.Username, mqttBrokerOptions.Password, true, mqttBrokerOptions.Will.QosLevel, mqttBrokerOptions.Will.Flag, mqttBrokerOptions.Will.Topic, mqttBrokerOptions.Will.Message, mqttBrokerOptions.CleanSession, mqttBrokerOptions.KeepAlivePeriod);
+
+				// Subscribe is issued once the broker has accepted the link, using QoS 0.
+				if (ret == MqttMsgConnack.CONN_ACCEPTED)
+					MqttClient.Subscribe(new string[] { c }, new byte[] { new byte() });
 				return ret;
 			}
 			catch(Exception ex)
@@ -125,8 +138,9 @@ namespace SelreFen.MqttR.Client
                 try
                 {
                     // Replies come in as [requestUID, T]. OK stores the value and signals.
-                    // NoContent is ignored, so the wait runs on to timeout. Any other status or a
-                    // parse failure sets the error flag.
+                    // NoContent is ignored, so the wait runs on to timeout. Any other status sets
+                    // the error flag and signals. A reply that does not parse as [string, T] (e.g.
+                    // one to another call) is ignored.
                     h = (s, e) =>
                     {
                         Type[] types = new Type[] { typeof(string), typeof(T) };
@@ -147,12 +161,13 @@ namespace SelreFen.MqttR.Client
                                     }
                                     if (topicReceved.Status == StatusCode.NoContent) return;
                                     exceptionOnMessageHandling = true;
+                                    slim.Set();
 
                                 }
                                 catch { exceptionOnMessageHandling = true; slim.Set(); }
                             }
                         }
-                        catch { exceptionOnMessageHandling = true; slim.Set();   }
+                        catch { }
                     };
                     // The handler is attached before publishing so a fast reply is not missed. The
                     // finally block always detaches it.
