@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Text;
+using System.Threading;
+using SelreFen.MqttR.Client;
+using SelreFen.MqttR.Client.Serialization;
+using SYLAVIO.CloudClient.LinkToServer;
+using SYLAVIO.Core.Settings;
+using SYLAVIO.Module.Controller;
+using uPLibrary.Networking.M2Mqtt;
+using uPLibrary.Networking.M2Mqtt.Messages;
+using Xunit;
+
+namespace SYLAVIO.Tests
+{
+    /// <summary>
+    /// The cloud link against Debian's mosquitto on 127.0.0.1:1883 (started by .ci/run).
+    /// </summary>
+    public class ScpiCloudLinkTests
+    {
+        private static readonly ProtobufSerializer serializer = new ProtobufSerializer();
+
+        static ScpiCloudLinkTests()
+        {
+            ScpiDriver.Register("DIAGnostic:IDN?", "GetSerialNumber");
+            if (DRADETOHost.SerialNumber.Length == 0)
+                DRADETOHost.SerialNumber = "CL0001";
+            ClientWrapper.Entity.Connect();
+            for (int i = 0; i < 100 && ClientWrapper.Entity.State != DevState.ConnectedAndOnline; i++)
+                Thread.Sleep(100);
+        }
+
+        private static string Topic(string format)
+        {
+            MqttR link = ClientWrapper.Entity.MqttR;
+            return format.StartsWith("SER") ? string.Format(format, link.ClientId) : string.Format(format, link.DeviceType, link.ClientId);
+        }
+
+        /// <summary>
+        /// A second client on the broker that keeps what arrives on a topic.
+        /// </summary>
+        private static BlockingCollection<MqttMsgPublishEventArgs> Watch(MqttClient client, string topic)
+        {
+            BlockingCollection<MqttMsgPublishEventArgs> received = new BlockingCollection<MqttMsgPublishEventArgs>();
+            client.MqttMsgPublishReceived += (s, e) => received.Add(e);
+            Assert.Equal(MqttMsgConnack.CONN_ACCEPTED, client.Connect(Guid.NewGuid().ToString("N"), null, null, false, 0, false, null, null, true, 30));
+            client.Subscribe(new[] { topic }, new byte[] { 1 });
+            return received;
+        }
+
+        private static MqttMsgPublishEventArgs Next(BlockingCollection<MqttMsgPublishEventArgs> received, int milliseconds)
+        {
+            MqttMsgPublishEventArgs e;
+            Assert.True(received.TryTake(out e, milliseconds), "nothing arrived");
+            return e;
+        }
+
+        [Fact]
+        public void LiveDataArrivesAtTheIntervalAndFollowsTheController()
+        {
+            Assert.Equal(DevState.ConnectedAndOnline, ClientWrapper.Entity.State);
+            MqttClient watcher = new MqttClient("127.0.0.1", 1883, false, null, null, MqttSslProtocols.None);
+            BlockingCollection<MqttMsgPublishEventArgs> received = Watch(watcher, Topic(DevTopics.PUBTopic_LD));
+            try
+            {
+                Next(received, 3000);
+                Stopwatch watch = Stopwatch.StartNew();
+                LiveData data = serializer.Deserialize<LiveData>(Next(received, 3000).Message);
+                Assert.InRange(watch.ElapsedMilliseconds, LinkProfile.Interval / 2, LinkProfile.Interval * 2);
+                Assert.Equal("1.1.1", data.Version);
+                Assert.Equal(ClientWrapper.Entity.MqttR.ClientId, data.DeviceID);
+                Assert.Equal(Controller.Entity.IntRefTemperature, data.Temperature_Data.IntRefTem, 1);
+                Assert.Equal(Controller.Entity.Unit.Id, data.Temperature_Data.Unit);
+            }
+            finally
+            {
+                watcher.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AnScpiLineOnTheIOTopicIsAnsweredOnTheReplyTopic()
+        {
+            MqttClient watcher = new MqttClient("127.0.0.1", 1883, false, null, null, MqttSslProtocols.None);
+            BlockingCollection<MqttMsgPublishEventArgs> received = Watch(watcher, Topic(DevTopics.PUBTopic_IO));
+            try
+            {
+                CommandResponse request = new CommandResponse { ClientID = "server", Message = Encoding.UTF8.GetBytes("DIAG:IDN?") };
+                watcher.Publish(Topic(DevTopics.SUBTopic_IO), serializer.Serialize(MessageType.SCPI, serializer.Serialize(request)));
+                CommandResponse reply = serializer.Deserialize<CommandResponse>(Next(received, 3000).Message);
+                Assert.Equal(ClientWrapper.Entity.MqttR.ClientId, reply.ClientID);
+                Assert.Equal(DRADETOHost.SerialNumber, Encoding.UTF8.GetString(reply.Message));
+            }
+            finally
+            {
+                watcher.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TheDeviceInfoIsKeptOnTheLWTopicWhileOnline()
+        {
+            MqttClient watcher = new MqttClient("127.0.0.1", 1883, false, null, null, MqttSslProtocols.None);
+            BlockingCollection<MqttMsgPublishEventArgs> received = Watch(watcher, Topic(DevTopics.PUBTopic_LW));
+            try
+            {
+                MqttMsgPublishEventArgs e = Next(received, 3000);
+                DeviceInfo info = serializer.Deserialize<DeviceInfo>(e.Message);
+                Assert.True(e.Retain);
+                Assert.Equal(ClientWrapper.Entity.MqttR.ClientId, info.DeviceID);
+                Assert.Equal(Controller.Entity.URV, info.URV, 6);
+            }
+            finally
+            {
+                watcher.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TheServerSetsTheInterval()
+        {
+            int before = LinkProfile.Interval;
+            int changed = 0;
+            UpdateIntervalChangedHandler handler = interval => changed = interval;
+            ClientWrapper.Entity.OnUpdateIntervalChanged += handler;
+            try
+            {
+                ClientWrapper.Entity.MqttR.Publish(Topic(DevTopics.SUBTopic_Interval), Encoding.UTF8.GetBytes("2500"));
+                for (int i = 0; i < 50 && changed == 0; i++) Thread.Sleep(100);
+                Assert.Equal(2500, changed);
+                Assert.Equal(2500, LinkProfile.Interval);
+            }
+            finally
+            {
+                ClientWrapper.Entity.OnUpdateIntervalChanged -= handler;
+                ClientWrapper.Entity.MqttR.Publish(Topic(DevTopics.SUBTopic_Interval), Encoding.UTF8.GetBytes(before.ToString()));
+                for (int i = 0; i < 50 && LinkProfile.Interval != before; i++) Thread.Sleep(100);
+            }
+        }
+
+        [Fact]
+        public void ARemoteCallGivesTheServersValueAndFalseWithoutAnswer()
+        {
+            MqttBorkerOptions options = new MqttBorkerOptions();
+            MqttR caller = new MqttR(options, "T", "caller1");
+            MqttR server = new MqttR(options, "S", "server1");
+            try
+            {
+                Assert.Equal(MqttMsgConnack.CONN_ACCEPTED, caller.Connect());
+                Assert.Equal(MqttMsgConnack.CONN_ACCEPTED, server.Connect());
+                server.MqttRReceviedEvent += (s, e) =>
+                {
+                    object[] request = server.Serializer.Deserialize(e.Message, new[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(int) });
+                    if ((string)request[4] == "Twice")
+                        server.Publish(string.Format("@@/{0}/{1}/200", request[0], request[1]), server.Serializer.Serialize(request[2], 2 * (int)request[5]));
+                };
+                server.Subscribe(new[] { "@/server1" }, new byte[] { 0 });
+
+                int value;
+                Assert.True(caller.TryInvoke("server1", "Hub", "Twice", new object[] { 21 }, out value));
+                Assert.Equal(42, value);
+                Assert.False(caller.TryInvoke("server1", "Hub", "Unknown", new object[] { 1 }, out value));
+                Assert.Equal(0, caller.Invoke<int>("nobody", "Hub", "Twice", 21));
+            }
+            finally
+            {
+                caller.Dispose();
+                server.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TheLinkComesBackWhenTheBrokerDoes()
+        {
+            Process broker = Process.Start("mosquitto", "-p 18830");
+            MqttBorkerOptions options = new MqttBorkerOptions { Port = 18830, KeepAlivePeriod = 2 };
+            MqttR link = new MqttR(options, "T", "reconnect1") { AutoReconnectPeriod = 200 };
+            using (ManualResetEvent back = new ManualResetEvent(false))
+            {
+                try
+                {
+                    link.MqttRReConnectedEvent += s => back.Set();
+                    for (int i = 0; i < 50 && !link.IsConnected; i++)
+                    {
+                        try { link.Connect(); } catch (Exception) { Thread.Sleep(100); }
+                    }
+                    Assert.True(link.IsConnected);
+                    broker.Kill();
+                    broker.WaitForExit();
+                    for (int i = 0; i < 50 && link.IsConnected; i++) Thread.Sleep(100);
+                    Assert.False(link.IsConnected);
+                    Thread.Sleep(500);
+                    broker = Process.Start("mosquitto", "-p 18830");
+                    Assert.True(back.WaitOne(10000));
+                    Assert.True(link.IsConnected);
+                }
+                finally
+                {
+                    link.AutoReconnect = false;
+                    link.Dispose();
+                    if (!broker.HasExited) broker.Kill();
+                }
+            }
+        }
+    }
+}
