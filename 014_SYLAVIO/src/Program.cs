@@ -15,6 +15,7 @@ using SYLAVIO.Apps.StepTest;
 using SYLAVIO.Apps.TPWRealization;
 using SYLAVIO.Resources;
 using SYLAVIO.Apps.SwitchTest;
+using SYLAVIO.CloudClient.LinkToServer;
 using SYLAVIO.Core.Settings;
 using SYLAVIO.SCPI;
 
@@ -63,6 +64,9 @@ namespace SYLAVIO
 
             // The box the remote captcha command shows.
             SCPICommand.RegisterCaptchaBox(SCPICommand.ShowCaptchaBox);
+
+            // The cloud link (MQTT broker of LinkProfile), when enabled.
+            ClientWrapper.Start();
         }
     }
 }
