@@ -8,6 +8,8 @@ using SelreFen.MqttR.Client.Serialization;
 using SYLAVIO.CloudClient.LinkToServer;
 using SYLAVIO.Core.Settings;
 using SYLAVIO.Module.Controller;
+using SYLAVIO.Module.Electric;
+using SYLAVIO.Module.Electric.Enums;
 using uPLibrary.Networking.M2Mqtt;
 using uPLibrary.Networking.M2Mqtt.Messages;
 using Xunit;
@@ -62,8 +64,10 @@ namespace SYLAVIO.Tests
             Assert.Equal(DevState.ConnectedAndOnline, ClientWrapper.Entity.State);
             MqttClient watcher = new MqttClient("127.0.0.1", 1883, false, null, null, MqttSslProtocols.None);
             BlockingCollection<MqttMsgPublishEventArgs> received = Watch(watcher, Topic(DevTopics.PUBTopic_LD));
+            ElectricalChannel channelA = Electricity.Entity.CHA;
             try
             {
+                Electricity.Entity.LoadChannels(ElectricalChannel.GetChannel(ElectricalChannelItem.电流接收, ChannelGroup.CHA), null);
                 Next(received, 3000);
                 Stopwatch watch = Stopwatch.StartNew();
                 LiveData data = serializer.Deserialize<LiveData>(Next(received, 3000).Message);
@@ -72,9 +76,13 @@ namespace SYLAVIO.Tests
                 Assert.Equal(ClientWrapper.Entity.MqttR.ClientId, data.DeviceID);
                 Assert.Equal(Controller.Entity.IntRefTemperature, data.Temperature_Data.IntRefTem, 1);
                 Assert.Equal(Controller.Entity.Unit.Id, data.Temperature_Data.Unit);
+                LDEle_Channel channel1 = Assert.IsType<LDEle_Channel>(data.Channel1);
+                Assert.Equal(ChannelType.mA, channel1.ChannelType);
+                Assert.Equal(Electricity.Entity.CHA.PV, channel1.PV.Value, 2);
             }
             finally
             {
+                Electricity.Entity.LoadChannels(channelA, channelA.ChannelParams);
                 watcher.Disconnect();
             }
         }
@@ -86,8 +94,9 @@ namespace SYLAVIO.Tests
             BlockingCollection<MqttMsgPublishEventArgs> received = Watch(watcher, Topic(DevTopics.PUBTopic_IO));
             try
             {
-                CommandResponse request = new CommandResponse { ClientID = "server", Message = Encoding.UTF8.GetBytes("DIAG:IDN?") };
-                watcher.Publish(Topic(DevTopics.SUBTopic_IO), serializer.Serialize(MessageType.SCPI, serializer.Serialize(request)));
+                // As the README sends it: field 2 (field 1, the type, left out for SCPI) holds the
+                // CommandResponse {1: "server", 2: the line}.
+                watcher.Publish(Topic(DevTopics.SUBTopic_IO), Encoding.UTF8.GetBytes("\u0012\u0013\u000a\u0006server\u0012\u0009DIAG:IDN?"));
                 CommandResponse reply = serializer.Deserialize<CommandResponse>(Next(received, 3000).Message);
                 Assert.Equal(ClientWrapper.Entity.MqttR.ClientId, reply.ClientID);
                 Assert.Equal(DRADETOHost.SerialNumber, Encoding.UTF8.GetString(reply.Message));
