@@ -16,8 +16,6 @@ using SYLAVIO.Module.Electricity;
 using SelreFen.Protocols.SCPI.Message;
 using SelreFen.Themes;
 using SelreFen.Components;
-using SYLAVIO.Message.System;
-using SYLAVIO.Message;
 using Windows = System.Windows;
 using SelreFen.UWP;
 using SelreFen.Protocols.ScpiV2;
