@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Net;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
 using SYLAVIO.Apps.PowerQuality;
@@ -17,6 +18,8 @@ using SYLAVIO.Resources;
 using SYLAVIO.Apps.SwitchTest;
 using SYLAVIO.Core.Settings;
 using SYLAVIO.SCPI;
+using SelreFen.Communication.TcpIp;
+using SelreFen.Protocols.SCPI;
 
 namespace SYLAVIO
 {
@@ -29,6 +32,8 @@ namespace SYLAVIO
         static void Main()
         {
             Start();
+            // The remote commands come in as lines on the SCPI port.
+            new TcpServer(IPAddress.Parse(ConfigurationManager.AppSettings["ScpiAddress"]), int.Parse(ConfigurationManager.AppSettings["ScpiPort"]), SCPICommandRegister.ScpiListener.Entity.Execute).Start();
             Application.EnableVisualStyles();
             Application.Run(new MainWindow());
         }
