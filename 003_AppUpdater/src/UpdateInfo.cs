@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace App.Updater
+{
+    /// <summary>
+    /// What an update works on and what came of it.
+    /// </summary>
+    public class UpdateInfo
+    {
+        public string AppUserDataPath { get; set; }
+
+        public string ServicePath { get; set; }
+
+        public string AppHostProfile { get; set; }
+
+        public DeviceType DeviceType { get; set; }
+
+        public UpdateOptions Options { get; set; }
+
+        public string FullFileNameFirmwareController { get; set; }
+
+        public string FullFileNameFirmwareElectricity { get; set; }
+
+        public UpdateResult AppUpdateResult { get; set; }
+
+        public UpdateResult ControllerUpdateResult { get; set; }
+
+        public UpdateResult ElectricityUpdateResult { get; set; }
+    }
+
+    /// <summary>
+    /// One entry of the file-option table: what to do with a file or folder of the pack.
+    /// </summary>
+    public class FileOption
+    {
+        public FileOptionMode Mode { get; set; }
+
+        public string Source { get; set; }
+
+        public string Target { get; set; }
+    }
+
+    /// <summary>
+    /// The options of a service pack, from its UpdateOptions.txt ("VID=", "PID=", "Language=" and
+    /// "File=mode,source,target" lines); a pack without the file changes none of them.
+    /// </summary>
+    public class UpdateOptions
+    {
+        public string VID { get; set; }
+
+        public string PID { get; set; }
+
+        public string LanguageOption { get; set; }
+
+        public List<FileOption> FileOptions { get; } = new List<FileOption>();
+
+        public static UpdateOptions Load(string fileName)
+        {
+            UpdateOptions options = new UpdateOptions();
+            if (!File.Exists(fileName))
+                return options;
+
+            foreach (string line in File.ReadAllLines(fileName))
+            {
+                int i = line.IndexOf('=');
+                if (i < 0)
+                    continue;
+                string value = line.Substring(i + 1).Trim();
+                switch (line.Substring(0, i).Trim().ToUpperInvariant())
+                {
+                    case "VID": options.VID = value; break;
+                    case "PID": options.PID = value; break;
+                    case "LANGUAGE": options.LanguageOption = value; break;
+                    case "FILE":
+                        string[] parts = value.Split(',');
+                        options.FileOptions.Add(new FileOption { Mode = (FileOptionMode)Enum.Parse(typeof(FileOptionMode), parts[0].Trim(), true), Source = parts[1].Trim(), Target = parts.Length > 2 ? parts[2].Trim() : parts[1].Trim() });
+                        break;
+                }
+            }
+            return options;
+        }
+    }
+}
