@@ -18,11 +18,12 @@ namespace SYLAVIO.Core.Settings
         }
 
         /// <summary>
-        /// The electrical measuring module is fitted.
+        /// The electrical measuring module is fitted and its feature is on (default).
         /// </summary>
         public static bool ElectricEnable
         {
-            get { return DeviceSettings.GetBool("Electric", "Fitted", true); }
+            get { return DeviceSettings.GetBool("Electric", "Fitted", true) && Get("ElectricEnable") != bool.FalseString; }
+            set { Set("ElectricEnable", value.ToString()); }
         }
 
         /// <summary>
@@ -50,6 +51,24 @@ namespace SYLAVIO.Core.Settings
         {
             get { return Get("TASKEnable") != bool.FalseString; }
             set { Set("TASKEnable", value.ToString()); }
+        }
+
+        /// <summary>
+        /// The Wi-Fi feature is on (default).
+        /// </summary>
+        public static bool WLANEnable
+        {
+            get { return Get("WLANEnable") != bool.FalseString; }
+            set { Set("WLANEnable", value.ToString()); }
+        }
+
+        /// <summary>
+        /// The BLE feature is on (default).
+        /// </summary>
+        public static bool BLEEnable
+        {
+            get { return Get("BLEEnable") != bool.FalseString; }
+            set { Set("BLEEnable", value.ToString()); }
         }
 
         /// <summary>
