@@ -185,52 +185,52 @@ namespace SYLAVIO.SCPI
         #region Ethernet
         private static bool GetEthernetDHCPEnable(CommandInfo commandInfo)
         {
-            ScpiListener.Entity.WriteToOutBuffer(Net.DhcpEnabled ? "1" : "0");
+            ScpiListener.Entity.WriteToOutBuffer(Net.EthernetAdapter.DhcpEnabled ? "1" : "0");
             return true;
         }
 
         private static bool SetEthernetDHCPEnable(CommandInfo commandInfo)
         {
-            Net.DhcpEnabled = NetworkIsOn(commandInfo.ParamInfo[0].Value);
+            Net.EthernetAdapter.DhcpEnabled = NetworkIsOn(commandInfo.ParamInfo[0].Value);
             return true;
         }
 
         private static bool GetEthernetAddress(CommandInfo commandInfo)
         {
-            ScpiListener.Entity.WriteToOutBuffer(Net.IPAddress);
+            ScpiListener.Entity.WriteToOutBuffer(Net.EthernetAdapter.IPAddress);
             return true;
         }
 
         private static bool SetEthernetAddress(CommandInfo commandInfo)
         {
-            return SetEthernetStatic(commandInfo, a => Net.IPAddress = a);
+            return SetEthernetStatic(commandInfo, a => Net.EthernetAdapter.IPAddress = a);
         }
 
         private static bool GetEthernetMask(CommandInfo commandInfo)
         {
-            ScpiListener.Entity.WriteToOutBuffer(Net.SubnetMask);
+            ScpiListener.Entity.WriteToOutBuffer(Net.EthernetAdapter.SubnetMask);
             return true;
         }
 
         private static bool SetEthernetMask(CommandInfo commandInfo)
         {
-            return SetEthernetStatic(commandInfo, a => Net.SubnetMask = a);
+            return SetEthernetStatic(commandInfo, a => Net.EthernetAdapter.SubnetMask = a);
         }
 
         private static bool GetEthernetGateway(CommandInfo commandInfo)
         {
-            ScpiListener.Entity.WriteToOutBuffer(Net.Gateway);
+            ScpiListener.Entity.WriteToOutBuffer(Net.EthernetAdapter.Gateway);
             return true;
         }
 
         private static bool SetEthernetGatway(CommandInfo commandInfo)
         {
-            return SetEthernetStatic(commandInfo, a => Net.Gateway = a);
+            return SetEthernetStatic(commandInfo, a => Net.EthernetAdapter.Gateway = a);
         }
 
         private static bool GetEthernetPhysicalAddress(CommandInfo commandInfo)
         {
-            ScpiListener.Entity.WriteToOutBuffer(Net.PhysicalAddress);
+            ScpiListener.Entity.WriteToOutBuffer(Net.EthernetAdapter.PhysicalAddress);
             return true;
         }
 

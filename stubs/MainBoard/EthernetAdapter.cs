@@ -10,12 +10,12 @@ using System.Net.Sockets;
 using SelreFen.IO.Profile;
 using SYLAVIO.Core;
 
-namespace SelreFen.OS
+namespace SelreFen.OS.Net
 {
     /// <summary>
     /// The Ethernet adapter's settings.
     /// </summary>
-    public static class Net
+    public static class EthernetAdapter
     {
         private const string Section = "Ethernet";
 
