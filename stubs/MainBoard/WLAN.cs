@@ -119,20 +119,30 @@ namespace SYLAVIO.Wlan.WIFI.Lrd
         /// </summary>
         public string Address
         {
-            get { return !Dhcp ? address : Ssid == null ? "0.0.0.0" : Find(ssid)[2]; }
+            get { return !Dhcp ? address : Lease ?? "0.0.0.0"; }
             set { address = value; Dhcp = false; }
         }
 
         public string Mask
         {
-            get { return !Dhcp ? mask : Ssid == null ? "0.0.0.0" : "255.255.255.0"; }
+            get { return !Dhcp ? mask : Lease == null ? "0.0.0.0" : "255.255.255.0"; }
             set { mask = value; Dhcp = false; }
         }
 
         public string Gateway
         {
-            get { return !Dhcp ? gateway : Ssid == null ? "0.0.0.0" : Find(ssid)[2].Substring(0, Find(ssid)[2].LastIndexOf('.')) + ".1"; }
+            get
+            {
+                string lease = Lease;
+                return !Dhcp ? gateway : lease == null ? "0.0.0.0" : lease.Substring(0, lease.LastIndexOf('.')) + ".1";
+            }
             set { gateway = value; Dhcp = false; }
+        }
+
+        // The address the DHCP server of the network joined gives, or null.
+        private string Lease
+        {
+            get { return Ssid == null ? null : Find(ssid)[2]; }
         }
 
         // The password, dBm and DHCP address of a network in reach, or null.
