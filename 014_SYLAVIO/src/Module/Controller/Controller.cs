@@ -423,5 +423,32 @@ namespace SYLAVIO.Module.Controller
         }
 
         #endregion
+
+        #region Board service
+
+        /// <summary>
+        /// The control board's supply; switching it off stops the control.
+        /// </summary>
+        public bool BoardPowerEnabled
+        {
+            get { return ControllerBoard.Powered; }
+            set
+            {
+                if (!value)
+                    SetMeasure();
+                ControllerBoard.Powered = value;
+            }
+        }
+
+        /// <summary>
+        /// Sends a service command line ("R:SN", "W:TAG=x" ...) to the control board: its answer,
+        /// "ERR" for a command it does not know, null while it is off.
+        /// </summary>
+        public string SendBoardCommand(string command)
+        {
+            return ControllerBoard.Request(command);
+        }
+
+        #endregion
     }
 }

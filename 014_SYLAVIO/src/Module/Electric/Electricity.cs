@@ -62,14 +62,14 @@ namespace SYLAVIO.Module.Electric
         /// </summary>
         public bool IsOnline
         {
-            get { return Enabled && DeviceSettings.GetBool("Electric", "Online", true); }
+            get { return Enabled && DeviceSettings.GetBool("Electric", "Online", true) && ElectricBoard.Powered; }
         }
 
         public ElectricCategory Category
         {
             get
             {
-                return string.Equals(DeviceSettings.GetString("Electric", "Category", "Normal"), "Aux", System.StringComparison.OrdinalIgnoreCase)
+                return string.Equals(ElectricBoard.Category, "Aux", System.StringComparison.OrdinalIgnoreCase)
                     ? ElectricCategory.Aux : ElectricCategory.Normal;
             }
         }
@@ -91,6 +91,24 @@ namespace SYLAVIO.Module.Electric
                     chb = channel;
             }
             return true;
+        }
+
+        /// <summary>
+        /// The module's supply; while it is off the module does not answer.
+        /// </summary>
+        public bool PowerEnabled
+        {
+            get { return ElectricBoard.Powered; }
+            set { ElectricBoard.Powered = value; }
+        }
+
+        /// <summary>
+        /// Sends a service command line ("R:SN", "W:TAG=x" ...) to the module: its answer, "ERR"
+        /// for a command it does not know, null while it does not answer.
+        /// </summary>
+        public string SendCommand(string command)
+        {
+            return IsOnline ? ElectricBoard.Request(command) : null;
         }
     }
 }
