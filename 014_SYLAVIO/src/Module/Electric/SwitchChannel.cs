@@ -15,6 +15,7 @@ namespace SYLAVIO.Module.Electric
     {
         private readonly object sync = new object();
         private SwitchStatus status;
+        private readonly SwitchAction?[] actions = new SwitchAction?[2];
 
         internal SwitchChannel(ChannelGroup group)
             : base(ElectricalChannelItem.开关量测量, group, 0.5)
@@ -76,9 +77,40 @@ namespace SYLAVIO.Module.Electric
                 return;
             Controller.Controller controller = Controller.Controller.Entity;
             SwitchAction action = new SwitchAction(now, controller.PV, controller.TemperatureUnit);
+            lock (sync)
+            {
+                if (actions[0] == null)
+                    actions[0] = action;
+                else if (actions[1] == null)
+                    actions[1] = action;
+            }
             OnSwitchStatusChangedEventHandler handler = OnSwitchStatusChanged;
             if (handler != null)
                 handler(this, ref action);
+        }
+
+        /// <summary>
+        /// The first change of the contact since the actions were cleared (default when none).
+        /// </summary>
+        public SwitchAction GetSwitchActionFirst()
+        {
+            lock (sync) return actions[0] ?? default(SwitchAction);
+        }
+
+        /// <summary>
+        /// The second change of the contact since the actions were cleared (default when none).
+        /// </summary>
+        public SwitchAction GetSwitchActionSecond()
+        {
+            lock (sync) return actions[1] ?? default(SwitchAction);
+        }
+
+        /// <summary>
+        /// Forgets the recorded changes, so the next ones are recorded as first and second.
+        /// </summary>
+        public void ClearSwitchActions()
+        {
+            lock (sync) actions[0] = actions[1] = null;
         }
     }
 }
