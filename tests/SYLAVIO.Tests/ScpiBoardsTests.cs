@@ -1,0 +1,215 @@
+using SYLAVIO.Core.Module;
+using SYLAVIO.Module.Controller;
+using SYLAVIO.Module.Electric;
+using SYLAVIO.Module.Electric.Enums;
+using Stubs.Devices;
+using Xunit;
+using Listener = SelreFen.Protocols.SCPI.SCPICommandRegister.ScpiListener;
+
+namespace SYLAVIO.Tests
+{
+    public class ScpiBoardsTests
+    {
+        static ScpiBoardsTests()
+        {
+            ScpiDriver.Register("DIAGnostic:CONTroller:RANGe:TRANsfer?", "GetControllerRangeTransfer");
+            ScpiDriver.Register("DIAGnostic:CONTroller:RANGe:TRANsfer <Numeric>,<Numeric>,<Numeric>", "SetControllerRangeTransfer");
+            ScpiDriver.Register("DIAGnostic:CONTroller:RUNinfo? <Numeric>", "GetControllerRunInfo");
+            ScpiDriver.Register("DIAGnostic:CONTroller:POWer <Boolean>", "SetControllerPowerEnable");
+            ScpiDriver.Register("DIAGnostic:CONTroller:FRAM? B64|HEX,<Numeric>,<Numeric>", "GetFeRAMData");
+            ScpiDriver.Register("DIAGnostic:CONTroller:FRAM B64|HEX,<Numeric>,<QuoteStr>", "SetFeRamData");
+            ScpiDriver.Register("DIAGnostic:CONTroller:IDN?", "GetControllerSN");
+            ScpiDriver.Register("DIAGnostic:CONTroller:IDN <QuoteStr>", "SetControllerSN");
+            ScpiDriver.Register("DIAGnostic:CONTroller:ROOMtemp?", "GetRoomTemp");
+            ScpiDriver.Register("DIAGnostic:CONTroller:COMParisonres? <UnquoStr>", "GetComparisonRTD");
+            ScpiDriver.Register("DIAGnostic:CONTroller:COMParisonres <UnquoStr>,<Numeric>", "SetComparisonRTD");
+            ScpiDriver.Register("DIAGnostic:CONTroller:LOADer?", "CheckControllerLoader");
+            ScpiDriver.Register("DIAGnostic:CONTroller:COMMand <QuoteStr>", "SendControllerCommand");
+            ScpiDriver.Register("DIAGnostic:ELECtricity:POWer <Boolean>", "SetElectricityPowerEnable");
+            ScpiDriver.Register("DIAGnostic:ELECtricity:IDN?", "GetElectricitySN");
+            ScpiDriver.Register("DIAGnostic:ELECtricity:IDN <QuoteStr>", "SetElectricitySN");
+            ScpiDriver.Register("DIAGnostic:ELECtricity:MFRDate?", "GetManufactureDate");
+            ScpiDriver.Register("DIAGnostic:ELECtricity:MFRDate <UnquoStr>", "SetManufactureDate");
+            ScpiDriver.Register("DIAGnostic:ELECtricity:POWerstatus?", "GetElectricPowerStatus");
+            ScpiDriver.Register("DIAGnostic:ElECtricity:CLS:STACtions#(1,2)", "ClearElectricitySTActions");
+            ScpiDriver.Register("DIAGnostic:ELECtricity:IDIagnosis <Numeric>", "SetElectricItemDiagnosis");
+            ScpiDriver.Register("DIAGnostic:ELECtricity:CATegory?", "GetElectricityCategory");
+            ScpiDriver.Register("DIAGnostic:ELECtricity:CATegory <Numeric>", "SetElectricityCategory");
+            ScpiDriver.Register("DIAGnostic:ElECtricity:COMMand <QuoteStr>", "SendElectricityCommand");
+        }
+
+        [Fact]
+        public void ControllerSerialNumberIsKeptByTheBoard()
+        {
+            ScpiDriver.Query("DIAG:CONT:IDN \"C-42\"");
+            Assert.Equal("C-42", ScpiDriver.Query("DIAG:CONT:IDN?"));
+            Assert.Equal("C-42", Controller.Entity.SendBoardCommand("R:SN"));
+        }
+
+        [Fact]
+        public void FeRamBytesReadBackAsHexAndBase64WithTheirSum()
+        {
+            ScpiDriver.Query("DIAG:CONT:FRAM HEX,0,\"0A0B\"");
+            Assert.Equal("0A0B,21", ScpiDriver.Query("DIAG:CONT:FRAM? HEX,0,2"));
+            ScpiDriver.Query("DIAG:CONT:FRAM B64,100,\"AQID\"");
+            Assert.Equal("AQID,6", ScpiDriver.Query("DIAG:CONT:FRAM? B64,100,3"));
+            Assert.Equal("010203,6", ScpiDriver.Query("DIAG:CONT:FRAM? HEX,100,3"));
+        }
+
+        [Fact]
+        public void BadFeRamDataOrAddressIsRefused()
+        {
+            ScpiDriver.ClearErrors();
+            Assert.Null(ScpiDriver.Query("DIAG:CONT:FRAM HEX,0,\"0G\""));
+            Assert.StartsWith("-220,", Listener.Entity.GetNextError());
+            Assert.Null(ScpiDriver.Query("DIAG:CONT:FRAM? HEX,8190,4"));
+            Assert.StartsWith("-222,", Listener.Entity.GetNextError());
+        }
+
+        [Fact]
+        public void ABoardSwitchedOffAnswersNothingAndStopsTheControl()
+        {
+            try
+            {
+                Controller.Entity.SetTargetValue(40);
+                ScpiDriver.ClearErrors();
+                ScpiDriver.Query("DIAG:CONT:POW 0");
+                Assert.False(Controller.Entity.IsControlling);
+                Assert.Equal("0", ScpiDriver.Query("DIAG:CONT:LOAD?"));
+                Assert.Null(ScpiDriver.Query("DIAG:CONT:IDN?"));
+                Assert.StartsWith("300,", Listener.Entity.GetNextError());
+            }
+            finally
+            {
+                ScpiDriver.Query("DIAG:CONT:POW 1");
+                Controller.Entity.SetMeasure();
+            }
+            Assert.Equal("1", ScpiDriver.Query("DIAG:CONT:LOAD?"));
+        }
+
+        [Fact]
+        public void RoomTemperatureAndRunInfoComeFromTheSimulation()
+        {
+            DeviceSettings.Set("Block", "Ambient", 21.5);
+            try
+            {
+                Assert.Equal("21.5", ScpiDriver.Query("DIAG:CONT:ROOM?"));
+                Assert.EndsWith(",21.5", ScpiDriver.Query("DIAG:CONT:RUN? 1"));
+                Assert.Equal(ScpiDriver.Query("DIAG:CONT:COMM \"R:PV\""), ScpiDriver.Query("DIAG:CONT:RUN? 1").Split(',')[0]);
+                ScpiDriver.ClearErrors();
+                Assert.Null(ScpiDriver.Query("DIAG:CONT:RUN? 7"));
+                Assert.StartsWith("-222,", Listener.Entity.GetNextError());
+            }
+            finally
+            {
+                DeviceSettings.Set("Block", "Ambient", 23);
+            }
+        }
+
+        [Fact]
+        public void ComparisonResistorIsKeptByNameAndAnUnknownNameIsRefused()
+        {
+            ScpiDriver.Query("DIAG:CONT:COMP R100,100.012");
+            Assert.Equal("100.012", ScpiDriver.Query("DIAG:CONT:COMP? R100"));
+            ScpiDriver.ClearErrors();
+            Assert.Null(ScpiDriver.Query("DIAG:CONT:COMP? NoSuchResistor"));
+            Assert.StartsWith("272,", Listener.Entity.GetNextError());
+        }
+
+        [Fact]
+        public void RangeTransferIsKeptByTheBoard()
+        {
+            ScpiDriver.Query("DIAG:CONT:RANG:TRAN 1.5,-2,3");
+            Assert.Equal("1.5,-2,3", ScpiDriver.Query("DIAG:CONT:RANG:TRAN?"));
+        }
+
+        [Fact]
+        public void RawCommandsGetTheBoardsAnswer()
+        {
+            Assert.Equal("ERR", ScpiDriver.Query("DIAG:CONT:COMM \"R:NOTHING\""));
+            Assert.Equal(ElectricBoard.FirmwareVersion, ScpiDriver.Query("DIAG:ELEC:COMM \"R:FW\""));
+        }
+
+        [Fact]
+        public void ElectricSerialNumberAndDateAreKeptAndABadDateIsRefused()
+        {
+            ScpiDriver.Query("DIAG:ELEC:IDN \"X1\"");
+            Assert.Equal("X1", ScpiDriver.Query("DIAG:ELEC:IDN?"));
+            ScpiDriver.Query("DIAG:ELEC:MFRD 2024/3/5");
+            Assert.Equal("2024-03-05", ScpiDriver.Query("DIAG:ELEC:MFRD?"));
+            ScpiDriver.ClearErrors();
+            Assert.Null(ScpiDriver.Query("DIAG:ELEC:MFRD someday"));
+            Assert.StartsWith("-224,", Listener.Entity.GetNextError());
+        }
+
+        [Fact]
+        public void CategoryIsTheModulesAndAnUnknownOneIsRefused()
+        {
+            try
+            {
+                ScpiDriver.Query("DIAG:ELEC:CAT 1");
+                Assert.Equal("1", ScpiDriver.Query("DIAG:ELEC:CAT?"));
+                Assert.Equal(ElectricCategory.Aux, Electricity.Entity.Category);
+                ScpiDriver.ClearErrors();
+                Assert.Null(ScpiDriver.Query("DIAG:ELEC:CAT 5"));
+                Assert.StartsWith("-224,", Listener.Entity.GetNextError());
+            }
+            finally
+            {
+                ScpiDriver.Query("DIAG:ELEC:CAT 0");
+            }
+        }
+
+        [Fact]
+        public void ModuleSwitchedOffIsOffline()
+        {
+            try
+            {
+                Assert.Equal("31", ScpiDriver.Query("DIAG:ELEC:POWERSTATUS?"));
+                ScpiDriver.Query("DIAG:ELEC:POW 0");
+                Assert.False(Electricity.Entity.IsOnline);
+                ScpiDriver.ClearErrors();
+                Assert.Null(ScpiDriver.Query("DIAG:ELEC:POWERSTATUS?"));
+                Assert.StartsWith("300,", Listener.Entity.GetNextError());
+            }
+            finally
+            {
+                ScpiDriver.Query("DIAG:ELEC:POW 1");
+            }
+            Assert.True(Electricity.Entity.IsOnline);
+        }
+
+        [Fact]
+        public void ItemDiagnosisTakesOnlyAnItemCode()
+        {
+            ScpiDriver.Query("DIAG:ELEC:IDI 81");
+            Assert.Equal("81", ScpiDriver.Query("DIAG:ELEC:COMM \"R:IDIAG\""));
+            ScpiDriver.ClearErrors();
+            Assert.Null(ScpiDriver.Query("DIAG:ELEC:IDI 3"));
+            Assert.StartsWith("-224,", Listener.Entity.GetNextError());
+        }
+
+        [Fact]
+        public void SwitchActionsAreRecordedUntilCleared()
+        {
+            DeviceSettings.Set("Simulation", "TimeScale", 0);
+            try
+            {
+                SwitchChannel channel = (SwitchChannel)ElectricalChannel.CHA_Switch;
+                Electricity.Entity.LoadChannels(channel, null);
+                ScpiDriver.Query("DIAG:ELEC:CLS:STAC1");
+                DeviceSettings.Set("ChannelA", "Contact", channel.SwichStatu == SwitchStatus.Close ? "Open" : "Closed");
+                DeviceSimulator.Step(1);
+                Assert.NotNull(channel.GetSwitchActionFirst().Unit);
+                ScpiDriver.Query("DIAG:ELEC:CLS:STAC1");
+                Assert.Null(channel.GetSwitchActionFirst().Unit);
+            }
+            finally
+            {
+                DeviceSettings.Set("ChannelA", "Contact", "Auto");
+                DeviceSettings.Set("Simulation", "TimeScale", 1);
+                Electricity.Entity.LoadChannels(ElectricalChannel.CHA_None, null);
+            }
+        }
+    }
+}
