@@ -71,7 +71,7 @@ namespace Stubs.Devices
                     double value;
                     if (args.Length != 2 || args[0].Length == 0 || !double.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                         return "ERR";
-                    memory.Set("CMP." + args[0], Format(value));
+                    memory.Set("CMP." + args[0], value.ToString("R", CultureInfo.InvariantCulture));
                     return "OK";
                 case "R:RUNINFO":
                     return args.Length == 1 && int.TryParse(args[0], out number) ? RunInfo(number) : "ERR";
