@@ -15,7 +15,7 @@ namespace SYLAVIO.Module.Electric
     {
         private readonly object sync = new object();
         private SwitchStatus status;
-        private readonly SwitchAction?[] actions = new SwitchAction?[2];
+        private readonly System.Collections.Generic.List<SwitchAction> actions = new System.Collections.Generic.List<SwitchAction>();
 
         internal SwitchChannel(ChannelGroup group)
             : base(ElectricalChannelItem.开关量测量, group, 0.5)
@@ -79,38 +79,41 @@ namespace SYLAVIO.Module.Electric
             SwitchAction action = new SwitchAction(now, controller.PV, controller.TemperatureUnit);
             lock (sync)
             {
-                if (actions[0] == null)
-                    actions[0] = action;
-                else if (actions[1] == null)
-                    actions[1] = action;
+                if (actions.Count == 2)
+                    actions.RemoveAt(0);
+                actions.Add(action);
             }
             OnSwitchStatusChangedEventHandler handler = OnSwitchStatusChanged;
             if (handler != null)
                 handler(this, ref action);
         }
-
+    
         /// <summary>
-        /// The first change of the contact since the actions were cleared (default when none).
+        /// The earlier of the last two openings or closings while the channel was in use; an empty
+        /// action (no unit) before.
         /// </summary>
         public SwitchAction GetSwitchActionFirst()
         {
-            lock (sync) return actions[0] ?? default(SwitchAction);
+            lock (sync)
+                return actions.Count > 0 ? actions[0] : new SwitchAction();
         }
 
         /// <summary>
-        /// The second change of the contact since the actions were cleared (default when none).
+        /// The later of the last two openings or closings; an empty action before there are two.
         /// </summary>
         public SwitchAction GetSwitchActionSecond()
         {
-            lock (sync) return actions[1] ?? default(SwitchAction);
+            lock (sync)
+                return actions.Count > 1 ? actions[1] : new SwitchAction();
         }
 
         /// <summary>
-        /// Forgets the recorded changes, so the next ones are recorded as first and second.
+        /// Forgets the openings and closings seen so far.
         /// </summary>
         public void ClearSwitchActions()
         {
-            lock (sync) actions[0] = actions[1] = null;
+            lock (sync)
+                actions.Clear();
         }
     }
 }
