@@ -2,9 +2,10 @@
 // keeps its serial number, tag, soft cut-down, top/external control, range transfer and comparison
 // resistors in its memory (BoardMemory, ControllerBoard.ini) and its FeRAM as the bytes of
 // ControllerBoard.fram beside the program; it reads the room, the block and the mains from the
-// simulation (DeviceSimulator). Its versions are the [Controller] FirmwareVersion, HardwareVersion
-// and LoaderVersion of devices.ini. Lines: "R:<name>[=<args>]" reads, "W:<name>=<value>" writes
-// ("OK"); "ERR" for what it does not know; no answer (null) while its supply is off.
+// simulation (DeviceSimulator). Its versions are the [Controller] Firmware (set by the boot loader
+// stand-in), Hardware and Loader of devices.ini. Lines: "R:<name>[=<args>]" reads,
+// "W:<name>=<value>" writes ("OK"); "ERR" for what it does not know; no answer (null) while its
+// supply is off.
 using System;
 using System.Globalization;
 using System.IO;
@@ -29,12 +30,12 @@ namespace Stubs.Devices
 
         public static string FirmwareVersion
         {
-            get { return DeviceSettings.GetString("Controller", "FirmwareVersion", "1.0.0"); }
+            get { return DeviceSettings.GetString("Controller", "Firmware", "1.0.0"); }
         }
 
         public static string HardwareVersion
         {
-            get { return DeviceSettings.GetString("Controller", "HardwareVersion", "1.0"); }
+            get { return DeviceSettings.GetString("Controller", "Hardware", "1.0"); }
         }
 
         public static bool Powered
@@ -59,7 +60,7 @@ namespace Stubs.Devices
             {
                 case "R:FW": return FirmwareVersion;
                 case "R:HW": return HardwareVersion;
-                case "R:LOADER": return DeviceSettings.GetString("Controller", "LoaderVersion", "1.0");
+                case "R:LOADER": return DeviceSettings.GetString("Controller", "Loader", "1.0");
                 case "R:ROOM": return Format(DeviceSimulator.Ambient);
                 case "R:PV": return Format(DeviceSimulator.BlockTemperature);
                 case "R:SOFTCUT": return memory.Get("SOFTCUT", "1");

@@ -2,10 +2,10 @@
 // its serial number, tag, copyright text, category, manufacture and leave-factory dates and the item
 // under diagnosis in its memory (BoardMemory, ElectricBoard.ini beside the program); until a category
 // is written it is the [Electric] Category of devices.ini. Its device type and versions are the
-// [Electric] DeviceType, FirmwareVersion, HardwareVersion and LoaderVersion of devices.ini; its power
-// status word is read from the main board's supply rails (MainBoard.ini). Lines: "R:<name>" reads,
-// "W:<name>=<value>" writes ("OK"); "ERR" for what it does not know; no answer (null) while its
-// supply is off.
+// [Electric] DeviceType, Firmware (set by the boot loader stand-in), Hardware and Loader of
+// devices.ini; its power status word is read from the main board's supply rails (MainBoard.ini).
+// Lines: "R:<name>" reads, "W:<name>=<value>" writes ("OK"); "ERR" for what it does not know; no
+// answer (null) while its supply is off.
 using System.Globalization;
 using SYLAVIO.Core.Platform;
 
@@ -17,12 +17,12 @@ namespace Stubs.Devices
 
         public static string FirmwareVersion
         {
-            get { return DeviceSettings.GetString("Electric", "FirmwareVersion", "1.0.0"); }
+            get { return DeviceSettings.GetString("Electric", "Firmware", "1.0.0"); }
         }
 
         public static string HardwareVersion
         {
-            get { return DeviceSettings.GetString("Electric", "HardwareVersion", "1.0"); }
+            get { return DeviceSettings.GetString("Electric", "Hardware", "1.0"); }
         }
 
         public static bool Powered
@@ -50,7 +50,7 @@ namespace Stubs.Devices
             {
                 case "R:FW": return FirmwareVersion;
                 case "R:HW": return HardwareVersion;
-                case "R:LOADER": return DeviceSettings.GetString("Electric", "LoaderVersion", "1.0");
+                case "R:LOADER": return DeviceSettings.GetString("Electric", "Loader", "1.0");
                 case "R:DEVTYPE": return DeviceSettings.GetString("Electric", "DeviceType", "1");
                 case "R:CATEGORY": return Category;
                 case "R:PWRSTAT": return PowerStatus().ToString(CultureInfo.InvariantCulture);

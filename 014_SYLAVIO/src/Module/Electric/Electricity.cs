@@ -75,6 +75,24 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
+        /// The module's supply; while it is off the module does not answer.
+        /// </summary>
+        public bool PowerEnabled
+        {
+            get { return ElectricBoard.Powered; }
+            set { ElectricBoard.Powered = value; }
+        }
+
+        /// <summary>
+        /// Sends a service command line ("R:SN", "W:TAG=x" ...) to the module: its answer, "ERR"
+        /// for a command it does not know, null while it does not answer.
+        /// </summary>
+        public string SendCommand(string command)
+        {
+            return IsOnline ? ElectricBoard.Request(command) : null;
+        }
+
+        /// <summary>
         /// Puts a channel in use on its side with the given setup; false while the module does
         /// not answer.
         /// </summary>
@@ -91,24 +109,6 @@ namespace SYLAVIO.Module.Electric
                     chb = channel;
             }
             return true;
-        }
-
-        /// <summary>
-        /// The module's supply; while it is off the module does not answer.
-        /// </summary>
-        public bool PowerEnabled
-        {
-            get { return ElectricBoard.Powered; }
-            set { ElectricBoard.Powered = value; }
-        }
-
-        /// <summary>
-        /// Sends a service command line ("R:SN", "W:TAG=x" ...) to the module: its answer, "ERR"
-        /// for a command it does not know, null while it does not answer.
-        /// </summary>
-        public string SendCommand(string command)
-        {
-            return IsOnline ? ElectricBoard.Request(command) : null;
         }
     }
 }
