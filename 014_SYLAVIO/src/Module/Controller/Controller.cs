@@ -234,6 +234,33 @@ namespace SYLAVIO.Module.Controller
 
         #endregion
 
+        #region Board service
+
+        /// <summary>
+        /// The control board's supply; switching it off stops the control.
+        /// </summary>
+        public bool BoardPowerEnabled
+        {
+            get { return ControllerBoard.Powered; }
+            set
+            {
+                if (!value)
+                    SetMeasure();
+                ControllerBoard.Powered = value;
+            }
+        }
+
+        /// <summary>
+        /// Sends a service command line ("R:SN", "W:TAG=x" ...) to the control board: its answer,
+        /// "ERR" for a command it does not know, null while it is off.
+        /// </summary>
+        public string SendBoardCommand(string command)
+        {
+            return ControllerBoard.Request(command);
+        }
+
+        #endregion
+
         #region Reference
 
         public TemperatureReference TempReference
@@ -420,33 +447,6 @@ namespace SYLAVIO.Module.Controller
         private double RateToCelsius(double rate)
         {
             return rate / RateFromCelsius(1);
-        }
-
-        #endregion
-
-        #region Board service
-
-        /// <summary>
-        /// The control board's supply; switching it off stops the control.
-        /// </summary>
-        public bool BoardPowerEnabled
-        {
-            get { return ControllerBoard.Powered; }
-            set
-            {
-                if (!value)
-                    SetMeasure();
-                ControllerBoard.Powered = value;
-            }
-        }
-
-        /// <summary>
-        /// Sends a service command line ("R:SN", "W:TAG=x" ...) to the control board: its answer,
-        /// "ERR" for a command it does not know, null while it is off.
-        /// </summary>
-        public string SendBoardCommand(string command)
-        {
-            return ControllerBoard.Request(command);
         }
 
         #endregion
