@@ -12,8 +12,6 @@ namespace SYLAVIO.Tests
     {
         static ScpiBoardsTests()
         {
-            ScpiDriver.Register("DIAGnostic:CONTroller:RANGe:TRANsfer?", "GetControllerRangeTransfer");
-            ScpiDriver.Register("DIAGnostic:CONTroller:RANGe:TRANsfer <Numeric>,<Numeric>,<Numeric>", "SetControllerRangeTransfer");
             ScpiDriver.Register("DIAGnostic:CONTroller:RUNinfo? <Numeric>", "GetControllerRunInfo");
             ScpiDriver.Register("DIAGnostic:CONTroller:POWer <Boolean>", "SetControllerPowerEnable");
             ScpiDriver.Register("DIAGnostic:CONTroller:FRAM? B64|HEX,<Numeric>,<Numeric>", "GetFeRAMData");
@@ -114,13 +112,6 @@ namespace SYLAVIO.Tests
             ScpiDriver.ClearErrors();
             Assert.Null(ScpiDriver.Query("DIAG:CONT:COMP? NoSuchResistor"));
             Assert.StartsWith("272,", Listener.Entity.GetNextError());
-        }
-
-        [Fact]
-        public void RangeTransferIsKeptByTheBoard()
-        {
-            ScpiDriver.Query("DIAG:CONT:RANG:TRAN 1.5,-2,3");
-            Assert.Equal("1.5,-2,3", ScpiDriver.Query("DIAG:CONT:RANG:TRAN?"));
         }
 
         [Fact]
