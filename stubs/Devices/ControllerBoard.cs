@@ -4,8 +4,8 @@
 // ControllerBoard.fram beside the program; it reads the room, the block and the mains from the
 // simulation (DeviceSimulator). Its versions are the [Controller] Firmware (set by the boot loader
 // stand-in), Hardware and Loader of devices.ini. Lines: "R:<name>[=<args>]" reads,
-// "W:<name>=<value>" writes ("OK"); "ERR" for what it does not know; no answer (null) while its
-// supply is off.
+// "W:<name>=<value>" writes ("OK"); "ERR" for what it does not know. While its supply is off it
+// answers nothing (null) and does not drive the block.
 using System;
 using System.Globalization;
 using System.IO;

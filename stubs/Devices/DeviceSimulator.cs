@@ -258,7 +258,7 @@ namespace Stubs.Devices
             simTime += dt;
             double tau = Math.Max(0.1, DeviceSettings.GetDouble("Block", "TimeConstant", 20.0));
             bool cellPresent = CellPresent;
-            if (controlling)
+            if (controlling && ControllerBoard.Powered)
             {
                 // The board moves the controlled probe towards the target: first order, but no
                 // faster than the rate.

@@ -73,6 +73,11 @@ namespace SYLAVIO.Tests
                 ScpiDriver.ClearErrors();
                 ScpiDriver.Query("DIAG:CONT:POW 0");
                 Assert.False(Controller.Entity.IsControlling);
+                DeviceSettings.Set("Simulation", "TimeScale", 0);
+                double before = DeviceSimulator.BlockTemperature;
+                Controller.Entity.SetTargetValue(before + 20);
+                DeviceSimulator.Step(30);
+                Assert.True(DeviceSimulator.BlockTemperature < before + 1);
                 Assert.Equal("0", ScpiDriver.Query("DIAG:CONT:LOAD?"));
                 Assert.Null(ScpiDriver.Query("DIAG:CONT:IDN?"));
                 Assert.StartsWith("300,", Listener.Entity.GetNextError());
@@ -81,6 +86,7 @@ namespace SYLAVIO.Tests
             {
                 ScpiDriver.Query("DIAG:CONT:POW 1");
                 Controller.Entity.SetMeasure();
+                DeviceSettings.Set("Simulation", "TimeScale", 1);
             }
             Assert.Equal("1", ScpiDriver.Query("DIAG:CONT:LOAD?"));
         }
