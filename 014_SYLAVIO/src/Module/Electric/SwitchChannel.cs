@@ -64,30 +64,6 @@ namespace SYLAVIO.Module.Electric
             get { return string.Empty; }
         }
 
-        /// <summary>
-        /// How many of the last two contact changes (while in use) are kept: 0, 1 or 2.
-        /// </summary>
-        public int GetSwitchValueCount()
-        {
-            lock (sync) return actions.Count;
-        }
-
-        /// <summary>
-        /// The earlier of the last two contact changes.
-        /// </summary>
-        public SwitchAction GetSwitchActionFirst()
-        {
-            lock (sync) return actions[0];
-        }
-
-        /// <summary>
-        /// The later of the last two contact changes.
-        /// </summary>
-        public SwitchAction GetSwitchActionSecond()
-        {
-            lock (sync) return actions[1];
-        }
-
         private void OnStepped()
         {
             SwitchStatus now = DeviceSimulator.IsContactClosed(ChannelIndex) ? SwitchStatus.Close : SwitchStatus.Open;
@@ -103,13 +79,49 @@ namespace SYLAVIO.Module.Electric
             SwitchAction action = new SwitchAction(now, controller.PV, controller.TemperatureUnit);
             lock (sync)
             {
-                actions.Add(action);
-                if (actions.Count > 2)
+                if (actions.Count == 2)
                     actions.RemoveAt(0);
+                actions.Add(action);
             }
             OnSwitchStatusChangedEventHandler handler = OnSwitchStatusChanged;
             if (handler != null)
                 handler(this, ref action);
+        }
+    
+        /// <summary>
+        /// How many of the last two openings or closings are kept: 0, 1 or 2.
+        /// </summary>
+        public int GetSwitchValueCount()
+        {
+            lock (sync) return actions.Count;
+        }
+
+        /// <summary>
+        /// The earlier of the last two openings or closings while the channel was in use; an empty
+        /// action (no unit) before.
+        /// </summary>
+        public SwitchAction GetSwitchActionFirst()
+        {
+            lock (sync)
+                return actions.Count > 0 ? actions[0] : new SwitchAction();
+        }
+
+        /// <summary>
+        /// The later of the last two openings or closings; an empty action before there are two.
+        /// </summary>
+        public SwitchAction GetSwitchActionSecond()
+        {
+            lock (sync)
+                return actions.Count > 1 ? actions[1] : new SwitchAction();
+        }
+
+        /// <summary>
+        /// Forgets the openings and closings seen so far.
+        /// </summary>
+        public void ClearSwitchActions()
+        {
+            lock (sync)
+                actions.Clear();
         }
     }
 }
