@@ -29,6 +29,7 @@ namespace uPLibrary.Networking.M2Mqtt
         private ushort lastMessageId;
         private DateTime lastSent;
         private DateTime lastReceived;
+        private DateTime lastPing;
 
         public delegate void MqttMsgPublishEventHandler(object sender, MqttMsgPublishEventArgs e);
         public delegate void ConnectionClosedEventHandler(object sender, EventArgs e);
@@ -307,10 +308,18 @@ namespace uPLibrary.Networking.M2Mqtt
                 Thread.Sleep(500);
                 try
                 {
-                    if ((DateTime.Now - lastReceived).TotalSeconds > keepAlivePeriod * 1.5)
+                    // The broker must hear from the client within the period, and a broker that
+                    // answers no ping within half of it again is gone.
+                    DateTime now = DateTime.Now;
+                    double quiet = (now - lastReceived).TotalSeconds;
+                    if (quiet > keepAlivePeriod * 1.5)
                         Close(true);
-                    else if (isConnected && (DateTime.Now - lastSent).TotalSeconds >= keepAlivePeriod)
+                    else if (isConnected && ((now - lastSent).TotalSeconds >= keepAlivePeriod
+                        || (quiet >= keepAlivePeriod / 2.0 && (now - lastPing).TotalSeconds >= keepAlivePeriod / 2.0)))
+                    {
+                        lastPing = now;
                         Send(0xC0, new byte[0]);
+                    }
                 }
                 catch (IOException)
                 {
