@@ -59,3 +59,7 @@ namespace SelreFen.Database { }
 namespace SelreFen.IO.Zip { }
 namespace SelreFen.ReportSystem { }
 namespace SelreFen.Temperature { }
+namespace SelreFen.Formulae.Pressure { }
+namespace SelreFen.Formulae.Pressure.Core { }
+namespace SYLAVIO.Core.Devices { }
+namespace SYLAVIO.Module.Core.Pressure { }

@@ -13,6 +13,7 @@ using SYLAVIO.Module.Electric;
 using SelreFen.Formulae.Pressure;
 using SYLAVIO.Core.Devices;
 using SelreFen.Formulae.Temperature.RTDS;
+using SelreFen.Formulae.Temperature.PRTS;
 using SelreFen.Formulae.Temperature.SPRTS;
 using SYLAVIO.Module.Core.Pressure;
 using SelreFen.Formulae.Pressure.Core;
@@ -525,10 +526,12 @@ namespace SYLAVIO.SCPI
                     case ElectricalChannelItem.TC:
                         SwitchChannel switchChanneltc = _electricity.CHA as SwitchChannel;
                         // The second switch action is reported first.
-                        SwitchAction tcFirst = switchChanneltc.GetSwitchActionSecond();
-                        SwitchAction tcSecond = switchChanneltc.GetSwitchActionFirst();
                         try
                         {
+                            // A thermocouple item that is no switch channel has no switch actions:
+                            // the null channel throws here and leaves ra and rb at NaN.
+                            SwitchAction tcFirst = switchChanneltc.GetSwitchActionSecond();
+                            SwitchAction tcSecond = switchChanneltc.GetSwitchActionFirst();
                             // A missing or non-temperature unit makes the conversion throw. The
                             // empty catch then leaves the values at NaN, or ra set but rb NaN if
                             // only the second conversion fails.
@@ -558,10 +561,12 @@ namespace SYLAVIO.SCPI
                         break;
                     case ElectricalChannelItem.TC:
                         SwitchChannel switchChanneltc = _electricity.CHB as SwitchChannel;
-                        SwitchAction tcFirst = switchChanneltc.GetSwitchActionSecond();
-                        SwitchAction tcSecond = switchChanneltc.GetSwitchActionFirst();
                         try
                         {
+                            // A thermocouple item that is no switch channel has no switch actions:
+                            // the null channel throws here and leaves ra and rb at NaN.
+                            SwitchAction tcFirst = switchChanneltc.GetSwitchActionSecond();
+                            SwitchAction tcSecond = switchChanneltc.GetSwitchActionFirst();
                             ra = (float)TemperatureUnit.ConvertToCelsius((float)tcFirst.Value, tcFirst.Unit as TemperatureUnit);
                             rb = (float)TemperatureUnit.ConvertToCelsius((float)tcSecond.Value, tcSecond.Unit as TemperatureUnit);
                         }

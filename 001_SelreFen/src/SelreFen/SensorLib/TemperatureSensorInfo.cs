@@ -21,5 +21,28 @@ namespace SelreFen.SensorLib
         /// A probe that describes itself (smart probe); the user cannot change it.
         /// </summary>
         public bool IsReadOnly { get; set; }
+    
+        /// <summary>
+        /// The record as sent over the remote interface (JSON in UTF-8); rType gets the kind's name,
+        /// size the number of bytes.
+        /// </summary>
+        public static byte[] SerializeTemperatureSensorInfo(TemperatureSensorInfo info, ref string rType, ref ushort size)
+        {
+            byte[] buff = System.Text.Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(info));
+            rType = info.Type.ToString();
+            size = (ushort)buff.Length;
+            return buff;
+        }
+
+        /// <summary>
+        /// A record sent over the remote interface, as the class of the kind named sensorType.
+        /// </summary>
+        public static TemperatureSensorInfo DeserializeTemperatureSensorInfo(string sensorType, byte[] buff)
+        {
+            SensorType type = (SensorType)Enum.Parse(typeof(SensorType), sensorType);
+            TemperatureSensorInfo info = DataAccess.TableUUTSensor.Deserialize(type, System.Text.Encoding.UTF8.GetString(buff));
+            info.Type = type;
+            return info;
+        }
     }
 }

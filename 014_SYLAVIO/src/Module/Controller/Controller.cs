@@ -94,6 +94,11 @@ namespace SYLAVIO.Module.Controller
             get { return FromCelsius(DeviceSimulator.ExternalTemperature); }
         }
 
+        public double SV
+        {
+            get { return TargetValue; }
+        }
+
         /// <summary>
         /// The last target given; NaN before the first.
         /// </summary>

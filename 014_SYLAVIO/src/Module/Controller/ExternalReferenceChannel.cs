@@ -1,3 +1,8 @@
+using SelreFen.Application.Core;
+using SelreFen.Formulae.Temperature;
+using SelreFen.Formulae.Temperature.RTDS;
+using SelreFen.SensorLib;
+using SYLAVIO.Module.Electric;
 using SYLAVIO.Core.Module;
 using Stubs.Devices;
 
@@ -64,6 +69,94 @@ namespace SYLAVIO.Module.Controller
                 double pv = PV;
                 return IsOnline && (pv < Controller.Entity.LRV || pv > Controller.Entity.URV);
             }
+        }
+    
+        private ExternalRefTemperatureParams temperatureParams;
+
+        /// <summary>
+        /// A smart probe (devices.ini [ExternalProbe] Category=Smart) or a plain one (Device);
+        /// None while no probe is plugged in.
+        /// </summary>
+        public ReferenceSensorCategory ReferenceCategory
+        {
+            get
+            {
+                if (!IsOnline)
+                    return ReferenceSensorCategory.None;
+                return DeviceSettings.GetString("ExternalProbe", "Category", "Device") == "Smart" ? ReferenceSensorCategory.BySmart : ReferenceSensorCategory.ByDevice;
+            }
+        }
+
+        /// <summary>
+        /// A probe is plugged in and known.
+        /// </summary>
+        public bool IsAvailable
+        {
+            get { return IsOnline && TemperatureParams.Sensor != null; }
+        }
+
+        /// <summary>
+        /// The probe in use: the one chosen, or the one the smart probe describes, or a Pt100 with
+        /// the name and number of devices.ini.
+        /// </summary>
+        public ExternalRefTemperatureParams TemperatureParams
+        {
+            get
+            {
+                lock (creating)
+                {
+                    if (temperatureParams == null)
+                    {
+                        SmartReferenceSensorInfo smart = null;
+                        TemperatureSensor sensor;
+                        if (ReferenceCategory == ReferenceSensorCategory.BySmart && Electricity.Commands.GetPRTInfo(ref smart))
+                            sensor = SensorInfosMgr.GetSensor(SensorInfosMgr.GetSensorInfo(smart));
+                        else
+                        {
+                            sensor = new RTD(RTD.Pt100_385, 100, DeviceSettings.GetString("ExternalProbe", "Name", "PRT"), null, null, false);
+                            sensor.Sn = DeviceSettings.GetString("ExternalProbe", "SN", "0001");
+                        }
+                        temperatureParams = new ExternalRefTemperatureParams(sensor);
+                    }
+                    return temperatureParams;
+                }
+            }
+            set
+            {
+                lock (creating)
+                    temperatureParams = value;
+            }
+        }
+
+        /// <summary>
+        /// Reads the probe's description again.
+        /// </summary>
+        public void RestartOnline()
+        {
+            lock (creating)
+                temperatureParams = null;
+        }
+
+        /// <summary>
+        /// The probe's resistance.
+        /// </summary>
+        public double SV
+        {
+            get
+            {
+                double t = DeviceSimulator.ExternalTemperature;
+                return double.IsNaN(t) ? double.NaN : DeviceSimulator.Pt100Resistance(t);
+            }
+        }
+
+        public Unit SVUnit
+        {
+            get { return ElectricUnit.Ohm; }
+        }
+
+        public Unit Unit
+        {
+            get { return Controller.Entity.TemperatureUnit; }
         }
     }
 }

@@ -51,6 +51,14 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
+        /// The HART channel: the HART modem on channel A.
+        /// </summary>
+        public static ElectricalHartChannel CHA_HART
+        {
+            get { return (ElectricalHartChannel)GetChannel(ElectricalChannelItem.HART测控, ChannelGroup.CHA); }
+        }
+
+        /// <summary>
         /// The channel object of an item on channel A or B.
         /// </summary>
         public static ElectricalChannel GetChannel(ElectricalChannelItem item, ChannelGroup group)
@@ -69,6 +77,12 @@ namespace SYLAVIO.Module.Electric
                         case ElectricalChannelItem.热电阻:
                         case ElectricalChannelItem.热电偶:
                             channel = new TemperatureSensorChannel(item, group);
+                            break;
+                        case ElectricalChannelItem.电压接收:
+                            channel = new VoltageChannel(group);
+                            break;
+                        case ElectricalChannelItem.HART测控:
+                            channel = new ElectricalHartChannel(group);
                             break;
                         default:
                             channel = new ElectricalChannel(item, group, 0.01);
@@ -127,24 +141,25 @@ namespace SYLAVIO.Module.Electric
                 double lrv = DeviceSettings.GetDouble(section, "TransmitterLRV", 0);
                 double urv = DeviceSettings.GetDouble(section, "TransmitterURV", 150);
                 double fraction = (t - lrv) / (urv - lrv);
+                double zero = Electricity.Entity.GetZero(this);
                 switch (item)
                 {
                     case ElectricalChannelItem.电流接收:
                     case ElectricalChannelItem.电流测MA:
-                        return 4 + 16 * fraction;
+                        return 4 + 16 * fraction - zero;
                     case ElectricalChannelItem.电压接收:
-                        return 10 * fraction;
+                        return 10 * fraction - zero;
                     case ElectricalChannelItem.电压测MV:
-                        return DeviceSettings.GetDouble(section, "MVPerDegree", 0.041) * (t - DeviceSimulator.Ambient);
+                        return DeviceSettings.GetDouble(section, "MVPerDegree", 0.041) * (t - DeviceSimulator.Ambient) - zero;
                     case ElectricalChannelItem.热电阻测量:
-                        return DeviceSimulator.Pt100Resistance(t);
+                        return DeviceSimulator.Pt100Resistance(t) - zero;
                     default:
                         return double.NaN;
                 }
             }
         }
 
-        public Unit Unit
+        public virtual Unit Unit
         {
             get
             {
@@ -215,6 +230,50 @@ namespace SYLAVIO.Module.Electric
         public string ScaleUnit
         {
             get { return UnitName; }
+        }
+    
+        /// <summary>
+        /// The secondary value: the signal at the input where the reading is converted from it.
+        /// </summary>
+        public virtual double SV
+        {
+            get { return double.NaN; }
+        }
+
+        public virtual Unit SVUnit
+        {
+            get { return Unit; }
+        }
+
+        public bool SVVisible
+        {
+            get { return !double.IsNaN(SV); }
+        }
+
+        /// <summary>
+        /// The third value: the cold-junction temperature of a thermocouple.
+        /// </summary>
+        public virtual double TV
+        {
+            get { return double.NaN; }
+        }
+
+        public virtual Unit TVUnit
+        {
+            get { return Controller.Controller.Entity.TemperatureUnit; }
+        }
+
+        /// <summary>
+        /// The value at the terminals: the signal of a sensor, the reading of the others.
+        /// </summary>
+        public virtual double FV
+        {
+            get { return PV; }
+        }
+
+        public virtual Unit FVUnit
+        {
+            get { return Unit; }
         }
     }
 }

@@ -37,6 +37,19 @@ namespace SYLAVIO.Module.Electric
         开关RTD,
         /// <summary>switch with thermocouple</summary>
         开关TC,
+        /// <summary>three-wire resistance</summary>
+        TH3,
+        /// <summary>four-wire resistance</summary>
+        TH4,
+        /// <summary>four-wire resistance, current reversed</summary>
+        TH4_REV,
+
+        /// <summary>the names the remote interface uses</summary>
+        R = 热电阻测量,
+        TC = 热电偶,
+        Voltage = 电压接收,
+        Switch = 开关量测量,
+        HART = HART测控,
 
         /// <summary>the default choice of a logging channel: nothing</summary>
         na300 = 无效

@@ -2,6 +2,8 @@ using SYLAVIO.Core.Settings;
 using SYLAVIO.Module.Electric.Enums;
 using SYLAVIO.Module.Electric.Parameters;
 using Stubs.Devices;
+using SelreFen.SensorLib;
+using SYLAVIO.Module.Controller;
 
 namespace SYLAVIO.Module.Electric
 {
@@ -92,5 +94,145 @@ namespace SYLAVIO.Module.Electric
             }
             return true;
         }
+    
+        #region Remote interface
+
+        private static readonly ElectricityCommands commands = new ElectricityCommands();
+        private readonly System.Collections.Generic.Dictionary<ElectricalChannelCode, double> zeros = new System.Collections.Generic.Dictionary<ElectricalChannelCode, double>();
+        private readonly float[] cjcR0 = { 1000, 1000, 1000 };
+        private ReferenceResistanceChannel chRef;
+
+        /// <summary>
+        /// The commands of the module beside the channel set-up.
+        /// </summary>
+        public static ElectricityCommands Commands
+        {
+            get { return commands; }
+        }
+
+        /// <summary>
+        /// The input of the reference probe.
+        /// </summary>
+        public ElectricalChannel CHRef
+        {
+            get { lock (sync) return chRef ?? (chRef = new ReferenceResistanceChannel()); }
+        }
+
+        public ReferenceSensorCategory RefSensorCategory
+        {
+            get { return ExternalReferenceChannel.Entity.ReferenceCategory; }
+        }
+
+        /// <summary>
+        /// The module looks for the reference probe again (after its data changed).
+        /// </summary>
+        public void RestartExtOnline()
+        {
+            lock (sync)
+                chRef = new ReferenceResistanceChannel();
+        }
+
+        /// <summary>
+        /// Takes the present reading of the channel in use with this code as its zero; false when
+        /// none is in use or it gives no reading.
+        /// </summary>
+        public bool Zero(ElectricalChannelCode code)
+        {
+            ElectricalChannel channel = LoadedChannel(code);
+            if (channel == null)
+                return false;
+            lock (sync)
+                zeros.Remove(code);
+            double pv = channel.PV;
+            if (double.IsNaN(pv))
+                return false;
+            lock (sync)
+                zeros[code] = pv;
+            return true;
+        }
+
+        public bool CancelZero(ElectricalChannelCode code)
+        {
+            if (LoadedChannel(code) == null)
+                return false;
+            lock (sync)
+                zeros.Remove(code);
+            return true;
+        }
+
+        /// <summary>
+        /// The zero taken for the channel's set-up; 0 without one.
+        /// </summary>
+        public double GetZero(ElectricalChannel channel)
+        {
+            double zero;
+            lock (sync)
+                return channel.ChannelParams != null && zeros.TryGetValue(channel.ChannelParams.ChannelCode, out zero) ? zero : 0;
+        }
+
+        private ElectricalChannel LoadedChannel(ElectricalChannelCode code)
+        {
+            foreach (ElectricalChannel channel in new ElectricalChannel[] { CHA, CHB })
+            {
+                if (IsOnline && channel.ChannelParams != null && channel.ChannelParams.ChannelCode == code)
+                    return channel;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Reads the R0 of the cold-junction sensors from the module again.
+        /// </summary>
+        public void InitializeCJCChannels()
+        {
+            lock (sync)
+            {
+                for (int i = 0; i < cjcR0.Length; i++)
+                    cjcR0[i] = Commands.GetCJCR0(i);
+            }
+        }
+
+        /// <summary>
+        /// The cold junction of channel 0 (A) or 1 (B) in °C: the terminals (or, with the channels
+        /// attached, the external junction) at the ambient, read by a Pt1000 with the module's R0.
+        /// </summary>
+        public double CJCTemperature(int channel)
+        {
+            float r0;
+            lock (sync)
+                r0 = cjcR0[ElectricitySettings.ElectricChannelsAttached ? 2 : channel];
+            double r = 10 * DeviceSimulator.Pt100Resistance(DeviceSimulator.Ambient);
+            return SelreFen.Formulae.Temperature.RTDS.RTD.Pt100_385.ConvertToTemperature(r * 100 / r0);
+        }
+
+        /// <summary>
+        /// Loads the channel with the cold junction of the external junction sensor.
+        /// </summary>
+        public bool LoadAttachedChannels(ElectricalChannel channel, ElectricChannelParams param)
+        {
+            InitializeCJCChannels();
+            return LoadChannels(channel, param ?? channel.ChannelParams);
+        }
+
+        /// <summary>
+        /// The 24 V loop supply for the unit under test is on.
+        /// </summary>
+        public bool Supply24VEnabled
+        {
+            get { return DeviceSettings.GetBool("Electric", "Supply24V", false); }
+        }
+
+        /// <summary>
+        /// Switches the 24 V loop supply; false while the module does not answer.
+        /// </summary>
+        public bool SetSupply24V(bool on)
+        {
+            if (!IsOnline)
+                return false;
+            DeviceSettings.Set("Electric", "Supply24V", on ? "1" : "0");
+            return true;
+        }
+
+        #endregion
     }
 }

@@ -15,6 +15,7 @@ namespace SYLAVIO.Module.Electric
     {
         private readonly object sync = new object();
         private SwitchStatus status;
+        private readonly System.Collections.Generic.List<SwitchAction> actions = new System.Collections.Generic.List<SwitchAction>();
 
         internal SwitchChannel(ChannelGroup group)
             : base(ElectricalChannelItem.开关量测量, group, 0.5)
@@ -76,9 +77,43 @@ namespace SYLAVIO.Module.Electric
                 return;
             Controller.Controller controller = Controller.Controller.Entity;
             SwitchAction action = new SwitchAction(now, controller.PV, controller.TemperatureUnit);
+            lock (sync)
+            {
+                if (actions.Count == 2)
+                    actions.RemoveAt(0);
+                actions.Add(action);
+            }
             OnSwitchStatusChangedEventHandler handler = OnSwitchStatusChanged;
             if (handler != null)
                 handler(this, ref action);
+        }
+    
+        /// <summary>
+        /// The earlier of the last two openings or closings while the channel was in use; an empty
+        /// action (no unit) before.
+        /// </summary>
+        public SwitchAction GetSwitchActionFirst()
+        {
+            lock (sync)
+                return actions.Count > 0 ? actions[0] : new SwitchAction();
+        }
+
+        /// <summary>
+        /// The later of the last two openings or closings; an empty action before there are two.
+        /// </summary>
+        public SwitchAction GetSwitchActionSecond()
+        {
+            lock (sync)
+                return actions.Count > 1 ? actions[1] : new SwitchAction();
+        }
+
+        /// <summary>
+        /// Forgets the openings and closings seen so far.
+        /// </summary>
+        public void ClearSwitchActions()
+        {
+            lock (sync)
+                actions.Clear();
         }
     }
 }

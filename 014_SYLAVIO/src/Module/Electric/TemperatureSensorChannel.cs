@@ -1,4 +1,10 @@
+using System;
+using SelreFen.Application.Core;
+using SelreFen.Formulae.Temperature;
+using SelreFen.Formulae.Temperature.RTDS;
+using SelreFen.Formulae.Temperature.TCS;
 using SYLAVIO.Module.Electric.Enums;
+using SYLAVIO.Module.Electric.Parameters;
 using Stubs.Devices;
 
 namespace SYLAVIO.Module.Electric
@@ -22,9 +28,94 @@ namespace SYLAVIO.Module.Electric
             get { return true; }
         }
 
+        /// <summary>
+        /// The temperature the loaded sensor gives for the signal; NaN outside its range.
+        /// </summary>
         public override double PV
         {
-            get { return Controller.Controller.Entity.TemperatureUnit.ConvertFromCelsius(DeviceSimulator.UUTTemperature(ChannelIndex)); }
+            get
+            {
+                double e = SV;
+                try
+                {
+                    TCParams tc = ChannelParams as TCParams;
+                    double celsius = tc != null ? (tc.Sensor ?? TC.K).ConvertToTemperature(e, TV)
+                        : Sensor.ConvertToTemperature(e);
+                    return Controller.Controller.Entity.TemperatureUnit.ConvertFromCelsius(celsius);
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    return double.NaN;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The signal of the simulated unit under test: the mV of its thermocouple (type TCType of
+        /// devices.ini, cold junction at the terminals' ambient) or the ohms of its resistance
+        /// thermometer (RTDType).
+        /// </summary>
+        public override double SV
+        {
+            get
+            {
+                string section = DeviceSimulator.ChannelSection(ChannelIndex);
+                double t = DeviceSimulator.UUTTemperature(ChannelIndex);
+                if (Item == ElectricalChannelItem.热电偶)
+                {
+                    string type = DeviceSettings.GetString(section, "TCType", "K");
+                    TC uut = System.Linq.Enumerable.FirstOrDefault(TC.InnerTCs, x => x.Name == type) ?? TC.K;
+                    return uut.ConvertToElectrical(t, DeviceSimulator.Ambient);
+                }
+                RTD rtd = RTD.GetRTDByOfficalName(DeviceSettings.GetString(section, "RTDType", "Pt100(385)"), true) ?? RTD.Pt100_385;
+                return rtd.ConvertToElectrical(t);
+            }
+        }
+
+        public override Unit SVUnit
+        {
+            get { return Item == ElectricalChannelItem.热电偶 ? ElectricUnit.mV : ElectricUnit.Ohm; }
+        }
+
+        /// <summary>
+        /// The cold junction of a thermocouple in °C: fixed, or measured by the module.
+        /// </summary>
+        public override double TV
+        {
+            get
+            {
+                TCParams tc = ChannelParams as TCParams;
+                if (Item != ElectricalChannelItem.热电偶)
+                    return double.NaN;
+                return tc != null && !tc.IsAutoCJC ? tc.FixedCJC : Electricity.Entity.CJCTemperature(ChannelIndex);
+            }
+        }
+
+        public override Unit TVUnit
+        {
+            get { return TemperatureUnit.C; }
+        }
+
+        public override double FV
+        {
+            get { return SV; }
+        }
+
+        public override Unit FVUnit
+        {
+            get { return SVUnit; }
+        }
+
+        /// <summary>
+        /// The resistance thermometer loaded (Pt100(385) before any).
+        /// </summary>
+        private TemperatureSensor Sensor
+        {
+            get
+            {
+                RTDParams rtd = ChannelParams as RTDParams;
+                return rtd != null && rtd.Sensor != null ? rtd.Sensor : RTD.Pt100_385;
+            }
         }
 
         public override int Decimals

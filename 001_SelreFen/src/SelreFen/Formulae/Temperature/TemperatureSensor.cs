@@ -122,5 +122,15 @@ namespace SelreFen.Formulae.Temperature
             return TemperatureUnit.ConvertToCelsius(value, Unit.ParseText(unitId.ToString()) as TemperatureUnit);
         }
         #endregion
+    
+        /// <summary>
+        /// The serial number of the sensor; null for a reference function.
+        /// </summary>
+        public string Sn { get; set; }
+
+        /// <summary>
+        /// The sensor library record the sensor was made from; null for a reference function.
+        /// </summary>
+        public object BindingSensorInfo { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using SelreFen.Data.SQLite;
 using SelreFen.SensorLib.Enums;
@@ -79,7 +80,7 @@ namespace SelreFen.SensorLib.DataAccess
             }
         }
 
-        private static TemperatureSensorInfo Deserialize(SensorType type, string data)
+        internal static TemperatureSensorInfo Deserialize(SensorType type, string data)
         {
             switch (type)
             {
@@ -96,6 +97,88 @@ namespace SelreFen.SensorLib.DataAccess
                 default:
                     return JsonConvert.DeserializeObject<TemperatureSensorInfo>(data);
             }
+        }
+    
+        public static void UpdateSensor(TemperatureSensorInfo info)
+        {
+            using (SQLiteConnection conn = Open())
+            using (SQLiteCommand cmd = new SQLiteCommand("UPDATE UUTSensor SET Type = @Type, Data = @Data WHERE Id = @Id", conn))
+            {
+                cmd.Parameters.AddWithValue("@Id", info.Id.ToString());
+                cmd.Parameters.AddWithValue("@Type", (int)info.Type);
+                cmd.Parameters.AddWithValue("@Data", JsonConvert.SerializeObject(info));
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        public static void DeleteSensors(string[] ids)
+        {
+            using (SQLiteConnection conn = Open())
+            {
+                foreach (string id in ids)
+                {
+                    using (SQLiteCommand cmd = new SQLiteCommand("DELETE FROM UUTSensor WHERE Id = @Id", conn))
+                    {
+                        cmd.Parameters.AddWithValue("@Id", new Guid(id.Trim()).ToString());
+                        cmd.ExecuteNonQuery();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The sensor of this kind with this name and serial number, a smart (read-only) one or
+        /// not; null if none.
+        /// </summary>
+        public static TemperatureSensorInfo GetSensor(string name, string sn, SensorType type, bool isReadOnly)
+        {
+            return GetSensorInfo().FirstOrDefault(x => x.Name == name && x.SN == sn && x.Type == type && x.IsReadOnly == isReadOnly);
+        }
+
+        public static int GetTotalCount()
+        {
+            return GetSensorInfo().Count;
+        }
+
+        public static int GetTotalCount(SensorType type, bool isReadOnly)
+        {
+            return GetTotalCount(new List<SensorType> { type }, isReadOnly);
+        }
+
+        /// <summary>
+        /// The number of sensors of these kinds that are smart (isReadOnly) or not.
+        /// </summary>
+        public static int GetTotalCount(List<SensorType> types, bool isReadOnly)
+        {
+            return GetSensorInfo().Count(x => types.Contains(x.Type) && x.IsReadOnly == isReadOnly);
+        }
+
+        /// <summary>
+        /// The headers of the sensors at the indexes start..end (from 0, both included).
+        /// </summary>
+        public static List<SensorHeader> LoadSensorHeaders(int start, int end)
+        {
+            return Page(GetSensorInfo(), start, end);
+        }
+
+        public static List<SensorHeader> LoadSensorHeaders(SensorType type, bool isReadOnly, int start, int end)
+        {
+            return LoadSensorHeaders(new List<SensorType> { type }, isReadOnly, start, end);
+        }
+
+        public static List<SensorHeader> LoadSensorHeaders(List<SensorType> types, bool isReadOnly, int start, int end)
+        {
+            return Page(GetSensorInfo().Where(x => types.Contains(x.Type) && x.IsReadOnly == isReadOnly), start, end);
+        }
+
+        public static List<SensorHeader> LoadSensorHeaders(SearchCondition condition)
+        {
+            return GetSensorInfo().Where(condition.IsMatch).Select(SensorHeader.Of).ToList();
+        }
+
+        private static List<SensorHeader> Page(IEnumerable<TemperatureSensorInfo> infos, int start, int end)
+        {
+            return infos.Skip(Math.Max(0, start)).Take(Math.Max(0, end - Math.Max(0, start) + 1)).Select(SensorHeader.Of).ToList();
         }
     }
 }

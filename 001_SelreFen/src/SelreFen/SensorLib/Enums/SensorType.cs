@@ -18,6 +18,13 @@ namespace SelreFen.SensorLib.Enums
         /// <summary>Thermistor after the Steinhart–Hart equation.</summary>
         SteinhartHart2 = 5,
         /// <summary>Standard platinum resistance thermometer after ITS-90.</summary>
-        WZPRTS = 6
+        WZPRTS = 6,
+
+        /// <summary>The names the remote interface uses.</summary>
+        CVD = RTDCVD,
+        RTD = RTDCurve,
+        NTC = ULNTCSL,
+        NTC_SH2 = SteinhartHart2,
+        SPRT = WZPRTS
     }
 }

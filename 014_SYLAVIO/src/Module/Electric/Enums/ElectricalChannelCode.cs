@@ -15,6 +15,12 @@ namespace SYLAVIO.Module.Electric.Enums
         AI1_HART = 0x41,
         AI2_HART = 0x42,
         CHA_Switch = 0x51,
-        CHB_Switch = 0x52
+        CHB_Switch = 0x52,
+        CHA_TC = 0x61,
+        CHB_TC = 0x62,
+        CHA_RTD = 0x71,
+        CHB_RTD = 0x72,
+        CHA_Volt = 0x81,
+        CHB_Volt = 0x82
     }
 }

@@ -34,9 +34,19 @@ namespace SelreFen.Formulae.Temperature.SPRTS
         #region Members
         private readonly double rtp;
         private readonly double w660;
-        private readonly double a, b, c, d, a4, b4;
+        public double a { get; private set; }
+        public double b { get; private set; }
+        public double c { get; private set; }
+        public double d { get; private set; }
+        public double a4 { get; private set; }
+        public double b4 { get; private set; }
         private readonly SPRT_LR_Type lrType;
         private readonly SRPT_HR_Type hrType;
+
+        public double Rtp { get { return rtp; } }
+        public double W660_323 { get { return w660; } }
+        public SPRT_LR_Type LRType { get { return lrType; } }
+        public SRPT_HR_Type HRType { get { return hrType; } }
         #endregion
 
         /// <summary>

@@ -1,0 +1,17 @@
+using SelreFen.Formulae.Temperature;
+
+namespace SYLAVIO.Module.Controller
+{
+    /// <summary>
+    /// The probe on the external reference input.
+    /// </summary>
+    public class ExternalRefTemperatureParams
+    {
+        public ExternalRefTemperatureParams(TemperatureSensor sensor)
+        {
+            Sensor = sensor;
+        }
+
+        public TemperatureSensor Sensor { get; private set; }
+    }
+}
