@@ -112,12 +112,11 @@ namespace Stubs.Devices
         public string Read(string name)
         {
             double pv = DeviceSimulator.UUTTemperature(0);
-            double percent = 100 * (pv - Number("LRV")) / (Number("URV") - Number("LRV"));
             switch (name)
             {
                 case "PV": return Format(pv);
-                case "PercentOfRange": return Format(percent);
-                case "PVAO": return Format(Math.Max(3.8, Math.Min(20.5, 4 + 0.16 * percent)));
+                case "PercentOfRange": return Format(Percent(pv));
+                case "PVAO": return Format(Math.Max(3.8, Math.Min(20.5, 4 + 0.16 * Percent(pv))));
                 case "SV":
                 case "TV":
                 case "FV": return Format(DeviceSimulator.Ambient);
@@ -155,6 +154,11 @@ namespace Stubs.Devices
                 return "Too many data bytes";
             DeviceSettings.Set(section, name, value);
             return null;
+        }
+
+        private double Percent(double pv)
+        {
+            return 100 * (pv - Number("LRV")) / (Number("URV") - Number("LRV"));
         }
 
         private double Number(string name)

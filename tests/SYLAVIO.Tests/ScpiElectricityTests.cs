@@ -1,0 +1,124 @@
+using System.Globalization;
+using SYLAVIO.Core.Settings;
+using SYLAVIO.Module.Electric;
+using Stubs.Devices;
+using Xunit;
+using Listener = SelreFen.Protocols.SCPI.SCPICommandRegister.ScpiListener;
+
+namespace SYLAVIO.Tests
+{
+    public class ScpiElectricityTests
+    {
+        static ScpiElectricityTests()
+        {
+            ScpiDriver.Register("SENSe:ELECtricity:CHITem#(1,2) Current|Switch|RTD|TC|Volt|HART|None", "SetElectricityItem");
+            ScpiDriver.Register("SENSe:ELECtricity:CHANsItem Current|Switch|RTD|TC|Volt|HART|None", "SetElectricityItems");
+            ScpiDriver.Register("SENSe:ELECtricity:CHITem?", "GetElectricityItem");
+            ScpiDriver.Register("SENSe:ELECtricity:TCCHannel#(1,2) <QuoteStr>,Auto|Fixed,<Numeric>", "SetTCConfiguration");
+            ScpiDriver.Register("SENSe:ELECtricity:TCCHannel#(1,2)?", "GetTCConfiguration");
+            ScpiDriver.Register("SENSe:ELECtricity:RTDChannel#(1,2) <QuoteStr>,<QuoteStr>,2|3|4", "SetRTDConfiguration");
+            ScpiDriver.Register("SENSe:ELECtricity:RTDChannel:LRTD#(1,2) <QuoteStr>,<Numeric>,2|3|4", "SetTemporaryRTDConfig");
+            ScpiDriver.Register("SENSe:ELECtricity:RTDChannel#(1,2)?", "GetRTDConfiguration");
+            ScpiDriver.Register("SENSe:ElECtricity:CHINfo#(1,2)?", "GetCurrentChannelInfo");
+            ScpiDriver.Register("SENSe:ElECtricity:RANGe#(1,2)? Current|Switch|RTD|TC|Volt|HART", "GetItemRange");
+            ScpiDriver.Register("MEASure[:SCALar]:ELECtricity#(1,2,3)?", "MeasureElectricity");
+            ScpiDriver.Register("MEASure[:SCALar]:AELectricity?", "MeasureAllElectricity");
+            ScpiDriver.Register("MEASure[:SCALar]:AEINfo?", "GetAllElecInfo");
+            ScpiDriver.Register("OUTPut:24V[:STATe] 0|1|OFF|ON", "Set24VState");
+            ScpiDriver.Register("OUTPut:24V[:STATe]? [<Boolean>]", "Get24VState");
+            ScpiDriver.Register("SENSe:ELECtricity:TEST <Numeric>", "SetTestMode");
+            ScpiDriver.Register("HART:SEARCH Start|Stop|Zero[,<Numeric>][,<Numeric>]", "SetHartToSearch");
+            ScpiDriver.Register("HART:DEVICES?", "QueryHartDevices");
+            ScpiDriver.Register("HART:CONnect <Numeric>", "SetHartToConnectDevice");
+            ScpiDriver.Register("HART:ONLDEVice:PARameter? <QuoteStr>", "QueryHartDeviceParameters");
+            ScpiDriver.Register("HART:ONLDEVice:PARameter <QuoteStr>,<QuoteStr>|<Numeric>", "SetHartDeviceParameters");
+            ScpiDriver.Register("HART:ONLDEVice:PROCess PV|AO|%|SV|TV|FV|LoopCurrent", "SetHartDeviceProcessVariable");
+            ScpiDriver.Register("HART:ONLDEVice:PROCess:VALue? [PV|AO|%|SV|TV|FV|LoopCurrent]", "QueryHartDeviceProcessValue");
+        }
+
+        private static double[] Numbers(string reply)
+        {
+            return System.Array.ConvertAll(reply.Split(','), s => double.Parse(s, CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void ThermocoupleAndRTDReadTheSimulatedUnitUnderTest()
+        {
+            ScpiDriver.ClearErrors();
+            double t = DeviceSimulator.UUTTemperature(0);
+            ScpiDriver.Query("SENS:ELEC:CHIT1 TC");
+            ScpiDriver.Query("SENS:ELEC:TCCH1 \"K\",Auto,0");
+            Assert.Equal("\"K\",Auto,0", ScpiDriver.Query("SENS:ELEC:TCCH1?"));
+            Assert.StartsWith("TC,", ScpiDriver.Query("SENS:ELEC:CHIT?"));
+            double[] tc = Numbers(ScpiDriver.Query("MEAS:ELEC1?"));
+            Assert.Equal(t, tc[1], 1);
+            Assert.Equal(11, tc[2]);
+            Assert.Equal(SelreFen.Formulae.Temperature.TCS.TC.K.ConvertToElectrical(t, DeviceSimulator.Ambient), tc[3], 3);
+
+            ScpiDriver.Query("SENS:ELEC:CHIT1 RTD");
+            double[] rtd = Numbers(ScpiDriver.Query("MEAS:ELEC1?"));
+            Assert.Equal(13, rtd[2]);
+            Assert.Equal(DeviceSimulator.Pt100Resistance(t), rtd[3], 3);
+            Assert.Equal(t, rtd[1], 2);
+            Assert.Same(Electricity.Entity.CHA, ElectricalChannel.GetChannel(ElectricalChannelItem.热电阻, Module.Electric.Enums.ChannelGroup.CHA));
+            Assert.Equal("0,\"No error\"", Listener.Entity.GetNextError());
+        }
+
+        [Fact]
+        public void ABadItemOrSensorIsRefused()
+        {
+            ScpiDriver.ClearErrors();
+            Assert.Null(ScpiDriver.Query("SENS:ELEC:TCCH2 \"Q\",Fixed,20"));
+            Assert.StartsWith("-224,", Listener.Entity.GetNextError());
+            Assert.Null(ScpiDriver.Query("SENS:ELEC:RTDC2 \"RTD\",\"no such sensor\",4"));
+            Assert.StartsWith("-224,", Listener.Entity.GetNextError());
+            Assert.Null(ScpiDriver.Query("SENS:ELEC:CHIT2 Pressure"));
+            Assert.NotEqual("0,\"No error\"", Listener.Entity.GetNextError());
+        }
+
+        [Fact]
+        public void TheLoopSupplyIsSwitchedAndReadBack()
+        {
+            try
+            {
+                ScpiDriver.Query("OUTP:24V 1");
+                Assert.Equal("1", ScpiDriver.Query("OUTP:24V?"));
+                Assert.True(Electricity.Entity.Supply24VEnabled);
+                ScpiDriver.Query("OUTP:24V OFF");
+                Assert.Equal("0", ScpiDriver.Query("OUTP:24V?"));
+            }
+            finally
+            {
+                DeviceSettings.ClearOverrides();
+            }
+        }
+
+        [Fact]
+        public void TheHartTransmitterIsFoundConnectedReadAndWritten()
+        {
+            try
+            {
+                ScpiDriver.ClearErrors();
+                ScpiDriver.Query("SENS:ELEC:CHIT1 HART");
+                ScpiDriver.Query("HART:SEARCH Start,0,3");
+                Assert.Equal("1;0,9", ScpiDriver.Query("HART:DEVICES?"));
+                ScpiDriver.Query("HART:CON 0");
+                double[] pv = Numbers(ScpiDriver.Query("HART:ONLDEV:PROC:VAL? PV").Split(',')[0]);
+                Assert.Equal(DeviceSimulator.UUTTemperature(0), pv[0], 2);
+                ScpiDriver.Query("HART:ONLDEV:PAR \"Tag\",\"TT-202\"");
+                Assert.Equal("TT-202", ScpiDriver.Query("HART:ONLDEV:PAR? \"Tag\""));
+                Assert.Null(ScpiDriver.Query("HART:ONLDEV:PAR \"URV\",5"));
+                Assert.StartsWith("-200,", Listener.Entity.GetNextError());
+
+                DRADETOHost.HARTEnable = false;
+                Assert.Null(ScpiDriver.Query("HART:DEVICES?"));
+                Assert.StartsWith("366,", Listener.Entity.GetNextError());
+            }
+            finally
+            {
+                DRADETOHost.HARTEnable = true;
+                DeviceSettings.ClearOverrides();
+            }
+        }
+    }
+}
