@@ -1,5 +1,6 @@
 using System.Globalization;
 using SYLAVIO.Core.Settings;
+using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
 using Stubs.Devices;
 using Xunit;
@@ -27,6 +28,7 @@ namespace SYLAVIO.Tests
             ScpiDriver.Register("OUTPut:24V[:STATe] 0|1|OFF|ON", "Set24VState");
             ScpiDriver.Register("OUTPut:24V[:STATe]? [<Boolean>]", "Get24VState");
             ScpiDriver.Register("SENSe:ELECtricity:TEST <Numeric>", "SetTestMode");
+            ScpiDriver.Register("SENSor:REF[:SENSorinfo]?", "GetRefInfo");
             ScpiDriver.Register("HART:SEARCH Start|Stop|Zero[,<Numeric>][,<Numeric>]", "SetHartToSearch");
             ScpiDriver.Register("HART:DEVICES?", "QueryHartDevices");
             ScpiDriver.Register("HART:CONnect <Numeric>", "SetHartToConnectDevice");
@@ -118,6 +120,28 @@ namespace SYLAVIO.Tests
             {
                 DRADETOHost.HARTEnable = true;
                 DeviceSettings.ClearOverrides();
+            }
+        }
+    
+        [Fact]
+        public void APlainReferenceProbeIsStoredOnceAndReportedAgain()
+        {
+            try
+            {
+                ScpiDriver.ClearErrors();
+                DeviceSettings.Set("ExternalProbe", "Online", 1);
+                DeviceSettings.Set("ExternalProbe", "SN", "T-4711");
+                ExternalReferenceChannel.Entity.RestartOnline();
+                string first = ScpiDriver.Query("SENS:REF?");
+                Assert.StartsWith("RTDCVD,", first);
+                Assert.Contains(",PRT,T-4711,1,", first);
+                Assert.Equal(first, ScpiDriver.Query("SENS:REF?"));
+                Assert.Equal("0,\"No error\"", Listener.Entity.GetNextError());
+            }
+            finally
+            {
+                DeviceSettings.ClearOverrides();
+                ExternalReferenceChannel.Entity.RestartOnline();
             }
         }
     }

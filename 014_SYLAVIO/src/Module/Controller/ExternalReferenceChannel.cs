@@ -2,6 +2,8 @@ using SelreFen.Application.Core;
 using SelreFen.Formulae.Temperature;
 using SelreFen.Formulae.Temperature.RTDS;
 using SelreFen.SensorLib;
+using SelreFen.SensorLib.DataAccess;
+using SelreFen.SensorLib.Enums;
 using SYLAVIO.Module.Electric;
 using SYLAVIO.Core.Module;
 using Stubs.Devices;
@@ -118,6 +120,10 @@ namespace SYLAVIO.Module.Controller
                         }
                         temperatureParams = new ExternalRefTemperatureParams(sensor);
                     }
+                    // A plain probe is known by the library once its record is stored there.
+                    TemperatureSensor probe = temperatureParams.Sensor;
+                    if (probe != null && probe.BindingSensorInfo == null)
+                        probe.BindingSensorInfo = TableUUTSensor.GetSensor(probe.Name, probe.Sn, SensorType.CVD, true);
                     return temperatureParams;
                 }
             }
