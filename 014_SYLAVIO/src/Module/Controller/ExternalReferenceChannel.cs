@@ -111,7 +111,7 @@ namespace SYLAVIO.Module.Controller
                     {
                         SmartReferenceSensorInfo smart = null;
                         TemperatureSensor sensor;
-                        if (ReferenceCategory == ReferenceSensorCategory.BySmart && Electricity.Commands.GetPRTInfo(ref smart))
+                        if (ReferenceCategory == ReferenceSensorCategory.BySmart && SYLAVIO.Module.Electric.Electricity.Commands.GetPRTInfo(ref smart))
                             sensor = SensorInfosMgr.GetSensor(SensorInfosMgr.GetSensorInfo(smart));
                         else
                         {
