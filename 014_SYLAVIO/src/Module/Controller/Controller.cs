@@ -67,6 +67,7 @@ namespace SYLAVIO.Module.Controller
             // The reference channels follow their probes from the start.
             intRef = InternalReferenceChannel.Entity;
             extRef = ExternalReferenceChannel.Entity;
+            LoadSetup();
         }
 
         /// <summary>
@@ -165,7 +166,8 @@ namespace SYLAVIO.Module.Controller
         }
 
         /// <summary>
-        /// The range end kept in the host profile (DIAGnostic:RANGe), else the board's, in °C.
+        /// A number kept in the host profile (the range ends of DIAGnostic:RANGe in °C, the remote
+        /// set-up), else the board's.
         /// </summary>
         private static double HostRange(string name, double board)
         {
@@ -193,8 +195,8 @@ namespace SYLAVIO.Module.Controller
         {
             get
             {
-                return DeviceSettings.GetBool("Controller", "SetpointLimits", false)
-                    ? FromCelsius(DeviceSettings.GetDouble("Controller", "SetpointLower", DeviceSettings.GetDouble("Controller", "LRV", -35)))
+                return SetpointLimitsEnabled
+                    ? SetpointLimits[0]
                     : LRV;
             }
         }
@@ -203,8 +205,8 @@ namespace SYLAVIO.Module.Controller
         {
             get
             {
-                return DeviceSettings.GetBool("Controller", "SetpointLimits", false)
-                    ? FromCelsius(DeviceSettings.GetDouble("Controller", "SetpointUpper", DeviceSettings.GetDouble("Controller", "URV", 140)))
+                return SetpointLimitsEnabled
+                    ? SetpointLimits[1]
                     : URV;
             }
         }
@@ -320,9 +322,16 @@ namespace SYLAVIO.Module.Controller
         public void SetTargetValue(double target)
         {
             double rate;
+            double window;
             lock (sync)
+            {
                 rate = double.IsNaN(speedCelsius) ? MaxControlSpeed : RateFromCelsius(speedCelsius);
-            SetTargetValue(target, rate, 0, null, (int)(arrival.WindowSeconds / 60), arrivedBand, arrival.Band);
+                window = arrival.WindowSeconds;
+            }
+            SetTargetValue(target, rate, 0, null, (int)(window / 60), arrivedBand, arrival.Band);
+            // The window is kept to the second, not only in whole minutes.
+            lock (sync)
+                arrival.WindowSeconds = window;
         }
 
         /// <summary>
@@ -335,22 +344,24 @@ namespace SYLAVIO.Module.Controller
                 isControlling = false;
                 targetArrived = false;
                 arrivedCallback = null;
+                manualMode = 0;
                 arrival.Clear();
             }
             DeviceSimulator.SetMeasure();
         }
 
         /// <summary>
-        /// Puts the rate and the arrival rule back to the controller's defaults.
+        /// Puts the rate and the arrival rule back to the kept set-up (TEMPerature:SLEW, TARTolerance,
+        /// STABility), else to the controller's defaults.
         /// </summary>
         public void RestoreControlParams()
         {
             lock (sync)
             {
-                speedCelsius = DeviceSimulator.MaxRate;
-                arrivedBand = DefaultArrivedBand;
-                arrival.WindowSeconds = DefaultStableMinutes * 60;
-                arrival.Band = DefaultStableBand;
+                speedCelsius = SlewRateLimited ? HostRange("ControllerSlew", DeviceSimulator.MaxRate) : DeviceSimulator.MaxRate;
+                arrivedBand = HostRange("ControllerTargetTolerance", DefaultArrivedBand);
+                arrival.WindowSeconds = HostRange("ControllerStabilitySeconds", DefaultStableMinutes * 60);
+                arrival.Band = HostRange("ControllerStabilityBand", DefaultStableBand);
             }
         }
 
@@ -420,6 +431,352 @@ namespace SYLAVIO.Module.Controller
         private double RateToCelsius(double rate)
         {
             return rate / RateFromCelsius(1);
+        }
+
+        #endregion
+
+        #region Remote set-up
+
+        // The set-up of the TEMPerature commands is kept in the host profile (DRADETOHost) so that it
+        // survives a restart: rates and set-point limits in °C, bands in the controller's unit.
+        private static readonly double[] DefaultControlParams = { 8, 120, 30, 8, 120, 30, 100, 100 };
+        private double dwellMinutes;
+        private double nextCelsius = double.NaN;
+        private int manualMode;
+        private double manualUntil = double.NaN;
+        private bool semiAutoVisible;
+        private bool timeOutEnabled;
+        private double timeOutMinutes = 30;
+        private int timeOutAction;
+        private double controlSince = double.NaN;
+        private double controlFor = double.NaN;
+        private bool timedOut;
+
+        /// <summary>
+        /// The controller board answers (devices.ini [Controller] Online).
+        /// </summary>
+        public bool IsOnline
+        {
+            get { return DeviceSettings.GetBool("Controller", "Online", true); }
+        }
+
+        /// <summary>
+        /// 0 measuring, 1 controlling towards the target, 2 stable at the target, 3 stable for the
+        /// dwell time, 4 the target not reached within the time-out, 5 manual output, 6 semi-automatic.
+        /// </summary>
+        public int ControlStatus
+        {
+            get
+            {
+                double time = DeviceSimulator.SimTime;
+                lock (sync)
+                {
+                    if (!isControlling)
+                        return manualMode == 0 ? 0 : manualMode == 1 ? 5 : 6;
+                    if (targetArrived)
+                        return time - arrivedAt >= dwellMinutes * 60 ? 3 : 2;
+                    return timedOut ? 4 : 1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The first set point of the next stage (TEMPerature:STATus:CONTrol); NaN when none.
+        /// </summary>
+        public double NextTargetValue
+        {
+            get { lock (sync) return FromCelsius(nextCelsius); }
+        }
+
+        public double StabilityBand
+        {
+            get { lock (sync) return arrival.Band; }
+        }
+
+        public double StabilitySeconds
+        {
+            get { lock (sync) return arrival.WindowSeconds; }
+        }
+
+        public double ArrivedBand
+        {
+            get { lock (sync) return arrivedBand; }
+        }
+
+        public double DwellMinutes
+        {
+            get { lock (sync) return dwellMinutes; }
+        }
+
+        /// <summary>
+        /// The kept ramp rate per minute (TEMPerature:SLEW); the controller uses it while
+        /// SlewRateLimited, else it ramps at the fastest.
+        /// </summary>
+        public double Slew
+        {
+            get { return Math.Min(MaxControlSpeed, RateFromCelsius(HostRange("ControllerSlew", DeviceSimulator.MaxRate))); }
+        }
+
+        public bool SlewRateLimited
+        {
+            get { return DRADETOHost.Get("ControllerSlewLimited") == bool.TrueString; }
+        }
+
+        /// <summary>
+        /// The user's set-point limits are on: as kept by TEMPerature:SLIMit, else as the board has them.
+        /// </summary>
+        public bool SetpointLimitsEnabled
+        {
+            get
+            {
+                string kept = DRADETOHost.Get("SetpointLimits");
+                return string.IsNullOrEmpty(kept) ? DeviceSettings.GetBool("Controller", "SetpointLimits", false) : kept == bool.TrueString;
+            }
+        }
+
+        /// <summary>
+        /// The user's set-point limits, low and high, whether they are on or not.
+        /// </summary>
+        public double[] SetpointLimits
+        {
+            get
+            {
+                return new double[]
+                {
+                    FromCelsius(HostRange("SetpointLower", DeviceSettings.GetDouble("Controller", "SetpointLower", DeviceSettings.GetDouble("Controller", "LRV", -35)))),
+                    FromCelsius(HostRange("SetpointUpper", DeviceSettings.GetDouble("Controller", "SetpointUpper", DeviceSettings.GetDouble("Controller", "URV", 140))))
+                };
+            }
+        }
+
+        /// <summary>
+        /// What the controller regulates on: 0 the internal reference, 1 the external probe, 2 the
+        /// external probe when one is plugged in (chosen when set).
+        /// </summary>
+        public int MeasureConfig
+        {
+            get { return ControlConfigSettings.IsAutoExtRefSource ? 2 : IsInternalReference ? 0 : 1; }
+        }
+
+        /// <summary>
+        /// The board's low-level control parameters: heating P, I, D, cooling P, I, D, heating and
+        /// cooling output limits (%).
+        /// </summary>
+        public double[] ControlParams
+        {
+            get
+            {
+                string[] kept = (DRADETOHost.Get("ControllerParams") ?? string.Empty).Split(',');
+                return kept.Length == DefaultControlParams.Length
+                    ? Array.ConvertAll(kept, k => double.Parse(k, CultureInfo.InvariantCulture))
+                    : (double[])DefaultControlParams.Clone();
+            }
+            set { DRADETOHost.Set("ControllerParams", string.Join(",", Array.ConvertAll(value, v => v.ToString("R", CultureInfo.InvariantCulture)))); }
+        }
+
+        /// <summary>
+        /// The time-out of a control: on (1/0), minutes, action (0 report it in the status, 1 stop
+        /// controlling and only measure).
+        /// </summary>
+        public double[] TimeOut
+        {
+            get { lock (sync) return new double[] { timeOutEnabled ? 1 : 0, timeOutMinutes, timeOutAction }; }
+        }
+
+        /// <summary>
+        /// The semi-automatic control panel is shown (SENSe:CONTrol:SEMiauto1); hiding it ends a
+        /// manual or semi-automatic output.
+        /// </summary>
+        public bool SemiAutoVisible
+        {
+            get { lock (sync) return semiAutoVisible; }
+            set
+            {
+                bool end;
+                lock (sync)
+                {
+                    semiAutoVisible = value;
+                    end = !value && manualMode != 0;
+                }
+                if (end)
+                    SetMeasure();
+            }
+        }
+
+        public void SetStability(double band, double seconds)
+        {
+            lock (sync)
+            {
+                arrival.Band = band;
+                arrival.WindowSeconds = seconds;
+            }
+            Keep("ControllerStabilityBand", band);
+            Keep("ControllerStabilitySeconds", seconds);
+        }
+
+        public void SetArrivedBand(double band)
+        {
+            lock (sync)
+                arrivedBand = band;
+            Keep("ControllerTargetTolerance", band);
+        }
+
+        public void SetDwellMinutes(double minutes)
+        {
+            lock (sync)
+                dwellMinutes = minutes;
+            Keep("ControllerDwellMinutes", minutes);
+        }
+
+        /// <summary>
+        /// Keeps the ramp rate per minute and limits the ramp to it (limited), or lets it run at the
+        /// fastest; a running control takes it at once.
+        /// </summary>
+        public void SetSlew(double rate, bool limited)
+        {
+            Keep("ControllerSlew", RateToCelsius(rate));
+            DRADETOHost.Set("ControllerSlewLimited", limited.ToString());
+            bool restart, external;
+            double target, speed;
+            lock (sync)
+            {
+                speedCelsius = limited ? RateToCelsius(rate) : DeviceSimulator.MaxRate;
+                restart = isControlling;
+                external = tempReference == TemperatureReference.External;
+                target = targetCelsius;
+                speed = speedCelsius;
+            }
+            if (restart)
+                DeviceSimulator.SetControl(target, speed, external);
+        }
+
+        public void SetSetpointLimits(bool enabled, double lower, double upper)
+        {
+            DRADETOHost.Set("SetpointLimits", enabled.ToString());
+            Keep("SetpointLower", ToCelsius(lower));
+            Keep("SetpointUpper", ToCelsius(upper));
+        }
+
+        public void SetMeasureConfig(int config)
+        {
+            ControlConfigSettings.IsAutoExtRefSource = config == 2;
+            SetReference(config == 1 || (config == 2 && DeviceSimulator.ExternalOnline) ? TemperatureReference.External : TemperatureReference.Internal);
+            DRADETOHost.Set("ControllerMeasureConfig", config.ToString(CultureInfo.InvariantCulture));
+        }
+
+        public void SetTimeOut(bool enabled, double minutes, int action)
+        {
+            lock (sync)
+            {
+                timeOutEnabled = enabled;
+                timeOutMinutes = minutes;
+                timeOutAction = action;
+            }
+            DRADETOHost.Set("ControllerTimeOut", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", enabled ? 1 : 0, minutes, action));
+        }
+
+        /// <summary>
+        /// Controls to the target with the kept set-up and keeps the next stage's first set point;
+        /// with goOn the controller moves on to it once the target has been stable for the dwell
+        /// minutes.
+        /// </summary>
+        public void ControlTo(double target, double next, bool goOn)
+        {
+            double rate, window;
+            int delay;
+            lock (sync)
+            {
+                nextCelsius = ToCelsius(next);
+                rate = double.IsNaN(speedCelsius) ? MaxControlSpeed : RateFromCelsius(speedCelsius);
+                window = arrival.WindowSeconds;
+                delay = (int)Math.Round(dwellMinutes * 60);
+            }
+            SetTargetValue(target, rate, delay, goOn ? (OnTargetValueArrivedTickHandler)((t, d) => SetTargetValue(NextTargetValue)) : null,
+                (int)(window / 60), ArrivedBand, StabilityBand);
+            lock (sync)
+                arrival.WindowSeconds = window;
+        }
+
+        /// <summary>
+        /// Manual output (factory diagnostic): the block heads for the temperature that the net power
+        /// (heating minus cooling, %) holds it at, the fan (%) speeding the cooling; after the minutes
+        /// (0: until changed) the controller only measures again.
+        /// </summary>
+        public void SetManual(double heat, double cool, double fan, double minutes)
+        {
+            double ambient = DeviceSimulator.Ambient;
+            double net = (heat - cool) / 100.0;
+            double hold = ambient + net * (net >= 0 ? DeviceSettings.GetDouble("Controller", "URV", 140) - ambient : ambient - DeviceSettings.GetDouble("Controller", "LRV", -35));
+            StartOutput(1, hold, DeviceSimulator.MaxRate * Math.Max(0.01, Math.Abs(net)) * (net < 0 ? 0.5 + fan / 200.0 : 1), minutes);
+        }
+
+        /// <summary>
+        /// Semi-automatic control (factory diagnostic): to the target with the output held to the
+        /// percent of the fastest ramp, the fan (%) speeding the cooling.
+        /// </summary>
+        public void SetSemiAuto(double target, double output, double fan)
+        {
+            double celsius = ToCelsius(target);
+            StartOutput(2, celsius, DeviceSimulator.MaxRate * Math.Max(0.01, output / 100.0) * (celsius < DeviceSimulator.BlockTemperature ? 0.5 + fan / 200.0 : 1), 0);
+        }
+
+        private void StartOutput(int mode, double celsius, double rate, double minutes)
+        {
+            lock (sync)
+            {
+                isControlling = false;
+                targetArrived = false;
+                arrivedCallback = null;
+                arrival.Clear();
+                manualMode = mode;
+                manualUntil = minutes > 0 ? DeviceSimulator.SimTime + minutes * 60 : double.NaN;
+            }
+            DeviceSimulator.SetControl(celsius, rate, false);
+        }
+
+        private void LoadSetup()
+        {
+            RestoreControlParams();
+            dwellMinutes = HostRange("ControllerDwellMinutes", 0);
+            string[] timeOut = (DRADETOHost.Get("ControllerTimeOut") ?? string.Empty).Split(',');
+            if (timeOut.Length == 3)
+                SetTimeOut(timeOut[0] == "1", double.Parse(timeOut[1], CultureInfo.InvariantCulture), int.Parse(timeOut[2], CultureInfo.InvariantCulture));
+            int config;
+            if (int.TryParse(DRADETOHost.Get("ControllerMeasureConfig"), out config))
+                SetMeasureConfig(config);
+            DeviceSimulator.Stepped += OnSetupStepped;
+        }
+
+        // Ends a timed manual output, and watches the time-out of a control.
+        private void OnSetupStepped()
+        {
+            double time = DeviceSimulator.SimTime;
+            bool stop = false;
+            lock (sync)
+            {
+                if (isControlling)
+                    manualMode = 0;
+                if (manualMode != 0 && time >= manualUntil)
+                    stop = true;
+                if (!isControlling || targetCelsius != controlFor)
+                {
+                    controlSince = time;
+                    controlFor = isControlling ? targetCelsius : double.NaN;
+                    timedOut = false;
+                }
+                else if (timeOutEnabled && !targetArrived && !timedOut && time - controlSince >= timeOutMinutes * 60)
+                {
+                    timedOut = true;
+                    stop = timeOutAction == 1;
+                }
+            }
+            if (stop)
+                SetMeasure();
+        }
+
+        private static void Keep(string name, double value)
+        {
+            DRADETOHost.Set(name, value.ToString("R", CultureInfo.InvariantCulture));
         }
 
         #endregion
