@@ -475,12 +475,13 @@ namespace SYLAVIO.SCPI
         }
 
         /// <summary>
-        /// A temperature difference (a band, a rate) in the unit, in the controller's unit.
+        /// A temperature difference (a band, a rate) in the unit, in the controller's unit (to 1e-9,
+        /// without the noise of the conversion through Celsius).
         /// </summary>
         private static double ControllerDifference(double value, TemperatureUnit unit)
         {
             TemperatureUnit to = Controller.Entity.TemperatureUnit;
-            return Unit.Convert(value, unit, to) - Unit.Convert(0, unit, to);
+            return Math.Round(Unit.Convert(value, unit, to) - Unit.Convert(0, unit, to), 9);
         }
 
         /// <summary>
