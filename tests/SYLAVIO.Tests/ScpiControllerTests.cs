@@ -68,8 +68,9 @@ namespace SYLAVIO.Tests
                 Controller.Entity.SetMeasure();
                 Controller.Entity.SetDwellMinutes(0);
                 Controller.Entity.SetTimeOut(false, 30, 0);
+                Controller.Entity.SetMeasureConfig(0);
                 foreach (string key in new[] { "ControllerStabilityBand", "ControllerStabilitySeconds", "ControllerTargetTolerance", "ControllerDwellMinutes",
-                    "ControllerSlew", "ControllerSlewLimited", "SetpointLimits", "SetpointLower", "SetpointUpper", "ControllerParams", "ControllerTimeOut", "ControllerMeasureConfig" })
+                    "ControllerSlew", "ControllerSlewLimited", "SetpointLimits", "SetpointLower", "SetpointUpper", "ControllerParams", "ControllerTimeOut", "ControllerReference", "IsAutoExtRefSource" })
                     DRADETOHost.Set(key, string.Empty);
                 Controller.Entity.RestoreControlParams();
                 DeviceSettings.ClearOverrides();
@@ -202,6 +203,10 @@ namespace SYLAVIO.Tests
                 Assert.Null(ScpiDriver.Query("TEMP:CONF 1"));
                 Assert.StartsWith("240,", Listener.Entity.GetNextError());
                 Assert.Equal("5", ScpiDriver.Query("TEMP:DWEL?"));
+                DeviceSettings.Set("ExternalProbe", "Online", 1);
+                ScpiDriver.Query("TEMP:CONF 2");
+                Assert.Equal("2", ScpiDriver.Query("TEMP:CONF?"));
+                Assert.Equal(Controller.Entity.ExtRefTemperature, Controller.Entity.PV);
             });
         }
 

@@ -551,7 +551,7 @@ namespace SYLAVIO.Module.Controller
 
         /// <summary>
         /// What the controller regulates on: 0 the internal reference, 1 the external probe, 2 the
-        /// external probe when one is plugged in (chosen when set).
+        /// external probe when one is plugged in (chosen when set; kept as IsAutoExtRefSource).
         /// </summary>
         public int MeasureConfig
         {
@@ -661,7 +661,9 @@ namespace SYLAVIO.Module.Controller
         {
             ControlConfigSettings.IsAutoExtRefSource = config == 2;
             SetReference(config == 1 || (config == 2 && DeviceSimulator.ExternalOnline) ? TemperatureReference.External : TemperatureReference.Internal);
-            DRADETOHost.Set("ControllerMeasureConfig", config.ToString(CultureInfo.InvariantCulture));
+            DRADETOHost.Set("IsAutoExtRefSource", config == 2 ? "1" : "0");
+            if (config != 2)
+                DRADETOHost.Set("ControllerReference", config.ToString(CultureInfo.InvariantCulture));
         }
 
         public void SetTimeOut(bool enabled, double minutes, int action)
@@ -741,9 +743,11 @@ namespace SYLAVIO.Module.Controller
             string[] timeOut = (DRADETOHost.Get("ControllerTimeOut") ?? string.Empty).Split(',');
             if (timeOut.Length == 3)
                 SetTimeOut(timeOut[0] == "1", double.Parse(timeOut[1], CultureInfo.InvariantCulture), int.Parse(timeOut[2], CultureInfo.InvariantCulture));
-            int config;
-            if (int.TryParse(DRADETOHost.Get("ControllerMeasureConfig"), out config))
-                SetMeasureConfig(config);
+            int reference;
+            if (DRADETOHost.Get("IsAutoExtRefSource") == "1")
+                SetMeasureConfig(2);
+            else if (int.TryParse(DRADETOHost.Get("ControllerReference"), out reference))
+                SetMeasureConfig(reference);
             DeviceSimulator.Stepped += OnSetupStepped;
         }
 
