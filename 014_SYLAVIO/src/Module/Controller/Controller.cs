@@ -484,7 +484,7 @@ namespace SYLAVIO.Module.Controller
         /// </summary>
         public bool IsOnline
         {
-            get { return DeviceSettings.GetBool("Controller", "Online", true); }
+            get { return ControllerBoard.Powered && DeviceSettings.GetBool("Controller", "Online", true); }
         }
 
         /// <summary>
