@@ -144,5 +144,26 @@ namespace SYLAVIO.Tests
                 ExternalReferenceChannel.Entity.RestartOnline();
             }
         }
+    
+        [Fact]
+        public void AllChannelsReadAndTheirRangesFollowTheSetUp()
+        {
+            ScpiDriver.ClearErrors();
+            ScpiDriver.Query("SENS:ELEC:CHANSITEM Current");
+            Assert.Equal("Current,Current", ScpiDriver.Query("SENS:ELEC:CHIT?"));
+            string[] all = ScpiDriver.Query("MEAS:AEL?").Split(';');
+            Assert.Equal(2, all.Length);
+            Assert.StartsWith("12,", all[1]);
+            Assert.Equal("Current,-30,30,12;Current,-30,30,12", ScpiDriver.Query("MEAS:AEIN?"));
+            Assert.Equal("-12,12,10", ScpiDriver.Query("SENS:ELEC:RANG2? Volt"));
+
+            ScpiDriver.Query("SENS:ELEC:RTDC:LRTD2 \"Pt100(385)\",101,3");
+            Assert.Equal("\"Pt100(385)\",\"101\",3", ScpiDriver.Query("SENS:ELEC:RTDC2?"));
+            Assert.Equal("-200,850,1", ScpiDriver.Query("SENS:ELEC:CHIN2?"));
+            double[] rtd = Numbers(ScpiDriver.Query("MEAS:ELEC2?"));
+            Assert.True(rtd[1] < DeviceSimulator.UUTTemperature(1) - 2, "an R0 of 101 reads about 2.6 degrees low");
+            Assert.Null(ScpiDriver.Query("SENS:ELEC:RTDC:LRTD2 \"Pt100(385)\",-5,3"));
+            Assert.StartsWith("-222,", Listener.Entity.GetNextError());
+        }
     }
 }
