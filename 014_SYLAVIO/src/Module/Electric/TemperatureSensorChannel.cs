@@ -39,7 +39,7 @@ namespace SYLAVIO.Module.Electric
                 try
                 {
                     TCParams tc = ChannelParams as TCParams;
-                    double celsius = tc != null ? (tc.Sensor ?? TC.K).ConvertToTemperature(e, TV)
+                    double celsius = Item == ElectricalChannelItem.热电偶 ? (tc != null && tc.Sensor != null ? tc.Sensor : TC.K).ConvertToTemperature(e, TV)
                         : Sensor.ConvertToTemperature(e);
                     return Controller.Controller.Entity.TemperatureUnit.ConvertFromCelsius(celsius);
                 }
@@ -61,14 +61,22 @@ namespace SYLAVIO.Module.Electric
             {
                 string section = DeviceSimulator.ChannelSection(ChannelIndex);
                 double t = DeviceSimulator.UUTTemperature(ChannelIndex);
-                if (Item == ElectricalChannelItem.热电偶)
+                try
                 {
-                    string type = DeviceSettings.GetString(section, "TCType", "K");
-                    TC uut = System.Linq.Enumerable.FirstOrDefault(TC.InnerTCs, x => x.Name == type) ?? TC.K;
-                    return uut.ConvertToElectrical(t, DeviceSimulator.Ambient);
+                    if (Item == ElectricalChannelItem.热电偶)
+                    {
+                        string type = DeviceSettings.GetString(section, "TCType", "K");
+                        TC uut = System.Linq.Enumerable.FirstOrDefault(TC.InnerTCs, x => x.Name == type) ?? TC.K;
+                        return uut.ConvertToElectrical(t, DeviceSimulator.Ambient);
+                    }
+                    RTD rtd = RTD.GetRTDByOfficalName(DeviceSettings.GetString(section, "RTDType", "Pt100(385)"), true) ?? RTD.Pt100_385;
+                    return rtd.ConvertToElectrical(t);
                 }
-                RTD rtd = RTD.GetRTDByOfficalName(DeviceSettings.GetString(section, "RTDType", "Pt100(385)"), true) ?? RTD.Pt100_385;
-                return rtd.ConvertToElectrical(t);
+                catch (ArgumentOutOfRangeException)
+                {
+                    // The unit under test is outside its sensor's range: the input reads nothing.
+                    return double.NaN;
+                }
             }
         }
 
