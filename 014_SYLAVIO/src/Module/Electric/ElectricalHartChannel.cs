@@ -29,13 +29,15 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
-        /// Polls the addresses start..end for field devices; reading stops meanwhile.
+        /// Polls the addresses start..end for field devices (the transmitters are on channel A's
+        /// loop); reading stops meanwhile.
         /// </summary>
         public void StartToPollDevice(byte start, byte end)
         {
             lock (sync)
                 reading = false;
-            hart.Poll(start, end);
+            if (IsInCHAGroup)
+                hart.Poll(start, end);
         }
 
         public void StopToReadHart()
