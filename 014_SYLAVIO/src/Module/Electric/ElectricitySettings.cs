@@ -7,13 +7,19 @@ namespace SYLAVIO.Module.Electric
     /// </summary>
     public static class ElectricitySettings
     {
+        private static bool? attached;
+
         /// <summary>
         /// The thermocouple channels take their cold junction from the external junction sensor.
         /// </summary>
         public static bool ElectricChannelsAttached
         {
-            get { return DRADETOHost.Get("ElectricChannelsAttached") == bool.TrueString; }
-            set { DRADETOHost.Set("ElectricChannelsAttached", value.ToString()); }
+            get { return (attached ?? (attached = DRADETOHost.Get("ElectricChannelsAttached") == bool.TrueString)).Value; }
+            set
+            {
+                DRADETOHost.Set("ElectricChannelsAttached", value.ToString());
+                attached = value;
+            }
         }
     }
 }
