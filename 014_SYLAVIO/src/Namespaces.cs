@@ -66,6 +66,10 @@ namespace SYLAVIO.CloudClient.UI { }
 namespace SYLAVIO.Core.IO { }
 namespace SYLAVIO.Module.Electricity { }
 namespace VeriChartService.Value { }
+namespace SelreFen.Formulae.Pressure { }
+namespace SelreFen.Formulae.Pressure.Core { }
+namespace SYLAVIO.Core.Devices { }
+namespace SYLAVIO.Module.Core.Pressure { }
 namespace DRADETO.FieldBus.HART.Device { }
 namespace DRADETO.FieldBus.HART.OnlineDD { }
 namespace DRADETO.FieldBus.HARTDD.Parser.Common { }

@@ -11,8 +11,11 @@ namespace SYLAVIO.Core.Settings
         public static int NotificationRollBackupIndex { get; set; }
 
         /// <summary>
-        /// The controller ramps no faster than the set rate.
+        /// The controller ramps no faster than the set rate (TEMPerature:SLEW, kept in the host profile).
         /// </summary>
-        public static bool SlewRateLimit { get; set; }
+        public static bool SlewRateLimit
+        {
+            get { return DRADETOHost.Get("ControllerSlewLimited") == bool.TrueString; }
+        }
     }
 }

@@ -3,7 +3,7 @@ using SelreFen.Formulae.Temperature;
 namespace SYLAVIO.Module.Controller
 {
     /// <summary>
-    /// The sensor of the external reference probe.
+    /// The probe on the external reference input.
     /// </summary>
     public class ExternalRefTemperatureParams
     {

@@ -1,21 +1,23 @@
 using SYLAVIO.Core.Module;
-using Stubs.Devices;
 
 namespace SYLAVIO.Module.Electric
 {
     /// <summary>
-    /// The cold-junction sensor at a channel group's terminals, read in the controller's unit.
+    /// The cold-junction sensor of channel 0 (A) or 1 (B), read in the controller's unit.
     /// </summary>
     public class CJCChannel : BaseChannel
     {
-        internal CJCChannel(string name)
+        private readonly int channel;
+
+        internal CJCChannel(string name, int channel)
             : base(name, 60, 0.05)
         {
+            this.channel = channel;
         }
 
         public override double PV
         {
-            get { return Controller.Controller.Entity.TemperatureUnit.ConvertFromCelsius(DeviceSimulator.Ambient); }
+            get { return Controller.Controller.Entity.TemperatureUnit.ConvertFromCelsius(Electricity.Entity.CJCTemperature(channel)); }
         }
 
         public override string UnitName

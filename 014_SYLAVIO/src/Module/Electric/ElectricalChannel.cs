@@ -51,6 +51,14 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
+        /// The HART channel: the HART modem on channel A.
+        /// </summary>
+        public static ElectricalHartChannel CHA_HART
+        {
+            get { return (ElectricalHartChannel)GetChannel(ElectricalChannelItem.HART测控, ChannelGroup.CHA); }
+        }
+
+        /// <summary>
         /// The channel object of an item on channel A or B.
         /// </summary>
         public static ElectricalChannel GetChannel(ElectricalChannelItem item, ChannelGroup group)
@@ -70,8 +78,10 @@ namespace SYLAVIO.Module.Electric
                             channel = new TemperatureSensorChannel(item, group);
                             break;
                         case ElectricalChannelItem.热电偶:
-                        case ElectricalChannelItem.开关TC:
-                            channel = new TCChannel(item, group);
+                            channel = new TCChannel(group);
+                            break;
+                        case ElectricalChannelItem.电压接收:
+                            channel = new VoltageChannel(group);
                             break;
                         case ElectricalChannelItem.HART测控:
                             channel = new ElectricalHartChannel(group);
@@ -133,24 +143,25 @@ namespace SYLAVIO.Module.Electric
                 double lrv = DeviceSettings.GetDouble(section, "TransmitterLRV", 0);
                 double urv = DeviceSettings.GetDouble(section, "TransmitterURV", 150);
                 double fraction = (t - lrv) / (urv - lrv);
+                double zero = Electricity.Entity.GetZero(this);
                 switch (item)
                 {
                     case ElectricalChannelItem.电流接收:
                     case ElectricalChannelItem.电流测MA:
-                        return 4 + 16 * fraction;
+                        return 4 + 16 * fraction - zero;
                     case ElectricalChannelItem.电压接收:
-                        return 10 * fraction;
+                        return 10 * fraction - zero;
                     case ElectricalChannelItem.电压测MV:
-                        return DeviceSettings.GetDouble(section, "MVPerDegree", 0.041) * (t - DeviceSimulator.Ambient);
+                        return DeviceSettings.GetDouble(section, "MVPerDegree", 0.041) * (t - DeviceSimulator.Ambient) - zero;
                     case ElectricalChannelItem.热电阻测量:
-                        return DeviceSimulator.Pt100Resistance(t);
+                        return DeviceSimulator.Pt100Resistance(t) - zero;
                     default:
                         return double.NaN;
                 }
             }
         }
 
-        public Unit Unit
+        public virtual Unit Unit
         {
             get
             {
@@ -222,15 +233,10 @@ namespace SYLAVIO.Module.Electric
         {
             get { return UnitName; }
         }
-
+    
         /// <summary>
-        /// The channel has a second value (e.g. a sensor's electrical reading) to show.
+        /// The secondary value: the signal at the input where the reading is converted from it.
         /// </summary>
-        public virtual bool SVVisible
-        {
-            get { return false; }
-        }
-
         public virtual double SV
         {
             get { return double.NaN; }
@@ -241,9 +247,40 @@ namespace SYLAVIO.Module.Electric
             get { return Unit; }
         }
 
+        public bool SVVisible
+        {
+            get { return !double.IsNaN(SV); }
+        }
+
         public virtual int SVDecimals
         {
             get { return Decimals; }
+        }
+
+        /// <summary>
+        /// The third value: the cold-junction temperature of a thermocouple.
+        /// </summary>
+        public virtual double TV
+        {
+            get { return double.NaN; }
+        }
+
+        public virtual Unit TVUnit
+        {
+            get { return Controller.Controller.Entity.TemperatureUnit; }
+        }
+
+        /// <summary>
+        /// The value at the terminals: the signal of a sensor, the reading of the others.
+        /// </summary>
+        public virtual double FV
+        {
+            get { return PV; }
+        }
+
+        public virtual Unit FVUnit
+        {
+            get { return Unit; }
         }
     }
 }

@@ -1,34 +1,35 @@
 using SelreFen.Application.Core;
 using SYLAVIO.Module.Electric.Enums;
-using Stubs.Devices;
+using SYLAVIO.Module.Electric.Parameters;
 
 namespace SYLAVIO.Module.Electric
 {
     /// <summary>
     /// An electrical channel reading a thermocouple of the unit under test, with its cold
-    /// junction: the module's own sensor (Auto) or a fixed temperature.
+    /// junction as the TC set-up gives it: the module's own sensor (Auto) or a fixed temperature.
     /// </summary>
     public class TCChannel : TemperatureSensorChannel
     {
-        internal TCChannel(ElectricalChannelItem item, ChannelGroup group)
-            : base(item, group)
+        internal TCChannel(ChannelGroup group)
+            : base(ElectricalChannelItem.热电偶, group)
         {
-            CJCType = CJCType.Auto;
         }
 
-        public CJCType CJCType { get; set; }
+        public CJCType CJCType
+        {
+            get
+            {
+                TCParams tc = ChannelParams as TCParams;
+                return tc != null && !tc.IsAutoCJC ? CJCType.Fixed : CJCType.Auto;
+            }
+        }
 
         /// <summary>
-        /// The cold-junction temperature used with CJCType Fixed, in °C.
-        /// </summary>
-        public double FixedCJCCelsius { get; set; }
-
-        /// <summary>
-        /// The cold-junction temperature in °C: the module's terminals are at room temperature.
+        /// The cold-junction temperature in °C.
         /// </summary>
         public double CJCCelsius
         {
-            get { return CJCType == CJCType.Fixed ? FixedCJCCelsius : DeviceSimulator.Ambient; }
+            get { return TV; }
         }
 
         public TemperatureUnit TemperatureUnit
@@ -36,6 +37,9 @@ namespace SYLAVIO.Module.Electric
             get { return Controller.Controller.Entity.TemperatureUnit; }
         }
 
+        /// <summary>
+        /// The cold-junction temperature in the controller's unit.
+        /// </summary>
         public double CJCValue
         {
             get { return TemperatureUnit.ConvertFromCelsius(CJCCelsius); }

@@ -1,5 +1,10 @@
+using System;
 using SelreFen.Application.Core;
+using SelreFen.Formulae.Temperature;
+using SelreFen.Formulae.Temperature.RTDS;
+using SelreFen.Formulae.Temperature.TCS;
 using SYLAVIO.Module.Electric.Enums;
+using SYLAVIO.Module.Electric.Parameters;
 using Stubs.Devices;
 
 namespace SYLAVIO.Module.Electric
@@ -23,39 +28,61 @@ namespace SYLAVIO.Module.Electric
             get { return true; }
         }
 
+        /// <summary>
+        /// The temperature the loaded sensor gives for the signal; NaN outside its range.
+        /// </summary>
         public override double PV
         {
-            get { return Controller.Controller.Entity.TemperatureUnit.ConvertFromCelsius(DeviceSimulator.UUTTemperature(ChannelIndex)); }
-        }
-
-        public override int Decimals
-        {
-            get { return Controller.ControlConfigSettings.ChannelTemperatureResolution; }
+            get
+            {
+                double e = SV;
+                try
+                {
+                    TCParams tc = ChannelParams as TCParams;
+                    double celsius = Item == ElectricalChannelItem.热电偶 ? (tc != null && tc.Sensor != null ? tc.Sensor : TC.K).ConvertToTemperature(e, TV)
+                        : Sensor.ConvertToTemperature(e);
+                    return Controller.Controller.Entity.TemperatureUnit.ConvertFromCelsius(celsius);
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    return double.NaN;
+                }
+            }
         }
 
         /// <summary>
-        /// The sensor's own reading: mV of a thermocouple against the room, Ω of a resistance
-        /// thermometer.
+        /// The signal of the simulated unit under test: the mV of its thermocouple (type TCType of
+        /// devices.ini, cold junction at the terminals' ambient) or the ohms of its resistance
+        /// thermometer (RTDType).
         /// </summary>
-        public override bool SVVisible
-        {
-            get { return true; }
-        }
-
         public override double SV
         {
             get
             {
+                string section = DeviceSimulator.ChannelSection(ChannelIndex);
                 double t = DeviceSimulator.UUTTemperature(ChannelIndex);
-                return SVUnit == ElectricUnit.mV
-                    ? DeviceSettings.GetDouble(DeviceSimulator.ChannelSection(ChannelIndex), "MVPerDegree", 0.041) * (t - DeviceSimulator.Ambient)
-                    : DeviceSimulator.Pt100Resistance(t);
+                try
+                {
+                    if (Item == ElectricalChannelItem.热电偶)
+                    {
+                        string type = DeviceSettings.GetString(section, "TCType", "K");
+                        TC uut = System.Linq.Enumerable.FirstOrDefault(TC.InnerTCs, x => x.Name == type) ?? TC.K;
+                        return uut.ConvertToElectrical(t, DeviceSimulator.Ambient);
+                    }
+                    RTD rtd = RTD.GetRTDByOfficalName(DeviceSettings.GetString(section, "RTDType", "Pt100(385)"), true) ?? RTD.Pt100_385;
+                    return rtd.ConvertToElectrical(t);
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    // The unit under test is outside its sensor's range: the input reads nothing.
+                    return double.NaN;
+                }
             }
         }
 
         public override Unit SVUnit
         {
-            get { return Item == ElectricalChannelItem.热电阻 ? ElectricUnit.Ohm : ElectricUnit.mV; }
+            get { return Item == ElectricalChannelItem.热电偶 ? ElectricUnit.mV : ElectricUnit.Ohm; }
         }
 
         public override int SVDecimals
@@ -64,15 +91,61 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
-        /// Outside what the input takes: ±100 mV, 0..4000 Ω.
+        /// The signal is outside what the input takes (±100 mV, 0..4000 Ω) or there is none.
         /// </summary>
         public bool IsSVOverRange
         {
             get
             {
                 double sv = SV;
-                return SVUnit == ElectricUnit.mV ? sv < -100 || sv > 100 : sv < 0 || sv > 4000;
+                return SVUnit == ElectricUnit.mV ? !(sv >= -100 && sv <= 100) : !(sv >= 0 && sv <= 4000);
             }
+        }
+
+        /// <summary>
+        /// The cold junction of a thermocouple in °C: fixed, or measured by the module.
+        /// </summary>
+        public override double TV
+        {
+            get
+            {
+                TCParams tc = ChannelParams as TCParams;
+                if (Item != ElectricalChannelItem.热电偶)
+                    return double.NaN;
+                return tc != null && !tc.IsAutoCJC ? tc.FixedCJC : Electricity.Entity.CJCTemperature(ChannelIndex);
+            }
+        }
+
+        public override Unit TVUnit
+        {
+            get { return TemperatureUnit.C; }
+        }
+
+        public override double FV
+        {
+            get { return SV; }
+        }
+
+        public override Unit FVUnit
+        {
+            get { return SVUnit; }
+        }
+
+        /// <summary>
+        /// The resistance thermometer loaded (Pt100(385) before any).
+        /// </summary>
+        private TemperatureSensor Sensor
+        {
+            get
+            {
+                RTDParams rtd = ChannelParams as RTDParams;
+                return rtd != null && rtd.Sensor != null ? rtd.Sensor : RTD.Pt100_385;
+            }
+        }
+
+        public override int Decimals
+        {
+            get { return Controller.ControlConfigSettings.ChannelTemperatureResolution; }
         }
     }
 }

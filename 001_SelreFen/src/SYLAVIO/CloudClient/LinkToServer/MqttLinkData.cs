@@ -126,7 +126,6 @@ namespace SYLAVIO.CloudClient.LinkToServer
                 case ElectricalChannelItem.电压测MV:
                     
                     break;
-                case ElectricalChannelItem.热电偶:
                 case ElectricalChannelItem.热电阻:
                 case ElectricalChannelItem.热电阻测量:
                     LDchannel = new LDSensor_Channel(channel);
@@ -145,10 +144,11 @@ namespace SYLAVIO.CloudClient.LinkToServer
                 case ElectricalChannelItem.开关量输出:
                     break;
                 case ElectricalChannelItem.开关RTD:
+                case ElectricalChannelItem.开关TC:
                     LDchannel = new LDSensor_Channel(channel);
                     break;
                 // The TC form's constructor casts to TCChannel.
-                case ElectricalChannelItem.开关TC:
+                case ElectricalChannelItem.热电偶:
                     LDchannel = new LDTC_Channel(channel);
                     break;                
                 default:
