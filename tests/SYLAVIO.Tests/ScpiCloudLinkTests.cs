@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 using System.Threading;
 using SelreFen.MqttR.Client;
@@ -25,7 +26,7 @@ namespace SYLAVIO.Tests
 
         static ScpiCloudLinkTests()
         {
-            ScpiDriver.Register("DIAGnostic:IDN?", "GetSerialNumber");
+            ScpiDriver.Register("MEASure:PV?", "MeasurePV");
             if (DRADETOHost.SerialNumber.Length == 0)
                 DRADETOHost.SerialNumber = "CL0001";
             ClientWrapper.Entity.Connect();
@@ -96,10 +97,12 @@ namespace SYLAVIO.Tests
             {
                 // As the README sends it: field 2 (field 1, the type, left out for SCPI) holds the
                 // CommandResponse {1: "server", 2: the line}.
-                watcher.Publish(Topic(DevTopics.SUBTopic_IO), Encoding.UTF8.GetBytes("\u0012\u0013\u000a\u0006server\u0012\u0009DIAG:IDN?"));
+                watcher.Publish(Topic(DevTopics.SUBTopic_IO), Encoding.UTF8.GetBytes("\u0012\u0012\u000a\u0006server\u0012\u0008MEAS:PV?"));
                 CommandResponse reply = serializer.Deserialize<CommandResponse>(Next(received, 3000).Message);
                 Assert.Equal(ClientWrapper.Entity.MqttR.ClientId, reply.ClientID);
-                Assert.Equal(DRADETOHost.SerialNumber, Encoding.UTF8.GetString(reply.Message));
+                string[] values = Encoding.UTF8.GetString(reply.Message).Split(',');
+                Assert.Equal(4, values.Length);
+                Assert.Equal(Controller.Entity.PV, double.Parse(values[0], CultureInfo.InvariantCulture), 1);
             }
             finally
             {
