@@ -152,6 +152,28 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
+        public void ABadIntervalOrMessageIsIgnoredAndTheLinkStays()
+        {
+            int before = LinkProfile.Interval;
+            MqttClient watcher = new MqttClient("127.0.0.1", 1883, false, null, null, MqttSslProtocols.None);
+            BlockingCollection<MqttMsgPublishEventArgs> received = Watch(watcher, Topic(DevTopics.PUBTopic_IO));
+            try
+            {
+                watcher.Publish(Topic(DevTopics.SUBTopic_Interval), Encoding.UTF8.GetBytes("0"));
+                watcher.Publish(Topic(DevTopics.SUBTopic_Interval), Encoding.UTF8.GetBytes("fast"));
+                watcher.Publish(Topic(DevTopics.SUBTopic_IO), new byte[] { 0xFF, 0x01 });
+                MqttMsgPublishEventArgs e;
+                Assert.False(received.TryTake(out e, 1000));
+                Assert.Equal(before, LinkProfile.Interval);
+                Assert.Equal(DevState.ConnectedAndOnline, ClientWrapper.Entity.State);
+            }
+            finally
+            {
+                watcher.Disconnect();
+            }
+        }
+
+        [Fact]
         public void ARemoteCallGivesTheServersValueAndFalseWithoutAnswer()
         {
             MqttBorkerOptions options = new MqttBorkerOptions();
