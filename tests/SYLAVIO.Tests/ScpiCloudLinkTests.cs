@@ -74,7 +74,7 @@ namespace SYLAVIO.Tests
                 LiveData data = serializer.Deserialize<LiveData>(Next(received, 3000).Message);
                 Assert.InRange(watch.ElapsedMilliseconds, LinkProfile.Interval / 2, LinkProfile.Interval * 2);
                 Assert.Equal("1.1.1", data.Version);
-                Assert.Equal(ClientWrapper.Entity.MqttR.ClientId, data.DeviceID);
+                Assert.Equal(DRADETOHost.SerialNumber, data.DeviceID);
                 Assert.Equal(Controller.Entity.IntRefTemperature, data.Temperature_Data.IntRefTem, 1);
                 Assert.Equal(Controller.Entity.Unit.Id, data.Temperature_Data.Unit);
                 LDEle_Channel channel1 = Assert.IsType<LDEle_Channel>(data.Channel1);
