@@ -178,7 +178,8 @@ namespace Stubs.Devices
             {
                 Initialize();
                 controlling = true;
-                target = targetCelsius;
+                // The board controls on its corrected reading of the internal reference.
+                target = onExternalProbe ? targetCelsius : ControllerBoardCalibration.Uncorrect(targetCelsius);
                 rate = rateCelsiusPerMinute > 0 ? Math.Min(rateCelsiusPerMinute, MaxRate) : MaxRate;
                 onExternal = onExternalProbe;
             }

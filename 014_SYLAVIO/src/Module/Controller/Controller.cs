@@ -6,6 +6,7 @@ using SYLAVIO.Core.Module;
 using SYLAVIO.Module.Controller.LiveData;
 using Stubs.Devices;
 using SYLAVIO.Core.Settings;
+using SYLAVIO.Core.ControllerCalibration;
 
 namespace SYLAVIO.Module.Controller
 {
@@ -86,7 +87,7 @@ namespace SYLAVIO.Module.Controller
 
         public double IntRefTemperature
         {
-            get { return FromCelsius(DeviceSimulator.BlockTemperature); }
+            get { return FromCelsius(ControllerBoardCalibration.Correct(DeviceSimulator.BlockTemperature)); }
         }
 
         public double ExtRefTemperature
@@ -420,6 +421,78 @@ namespace SYLAVIO.Module.Controller
         private double RateToCelsius(double rate)
         {
             return rate / RateFromCelsius(1);
+        }
+
+        #endregion
+
+        #region Calibration
+
+        private static readonly ControllerCommands commands = new ControllerCommands();
+
+        /// <summary>
+        /// The control board's calibration commands.
+        /// </summary>
+        public static ControllerCommands Commands
+        {
+            get { return commands; }
+        }
+
+        /// <summary>
+        /// The internal reference before the board's correction.
+        /// </summary>
+        public double IntRefRawTemperature
+        {
+            get { return FromCelsius(DeviceSimulator.BlockTemperature); }
+        }
+
+        /// <summary>
+        /// Writes the temperature-field (axial) table of the role to the board.
+        /// </summary>
+        public bool SetAxialTempCorrectionAbsolute(TemperatureFieldCalibrationData data, CalibrationRole role)
+        {
+            return Commands.SetTempFieldCalibration(data, role);
+        }
+
+        /// <summary>
+        /// The set points of the temperature-field calibration, and the ones of them that are
+        /// calibration points; kept in the host profile.
+        /// </summary>
+        public void ResetTempFieldCalSetpoints(float[] actuals, int[] calIndex)
+        {
+            DRADETOHost.Set("TempFieldSetpoints", string.Join(",", Array.ConvertAll(actuals, a => a.ToString(CultureInfo.InvariantCulture))));
+            DRADETOHost.Set("TempFieldCalIndex", string.Join(",", Array.ConvertAll(calIndex, a => a.ToString(CultureInfo.InvariantCulture))));
+        }
+
+        /// <summary>
+        /// The set points of the temperature-field calibration: those set, else the inner range's
+        /// ends and middle.
+        /// </summary>
+        public float[] TempFieldCalSetpoints
+        {
+            get
+            {
+                string text = DRADETOHost.Get("TempFieldSetpoints");
+                return string.IsNullOrEmpty(text)
+                    ? new float[] { InnerLRV, (InnerLRV + InnerURV) / 2, InnerURV }
+                    : Array.ConvertAll(text.Split(','), t => float.Parse(t, CultureInfo.InvariantCulture));
+            }
+        }
+
+        /// <summary>
+        /// The indexes of the set points that are calibration points (all unless set).
+        /// </summary>
+        public int[] TempFieldCalIndex
+        {
+            get
+            {
+                string text = DRADETOHost.Get("TempFieldCalIndex");
+                if (!string.IsNullOrEmpty(text))
+                    return Array.ConvertAll(text.Split(','), t => int.Parse(t, CultureInfo.InvariantCulture));
+                int[] all = new int[TempFieldCalSetpoints.Length];
+                for (int i = 0; i < all.Length; i++)
+                    all[i] = i;
+                return all;
+            }
         }
 
         #endregion
