@@ -1,4 +1,3 @@
-using System.Configuration;
 using System.Security.Cryptography;
 using System.Text;
 using SYLAVIO.Core.Settings;
@@ -6,25 +5,37 @@ using SYLAVIO.Core.Settings;
 namespace SYLAVIO.Core
 {
     /// <summary>
-    /// The passwords that guard the calibration data: the manufacturer's and the user's data password
-    /// (kept as its MD5). The host profile keeps them; App.config gives them until it does.
+    /// The passwords of the instrument: the manufacturer's (compared as it is typed) and the user's
+    /// data password (kept as its MD5). Both are kept in the host profile; until one is changed the
+    /// defaults below hold.
     /// </summary>
     public static class AuthorityManager
     {
+        private const string DefaultFacturerAdminPassword = "Manufactor";
+        private const string DefaultDataPassword = "000000";
+
+        /// <summary>
+        /// The manufacturer's password.
+        /// </summary>
         public static string FacturerAdminPassword
         {
-            get { return DRADETOHost.Get("FacturerAdminPassword") ?? ConfigurationManager.AppSettings["FacturerAdminPassword"] ?? string.Empty; }
+            get { return DRADETOHost.Get("FacturerAdminPassword") ?? DefaultFacturerAdminPassword; }
+            set { DRADETOHost.Set("FacturerAdminPassword", value); }
         }
 
         /// <summary>
-        /// The MD5 (hex) of the user's data password.
+        /// The MD5 (hex) of the user's password, which guards the user's calibration data, tasks and
+        /// sensor library.
         /// </summary>
         public static string DataPassword
         {
-            get { return DRADETOHost.Get("DataPassword") ?? ConfigurationManager.AppSettings["DataPassword"] ?? string.Empty; }
+            get { return DRADETOHost.Get("DataPassword") ?? GetPasswordMD5(DefaultDataPassword); }
             set { DRADETOHost.Set("DataPassword", value); }
         }
 
+        /// <summary>
+        /// The MD5 of the password's UTF-8 bytes as 32 hex digits.
+        /// </summary>
         public static string GetPasswordMD5(string password)
         {
             using (MD5 md5 = MD5.Create())

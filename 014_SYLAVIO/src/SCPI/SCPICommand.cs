@@ -153,6 +153,11 @@ namespace SYLAVIO.SCPI
             }
 
             CalibrationDataInfo dataInfo = TempCalibrationDataMgr.GetCalDataInfo(id);
+            if (dataInfo == null)
+            {
+                AddMessageToErrorQueue(ExecutionError.parameter_error, commandInfo);
+                return false;
+            }
             ControllerCalibrationData data = ControllerCalibrationData.Parse(dataInfo.IndicationData);
             TemperatureFieldCalibrationData field = TemperatureFieldCalibrationData.Parse(dataInfo.TempFieldData);
 
@@ -384,6 +389,8 @@ namespace SYLAVIO.SCPI
 
         private static string GetTempFieldCalString(ControllerCalibrationData calData)
         {
+            if (calData == null)
+                return string.Empty;
             StringBuilder sbSetpoints = new StringBuilder();            
             for (int i = 0; i < calData.CalPoints.Length; i++)
             {
@@ -551,6 +558,8 @@ namespace SYLAVIO.SCPI
 
         private static string GetControllerCalString(ControllerCalibrationData calData)
         {
+            if (calData == null)
+                return string.Empty;
             StringBuilder sbSetpoints = new StringBuilder();
             for (int i = 0; i < calData.CalPoints.Length; i++)
             {

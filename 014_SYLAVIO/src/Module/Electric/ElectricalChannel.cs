@@ -115,10 +115,10 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
-        /// The reading of the unit under test in this item's unit; NaN for an item that reads
-        /// nothing.
+        /// The reading of the unit under test in this item's unit before the module's correction;
+        /// NaN for an item that reads nothing.
         /// </summary>
-        public override double PV
+        protected virtual double MeasuredPV
         {
             get
             {
@@ -215,6 +215,15 @@ namespace SYLAVIO.Module.Electric
         public string ScaleUnit
         {
             get { return UnitName; }
+        }
+
+        /// <summary>
+        /// The reading of the unit under test in this item's unit, corrected by the module's
+        /// calibration table of the channel's code; NaN for an item that reads nothing.
+        /// </summary>
+        public override double PV
+        {
+            get { return Electricity.Entity.CorrectReading(this, MeasuredPV); }
         }
     }
 }

@@ -2,6 +2,7 @@ using SYLAVIO.Core.Settings;
 using SYLAVIO.Module.Electric.Enums;
 using SYLAVIO.Module.Electric.Parameters;
 using Stubs.Devices;
+using SYLAVIO.Core.ControllerCalibration;
 
 namespace SYLAVIO.Module.Electric
 {
@@ -92,5 +93,50 @@ namespace SYLAVIO.Module.Electric
             }
             return true;
         }
+
+        #region Calibration
+
+        /// <summary>
+        /// Writes the module's calibration table of a channel code: the field table, and for the
+        /// factory the factory table too; false while the module does not answer.
+        /// </summary>
+        public bool SetCalibrationData(byte code, ControllerCalibrationData data, bool factory)
+        {
+            if (!IsOnline || data == null)
+                return false;
+            ElectricBoardCalibration.Write(code, data, factory);
+            return true;
+        }
+
+        /// <summary>
+        /// The module's factory or field table of a channel code; null when it has none or does
+        /// not answer.
+        /// </summary>
+        public ControllerCalibrationData GetCalibrationData(byte code, bool factory)
+        {
+            return IsOnline ? ElectricBoardCalibration.Read(code, factory) : null;
+        }
+
+        /// <summary>
+        /// Puts the factory table of a channel code back as the field table (none: the readings
+        /// are no longer corrected); false while the module does not answer.
+        /// </summary>
+        public bool RestoreFactoryCalibration(byte code)
+        {
+            if (!IsOnline)
+                return false;
+            ElectricBoardCalibration.Preset(code);
+            return true;
+        }
+
+        /// <summary>
+        /// A reading of the channel corrected by the module's table of its code.
+        /// </summary>
+        public double CorrectReading(ElectricalChannel channel, double raw)
+        {
+            return channel.ChannelParams == null ? raw : ElectricBoardCalibration.Correct((byte)channel.ChannelParams.ChannelCode, raw);
+        }
+
+        #endregion
     }
 }
