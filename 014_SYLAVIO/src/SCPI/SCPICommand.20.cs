@@ -88,7 +88,7 @@ namespace SYLAVIO.SCPI
                 AddMessageToErrorQueue(CustomError.PasswordError, commandInfo);
                 return false;
             }
-            ControllerCalibrationData data = ParseCalTable(commandInfo, 1);
+            ControllerCalibrationData data = ParseCalTable(commandInfo, 1, 2);
             if (data == null)
                 return false;
             data.Type = 0x46;
@@ -132,7 +132,7 @@ namespace SYLAVIO.SCPI
                 AddMessageToErrorQueue(ExecutionError.parameter_error, commandInfo);
                 return false;
             }
-            ControllerCalibrationData data = ParseCalTable(commandInfo, 4);
+            ControllerCalibrationData data = ParseCalTable(commandInfo, 2, 4);
             if (data == null)
                 return false;
             TemperatureFieldCalibrationData present = null;
@@ -195,17 +195,17 @@ namespace SYLAVIO.SCPI
         }
 
         /// <summary>
-        /// A table from the parameters: unit (or range) at the index, then count, the quoted points
-        /// and actuals, y, m, d.
+        /// A table from the parameters: the unit (or range) at unitIndex; from index on the count,
+        /// the quoted points and actuals, y, m, d.
         /// </summary>
-        private static ControllerCalibrationData ParseCalTable(CommandInfo commandInfo, int index)
+        private static ControllerCalibrationData ParseCalTable(CommandInfo commandInfo, int unitIndex, int index)
         {
             float unit, count, y, m, d;
-            if (!float.TryParse(commandInfo.ParamInfo[index].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out unit) ||
-                !float.TryParse(commandInfo.ParamInfo[index + 1].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out count) ||
-                !float.TryParse(commandInfo.ParamInfo[index + 4].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out y) ||
-                !float.TryParse(commandInfo.ParamInfo[index + 5].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m) ||
-                !float.TryParse(commandInfo.ParamInfo[index + 6].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+            if (!float.TryParse(commandInfo.ParamInfo[unitIndex].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out unit) ||
+                !float.TryParse(commandInfo.ParamInfo[index].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out count) ||
+                !float.TryParse(commandInfo.ParamInfo[index + 3].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out y) ||
+                !float.TryParse(commandInfo.ParamInfo[index + 4].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m) ||
+                !float.TryParse(commandInfo.ParamInfo[index + 5].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 BeepError();
                 AddMessageToErrorQueue(ExecutionError.parameter_error, commandInfo);
@@ -221,8 +221,8 @@ namespace SYLAVIO.SCPI
 
             float[] calPoints = new float[pointCount];
             float[] actuals = new float[pointCount];
-            if (!TryParseFloatList(commandInfo.ParamInfo[index + 2].Value, calPoints) ||
-                !TryParseFloatList(commandInfo.ParamInfo[index + 3].Value, actuals))
+            if (!TryParseFloatList(commandInfo.ParamInfo[index + 1].Value, calPoints) ||
+                !TryParseFloatList(commandInfo.ParamInfo[index + 2].Value, actuals))
             {
                 BeepError();
                 AddMessageToErrorQueue(ExecutionError.parameter_error, commandInfo);
@@ -255,7 +255,7 @@ namespace SYLAVIO.SCPI
             byte code;
             if (!CheckRole(commandInfo, out role) || !TryGetChannelCode(commandInfo, 2, out code))
                 return false;
-            ControllerCalibrationData data = ParseCalTable(commandInfo, 3);
+            ControllerCalibrationData data = ParseCalTable(commandInfo, 3, 4);
             if (data == null)
                 return false;
             data.Type = (role == CalibrationRole.Client) ? (byte)0x55 : (byte)0x46;

@@ -1,0 +1,144 @@
+using SYLAVIO.Core.ControllerCalibration;
+using SYLAVIO.Module.Controller;
+using SYLAVIO.Module.Electric;
+using SYLAVIO.Module.Electric.Enums;
+using SYLAVIO.Module.Electric.Parameters;
+using SYLAVIO.UI.Setup.Service.ControllerCal;
+using Stubs.Devices;
+using Xunit;
+using Listener = SelreFen.Protocols.SCPI.SCPICommandRegister.ScpiListener;
+
+namespace SYLAVIO.Tests
+{
+    public class ScpiCalibrationTests
+    {
+        static ScpiCalibrationTests()
+        {
+            ScpiDriver.Register("CALibration:CONTroller:DATA:INDication? Manufactor|User,<UnquoStr>", "GetControllerIndicationCalData");
+            ScpiDriver.Register("CALibration:CONTroller:DATA:INDication:INCRement Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerIndicationCalDataIncrement");
+            ScpiDriver.Register("CALibration:CONTroller:DATA:INDication:ABSolute Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerIndicationCalDataAbsolute");
+            ScpiDriver.Register("CALibration:CONTroller:DATA:FACTorsecondorder:INDication:ABSolute <UnquoStr>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerIndicationSecondOrderCalDataAbsolute");
+            ScpiDriver.Register("CALibration:CONTroller:DATA:FIELd? Manufactor|User,<UnquoStr>", "GetControllerTempFieldCalibrationData");
+            ScpiDriver.Register("CALibration:CONTroller:DATA:FIELd:INCRement Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerTempFieldCalibrationDataIncrement");
+            ScpiDriver.Register("CALibration:CONTroller:DATA:FIELd:ABSolute Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerTempFieldCalibrationDataAbsulote");
+            ScpiDriver.Register("CALibration:CONTroller:FRESet 1|2|3", "TempFieldCalibrationDataRestore");
+            ScpiDriver.Register("CALibration:CONTroller:PERiod:COUNt?", "GetPeriodCount");
+            ScpiDriver.Register("CALibration:CONTroller:PERiod:INFo? <UnquoStr>", "GetPeriodCalInfo");
+            ScpiDriver.Register("CALibration:ELECtricity:DATA Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetCalibrateData");
+            ScpiDriver.Register("CALibration:ELECtricity:DATA? Manufactor|User,<UnquoStr>,<Numeric>", "GetCalibrationData");
+            ScpiDriver.Register("CALibration:ELECtricity:PRESet <Numeric>", "RestoreToFactorCalibration");
+        }
+
+        private static void ClearControllerTables()
+        {
+            foreach (string name in new[] { ControllerBoardCalibration.IndicationFactory, ControllerBoardCalibration.IndicationUser,
+                ControllerBoardCalibration.SecondOrderFactory, ControllerBoardCalibration.FieldFactory, ControllerBoardCalibration.FieldUser })
+                ControllerBoardCalibration.Write(name, null);
+        }
+
+        [Fact]
+        public void AnIndicationTableReadsBackAndCorrectsTheReading()
+        {
+            ClearControllerTables();
+            try
+            {
+                ScpiDriver.ClearErrors();
+                int records = int.Parse(ScpiDriver.Query("CAL:CONT:PER:COUN?"));
+                Assert.Null(ScpiDriver.Query("CAL:CONT:DATA:IND:ABS User,000000,1,2,\"0,100\",\"0.5,100.5\",2026,12,1"));
+                Assert.Equal("1,2,0,100,0.5,100.5,2026,12,1", ScpiDriver.Query("CAL:CONT:DATA:IND? User,000000"));
+                Assert.Equal(0.5, Controller.Entity.IntRefTemperature - Controller.Entity.IntRefRawTemperature, 4);
+                Assert.Equal(records + 1, int.Parse(ScpiDriver.Query("CAL:CONT:PER:COUN?")));
+                Assert.True(ControllerCalibrationSetting.UserCalibrated);
+
+                // Taken with that table in force: the reading 50 was really 50.3.
+                ScpiDriver.Query("CAL:CONT:DATA:IND:INCR User,000000,1,1,\"50\",\"50.3\",2026,12,2");
+                Assert.Equal("1,1,49.5,50.3,2026,12,2", ScpiDriver.Query("CAL:CONT:DATA:IND? User,000000"));
+                Assert.Equal("0,\"No error\"", Listener.Entity.GetNextError());
+            }
+            finally
+            {
+                ClearControllerTables();
+            }
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefused()
+        {
+            ClearControllerTables();
+            ScpiDriver.ClearErrors();
+            Assert.Null(ScpiDriver.Query("CAL:CONT:DATA:IND:ABS Manufactor,wrong,1,2,\"0,100\",\"1,101\",2026,12,1"));
+            Assert.StartsWith("367,", Listener.Entity.GetNextError());
+            Assert.Null(ScpiDriver.Query("CAL:ELEC:DATA User,wrong,17,1,1,\"4\",\"4.1\",2026,12,1"));
+            Assert.StartsWith("367,", Listener.Entity.GetNextError());
+            Assert.Null(ScpiDriver.Query("CAL:CONT:DATA:FACT:IND:ABS wrong,1,2,\"0,100\",\"1,101\",2026,12,1"));
+            Assert.StartsWith("367,", Listener.Entity.GetNextError());
+            Assert.Equal(Controller.Entity.IntRefRawTemperature, Controller.Entity.IntRefTemperature, 6);
+        }
+
+        [Fact]
+        public void TheFactoryFieldTableIsKeptInTheFactoryRecordAndRestored()
+        {
+            ClearControllerTables();
+            try
+            {
+                ScpiDriver.ClearErrors();
+                ScpiDriver.Query("CAL:CONT:DATA:FIELD:ABS Manufactor,Manufactor,1,-35,140,2,\"0,100\",\"0.2,100.2\",\"1,0.9\",\"1,1.1\",2026,11,30");
+                Assert.Equal("1,0,0,2,0,100,0.2,100.2,1,0.9,1,1.1,2026,11,30", ScpiDriver.Query("CAL:CONT:DATA:FIEL? Manufactor,Manufactor"));
+                Assert.Contains("2,0,100,0.2,100.2,1,0.9,1,1.1,2026,11,30", ScpiDriver.Query("CAL:CONT:PER:INF? " + CalibrationDataInfo.FactoryGuid));
+
+                ScpiDriver.Query("CAL:CONT:DATA:FIEL:INCR User,000000,1,22,1,\"100\",\"100.1\",2026,12,3");
+                Assert.Equal("1,0,22,1,100,100.3,0.9,1.1,2026,12,3", ScpiDriver.Query("CAL:CONT:DATA:FIEL? User,000000"));
+                ScpiDriver.Query("CAL:CONT:FRES 2");
+                Assert.StartsWith("1,0,0,2,0,100,", ScpiDriver.Query("CAL:CONT:DATA:FIEL? User,000000"));
+                Assert.Equal("0,\"No error\"", Listener.Entity.GetNextError());
+            }
+            finally
+            {
+                ClearControllerTables();
+            }
+        }
+
+        [Fact]
+        public void TheSecondOrderTableCorrectsTheReading()
+        {
+            ClearControllerTables();
+            try
+            {
+                ScpiDriver.Query("CAL:CONT:DATA:FACT:IND:ABS Manufactor,1,3,\"0,50,100\",\"0,50.5,100\",2026,12,1");
+                double raw = Controller.Entity.IntRefRawTemperature;
+                Assert.Equal(raw + 0.02 * raw * (1 - raw / 100), Controller.Entity.IntRefTemperature, 3);
+            }
+            finally
+            {
+                ClearControllerTables();
+            }
+        }
+
+        [Fact]
+        public void AnElectricalTableCorrectsTheReadingUntilPreset()
+        {
+            ElectricalChannel channel = ElectricalChannel.GetChannel(ElectricalChannelItem.电流测MA, ChannelGroup.CHA);
+            Electricity.Entity.LoadChannels(channel, new mAParams(ChannelGroup.CHA, Wires.Two));
+            try
+            {
+                ScpiDriver.ClearErrors();
+                ScpiDriver.Query("CAL:ELEC:PRES 17");
+                double before = channel.PV;
+                ScpiDriver.Query("CAL:ELEC:DATA User,000000,17,3,2,\"4,20\",\"4.01,20.01\",2026,12,1");
+                Assert.Equal("3,2,4,20,4.01,20.01,2026,12,1", ScpiDriver.Query("CAL:ELEC:DATA? User,000000,17"));
+                Assert.Equal(before + 0.01, channel.PV, 3);
+
+                ScpiDriver.Query("CAL:ELEC:PRES 17");
+                Assert.Equal(before, channel.PV, 3);
+                Assert.Null(ScpiDriver.Query("CAL:ELEC:DATA? User,000000,17"));
+                Assert.StartsWith("260,", Listener.Entity.GetNextError());
+                Assert.Null(ScpiDriver.Query("CAL:ELEC:PRES 300"));
+                Assert.StartsWith("-222,", Listener.Entity.GetNextError());
+            }
+            finally
+            {
+                Electricity.Entity.LoadChannels(ElectricalChannel.CHA_None, null);
+            }
+        }
+    }
+}
