@@ -27,6 +27,11 @@ namespace SYLAVIO.Tests
             ScpiDriver.Register("CALibration:ELECtricity:DATA Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetCalibrateData");
             ScpiDriver.Register("CALibration:ELECtricity:DATA? Manufactor|User,<UnquoStr>,<Numeric>", "GetCalibrationData");
             ScpiDriver.Register("CALibration:ELECtricity:PRESet <Numeric>", "RestoreToFactorCalibration");
+            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:STARt P1|P2", "SetTempFieldCalPhaseStart");
+            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:QUERy?", "QueryTempFieldStageInfo");
+            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:CALData?", "GetCurrentTempFieldCalData");
+            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:CALSave", "SaveTempFieldCalData");
+            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:RSETfacsetpoints <QuoteStr>,<QuoteStr>", "ResetTempFieldFacCalSetpoints");
         }
 
         private static void ClearControllerTables()
@@ -138,6 +143,44 @@ namespace SYLAVIO.Tests
             finally
             {
                 Electricity.Entity.LoadChannels(ElectricalChannel.CHA_None, null);
+            }
+        }
+
+        [Fact]
+        public void TheTemperatureFieldCalibrationMeasuresItsSetPointsAndSavesTheFactoryTables()
+        {
+            ClearControllerTables();
+            DeviceSettings.Set("Simulation", "TimeScale", 0);
+            try
+            {
+                ScpiDriver.ClearErrors();
+                Assert.Null(ScpiDriver.Query("DIAG:CONT:TEMP:STAR P1"));
+                Assert.StartsWith("-200,", Listener.Entity.GetNextError());
+
+                DeviceSettings.Set("ExternalProbe", "Online", 1);
+                DeviceSettings.Set("ExternalProbe", "Offset", 0.2);
+                ScpiDriver.Query("DIAG:CONT:TEMP:RSET \"25,26\",\"0,1\"");
+                ScpiDriver.Query("DIAG:CONT:TEMP:STAR P1");
+                for (int i = 0; i < 120 && TempFieldCalibartionMgr.Status == TempFieldCalStatus.Running; i++)
+                    DeviceSimulator.Step(10);
+                Assert.Equal("1,2,2,26", ScpiDriver.Query("DIAG:CONT:TEMP:QUER?"));
+
+                string tables = ScpiDriver.Query("DIAG:CONT:TEMP:CALD?");
+                string indication = tables.Split(';')[0];
+                string[] values = indication.Split(',');
+                Assert.Equal(0.2, double.Parse(values[4]) - double.Parse(values[2]), 3);
+                ScpiDriver.Query("DIAG:CONT:TEMP:CALS");
+                Assert.Equal(indication, ScpiDriver.Query("CAL:CONT:DATA:IND? Manufactor,Manufactor"));
+                Assert.Equal(tables, ScpiDriver.Query("CAL:CONT:PER:INF? " + CalibrationDataInfo.FactoryGuid));
+                Assert.Equal(Controller.Entity.ExtRefTemperature, Controller.Entity.IntRefTemperature, 2);
+            }
+            finally
+            {
+                Controller.Entity.SetMeasure();
+                DeviceSettings.ClearOverrides();
+                SYLAVIO.Core.Settings.DRADETOHost.Set("TempFieldSetpoints", string.Empty);
+                SYLAVIO.Core.Settings.DRADETOHost.Set("TempFieldCalIndex", string.Empty);
+                ClearControllerTables();
             }
         }
     }
