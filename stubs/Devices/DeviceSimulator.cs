@@ -178,8 +178,7 @@ namespace Stubs.Devices
             {
                 Initialize();
                 controlling = true;
-                // The board controls on its corrected reading of the internal reference.
-                target = onExternalProbe ? targetCelsius : ControllerBoardCalibration.Uncorrect(targetCelsius);
+                target = targetCelsius;
                 rate = rateCelsiusPerMinute > 0 ? Math.Min(rateCelsiusPerMinute, MaxRate) : MaxRate;
                 onExternal = onExternalProbe;
             }
@@ -265,7 +264,9 @@ namespace Stubs.Devices
                 // faster than the rate.
                 double offset = onExternal && !cellPresent ? DeviceSettings.GetDouble("ExternalProbe", "Offset", 0.05) : 0.0;
                 double controlled = onExternal && cellPresent ? cell : block + offset;
-                double change = (target - controlled) * (1 - Math.Exp(-dt / tau));
+                // On the internal reference it controls on its corrected reading (its calibration).
+                double goal = onExternal ? target : ControllerBoardCalibration.Uncorrect(target);
+                double change = (goal - controlled) * (1 - Math.Exp(-dt / tau));
                 double limit = rate * dt / 60.0;
                 block += Math.Max(-limit, Math.Min(limit, change));
             }

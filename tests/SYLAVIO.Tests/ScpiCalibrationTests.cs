@@ -52,6 +52,10 @@ namespace SYLAVIO.Tests
                 Assert.Null(ScpiDriver.Query("CAL:CONT:DATA:IND:ABS User,000000,1,2,\"0,100\",\"0.5,100.5\",2026,12,1"));
                 Assert.Equal("1,2,0,100,0.5,100.5,2026,12,1", ScpiDriver.Query("CAL:CONT:DATA:IND? User,000000"));
                 Assert.Equal(0.5, Controller.Entity.IntRefTemperature - Controller.Entity.IntRefRawTemperature, 4);
+                DeviceSettings.Set("Simulation", "TimeScale", 0);
+                Controller.Entity.SetTargetValue(30);
+                DeviceSimulator.Step(600);
+                Assert.Equal(30, Controller.Entity.IntRefTemperature, 2);
                 Assert.Equal(records + 1, int.Parse(ScpiDriver.Query("CAL:CONT:PER:COUN?")));
                 Assert.True(ControllerCalibrationSetting.UserCalibrated);
 
@@ -62,6 +66,8 @@ namespace SYLAVIO.Tests
             }
             finally
             {
+                Controller.Entity.SetMeasure();
+                DeviceSettings.ClearOverrides();
                 ClearControllerTables();
             }
         }
