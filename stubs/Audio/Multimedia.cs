@@ -1,6 +1,8 @@
-// Stand-in for the device's wave-out mixer (there is no sound output here): the volume is kept in this class, for
-// the life of the process, starting at full volume.
+// Stand-in for the device's wave-out mixer (there is no sound output here): the volume is kept in Volume.txt beside
+// the program, as the device keeps it over a restart, starting at full volume.
 using System;
+using System.Globalization;
+using System.IO;
 
 namespace SYLAVIO.Core.Platform
 {
@@ -9,11 +11,12 @@ namespace SYLAVIO.Core.Platform
     /// </summary>
     public static class Multimedia
     {
-        private static uint waveOutVolumePercent = 100;
+        private static readonly string FileName = Path.Combine(Path.GetDirectoryName(typeof(Multimedia).Assembly.Location), "Volume.txt");
 
         public static uint GetWaveOutVolumePercent()
         {
-            return waveOutVolumePercent;
+            uint percent;
+            return File.Exists(FileName) && uint.TryParse(File.ReadAllText(FileName), NumberStyles.Integer, CultureInfo.InvariantCulture, out percent) ? percent : 100;
         }
 
         /// <summary>
@@ -21,7 +24,7 @@ namespace SYLAVIO.Core.Platform
         /// </summary>
         public static void SetWaveOutVolumePercent(uint percent)
         {
-            waveOutVolumePercent = Math.Min(percent, 100u);
+            File.WriteAllText(FileName, Math.Min(percent, 100u).ToString(CultureInfo.InvariantCulture));
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the calibrator's beeper: there is no sound device here, so a beep is only counted
-// and written to the trace.
+// and written to the trace. The error beep is an alarm: none while the alarm beeper is off.
 using System.Diagnostics;
 using System.Threading;
 
@@ -25,6 +25,8 @@ namespace SYLAVIO.Core
         /// </summary>
         public static void Error()
         {
+            if (!SYLAVIO.Core.Settings.SystemSettings.AlarmBeeper)
+                return;
             Interlocked.Increment(ref errorCount);
             Trace.WriteLine("Sound: error beep");
         }

@@ -9,5 +9,122 @@ namespace SYLAVIO.Core.Settings
         /// Number of the last backup of the rolled-over notification log.
         /// </summary>
         public static int NotificationRollBackupIndex { get; set; }
+
+        /// <summary>
+        /// The clock is shown with 24 hours (default), else with AM/PM.
+        /// </summary>
+        public static bool Is24HourClock
+        {
+            get { return GetBool("Is24HourClock", true); }
+            set { SetValue("Is24HourClock", value); }
+        }
+
+        /// <summary>
+        /// The index of the date format: 0 year-month-day (default), 1 month/day/year, 2 day/month/year.
+        /// </summary>
+        public static int DateFormat
+        {
+            get { return (int)GetNumber("DateFormat", 0); }
+            set { SetValue("DateFormat", value); }
+        }
+
+        /// <summary>
+        /// The beeper sounds alarms and errors (default).
+        /// </summary>
+        public static bool AlarmBeeper
+        {
+            get { return GetBool("AlarmBeeper", true); }
+            set { SetValue("AlarmBeeper", value); }
+        }
+
+        /// <summary>
+        /// A touch or key clicks (default).
+        /// </summary>
+        public static bool TouchBeeper
+        {
+            get { return GetBool("TouchBeeper", true); }
+            set { SetValue("TouchBeeper", value); }
+        }
+
+        /// <summary>
+        /// A reading over its range beeps (default).
+        /// </summary>
+        public static bool OverRangeBeeper
+        {
+            get { return GetBool("OverRangeBeeper", true); }
+            set { SetValue("OverRangeBeeper", value); }
+        }
+
+        /// <summary>
+        /// Seconds a reading must stay within StabilityTolerance to count as stable (default 60).
+        /// </summary>
+        public static double StabilityTime
+        {
+            get { return GetNumber("StabilityTime", 60); }
+            set { SetValue("StabilityTime", value); }
+        }
+
+        /// <summary>
+        /// The band, in the reading's unit, a stable reading stays within (default 0.1).
+        /// </summary>
+        public static double StabilityTolerance
+        {
+            get { return GetNumber("StabilityTolerance", 0.1); }
+            set { SetValue("StabilityTolerance", value); }
+        }
+
+        /// <summary>
+        /// The instrument is taken by a remote client (SYSTem:STATe).
+        /// </summary>
+        public static bool SystemState
+        {
+            get { return GetBool("SystemState", false); }
+            set { SetValue("SystemState", value); }
+        }
+
+        /// <summary>
+        /// Editing tasks asks for the password.
+        /// </summary>
+        public static bool PasswordEnableTask
+        {
+            get { return GetBool("PasswordEnableTask", false); }
+            set { SetValue("PasswordEnableTask", value); }
+        }
+
+        /// <summary>
+        /// Editing the sensor library asks for the password.
+        /// </summary>
+        public static bool PasswordEnableSensor
+        {
+            get { return GetBool("PasswordEnableSensor", false); }
+            set { SetValue("PasswordEnableSensor", value); }
+        }
+
+        /// <summary>
+        /// Minutes without a touch before the screen saver starts; -1 never (default).
+        /// </summary>
+        public static int ScreenSaverMinutes
+        {
+            get { return (int)GetNumber("ScreenSaverMinutes", -1); }
+            set { SetValue("ScreenSaverMinutes", value); }
+        }
+
+        // The settings below are kept in the host profile (DRADETOHost.txt) over a restart.
+        private static bool GetBool(string name, bool defaultValue)
+        {
+            bool value;
+            return bool.TryParse(DRADETOHost.Get(name), out value) ? value : defaultValue;
+        }
+
+        private static double GetNumber(string name, double defaultValue)
+        {
+            double value;
+            return double.TryParse(DRADETOHost.Get(name), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+        }
+
+        private static void SetValue(string name, object value)
+        {
+            DRADETOHost.Set(name, System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }

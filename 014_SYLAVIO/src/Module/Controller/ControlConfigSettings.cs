@@ -13,7 +13,7 @@ namespace SYLAVIO.Module.Controller
             ExternalResolution = Load("ExternalResolution", 3);
             ChannelTemperatureResolution = Load("ChannelTemperatureResolution", 3);
             ElectricResolution = Load("ElectricResolution", 4);
-            IsAutoExtRefSource = false;
+            IsAutoExtRefSource = Load("IsAutoExtRefSource", 0) == 1;
         }
 
         /// <summary>

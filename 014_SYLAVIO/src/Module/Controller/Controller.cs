@@ -119,6 +119,10 @@ namespace SYLAVIO.Module.Controller
         {
             get
             {
+                // The system unit set remotely (UNIT:TEMPerature) wins over the board's.
+                TemperatureUnit system = Unit.ParseText(DRADETOHost.Get("TemperatureUnit")) as TemperatureUnit;
+                if (system != null)
+                    return system;
                 Unit unit = Unit.ParseText(DeviceSettings.GetString("Controller", "Unit", "°C"));
                 if (unit == null)
                 {

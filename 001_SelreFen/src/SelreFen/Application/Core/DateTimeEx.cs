@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 
 namespace SelreFen.Application.Core
 {
@@ -15,9 +16,12 @@ namespace SelreFen.Application.Core
             this.value = value;
         }
 
+        /// <summary>
+        /// The program's clock: this machine's clock plus the kept offset.
+        /// </summary>
         public static DateTime Now
         {
-            get { return DateTime.Now; }
+            get { return DateTime.Now + Offset; }
         }
 
         /// <summary>
@@ -49,6 +53,37 @@ namespace SelreFen.Application.Core
         public override string ToString()
         {
             return ToDateTimeString(value, " ");
+        }
+
+        private static readonly string OffsetFileName = Path.Combine(Path.GetDirectoryName(typeof(DateTimeEx).Assembly.Location), "ClockOffset.txt");
+        private static TimeSpan? offset;
+
+        /// <summary>
+        /// How far the program's clock is ahead of this machine's, kept in ClockOffset.txt beside the
+        /// program (ticks) over a restart; the machine's clock is not the program's to set.
+        /// </summary>
+        public static TimeSpan Offset
+        {
+            get
+            {
+                long ticks;
+                if (offset == null)
+                    offset = File.Exists(OffsetFileName) && long.TryParse(File.ReadAllText(OffsetFileName), NumberStyles.Integer, CultureInfo.InvariantCulture, out ticks) ? new TimeSpan(ticks) : TimeSpan.Zero;
+                return offset.Value;
+            }
+            set
+            {
+                File.WriteAllText(OffsetFileName, value.Ticks.ToString(CultureInfo.InvariantCulture));
+                offset = value;
+            }
+        }
+
+        /// <summary>
+        /// Sets the program's clock to the given time.
+        /// </summary>
+        public static void SetNow(DateTime value)
+        {
+            Offset = value - DateTime.Now;
         }
     }
 }
