@@ -124,7 +124,7 @@ namespace SYLAVIO.Apps.PowerQuality
                 lblPrepare.Visible = false;
                 // A new Guid per run identifies the record and names its screenshot.
                 Guid guid = Guid.NewGuid();
-                info = new PowerInfo(guid.ToString(), string.Empty, string.Empty, string.Empty, DateTime.Now, configration);
+                info = new PowerInfo(guid.ToString(), string.Empty, string.Empty, string.Empty, SelreFen.Application.Core.DateTimeEx.Now, configration);
                 StartLogging();
             });
         }

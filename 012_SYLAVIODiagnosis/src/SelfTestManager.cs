@@ -144,17 +144,17 @@ namespace SYLAVIO.Diagnosis
                     // always gets the plain Message.
                     if (!string.IsNullOrEmpty(exception.InnerMessage))
                     {
-                        _factoryLogger.LogFunc(new DiagnosisLog((DateTimeEx)DateTime.Now, exception.ErrorCode, exception.InnerMessage, exception.Causes, exception.Solution));
+                        _factoryLogger.LogFunc(new DiagnosisLog((DateTimeEx)DateTimeEx.Now, exception.ErrorCode, exception.InnerMessage, exception.Causes, exception.Solution));
                     }
                     else
                     {
-                        _factoryLogger.LogFunc(new DiagnosisLog((DateTimeEx)DateTime.Now, exception.ErrorCode, exception.Message, exception.Causes, exception.Solution));
+                        _factoryLogger.LogFunc(new DiagnosisLog((DateTimeEx)DateTimeEx.Now, exception.ErrorCode, exception.Message, exception.Causes, exception.Solution));
                     }
 
                     // Only records at user level or above reach the user log.
                     if (exception.Option.Loglevel >= EXCEPTION_LOGLEVEL_USER)
                     {
-                        _diagnosisLogger.LogFunc(new DiagnosisLog((DateTimeEx)DateTime.Now, exception.ErrorCode, exception.Message, exception.Causes, exception.Solution));
+                        _diagnosisLogger.LogFunc(new DiagnosisLog((DateTimeEx)DateTimeEx.Now, exception.ErrorCode, exception.Message, exception.Causes, exception.Solution));
                     }
                 }
             }

@@ -63,6 +63,9 @@ namespace SYLAVIO
 
             // The box the remote captcha command shows.
             SCPICommand.RegisterCaptchaBox(SCPICommand.ShowCaptchaBox);
+
+            // The key lock of remote operation, in front of the messages of this (the UI) thread.
+            GC.KeepAlive(SYLAVIO.Windows.ScreenLocker.Entity);
         }
     }
 }

@@ -66,7 +66,7 @@ namespace SYLAVIO.Apps.StepTest
 
         public void Start()
         {
-            info.StartTime = DateTime.Now;
+            info.StartTime = SelreFen.Application.Core.DateTimeEx.Now;
             Thread runThread = new Thread(OnRunning);
             runThread.IsBackground = true;
             runThread.Start();

@@ -54,7 +54,7 @@ namespace SYLAVIO.Apps.SwitchTest
 
             // A new Guid per run identifies the record; the start time is the zero of the action
             // times.
-            info = new SwitchInfo(Guid.NewGuid().ToString(), string.Empty, string.Empty, string.Empty, DateTime.Now, config);
+            info = new SwitchInfo(Guid.NewGuid().ToString(), string.Empty, string.Empty, string.Empty, SelreFen.Application.Core.DateTimeEx.Now, config);
             StartRecording();
             ShowActions();
             this.ResumeLayout(false);
@@ -143,7 +143,7 @@ namespace SYLAVIO.Apps.SwitchTest
             {
                 actions.Add(new SwitchActionRecord
                 {
-                    Seconds = Math.Round((DateTime.Now - info.StartTime).TotalSeconds, 1),
+                    Seconds = Math.Round((SelreFen.Application.Core.DateTimeEx.Now - info.StartTime).TotalSeconds, 1),
                     Status = action.Status,
                     Value = (double)action.Value,
                     UnitName = action.Unit == null ? string.Empty : action.Unit.Name

@@ -431,7 +431,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             pnlTable.Visible = false;
 
             //Log Data logging info
-            _startTime = DateTime.Now;
+            _startTime = DateTimeEx.Now;
 
             _currentTestGuid = Guid.NewGuid();
 
@@ -496,7 +496,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             {
                 int tickPerCircle = Environment.TickCount;
 
-                string tmpStr = string.Format("{0}\t", DateTime.Now.ToString("HH:mm:ss"));
+                string tmpStr = string.Format("{0}\t", DateTimeEx.Now.ToString("HH:mm:ss"));
                 for (int i = 0; i < logChannels.Count; i++)
                 {
                     // The chart plots the scaled value for non-convertible electrical channels,
@@ -546,7 +546,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                 {
                     _isArrived = true;
 
-                    _controlArrivedTime = DateTime.Now;
+                    _controlArrivedTime = DateTimeEx.Now;
                     // Sets the end temperature again through the single-argument overload. The
                     // arrival callback passed in StartLogging is not part of this call.
                     Controller.Entity.SetTargetValue(_endTem);
@@ -565,7 +565,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                         if (!_isExtControl)
                             liLogChart.AddSplitLine(new DPoint(count, 0));
 
-                        _internalStabledTime = DateTime.Now;
+                        _internalStabledTime = DateTimeEx.Now;
                         _internalDwellTimer = new System.Windows.Forms.Timer();
                         // Minutes from the settings are converted to milliseconds. Example: a
                         // 10-minute dwell gives 600000.
@@ -583,7 +583,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                             if (_isExtControl)
                                 liLogChart.AddSplitLine(new DPoint(count, 0));
 
-                            _externalStabledTime = DateTime.Now;
+                            _externalStabledTime = DateTimeEx.Now;
                             _externalDwellTimer = new System.Windows.Forms.Timer();
                             _externalDwellTimer.Interval = _Settings.DwellTime * 60 * 1000;
                             _externalDwellTimer.Tick += new EventHandler(_externalDwellTimer_Tick);
@@ -596,7 +596,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                     {
                         if (Electricity.Entity.CHA.PVStabled)
                         {
-                            _ch1StabledTime = DateTime.Now;
+                            _ch1StabledTime = DateTimeEx.Now;
                             _ch1DwellTimer = new System.Windows.Forms.Timer();
                             _ch1DwellTimer.Interval = _Settings.DwellTime * 60 * 1000;
                             _ch1DwellTimer.Tick += new EventHandler(_ch1DwellTimer_Tick);
@@ -609,7 +609,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                     {
                         if (Electricity.Entity.CHB.PVStabled)
                         {
-                            _ch2StabledTime = DateTime.Now;
+                            _ch2StabledTime = DateTimeEx.Now;
                             _ch2DwellTimer = new System.Windows.Forms.Timer();
                             _ch2DwellTimer.Interval = _Settings.DwellTime * 60 * 1000;
                             _ch2DwellTimer.Tick += new EventHandler(_ch2DwellTimer_Tick);
@@ -634,7 +634,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                     if (!_isExtControl)
                         liLogChart.AddSplitLine(new DPoint(count, 0));
                     InternalReferenceChannel.Entity.OnPVStabledChanged -= new OnPVStabledChangedEventHandler(IntEntity_OnPVStabledChanged);
-                    _internalStabledTime = DateTime.Now;
+                    _internalStabledTime = DateTimeEx.Now;
                     // This reuses the field timer created at construction. The already-stable
                     // branch in EndTem_OnTargetValueArrivedTick creates a new one instead.
                     _internalDwellTimer.Interval = _Settings.DwellTime * 60 * 1000;
@@ -653,7 +653,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                     if (_isExtControl)
                         liLogChart.AddSplitLine(new DPoint(count, 0));
                     ExternalReferenceChannel.Entity.OnPVStabledChanged -= new OnPVStabledChangedEventHandler(ExtEntity_OnPVStabledChanged);
-                    _externalStabledTime = DateTime.Now;
+                    _externalStabledTime = DateTimeEx.Now;
                     _externalDwellTimer.Interval = _Settings.DwellTime * 60 * 1000;
                     _externalDwellTimer.Tick += new EventHandler(_externalDwellTimer_Tick);
                     _externalDwellTimer.Enabled = true;
@@ -668,7 +668,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                 if (bStabled)
                 {
                     Electricity.Entity.CHA.OnPVStabledChanged -= new OnPVStabledChangedEventHandler(CHA_OnPVStabledChanged);
-                    _ch1StabledTime = DateTime.Now;
+                    _ch1StabledTime = DateTimeEx.Now;
                     _ch1DwellTimer.Interval = _Settings.DwellTime * 60 * 1000;
                     _ch1DwellTimer.Tick += new EventHandler(_ch1DwellTimer_Tick);
                     _ch1DwellTimer.Enabled = true;
@@ -683,7 +683,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                 if (bStabled)
                 {
                     Electricity.Entity.CHB.OnPVStabledChanged -= new OnPVStabledChangedEventHandler(CHB_OnPVStabledChanged);
-                    _ch2StabledTime = DateTime.Now;
+                    _ch2StabledTime = DateTimeEx.Now;
                     _ch2DwellTimer.Interval = _Settings.DwellTime * 60 * 1000;
                     _ch2DwellTimer.Tick += new EventHandler(_ch2DwellTimer_Tick);
                     _ch2DwellTimer.Enabled = true;

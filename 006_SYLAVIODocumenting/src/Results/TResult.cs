@@ -26,7 +26,7 @@ namespace SYLAVIO.Documenting.Results
             Operator = @operator;
             Notes = notes;
             Standards = standards ?? new List<TStandard>();
-            ExecuteDateTime = DateTime.Now;
+            ExecuteDateTime = SelreFen.Application.Core.DateTimeEx.Now;
         }
 
         public TResult(DIResult result)

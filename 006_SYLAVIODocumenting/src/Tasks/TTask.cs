@@ -126,10 +126,10 @@ namespace SYLAVIO.Documenting.Tasks
             CreationFlag = CreationFlag.Local;
             Name = name;
             Notes = notes;
-            // DateTime.Now is read twice, so CreateTime and UpdateTime may differ by a few ticks;
+            // The clock is read twice, so CreateTime and UpdateTime may differ by a few ticks;
             // both are local time.
-            CreateTime = DateTime.Now;
-            UpdateTime = DateTime.Now;
+            CreateTime = SelreFen.Application.Core.DateTimeEx.Now;
+            UpdateTime = SelreFen.Application.Core.DateTimeEx.Now;
             IsExecuted = false;
             TestInfo = testInfo;
 

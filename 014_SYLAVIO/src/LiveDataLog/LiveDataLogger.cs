@@ -40,8 +40,8 @@ namespace SYLAVIO.LiveDataLog
             string folder = Path.Combine(FilePath.DiagnosisLog, "LiveData");
             Directory.CreateDirectory(folder);
             Controller controller = Controller.Entity;
-            File.AppendAllText(Path.Combine(folder, DateTime.Now.ToString("yyyyMMdd") + ".txt"),
-                string.Format(CultureInfo.InvariantCulture, "{0:HH:mm:ss},{1},{2}{3}", DateTime.Now, controller.IntRefTemperature, controller.TargetValue, Environment.NewLine));
+            File.AppendAllText(Path.Combine(folder, SelreFen.Application.Core.DateTimeEx.Now.ToString("yyyyMMdd") + ".txt"),
+                string.Format(CultureInfo.InvariantCulture, "{0:HH:mm:ss},{1},{2}{3}", SelreFen.Application.Core.DateTimeEx.Now, controller.IntRefTemperature, controller.TargetValue, Environment.NewLine));
         }
     }
 }

@@ -174,24 +174,24 @@ namespace SYLAVIO.SCPI
 
         private static bool GetSystemTimeFormat(CommandInfo commandInfo)
         {
-            ScpiListener.Entity.WriteToOutBuffer(string.Format(CultureInfo.InvariantCulture, "{0},{1}", SystemSettings.Is24HourClock ? 1 : 0, SystemSettings.DateFormat));
+            ScpiListener.Entity.WriteToOutBuffer(string.Format(CultureInfo.InvariantCulture, "{0},{1}", DateTimeEx.Is24Hour ? 1 : 0, DateTimeEx.DateFormat));
             return true;
         }
 
         /// <summary>
-        /// 24-hour clock (1) or AM/PM (0), and the date format: 0 year-month-day, 1 month/day/year,
-        /// 2 day/month/year.
+        /// 24-hour clock (1) or AM/PM (0), and the date format (DateTimeEx.DateFormats): 0
+        /// year-month-day, 1 month/day/year, 2 day/month/year; the screens show the next dates so.
         /// </summary>
         private static bool SetSystemTimeFormat(CommandInfo commandInfo)
         {
             int format;
-            if (!int.TryParse(commandInfo.ParamInfo[1].Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out format) || format < 0 || format > 2)
+            if (!int.TryParse(commandInfo.ParamInfo[1].Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out format) || format < 0 || format >= DateTimeEx.DateFormats.Length)
             {
                 AddMessageToErrorQueue(ExecutionError.data_out_of_range, commandInfo);
                 return false;
             }
-            SystemSettings.Is24HourClock = commandInfo.ParamInfo[0].Value == "1";
-            SystemSettings.DateFormat = format;
+            DateTimeEx.Is24Hour = commandInfo.ParamInfo[0].Value == "1";
+            DateTimeEx.DateFormat = format;
             return true;
         }
 

@@ -11,24 +11,6 @@ namespace SYLAVIO.Core.Settings
         public static int NotificationRollBackupIndex { get; set; }
 
         /// <summary>
-        /// The clock is shown with 24 hours (default), else with AM/PM.
-        /// </summary>
-        public static bool Is24HourClock
-        {
-            get { return GetBool("Is24HourClock", true); }
-            set { SetValue("Is24HourClock", value); }
-        }
-
-        /// <summary>
-        /// The index of the date format: 0 year-month-day (default), 1 month/day/year, 2 day/month/year.
-        /// </summary>
-        public static int DateFormat
-        {
-            get { return (int)GetNumber("DateFormat", 0); }
-            set { SetValue("DateFormat", value); }
-        }
-
-        /// <summary>
         /// The beeper sounds alarms and errors (default).
         /// </summary>
         public static bool AlarmBeeper

@@ -48,7 +48,7 @@ namespace SYLAVIO.Core.Snapshot
 
                 bool numbered = SnapshotProfile.FileNameIdx != 0;
                 string name = numbered ? SnapshotProfile.StartIdx.ToString(CultureInfo.InvariantCulture)
-                    : DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+                    : SelreFen.Application.Core.DateTimeEx.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
                 string fileName = string.Format("{0}/{1}{2}.png", folder, SnapshotProfile.FilePrefix, name);
                 using (Image screen = Graphic.ScreenShot(ScreenRect))
                     screen.Save(fileName, ImageFormat.Png);

@@ -29,14 +29,14 @@ namespace SelreFen.IO.Log
 
         private static void Write(string level, Type type, string message)
         {
-            string line = string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2}: {3}", DateTime.Now, level, type == null ? "" : type.Name, message);
+            string line = string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2}: {3}", SelreFen.Application.Core.DateTimeEx.Now, level, type == null ? "" : type.Name, message);
             Trace.WriteLine(line);
             lock (syncRoot)
             {
                 try
                 {
                     Directory.CreateDirectory("Log");
-                    File.AppendAllText(Path.Combine("Log", DateTime.Now.ToString("yyyyMMdd") + ".txt"), line + Environment.NewLine);
+                    File.AppendAllText(Path.Combine("Log", SelreFen.Application.Core.DateTimeEx.Now.ToString("yyyyMMdd") + ".txt"), line + Environment.NewLine);
                 }
                 catch (IOException)
                 {
