@@ -65,7 +65,7 @@ namespace SYLAVIO
             SCPICommand.RegisterCaptchaBox(SCPICommand.ShowCaptchaBox);
 
             // The key lock of remote operation, in front of the messages of this (the UI) thread.
-            GC.KeepAlive(SYLAVIO.Windows.ScreenLocker.Entity);
+            Application.AddMessageFilter(new SYLAVIO.Windows.ScreenLocker.InputFilter());
         }
     }
 }

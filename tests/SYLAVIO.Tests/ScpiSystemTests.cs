@@ -6,7 +6,7 @@ using SYLAVIO.Core;
 using SYLAVIO.Core.Platform;
 using SYLAVIO.Core.Settings;
 using SYLAVIO.Module.Controller;
-using SYLAVIO.Windows;
+using SYLAVIO.Windows.ScreenLocker;
 using Xunit;
 using Listener = SelreFen.Protocols.SCPI.SCPICommandRegister.ScpiListener;
 
@@ -98,14 +98,14 @@ namespace SYLAVIO.Tests
                 ScpiDriver.Query("SYST:KLOC ON");
                 Assert.Equal("1", ScpiDriver.Query("SYST:KLOC?"));
                 Message tap = Message.Create(IntPtr.Zero, 0x0201, IntPtr.Zero, IntPtr.Zero);
-                Assert.True(ScreenLocker.Entity.PreFilterMessage(ref tap));
+                Assert.True(new InputFilter().PreFilterMessage(ref tap));
                 ScpiDriver.Query("SYST:KLOC 0");
                 Assert.Equal("0", ScpiDriver.Query("SYST:KLOC?"));
-                Assert.False(ScreenLocker.Entity.PreFilterMessage(ref tap));
+                Assert.False(new InputFilter().PreFilterMessage(ref tap));
             }
             finally
             {
-                ScreenLocker.Entity.Locked = false;
+                Entity.Locked = false;
             }
         }
 
@@ -237,7 +237,7 @@ namespace SYLAVIO.Tests
             {
                 ScpiDriver.ClearErrors();
                 Assert.Equal(typeof(SCPI.SCPICommand).Assembly.GetName().Version.ToString(), ScpiDriver.Query("SYST:VERS? \"APPL\""));
-                DeviceSettings.Set("Controller", "FirmwareVersion", "9.9.1");
+                DeviceSettings.Set("Controller", "Firmware", "9.9.1");
                 Assert.Equal("9.9.1", ScpiDriver.Query("SYST:VERS? \"CONTroller:FIRMware\""));
                 Assert.Contains("CONTroller:FIRMware,9.9.1;", ScpiDriver.Query("SYST:VERS?"));
                 DeviceSettings.Set("Electric", "Online", 0);

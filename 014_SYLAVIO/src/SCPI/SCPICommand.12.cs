@@ -15,7 +15,6 @@ using SYLAVIO.Core.Platform;
 using SYLAVIO.Core.Settings;
 using SYLAVIO.Module.Controller;
 using SYLAVIO.Module.Electric;
-using SYLAVIO.Windows;
 
 namespace SYLAVIO.SCPI
 {
@@ -74,13 +73,13 @@ namespace SYLAVIO.SCPI
                 case "OS:HARDware":
                     return MainBoardSettings.GetString("BoardRevision", string.Empty);
                 case "CONTroller:FIRMware":
-                    return DeviceSettings.GetString("Controller", "FirmwareVersion", string.Empty);
+                    return DeviceSettings.GetString("Controller", "Firmware", string.Empty);
                 case "CONTroller:HARDware":
-                    return DeviceSettings.GetString("Controller", "HardwareVersion", string.Empty);
+                    return DeviceSettings.GetString("Controller", "Hardware", string.Empty);
                 case "ElECtricity:FIRMware":
-                    return Electricity.Entity.IsOnline ? DeviceSettings.GetString("Electric", "FirmwareVersion", string.Empty) : string.Empty;
+                    return Electricity.Entity.IsOnline ? DeviceSettings.GetString("Electric", "Firmware", string.Empty) : string.Empty;
                 case "ElECtricity:HARDware":
-                    return Electricity.Entity.IsOnline ? DeviceSettings.GetString("Electric", "HardwareVersion", string.Empty) : string.Empty;
+                    return Electricity.Entity.IsOnline ? DeviceSettings.GetString("Electric", "Hardware", string.Empty) : string.Empty;
             }
             string file = Path.Combine(Path.Combine(FilePath.Profiles, "DDLib"), name + (name == "XmlDDLib" ? ".txt" : ".json"));
             if (!File.Exists(file))
@@ -200,13 +199,13 @@ namespace SYLAVIO.SCPI
         /// </summary>
         private static bool LockLocalControl(CommandInfo commandInfo)
         {
-            ScreenLocker.Entity.Locked = IsOn(commandInfo.ParamInfo[0].Value);
+            SYLAVIO.Windows.ScreenLocker.Entity.Locked = IsOn(commandInfo.ParamInfo[0].Value);
             return true;
         }
 
         private static bool QueryLocalLockState(CommandInfo commandInfo)
         {
-            ScpiListener.Entity.WriteToOutBuffer(ScreenLocker.Entity.Locked ? "1" : "0");
+            ScpiListener.Entity.WriteToOutBuffer(SYLAVIO.Windows.ScreenLocker.Entity.Locked ? "1" : "0");
             return true;
         }
 
