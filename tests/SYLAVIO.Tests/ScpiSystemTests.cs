@@ -62,6 +62,8 @@ namespace SYLAVIO.Tests
 
                 Assert.Null(ScpiDriver.Query("SYST:DATE 2027,2,30"));
                 Assert.StartsWith("-222,", Listener.Entity.GetNextError());
+                Assert.Null(ScpiDriver.Query("SYST:TIME 13,60,0"));
+                Assert.StartsWith("-222,", Listener.Entity.GetNextError());
                 Assert.Equal("2027,3,4", ScpiDriver.Query("SYST:DATE?"));
             }
             finally

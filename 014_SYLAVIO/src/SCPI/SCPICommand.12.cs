@@ -123,13 +123,8 @@ namespace SYLAVIO.SCPI
         {
             DateTime today = DateTimeEx.Now.Date;
             DateTime time;
-            if (!TryGetDateTimeParts(commandInfo, out time, (h, m, s) => today + new TimeSpan(h, m, s)))
+            if (!TryGetDateTimeParts(commandInfo, out time, (h, m, s) => new DateTime(today.Year, today.Month, today.Day, h, m, s)))
                 return false;
-            if (time.Date != today)
-            {
-                AddMessageToErrorQueue(ExecutionError.data_out_of_range, commandInfo);
-                return false;
-            }
             DateTimeEx.SetNow(time);
             return true;
         }
@@ -183,14 +178,14 @@ namespace SYLAVIO.SCPI
         /// </summary>
         private static bool SetSystemTimeFormat(CommandInfo commandInfo)
         {
-            int format;
-            if (!int.TryParse(commandInfo.ParamInfo[1].Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out format) || format < 0 || format >= DateTimeEx.DateFormats.Length)
+            double format = double.Parse(commandInfo.ParamInfo[1].Value, CultureInfo.InvariantCulture);
+            if (format < 0 || format >= DateTimeEx.DateFormats.Length || format != Math.Floor(format))
             {
                 AddMessageToErrorQueue(ExecutionError.data_out_of_range, commandInfo);
                 return false;
             }
             DateTimeEx.Is24Hour = commandInfo.ParamInfo[0].Value == "1";
-            DateTimeEx.DateFormat = format;
+            DateTimeEx.DateFormat = (int)format;
             return true;
         }
 
