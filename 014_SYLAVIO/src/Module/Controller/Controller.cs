@@ -119,21 +119,28 @@ namespace SYLAVIO.Module.Controller
         {
             get
             {
-                // The system unit set remotely (UNIT:TEMPerature) wins over the board's.
-                TemperatureUnit system = Unit.ParseText(DRADETOHost.Get("TemperatureUnit")) as TemperatureUnit;
-                if (system != null)
-                    return system;
                 Unit unit = Unit.ParseText(DeviceSettings.GetString("Controller", "Unit", "°C"));
                 if (unit == null)
                 {
+                    if (SystemTemperatureUnit != null)
+                        return SystemTemperatureUnit;
                     switch (DeviceSettings.GetString("Controller", "Unit", "C").Trim().ToUpperInvariant())
                     {
                         case "F": return TemperatureUnit.F;
                         case "K": return TemperatureUnit.K;
                     }
                 }
-                return unit as TemperatureUnit ?? TemperatureUnit.C;
+                return SystemTemperatureUnit ?? unit as TemperatureUnit ?? TemperatureUnit.C;
             }
+        }
+
+        /// <summary>
+        /// The system unit set remotely (UNIT:TEMPerature, kept in the host profile), which wins over
+        /// the board's; null when none was set.
+        /// </summary>
+        private static TemperatureUnit SystemTemperatureUnit
+        {
+            get { return SelreFen.Application.Core.Unit.ParseText(DRADETOHost.Get("TemperatureUnit")) as TemperatureUnit; }
         }
 
         public override string UnitName
