@@ -60,12 +60,11 @@ namespace SYLAVIO
 
             // The function keys, e.g. the snapshot key, on every screen.
             FunctionKeysManager.Start();
+            // The key lock of remote operation (SYST:KLOC), in front of the messages of this (the UI) thread.
+            Application.AddMessageFilter(new SYLAVIO.Windows.ScreenLocker.InputFilter());
 
             // The box the remote captcha command shows.
             SCPICommand.RegisterCaptchaBox(SCPICommand.ShowCaptchaBox);
-
-            // The key lock of remote operation, in front of the messages of this (the UI) thread.
-            Application.AddMessageFilter(new SYLAVIO.Windows.ScreenLocker.InputFilter());
         }
     }
 }
