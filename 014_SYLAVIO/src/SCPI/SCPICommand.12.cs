@@ -138,7 +138,7 @@ namespace SYLAVIO.SCPI
 
         /// <summary>
         /// Builds a point in time from the three whole numbers of the command; data_out_of_range when
-        /// they make none.
+        /// they make none (the year 9999 too, which the running clock would leave).
         /// </summary>
         private static bool TryGetDateTimeParts(CommandInfo commandInfo, out DateTime value, Func<int, int, int, DateTime> make)
         {
@@ -147,7 +147,7 @@ namespace SYLAVIO.SCPI
             for (int i = 0; i < 3; i++)
             {
                 double number = double.Parse(commandInfo.ParamInfo[i].Value, CultureInfo.InvariantCulture);
-                if (number < 0 || number > 9999 || number != Math.Floor(number))
+                if (number < 0 || number > 9998 || number != Math.Floor(number))
                 {
                     AddMessageToErrorQueue(ExecutionError.data_out_of_range, commandInfo);
                     return false;
