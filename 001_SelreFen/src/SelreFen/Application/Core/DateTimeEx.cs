@@ -100,8 +100,10 @@ namespace SelreFen.Application.Core
                 {
                     long[] read = { 0, 1, 0 };
                     string[] parts = File.Exists(ClockFileName) ? File.ReadAllText(ClockFileName).Split(',') : new string[0];
+                    long part;
                     for (int i = 0; i < Math.Min(parts.Length, read.Length); i++)
-                        long.TryParse(parts[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out read[i]);
+                        if (long.TryParse(parts[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out part))
+                            read[i] = part;
                     read[2] = Math.Max(0, Math.Min(DateFormats.Length - 1, read[2]));
                     clock = read;
                 }
