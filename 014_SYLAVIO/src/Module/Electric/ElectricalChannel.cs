@@ -131,10 +131,10 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
-        /// The reading of the unit under test in this item's unit; NaN for an item that reads
-        /// nothing.
+        /// The reading of the unit under test in this item's unit before the module's correction;
+        /// NaN for an item that reads nothing.
         /// </summary>
-        public override double PV
+        protected virtual double MeasuredPV
         {
             get
             {
@@ -281,6 +281,15 @@ namespace SYLAVIO.Module.Electric
         public virtual Unit FVUnit
         {
             get { return Unit; }
+        }
+
+        /// <summary>
+        /// The reading of the unit under test in this item's unit, corrected by the module's
+        /// calibration table of the channel's code; NaN for an item that reads nothing.
+        /// </summary>
+        public override double PV
+        {
+            get { return Electricity.Entity.CorrectReading(this, MeasuredPV); }
         }
     }
 }
