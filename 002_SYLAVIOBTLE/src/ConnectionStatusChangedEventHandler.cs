@@ -1,0 +1,7 @@
+namespace SYLAVIO.BTLE
+{
+    /// <summary>
+    /// A phone connected or disconnected.
+    /// </summary>
+    public delegate void ConnectionStatusChangedEventHandler(ConnectionStatus status);
+}
