@@ -102,10 +102,12 @@ namespace SYLAVIO.BTLE
         /// <param name="atCommand"></param>
         private API.ATResponse SendAPICommand(API.ATCommand atCommand)
         {
-            // While the module is open, the command is always sent three times with up to 1 s wait
-            // each, even after an early reply.
+            // While the module is open, the command is sent up to three times with up to 1 s wait
+            // each, until a reply comes.
             lock (atComandLockObject)
             {
+                _atResponse = null;
+                _autoATCommandEvent.Reset();
                 if (isModuleOpened)
                 {
                     //发送3次指令，每次等待返回值
@@ -114,12 +116,12 @@ namespace SYLAVIO.BTLE
                         if (mode == WorkMode.CMD)
                         {
                         Send(atCommand.Command);
-                            _autoATCommandEvent.WaitOne(1000, false);
+                            if (_autoATCommandEvent.WaitOne(1000, false))
+                                break;
                         }
                     }
                 }
-                // The result is the last stored response, which may belong to an earlier command
-                // if this one got no reply.
+                // The result is the response to this command, or none (a timeout) if it got no reply.
                 if (_atResponse != null)
                     return API.ATResponse.Clone(_atResponse);
                 else

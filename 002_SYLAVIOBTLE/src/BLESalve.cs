@@ -1,21 +1,30 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.IO.Ports;
+using System.Text;
 using System.Threading;
 using SelreFen.IO.Log;
 
 namespace SYLAVIO.BTLE
 {
     /// <summary>
-    /// The serial port of the BLE module. Mono never raises SerialPort.DataReceived, so a reader thread
-    /// watches the port and raises OnSerialDataReceivedEvent whenever bytes wait to be read.
+    /// The serial port of the BLE module, opened as the device file of its name (e.g. /tmp/ttyBLE). Mono's
+    /// SerialPort neither opens a pseudo-terminal (it sets modem lines a pty lacks) nor raises
+    /// DataReceived, so a reader thread reads the port into a buffer and raises
+    /// OnSerialDataReceivedEvent whenever bytes arrive. The line settings are those of the device.
     /// </summary>
     public class BLESalve
     {
-        private Thread reader;
+        private readonly string portName;
+
+        private readonly List<byte> received = new List<byte>();
+
+        private FileStream port;
 
         public BLESalve(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
         {
-            Client = new SerialPort(portName, baudRate, parity, dataBits, stopBits);
+            this.portName = portName;
         }
 
         /// <summary>
@@ -26,14 +35,17 @@ namespace SYLAVIO.BTLE
         /// <summary>
         /// The port, for writing.
         /// </summary>
-        public SerialPort Client { get; private set; }
+        public BLESalve Client
+        {
+            get { return this; }
+        }
 
         /// <summary>
         /// The number of received bytes waiting to be read.
         /// </summary>
         public int Available
         {
-            get { return Client.BytesToRead; }
+            get { lock (received) return received.Count; }
         }
 
         /// <summary>
@@ -41,49 +53,76 @@ namespace SYLAVIO.BTLE
         /// </summary>
         public bool StartListen()
         {
+            if (port != null)
+                return true;
             try
             {
-                if (!Client.IsOpen)
-                    Client.Open();
+                port = new FileStream(portName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
             }
             catch (Exception ex)
             {
-                LogHelper.WriteInfo(typeof(BLESalve), string.Format("Open {0} failed: {1}", Client.PortName, ex.Message));
+                LogHelper.WriteInfo(typeof(BLESalve), string.Format("Open {0} failed: {1}", portName, ex.Message));
                 return false;
             }
-            if (reader == null)
-            {
-                reader = new Thread(Listen) { IsBackground = true, Name = "BLESalve" };
-                reader.Start();
-            }
+            new Thread(Listen) { IsBackground = true, Name = "BLESalve" }.Start();
             return true;
         }
 
         public int Read(byte[] buffer, int offset, int count)
         {
-            return Client.Read(buffer, offset, count);
+            lock (received)
+            {
+                count = Math.Min(count, received.Count);
+                received.CopyTo(0, buffer, offset, count);
+                received.RemoveRange(0, count);
+                return count;
+            }
+        }
+
+        public void Write(string text)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            Write(bytes, 0, bytes.Length);
+        }
+
+        public void Write(byte[] buffer, int offset, int count)
+        {
+            port.Write(buffer, offset, count);
+            port.Flush();
         }
 
         public void DiscardInputBuffer()
         {
-            Client.DiscardInBuffer();
+            lock (received)
+                received.Clear();
         }
 
+        /// <summary>
+        /// Nothing waits to be sent: every write goes out at once.
+        /// </summary>
         public void DiscardOutputBuffer()
         {
-            Client.DiscardOutBuffer();
         }
 
         private void Listen()
         {
+            byte[] buffer = new byte[4096];
             while (true)
             {
                 try
                 {
-                    if (Client.IsOpen && Client.BytesToRead > 0 && OnSerialDataReceivedEvent != null)
-                        OnSerialDataReceivedEvent();
+                    int count = port.Read(buffer, 0, buffer.Length);
+                    if (count > 0)
+                    {
+                        lock (received)
+                            received.AddRange(new ArraySegment<byte>(buffer, 0, count));
+                        if (OnSerialDataReceivedEvent != null)
+                            OnSerialDataReceivedEvent();
+                    }
                     else
-                        Thread.Sleep(10);
+                    {
+                        Thread.Sleep(100);
+                    }
                 }
                 catch (Exception ex)
                 {

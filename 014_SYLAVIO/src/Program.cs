@@ -63,6 +63,9 @@ namespace SYLAVIO
 
             // The box the remote captcha command shows.
             SCPICommand.RegisterCaptchaBox(SCPICommand.ShowCaptchaBox);
+
+            // The BLE module (stubs/BLEModule); the app's lines run as remote commands.
+            BLELink.Start();
         }
     }
 }
