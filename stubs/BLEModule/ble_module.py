@@ -7,7 +7,7 @@
 # and serves the phone on TCP (default 127.0.0.1:5031, e.g. `nc 127.0.0.1 5031`): a TCP connection
 # is a phone connecting ("Connected"; "MLDP" once the mode pin is high), its lines go to the program
 # while in MLDP, the program's data comes back, and closing it ends the link ("Connection End").
-import argparse, os, select, signal, socket, subprocess, sys, time
+import argparse, ctypes, os, select, signal, socket, subprocess, sys, time
 
 ap = argparse.ArgumentParser(description="BLE module stand-in")
 ap.add_argument("--port", default=os.environ.get("BLE_PORT", "/tmp/ttyBLE"))
@@ -18,7 +18,9 @@ ap.add_argument("--mode-pin", default="13")
 args = ap.parse_args()
 
 module_end = args.port + ".module"
-socat = subprocess.Popen(["socat", "pty,raw,echo=0,link=" + args.port, "pty,raw,echo=0,link=" + module_end])
+# socat ends with this process, however it ends (PR_SET_PDEATHSIG).
+socat = subprocess.Popen(["socat", "pty,raw,echo=0,link=" + args.port, "pty,raw,echo=0,link=" + module_end],
+                         preexec_fn=lambda: ctypes.CDLL(None).prctl(1, signal.SIGTERM))
 signal.signal(signal.SIGTERM, lambda *a: sys.exit(0))
 for _ in range(50):
     if os.path.exists(module_end):

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace SYLAVIO.BTLE.API
 {
@@ -50,14 +51,16 @@ namespace SYLAVIO.BTLE.API
                 return new ATResponse { Command = "+", Status = FrameStatus.OK, Data = new[] { line } };
             if (pending == "D" && line.Contains("="))
             {
+                // The lines may be handled out of order (BLE parses them on timer threads); the address
+                // line comes first in the reply.
                 lock (deviceInfo)
                 {
-                    if (line.StartsWith("BTA="))
-                        deviceInfo.Clear();
+                    string key = line.Substring(0, line.IndexOf('=') + 1);
+                    deviceInfo.RemoveAll(l => l.StartsWith(key));
                     deviceInfo.Add(line);
                     if (deviceInfo.Count < DeviceInfoLines)
                         return null;
-                    string[] data = deviceInfo.ToArray();
+                    string[] data = deviceInfo.OrderBy(l => !l.StartsWith("BTA=")).ToArray();
                     deviceInfo.Clear();
                     return new ATResponse { Command = pending, Status = FrameStatus.OK, Data = data };
                 }
