@@ -17,15 +17,22 @@ namespace SYLAVIO
         /// </summary>
         private const string LiveDataEcho = "DATA:LIVe:ECHO?";
 
+        private static Thread starting;
+
         /// <summary>
         /// Brings the module up on its own thread (it takes some seconds), opened when the host profile's
-        /// BLE feature is on (and the BLE profile's), else closed.
+        /// BLE feature is on (and the BLE profile's), else closed. A later call tries again when the module
+        /// did not come up (e.g. its port was missing).
         /// </summary>
         public static void Start()
         {
-            BLE.Entity.OnReceivedDataChangedEvent += Execute;
+            if (starting == null)
+                BLE.Entity.OnReceivedDataChangedEvent += Execute;
+            else if (starting.IsAlive || BLE.Entity.IsInitialize)
+                return;
             bool enabled = DRADETOHost.Get("BLEEnable") != bool.FalseString;
-            new Thread(() => BLE.InitializeBLEModule(enabled)) { IsBackground = true, Name = "BLE" }.Start();
+            starting = new Thread(() => BLE.InitializeBLEModule(enabled)) { IsBackground = true, Name = "BLE" };
+            starting.Start();
         }
 
         private static void Execute(string line)

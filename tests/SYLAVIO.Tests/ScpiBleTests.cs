@@ -24,9 +24,12 @@ namespace SYLAVIO.Tests
             for (int i = 0; i < 50 && !File.Exists("/tmp/ttyBLE"); i++)
                 Thread.Sleep(100);
             Thread.Sleep(500);
-            BLELink.Start();
+            // Start again until the module comes up: an earlier start (Program.Start) may have found no port.
             for (int i = 0; i < 300 && !BLE.Entity.IsInitialize; i++)
+            {
+                BLELink.Start();
                 Thread.Sleep(100);
+            }
             Thread.Sleep(1000);
         }
 
