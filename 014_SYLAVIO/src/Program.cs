@@ -26,6 +26,8 @@ namespace SYLAVIO
 {
     public static class Program
     {
+        private static bool scpiCommandsAdded;
+
         /// <summary>
         /// Sets the language, registers the applications and runs the main window.
         /// </summary>
@@ -69,11 +71,20 @@ namespace SYLAVIO
             // The key lock of remote operation (SYST:KLOC), in front of the messages of this (the UI) thread.
             Application.AddMessageFilter(new SYLAVIO.Windows.ScreenLocker.InputFilter());
 
+            // The remote commands, once (tests start the program more than once).
+            if (!scpiCommandsAdded)
+            {
+                scpiCommandsAdded = true;
+                SCPICommand.InitialApplicationCommands();
+            }
+
             // The box the remote captcha command shows.
             SCPICommand.RegisterCaptchaBox(SCPICommand.ShowCaptchaBox);
 
             // The cloud link (MQTT broker of LinkProfile), when enabled.
             ClientWrapper.Start();
+            // The BLE module (stubs/BLEModule); the app's lines run as remote commands.
+            BLELink.Start();
         }
     }
 }

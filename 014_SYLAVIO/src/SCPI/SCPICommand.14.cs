@@ -9,6 +9,7 @@ using SelreFen.IO.Log;
 using SelreFen.Protocols.SCPI;
 using Stubs.MainBoard;
 using SYLAVIO.Apps.AppBase;
+using SYLAVIO.Core.ControllerCalibration;
 
 namespace SYLAVIO.SCPI
 {

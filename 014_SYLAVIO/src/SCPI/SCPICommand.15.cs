@@ -352,9 +352,5 @@ namespace SYLAVIO.SCPI
             return parts.Length == 4 && parts.All(p => p.Length > 0 && p.All(char.IsDigit) && byte.TryParse(p, NumberStyles.None, CultureInfo.InvariantCulture, out part));
         }
 
-        #region TEMPORARY: declared in SCPICommand.7.cs; the integrator deletes this block when .7 comes in
-        private static byte searchState = 0;
-        private static Dictionary<string, string> btDevices = new Dictionary<string, string>();
-        #endregion
     }
 }

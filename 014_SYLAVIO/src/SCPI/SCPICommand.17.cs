@@ -25,7 +25,6 @@ namespace SYLAVIO.SCPI
     /// </summary>
     public partial class SCPICommand : SCPICommandRegister
     {
-        private static CaptchaBoxEventHandler captchaBox;
         private static Form captchaForm;
 
         #region 显示设置
@@ -239,17 +238,17 @@ namespace SYLAVIO.SCPI
         /// </summary>
         public static void RegisterCaptchaBox(CaptchaBoxEventHandler handler)
         {
-            captchaBox = handler;
+            captchaHandler = handler;
         }
 
         private static bool DisplayCaptcha(CommandInfo commandInfo)
         {
-            if (captchaBox == null)
+            if (captchaHandler == null)
             {
                 AddMessageToErrorQueue(ExecutionError.Execution_Error, commandInfo);
                 return false;
             }
-            captchaBox(commandInfo.ParamInfo[0].Value == "1", commandInfo.ParamInfo[1].Value, ScpiListener.DecimalRound(float.Parse(commandInfo.ParamInfo[2].Value, CultureInfo.InvariantCulture)));
+            captchaHandler(commandInfo.ParamInfo[0].Value == "1", commandInfo.ParamInfo[1].Value, ScpiListener.DecimalRound(float.Parse(commandInfo.ParamInfo[2].Value, CultureInfo.InvariantCulture)));
             return true;
         }
 
