@@ -71,12 +71,7 @@ namespace SYLAVIO
             // The key lock of remote operation (SYST:KLOC), in front of the messages of this (the UI) thread.
             Application.AddMessageFilter(new SYLAVIO.Windows.ScreenLocker.InputFilter());
 
-            // The remote commands, once (tests start the program more than once).
-            if (!scpiCommandsAdded)
-            {
-                scpiCommandsAdded = true;
-                SCPICommand.InitialApplicationCommands();
-            }
+            AddScpiCommands();
 
             // The box the remote captcha command shows.
             SCPICommand.RegisterCaptchaBox(SCPICommand.ShowCaptchaBox);
@@ -85,6 +80,17 @@ namespace SYLAVIO
             ClientWrapper.Start();
             // The BLE module (stubs/BLEModule); the app's lines run as remote commands.
             BLELink.Start();
+        }
+
+        /// <summary>
+        /// Registers the remote commands, once (tests start the program more than once).
+        /// </summary>
+        public static void AddScpiCommands()
+        {
+            if (scpiCommandsAdded)
+                return;
+            scpiCommandsAdded = true;
+            SCPICommand.InitialApplicationCommands();
         }
     }
 }

@@ -44,15 +44,6 @@ namespace SYLAVIO.Tests
     {
         private static readonly string Manufactor = "Manufactor," + AuthorityManager.FacturerAdminPassword;
 
-        static ScpiBleTests()
-        {
-            ScpiDriver.Register("SYSTem:COMMunicate:BLE:CONFig? Name|Enable|PackSize|PackIntervalMillisecond|TimeIntervalLivedataMillisecond|SR|SE|SS|PS|ST|PC_1|PC_2|PC_3|PC_4|SUW_1|SUW_2|SUW_3|SUW_4", "GetBLEParams");
-            ScpiDriver.Register("SYSTem:COMMunicate:BLE:CONFig Manufactor|User,<UnquoStr>,Name|Enable|PackSize|PackIntervalMillisecond|TimeIntervalLivedataMillisecond|SR|SE|SS|PS|ST|PC_1|PC_2|PC_3|PC_4|SUW_1|SUW_2|SUW_3|SUW_4,<UnquoStr>[,<UnquoStr>][,<UnquoStr>]", "SetBLEParams");
-            ScpiDriver.Register("SYSTem:ERRor[:NEXT]?", "QueryErrorMessage");
-            // The table answers the live-data echo with GetLiveData (not built yet); any query shows the line arrives.
-            ScpiDriver.Register("DATA:LIVe?", "QueryErrorMessage");
-        }
-
         /// <summary>
         /// A phone on the stand-in's phone end: connects, waits for the module's CODE? and answers "@App".
         /// </summary>

@@ -10,31 +10,6 @@ namespace SYLAVIO.Tests
 {
     public class ScpiBoardsTests
     {
-        static ScpiBoardsTests()
-        {
-            ScpiDriver.Register("DIAGnostic:CONTroller:RUNinfo? <Numeric>", "GetControllerRunInfo");
-            ScpiDriver.Register("DIAGnostic:CONTroller:POWer <Boolean>", "SetControllerPowerEnable");
-            ScpiDriver.Register("DIAGnostic:CONTroller:FRAM? B64|HEX,<Numeric>,<Numeric>", "GetFeRAMData");
-            ScpiDriver.Register("DIAGnostic:CONTroller:FRAM B64|HEX,<Numeric>,<QuoteStr>", "SetFeRamData");
-            ScpiDriver.Register("DIAGnostic:CONTroller:IDN?", "GetControllerSN");
-            ScpiDriver.Register("DIAGnostic:CONTroller:IDN <QuoteStr>", "SetControllerSN");
-            ScpiDriver.Register("DIAGnostic:CONTroller:ROOMtemp?", "GetRoomTemp");
-            ScpiDriver.Register("DIAGnostic:CONTroller:COMParisonres? <UnquoStr>", "GetComparisonRTD");
-            ScpiDriver.Register("DIAGnostic:CONTroller:COMParisonres <UnquoStr>,<Numeric>", "SetComparisonRTD");
-            ScpiDriver.Register("DIAGnostic:CONTroller:LOADer?", "CheckControllerLoader");
-            ScpiDriver.Register("DIAGnostic:CONTroller:COMMand <QuoteStr>", "SendControllerCommand");
-            ScpiDriver.Register("DIAGnostic:ELECtricity:POWer <Boolean>", "SetElectricityPowerEnable");
-            ScpiDriver.Register("DIAGnostic:ELECtricity:IDN?", "GetElectricitySN");
-            ScpiDriver.Register("DIAGnostic:ELECtricity:IDN <QuoteStr>", "SetElectricitySN");
-            ScpiDriver.Register("DIAGnostic:ELECtricity:MFRDate?", "GetManufactureDate");
-            ScpiDriver.Register("DIAGnostic:ELECtricity:MFRDate <UnquoStr>", "SetManufactureDate");
-            ScpiDriver.Register("DIAGnostic:ELECtricity:POWerstatus?", "GetElectricPowerStatus");
-            ScpiDriver.Register("DIAGnostic:ElECtricity:CLS:STACtions#(1,2)", "ClearElectricitySTActions");
-            ScpiDriver.Register("DIAGnostic:ELECtricity:IDIagnosis <Numeric>", "SetElectricItemDiagnosis");
-            ScpiDriver.Register("DIAGnostic:ELECtricity:CATegory?", "GetElectricityCategory");
-            ScpiDriver.Register("DIAGnostic:ELECtricity:CATegory <Numeric>", "SetElectricityCategory");
-            ScpiDriver.Register("DIAGnostic:ElECtricity:COMMand <QuoteStr>", "SendElectricityCommand");
-        }
 
         [Fact]
         public void ControllerSerialNumberIsKeptByTheBoard()

@@ -12,27 +12,6 @@ namespace SYLAVIO.Tests
 {
     public class ScpiCalibrationTests
     {
-        static ScpiCalibrationTests()
-        {
-            ScpiDriver.Register("CALibration:CONTroller:DATA:INDication? Manufactor|User,<UnquoStr>", "GetControllerIndicationCalData");
-            ScpiDriver.Register("CALibration:CONTroller:DATA:INDication:INCRement Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerIndicationCalDataIncrement");
-            ScpiDriver.Register("CALibration:CONTroller:DATA:INDication:ABSolute Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerIndicationCalDataAbsolute");
-            ScpiDriver.Register("CALibration:CONTroller:DATA:FACTorsecondorder:INDication:ABSolute <UnquoStr>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerIndicationSecondOrderCalDataAbsolute");
-            ScpiDriver.Register("CALibration:CONTroller:DATA:FIELd? Manufactor|User,<UnquoStr>", "GetControllerTempFieldCalibrationData");
-            ScpiDriver.Register("CALibration:CONTroller:DATA:FIELd:INCRement Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerTempFieldCalibrationDataIncrement");
-            ScpiDriver.Register("CALibration:CONTroller:DATA:FIELd:ABSolute Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetControllerTempFieldCalibrationDataAbsulote");
-            ScpiDriver.Register("CALibration:CONTroller:FRESet 1|2|3", "TempFieldCalibrationDataRestore");
-            ScpiDriver.Register("CALibration:CONTroller:PERiod:COUNt?", "GetPeriodCount");
-            ScpiDriver.Register("CALibration:CONTroller:PERiod:INFo? <UnquoStr>", "GetPeriodCalInfo");
-            ScpiDriver.Register("CALibration:ELECtricity:DATA Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>", "SetCalibrateData");
-            ScpiDriver.Register("CALibration:ELECtricity:DATA? Manufactor|User,<UnquoStr>,<Numeric>", "GetCalibrationData");
-            ScpiDriver.Register("CALibration:ELECtricity:PRESet <Numeric>", "RestoreToFactorCalibration");
-            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:STARt P1|P2", "SetTempFieldCalPhaseStart");
-            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:QUERy?", "QueryTempFieldStageInfo");
-            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:CALData?", "GetCurrentTempFieldCalData");
-            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:CALSave", "SaveTempFieldCalData");
-            ScpiDriver.Register("DIAGnostic:CONTroller:TEMP:RSETfacsetpoints <QuoteStr>,<QuoteStr>", "ResetTempFieldFacCalSetpoints");
-        }
 
         private static void ClearControllerTables()
         {

@@ -26,7 +26,7 @@ namespace SYLAVIO.Tests
 
         static ScpiCloudLinkTests()
         {
-            ScpiDriver.Register("MEASure:PV?", "MeasurePV");
+            Program.AddScpiCommands();
             if (DRADETOHost.SerialNumber.Length == 0)
                 DRADETOHost.SerialNumber = "CL0001";
             ClientWrapper.Entity.Connect();

@@ -10,39 +10,6 @@ namespace SYLAVIO.Tests
 {
     public class ScpiControllerTests
     {
-        static ScpiControllerTests()
-        {
-            ScpiDriver.Register("MEASure[:SCALar][:TEMPerature]?", "GetControlInfo");
-            ScpiDriver.Register("MEASure[:SCALar]:CONTrol?", "GetControlBriefInfo");
-            ScpiDriver.Register("[SOURce:]TEMPerature:STATus:MEASure", "SetMeasureStatus");
-            ScpiDriver.Register("[SOURce:]TEMPerature:STATus:CONTrol <Numeric>,<Numeric>[,0|1,<Numeric>]", "SetTargetValue");
-            ScpiDriver.Register("[SOURce:]TEMPerature:TARGet <Numeric>,<Numeric>", "SetTargetTemperature");
-            ScpiDriver.Register("[SOURce:]TEMPerature:TARGet?", "GetTargetTemperature");
-            ScpiDriver.Register("[SOURce:]TEMPerature:STATus?", "GetControllerStatus");
-            ScpiDriver.Register("[SOURce:]TEMPerature:OPTions?", "GetControllerOptions");
-            ScpiDriver.Register("[SOURce:]TEMPerature:OPTions <Numeric>,<Numeric>,<Numeric>,<Numeric>,0|1,<Numeric>,<Boolean>|ON|OFF,<Numeric>,<Numeric>,<Numeric>[,<Numeric>]", "SetControllerOptions");
-            ScpiDriver.Register("[SOURce:]TEMPerature:STABility <Numeric>,<Numeric>", "SetControllerStabilityTolerance");
-            ScpiDriver.Register("[SOURce:]TEMPerature:STABility?", "GetStabilityTolerance");
-            ScpiDriver.Register("[SOURce:]TEMPerature:DWELlminutes?", "GetDwellMinutes");
-            ScpiDriver.Register("[SOURce:]TEMPerature:DWELlminutes <Numeric>", "SetDwellMinutes");
-            ScpiDriver.Register("[SOURce:]TEMPerature:TARTolerance?", "GetTargetTolerance");
-            ScpiDriver.Register("[SOURce:]TEMPerature:TARTolerance <Numeric>,<Numeric>", "SetTargetTolerance");
-            ScpiDriver.Register("[SOURce:]TEMPerature:SLEW <Numeric>,<Numeric>", "SetControlSlew");
-            ScpiDriver.Register("[SOURce:]TEMPerature:SLEW?", "GetControlSlew");
-            ScpiDriver.Register("[SOURce:]TEMPerature:PERSlew <Numeric>", "SetControlSlewPercent");
-            ScpiDriver.Register("[SOURce:]TEMPerature:PERSlew?", "GetControlSlewPercent");
-            ScpiDriver.Register("[SOURce:]TEMPerature:SLIMit?", "GetSetpointLimits");
-            ScpiDriver.Register("[SOURce:]TEMPerature:SLIMit <Boolean>|ON|OFF,<Numeric>,<Numeric>", "SetSetpointLimits");
-            ScpiDriver.Register("[SOURce:]TEMPerature:CONFig?", "GetControllerMeasureConfig");
-            ScpiDriver.Register("[SOURce:]TEMPerature:CONFig 0|1|2", "SetControllerMeasureConfig");
-            ScpiDriver.Register("[SOURce:]TEMPerature:CONParams?", "GetUnderlyingParams");
-            ScpiDriver.Register("[SOURce:]TEMPerature:CONParams <Numeric>,<Numeric>,<Numeric>,<Numeric>,<Numeric>,<Numeric>,<Numeric>,<Numeric>", "SetUnderlyingParams");
-            ScpiDriver.Register("[SOURce:]TEMPerature:CONAction:OUTTime?", "GetControlTimeOutAction");
-            ScpiDriver.Register("[SOURce:]TEMPerature:CONAction:OUTTime <Numeric>,<Numeric>,<Numeric>", "SetControlTimeOutAction");
-            ScpiDriver.Register("SENSe:CONTrol:STATus:SEMiAuto <Numeric>,<Numeric>,<Numeric>", "SetSemiAutoStatus");
-            ScpiDriver.Register("SENSe:CONTrol:STATus:MANual <Numeric>,<Numeric>,<Numeric>,<Numeric>", "SetManualStatus");
-            ScpiDriver.Register("SENSe:CONTrol:SEMiauto#(0,1)", "SetControllerSemiAutoVisible");
-        }
 
         private static double[] Numbers(string reply)
         {

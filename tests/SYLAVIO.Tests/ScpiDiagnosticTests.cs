@@ -7,15 +7,6 @@ namespace SYLAVIO.Tests
 {
     public class ScpiDiagnosticTests
     {
-        static ScpiDiagnosticTests()
-        {
-            ScpiDriver.Register("DIAGnostic:IDN?", "GetSerialNumber");
-            ScpiDriver.Register("DIAGnostic:IDN <UnquoStr>", "SetSerialNumber");
-            ScpiDriver.Register("DIAGnostic:HOST? <UnquoStr>", "QueryHostFieldValue");
-            ScpiDriver.Register("DIAGnostic:HOST <UnquoStr>,<UnquoStr>", "SetHostFieldValue");
-            ScpiDriver.Register("DIAGnostic:RANGe?", "GetRange");
-            ScpiDriver.Register("DIAGnostic:RANGe <Numeric>,<Numeric>,<Numeric>|<QuoteStr>", "SetRange");
-        }
 
         [Fact]
         public void IdentityAndHostProfileAreKeptAndReadBack()

@@ -15,18 +15,6 @@ namespace SYLAVIO.Tests
 {
     public class ScpiDisplayTests
     {
-        static ScpiDisplayTests()
-        {
-            ScpiDriver.Register("DISPlay:DECimals:CONTrol?", "GetDisplayControllerDecimal");
-            ScpiDriver.Register("DISPlay:DECimals:CONTrol 0|1|2|3", "SetDisplayControllerDecimal");
-            ScpiDriver.Register("DISPlay:LANGuage <UnquoStr>[,<Boolean>]", "SetLanguage");
-            ScpiDriver.Register("DISPlay:LANGuage?", "QueryLanguage");
-            ScpiDriver.Register("DISPlay:HOME?", "QueryDisplayBackToHome");
-            ScpiDriver.Register("DISPlay:HOME", "SetDisplayBackToHome");
-            ScpiDriver.Register("DIAGnostic:VirtualDiagnosis 0|1", "SetVirtualDiagnosisState");
-            ScpiDriver.Register("DIAGnostic:VirtualDiagnosisItemError 0|1,<QuoteStr>", "SetVirtualDiagnosisItems");
-            ScpiDriver.Register("DIAGnostic:SCREen:CHECker <Numeric>[,<Numeric>]", "ScreenAndAudioCheckCommand");
-        }
 
         [Fact]
         public void ControllerDecimalsAreTheOnesTheScreensShow()

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using System.Text;
 using SelreFen.Comm.Core;
 using SelreFen.Protocols.SCPI;
@@ -19,12 +18,11 @@ namespace SYLAVIO.Tests
         public void Send(byte[] data) { replies.Add(Encoding.UTF8.GetString(data)); }
 
         /// <summary>
-        /// Registers a command of the program's table with its handler, found by name.
+        /// The program's command table, as its start registers it.
         /// </summary>
-        public static void Register(string pattern, string handler)
+        static ScpiDriver()
         {
-            MethodInfo method = typeof(SCPICommand).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Static);
-            SCPICommandRegister.ScpiListener.Entity.AddCommands(new[] { new SCommand(pattern, (OnCommandEventHandler)method.CreateDelegate(typeof(OnCommandEventHandler))) });
+            Program.AddScpiCommands();
         }
 
         /// <summary>

@@ -10,33 +10,6 @@ namespace SYLAVIO.Tests
 {
     public class ScpiElectricityTests
     {
-        static ScpiElectricityTests()
-        {
-            ScpiDriver.Register("SENSe:ELECtricity:CHITem#(1,2) Current|Switch|RTD|TC|Volt|HART|None", "SetElectricityItem");
-            ScpiDriver.Register("SENSe:ELECtricity:CHANsItem Current|Switch|RTD|TC|Volt|HART|None", "SetElectricityItems");
-            ScpiDriver.Register("SENSe:ELECtricity:CHITem?", "GetElectricityItem");
-            ScpiDriver.Register("SENSe:ELECtricity:TCCHannel#(1,2) <QuoteStr>,Auto|Fixed,<Numeric>", "SetTCConfiguration");
-            ScpiDriver.Register("SENSe:ELECtricity:TCCHannel#(1,2)?", "GetTCConfiguration");
-            ScpiDriver.Register("SENSe:ELECtricity:RTDChannel#(1,2) <QuoteStr>,<QuoteStr>,2|3|4", "SetRTDConfiguration");
-            ScpiDriver.Register("SENSe:ELECtricity:RTDChannel:LRTD#(1,2) <QuoteStr>,<Numeric>,2|3|4", "SetTemporaryRTDConfig");
-            ScpiDriver.Register("SENSe:ELECtricity:RTDChannel#(1,2)?", "GetRTDConfiguration");
-            ScpiDriver.Register("SENSe:ElECtricity:CHINfo#(1,2)?", "GetCurrentChannelInfo");
-            ScpiDriver.Register("SENSe:ElECtricity:RANGe#(1,2)? Current|Switch|RTD|TC|Volt|HART", "GetItemRange");
-            ScpiDriver.Register("MEASure[:SCALar]:ELECtricity#(1,2,3)?", "MeasureElectricity");
-            ScpiDriver.Register("MEASure[:SCALar]:AELectricity?", "MeasureAllElectricity");
-            ScpiDriver.Register("MEASure[:SCALar]:AEINfo?", "GetAllElecInfo");
-            ScpiDriver.Register("OUTPut:24V[:STATe] 0|1|OFF|ON", "Set24VState");
-            ScpiDriver.Register("OUTPut:24V[:STATe]? [<Boolean>]", "Get24VState");
-            ScpiDriver.Register("SENSe:ELECtricity:TEST <Numeric>", "SetTestMode");
-            ScpiDriver.Register("SENSor:REF[:SENSorinfo]?", "GetRefInfo");
-            ScpiDriver.Register("HART:SEARCH Start|Stop|Zero[,<Numeric>][,<Numeric>]", "SetHartToSearch");
-            ScpiDriver.Register("HART:DEVICES?", "QueryHartDevices");
-            ScpiDriver.Register("HART:CONnect <Numeric>", "SetHartToConnectDevice");
-            ScpiDriver.Register("HART:ONLDEVice:PARameter? <QuoteStr>", "QueryHartDeviceParameters");
-            ScpiDriver.Register("HART:ONLDEVice:PARameter <QuoteStr>,<QuoteStr>|<Numeric>", "SetHartDeviceParameters");
-            ScpiDriver.Register("HART:ONLDEVice:PROCess PV|AO|%|SV|TV|FV|LoopCurrent", "SetHartDeviceProcessVariable");
-            ScpiDriver.Register("HART:ONLDEVice:PROCess:VALue? [PV|AO|%|SV|TV|FV|LoopCurrent]", "QueryHartDeviceProcessValue");
-        }
 
         private static double[] Numbers(string reply)
         {

@@ -71,11 +71,6 @@ namespace SYLAVIO.Tests
         [Fact]
         public void ErrorQueryTraceAndForwardAnswerThroughTheListener()
         {
-            ScpiDriver.Register("SYSTem:ERRor[:NEXT]?", "QueryErrorMessage");
-            ScpiDriver.Register("TRACe:STARt", "StartTrace");
-            ScpiDriver.Register("TRACe:STOP", "StopTrace");
-            ScpiDriver.Register("TRACe:CATalog?", "QueryTraceCatalog");
-            ScpiDriver.Register("TRACe#(-1)[:DATA]?", "QueryTraceData");
             ScpiDriver.ClearErrors();
             Assert.Null(ScpiDriver.Query("NOSUCH:HEADer 1"));
             Assert.Equal("-113,\"Undefined header;NOSUCH:HEADer\";0,\"No error\"", ScpiDriver.Query("SYST:ERR?;SYST:ERR:NEXT?"));

@@ -19,28 +19,6 @@ namespace SYLAVIO.Tests
     /// </summary>
     public class ScpiNetworkTests
     {
-        static ScpiNetworkTests()
-        {
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:WLAN[:STATe] <Boolean>|ON|OFF", "SetWLANState");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:WLAN:ADDRess <UnquoStr>", "SetWLANAddress");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:WLAN:ADDRess?", "QueryWLANAddress");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:WLAN:DHCP[:STATe]?", "QueryWLANDHCPState");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:WLAN:DHCP[:STATe] <Boolean>|OFF|ON", "SetWLANDHCPState");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:WLAN:SSID? [ALL]", "QueryWLANSSID");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:WLAN:CONNect <QuoteStr>,<QuoteStr>[,<QuoteStr>]", "ConnectWLAN");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:WLAN:CONNect?", "QueryWLANConnectState");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:WLAN:DBM?", "QueryWLANdBm");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:ETHernet:DHCP?", "GetEthernetDHCPEnable");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:ETHernet:DHCP <Boolean>|OFF|ON", "SetEthernetDHCPEnable");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:ETHernet:ADDRess?", "GetEthernetAddress");
-            ScpiDriver.Register("SYSTem:COMMunicate:SOCKet:ETHernet:ADDRess <UnquoStr>", "SetEthernetAddress");
-            ScpiDriver.Register("SYSTem:COMMunicate:BLUEtooth[:STATe] <Boolean>|ON|OFF", "SetBlueToothState");
-            ScpiDriver.Register("SYSTem:COMMunicate:BLUEtooth:NAMe?", "QueryBlueToothName");
-            ScpiDriver.Register("SYSTem:COMMunicate:BLUEtooth:NAMe <UnquoStr>", "SetBlueToothName");
-            ScpiDriver.Register("SYSTem:COMMunicate:BLUEtooth:SEARch <Boolean>", "SearchBlueToothDevices");
-            ScpiDriver.Register("DIAGnostic:FEATures:ENABle? [0|1|2|3|4|5|ALL|HART|TASK|Electric|WLAN|BLE]", "QueryFunctionEnable");
-            ScpiDriver.Register("DIAGnostic:FEATures:ENABle [0|1|2|3|4|5|ALL|HART|TASK|Electric|WLAN|BLE,]<Boolean>", "SetFunctionEnable");
-        }
 
         [Fact]
         public void WifiJoinsANetworkOfTheListOnlyWithItsPassword()

@@ -14,39 +14,6 @@ namespace SYLAVIO.Tests
 {
     public class ScpiSystemTests
     {
-        static ScpiSystemTests()
-        {
-            ScpiDriver.Register("SYSTem:VERSion? [\"APPLication\"|\"OS:FIRMware\"|\"OS:HARDware\"|\"CONTroller:FIRMware\"|\"CONTroller:HARDware\"|\"ElECtricity:FIRMware\"|\"ElECtricity:HARDware\"|\"DDLib-P\"|\"DDLib-T\"|\"XmlDDLib\"]", "GetVersion");
-            ScpiDriver.Register("SYSTem:DATE <Numeric>,<Numeric>,<Numeric>", "SetSystemDate");
-            ScpiDriver.Register("SYSTem:DATE?", "GetSystemDate");
-            ScpiDriver.Register("SYSTem:TIME <Numeric>,<Numeric>,<Numeric>", "SetSystemTime");
-            ScpiDriver.Register("SYSTem:TIME?", "GetSystemTime");
-            ScpiDriver.Register("SYSTem:TIME:FORMat?", "GetSystemTimeFormat");
-            ScpiDriver.Register("SYSTem:TIME:FORMat <Boolean>,<Numeric>", "SetSystemTimeFormat");
-            ScpiDriver.Register("SYSTem:KLOCk <Boolean>|ON|OFF", "LockLocalControl");
-            ScpiDriver.Register("SYSTem:KLOCk?", "QueryLocalLockState");
-            ScpiDriver.Register("SYSTem:BEEPer:ALARm <Boolean>|ON|OFF", "SetAlarmBeeperState");
-            ScpiDriver.Register("SYSTem:ERSource:Auto <Boolean>|ON|OFF", "SetAutoExtRefSourceStatus");
-            ScpiDriver.Register("SYSTem:STABility:TIME <Numeric>", "SetStabilityTime");
-            ScpiDriver.Register("SYSTem:REGistry:DATA <QuoteStr>,<QuoteStr>,<QuoteStr>,BINary|DWord|ExpandString|MultiString|QWord|String", "SetRegistry");
-            ScpiDriver.Register("SYSTem:REGistry:DATA? <QuoteStr>,<QuoteStr>", "GetRegistry");
-            ScpiDriver.Register("SYSTem:REGistry:DELete <QuoteStr>,<QuoteStr>", "DeleteRegistry");
-            ScpiDriver.Register("SYSTem:REGistry:SAVE HKEY_LOCAL_MACHINE|HKEY_CLASSES_ROOT|HKEY_CURRENT_USER|HKEY_USERS|ALL", "SaveRegistry");
-            ScpiDriver.Register("SYSTem:STATe?", "QuerySystemState");
-            ScpiDriver.Register("SYSTem:STATe <Boolean>", "SetSystemState");
-            ScpiDriver.Register("SYSTem:PASSword:EDIT <UnquoStr>,<UnquoStr>,<UnquoStr>", "EditUserPassword");
-            ScpiDriver.Register("SYSTem:PASSword:ENABle:TASK?", "GetPasswordEnableTask");
-            ScpiDriver.Register("SYSTem:PASSword:ENABle:TASK <Boolean>", "SetPasswordEnableTask");
-            ScpiDriver.Register("SYSTem:VOLume?", "GetSoundVolume");
-            ScpiDriver.Register("SYSTem:VOLume <Numeric>", "SetSoundVolume");
-            ScpiDriver.Register("SYSTem:SCReensaver 1|5|10|30|60|-1", "SetScreenSaverSettings");
-            ScpiDriver.Register("SYSTem:SCReensaver?", "GetScreenSaverSettings");
-            ScpiDriver.Register("PROGram:RUN <QuoteStr>[,<QuoteStr>]", "RunProgram");
-            ScpiDriver.Register("PROGram:EXIT [<QuoteStr>]", "StopProgram");
-            ScpiDriver.Register("PROGram:STATe? [<QuoteStr>]", "QueryProgramState");
-            ScpiDriver.Register("UNIT:TEMPerature <Numeric>|<QuoteStr>", "SetSystemTemperatureUnit");
-            ScpiDriver.Register("UNIT:TEMPerature?", "GetSystemTemperatureUnit");
-        }
 
         [Fact]
         public void TheDateAndTimeSetAreTheProgramsClockAndTheListsShowThem()
