@@ -1,5 +1,7 @@
 using System.Diagnostics;
 using System.IO;
+using SYLAVIO.Apps.ThermalCalculator;
+using SYLAVIO.Core;
 using Xunit;
 
 namespace SYLAVIO.Tests
@@ -44,6 +46,44 @@ namespace SYLAVIO.Tests
             for (int i = 0; i < 50 && !File.Exists(Path.Combine(program, "started")); i++)
                 System.Threading.Thread.Sleep(100);
             Assert.True(File.Exists(Path.Combine(program, "started")));
+        }
+
+        [Fact]
+        public void UpdateOfAMissingPackIsRefused()
+        {
+            ScpiDriver.ClearErrors();
+            ScpiDriver.Query("DIAG:SYST:UPDA \"/no/such/pack\"");
+            Assert.StartsWith("293,", ScpiDriver.Query("SYST:ERR?"));
+        }
+
+        [Fact]
+        public void FactoryRestorePutsTheAppsSettingsBackWithTheRightPasswordOnly()
+        {
+            Program.Start();
+            ThermalSettings.SensorName = "changed";
+            ScpiDriver.ClearErrors();
+            ScpiDriver.Query("DIAG:SYST:REST Manufactor,wrong");
+            Assert.StartsWith("367,", ScpiDriver.Query("SYST:ERR?"));
+            Assert.Equal("changed", ThermalSettings.SensorName);
+
+            ScpiDriver.Query("DIAG:SYST:REST Manufactor," + AuthorityManager.FacturerAdminPassword);
+            Assert.Equal("0,\"No error\"", ScpiDriver.Query("SYST:ERR?"));
+            Assert.NotEqual("changed", ThermalSettings.SensorName);
+        }
+
+        [Fact]
+        public void UsbIdentityChosenIsTheOneRead()
+        {
+            ScpiDriver.Query("DIAG:SYST:VPID TelveRia");
+            Assert.Equal("1209,0001", ScpiDriver.Query("DIAG:SYST:VPID?"));
+        }
+
+        [Fact]
+        public void ProgramStartedAtBootIsReplaced()
+        {
+            ScpiDriver.Query("DIAG:SYST:LNKR \"App.Updater.exe\"");
+            string startUp = Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "StartUp");
+            Assert.Equal("App.Updater.exe", File.ReadAllText(Path.Combine(Assert.Single(Directory.GetFiles(startUp, "*.lnk")))));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -71,13 +70,13 @@ namespace SYLAVIO.SCPI
         }
 
         /// <summary>
-        /// The VID,PID pair of each identity is a setting (UsbId&lt;name&gt; in App.config); it counts from the next start.
+        /// The identity counts from the next start.
         /// </summary>
         private static bool SetSystemVidPid(CommandInfo commandInfo)
         {
-            string[] pair = ConfigurationManager.AppSettings["UsbId" + commandInfo.ParamInfo[0].Value].Split(',');
-            Registry.SetValue(UsbFunctionKey, "VendorID", pair[0]);
-            Registry.SetValue(UsbFunctionKey, "ProductID", pair[1]);
+            bool microsoft = commandInfo.ParamInfo[0].Value == "MICRosoft";
+            Registry.SetValue(UsbFunctionKey, "VendorID", microsoft ? "045E" : "1209");
+            Registry.SetValue(UsbFunctionKey, "ProductID", microsoft ? "00CE" : "0001");
             return true;
         }
         #endregion
