@@ -1,5 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using SelreFen.Communication.TcpIp;
 using SelreFen.Protocols.SCPI;
 using Xunit;
 using Listener = SelreFen.Protocols.SCPI.SCPICommandRegister.ScpiListener;
@@ -85,12 +89,24 @@ namespace SYLAVIO.Tests
             Assert.Null(ScpiDriver.Query("TRAC9:DATA?"));
             Assert.StartsWith("-222,", Listener.Entity.GetNextError());
 
-            Listener.Entity.ProcessCommandHandle = (Func<string, SelreFen.Comm.Core.IClient, bool>)Delegate.CreateDelegate(typeof(Func<string, SelreFen.Comm.Core.IClient, bool>),
-                typeof(SYLAVIO.SCPI.SCPICommand).GetMethod("ProcessForwardTemperatureModuleCommand", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static));
             Stubs.Devices.DeviceSettings.Set("TemperatureModule", "Offset1", 0.5);
             Assert.Equal((Stubs.Devices.DeviceSimulator.BlockTemperature + 0.5).ToString("F3", System.Globalization.CultureInfo.InvariantCulture), ScpiDriver.Query("1:R:TEMP"));
             Assert.Equal("OK", ScpiDriver.Query("2:W:GAIN=3"));
             Assert.Equal("3", ScpiDriver.Query("2:R:GAIN"));
+        }
+
+        [Fact]
+        public void LinesOnTheScpiPortAreAnsweredOnTheirConnection()
+        {
+            ScpiDriver.ClearErrors();
+            TcpServer server = new TcpServer(IPAddress.Loopback, 0, Listener.Entity.Execute);
+            server.Start();
+            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            {
+                StreamReader reader = new StreamReader(client.GetStream());
+                new StreamWriter(client.GetStream()) { AutoFlush = true }.Write("NOSUCH\nSYST:ERR?;SYST:ERR?\n");
+                Assert.Equal("-113,\"Undefined header;NOSUCH\";0,\"No error\"", reader.ReadLine());
+            }
         }
     }
 }
