@@ -115,3 +115,5 @@ namespace SelreFen.UI.Log { }
 namespace SelreFen.UUT.SCPI { }
 namespace SelreFen.UWP { }
 namespace Windows { }
+namespace SYLAVIO.Core.Serialization { }
+namespace SYLAVIO.Documenting.Collections { }

@@ -65,4 +65,12 @@ public static class Native
     {
         return Directory.Exists(DeviceMonitor.DiskPath) ? new[] { DeviceMonitor.DiskPath } : new string[0];
     }
+
+    /// <summary>
+    /// Milliseconds since the system started.
+    /// </summary>
+    public static int GetTickCount()
+    {
+        return Environment.TickCount;
+    }
 }

@@ -1823,7 +1823,7 @@ namespace SYLAVIO.UI.Documenting.Results
                 sb.Append(StringsManager.GetString("DRADETO_RecordCommonOperator") + "," + result.Operator + ","
                     + StringsManager.GetString("DRADETO_Task_ExecDateTime") + "," + DateTimeEx.ToDateTimeString(result.ExecuteDateTime, " ") + "\n");
 
-                sb.Append(StringsManager.GetString("DRADETO_Task_ResultType") + "," + StringsManager.GetString(EnumDescription.GetEnumDescription(result.ResultData.ResultType)) + "\n");
+                sb.Append(StringsManager.GetString("DRADETO_Task_ResultType") + "," + StringsManager.GetString(EnumDescription.GetEnumDescription(result.ResultType)) + "\n");
 
                 if (result.ResultData.ProcessResultPointLists.Count > 0)
                 {

@@ -17,5 +17,13 @@ namespace SelreFen.Conversion
                 decimals = 0;
             return value.ToString("F" + decimals);
         }
+
+        /// <summary>
+        /// As Format(value, decimals); withSign puts "+" before a positive value.
+        /// </summary>
+        public static string Format(double value, int decimals, bool withSign)
+        {
+            return (withSign && value > 0 ? "+" : string.Empty) + Format(value, decimals);
+        }
     }
 }

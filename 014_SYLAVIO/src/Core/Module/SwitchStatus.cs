@@ -7,6 +7,8 @@ namespace SYLAVIO.Core.Module
     {
         Open = 0,
         Close = 1,
-        Closed = Close
+        Closed = Close,
+        On = Open,
+        Off = Close
     }
 }

@@ -12,6 +12,11 @@ namespace SYLAVIO.Module.Electric.Enums
         DryContact = 4,
         WetContact = 5,
         NPN = 6,
-        PNP = 7
+        PNP = 7,
+        // The contact types the documenting switch forms list, in their list order.
+        RTD3 = AC_SW,
+        RTD4 = DC_SW,
+        Thermo = ON_OFF,
+        Pt = SOS
     }
 }

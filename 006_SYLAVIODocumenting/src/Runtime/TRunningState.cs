@@ -1,0 +1,14 @@
+namespace SYLAVIO.Documenting.Runtime
+{
+    /// <summary>
+    /// The state of a test run.
+    /// </summary>
+    public enum TRunningState
+    {
+        Ready,
+        Running,
+        RunCompleted
+    }
+
+    public delegate void RunningStateChangedHandle(TRunningInfo sender, TRunningState state, TRunningState preState);
+}
