@@ -37,15 +37,21 @@ namespace SYLAVIO.Resources
 
         public static Image DigitalThermometer { get { return GetImage("DigitalThermometer"); } }
 
+        public static Image Documenting { get { return GetImage("Documenting"); } }
+
         public static Image DoubleContactSwitch { get { return GetImage("DoubleContactSwitch"); } }
 
         public static Image Export { get { return GetImage("Export"); } }
 
         public static Image File_Delete { get { return GetImage("File_Delete"); } }
 
+        public static Image File_Copy { get { return GetImage("File_Copy"); } }
+
         public static Image File_DeleteAll { get { return GetImage("File_DeleteAll"); } }
 
         public static Image File_DeleteMgr { get { return GetImage("File_DeleteMgr"); } }
+
+        public static Image File_New { get { return GetImage("File_New"); } }
 
         public static Image File_Print { get { return GetImage("File_Print"); } }
 

@@ -56,6 +56,7 @@ namespace SYLAVIO
             Applications.Register(new TPWRealizationApp());
             Applications.Register(new DehumidificationApp());
             Applications.Register(new StepTestApp());
+            Applications.Register(new SYLAVIO.UI.Documenting.DocumentingApp());
 
             // Power-on self test, then the running diagnosis of the supply rails; faults go to the
             // diagnosis logs.

@@ -2039,7 +2039,7 @@ namespace SYLAVIO.UI.Documenting.Results
         #endregion
 
         /// <summary>
-        /// Export needs the removable disk mounted at \Hard Disk; without it, only a message
+        /// Export needs the removable disk mounted at Hard Disk (the folder it writes to); without it, only a message
         /// appears. Any exception from Export, including on file creation, shows the export-failed
         /// message instead of leaving the handler.
         /// </summary>
@@ -2047,7 +2047,7 @@ namespace SYLAVIO.UI.Documenting.Results
         {
             try
             {
-                if (Directory.Exists(@"\Hard Disk"))
+                if (Directory.Exists("Hard Disk"))
                 {
                     Export(_result);
                     IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportSuccess"), StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"), MessageBoxButtons.OK, MessageBoxIcon.Hand, 5000);

@@ -629,6 +629,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                 }
 
                 InstrumentManager.Add(instrument);
+                RefInstrument = instrument;
             }
             DialogResult = DialogResult.OK;
         }
