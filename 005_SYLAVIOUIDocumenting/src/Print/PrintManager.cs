@@ -708,13 +708,15 @@ namespace SYLAVIO.UI.Documenting.Print
             //Task_Result_SetpointTestResults
             if (result.ResultData.ContactResultPointLists.Count > 0 && instrument != null)
             {
+                DoubleContactSwitchInstrument doubleContact = instrument as DoubleContactSwitchInstrument;
                 foreach (TContactResultPointList resultSwitchData in result.ResultData.ContactResultPointLists)
                 {
-                    IError ierror = result.DUTInstrument.ErrorInfo;
+                    // The second contact of a double-contact switch is judged with its own error
+                    // and switch type, as on the screen.
+                    bool second = doubleContact != null && result.ResultData.ContactResultPointLists.IndexOf(resultSwitchData) == 1;
+                    IError ierror = second ? doubleContact.SecondErrorInfo : result.DUTInstrument.ErrorInfo;
                     TValue setpointValue = TContactResultPointList.GetSetpointValue(resultSwitchData.List);
-                    // Switch errors are calculated with the instrument's SwitchType. This differs
-                    // from the contact path in GetGeneralLinesInfo.
-                    SwitchErrorResults errorResults = ierror.CalculateSwitchErrors(resultSwitchData.List, instrument.SwitchType);
+                    SwitchErrorResults errorResults = ierror.CalculateSwitchErrors(resultSwitchData.List, second ? doubleContact.SecondSwitchType : instrument.SwitchType);
 
                     lineInfos.Add(new LineInfo(new TxtInfo(string.Format("({0}{1}){2}", TextConverter.Format(setpointValue, setpointValue.Decimals, false), result.DUTInstrument.InputInfo.UnitText, StringsManager.GetString("DRADETO_Task_Result_SetpointTestResults")), textClr, columnWidth * 4)));
 
@@ -837,16 +839,16 @@ namespace SYLAVIO.UI.Documenting.Print
                         TContactResultPoint resultDataOn = valueList.Values.ToList().Find(x => x.ProcessIndex == 0 && x.SWState == SwitchStatus.On);
                         TContactResultPoint resultDataOff = valueList.Values.ToList().Find(x => x.ProcessIndex == 0 && x.SWState == SwitchStatus.Off);
 
-                        // In the two-setpoint layout, ProcessIndex 1 fills columns 2 and 4 and
-                        // ProcessIndex 0 fills columns 3 and 5, with On before Off within each
-                        // pair.
+                        // In the two-setpoint layout, as under the header and on the screen,
+                        // ProcessIndex 0 fills columns 2 (On) and 3 (Off) and ProcessIndex 1
+                        // columns 4 and 5.
                         TContactResultPoint resultDataOn2 = valueList.Values.ToList().Find(x => x.ProcessIndex == 1 && x.SWState == SwitchStatus.On);
                         TContactResultPoint resultDataOff2 = valueList.Values.ToList().Find(x => x.ProcessIndex == 1 && x.SWState == SwitchStatus.Off);
                         lineInfos.Add(new LineInfo(new TxtInfo((i + 1).ToString(), textClr, column1Width),
-                                                    new TxtInfo(resultDataOn2 != null ? resultDataOn2.ActionValue.ToString() : string.Empty, textClr, column2Width),
-                                                    new TxtInfo(resultDataOn != null ? resultDataOn.ActionValue.ToString() : string.Empty, textClr, column3Width),
-                                                    new TxtInfo(resultDataOff2 != null ? resultDataOff2.ActionValue.ToString() : string.Empty, textClr, column4Width),
-                                                    new TxtInfo(resultDataOff != null ? resultDataOff.ActionValue.ToString() : string.Empty, textClr, column5Width)));
+                                                    new TxtInfo(resultDataOn != null ? resultDataOn.ActionValue.ToString() : string.Empty, textClr, column2Width),
+                                                    new TxtInfo(resultDataOff != null ? resultDataOff.ActionValue.ToString() : string.Empty, textClr, column3Width),
+                                                    new TxtInfo(resultDataOn2 != null ? resultDataOn2.ActionValue.ToString() : string.Empty, textClr, column4Width),
+                                                    new TxtInfo(resultDataOff2 != null ? resultDataOff2.ActionValue.ToString() : string.Empty, textClr, column5Width)));
                         i++;
                     }
                 }

@@ -2050,17 +2050,17 @@ namespace SYLAVIO.UI.Documenting.Results
                 if (Directory.Exists("Hard Disk"))
                 {
                     Export(_result);
-                    IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportSuccess"), StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"), MessageBoxButtons.OK, MessageBoxIcon.Hand, 5000);
+                    IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportSuccess"), StringsManager.GetString("DRADETO_Apps_ExportData"), MessageBoxButtons.OK, MessageBoxIcon.Information, 5000);
                 }
                 else
                 {
-                    IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_USBNotFound"), StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_USBNotFound"), StringsManager.GetString("DRADETO_Apps_ExportData"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;
                 }
             }
             catch
             {
-                IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportFailed"), StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportFailed"), StringsManager.GetString("DRADETO_Apps_ExportData"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 

@@ -71,10 +71,10 @@ namespace SYLAVIO.UI.Documenting.Test
             _firstPoint = RunningInfo.RunningPoints[0][0] as TContactRunningPoint;
             _secondPoint = RunningInfo.RunningPoints[0][1] as TContactRunningPoint;
             int decimals = RunningInfo.Task.Instruments[0].InputInfo.Decimals;
-            // Set values are rebuilt with the instrument's input decimals. _runningPoint and
+            // Set values are rebuilt with each contact's input decimals. _runningPoint and
             // _firstPoint refer to the same running point.
             _firstPoint.SetValue = new TValue(_firstPoint.SetValue.Value, decimals);
-            _secondPoint.SetValue = new TValue(_secondPoint.SetValue.Value, decimals);
+            _secondPoint.SetValue = new TValue(_secondPoint.SetValue.Value, _instrument.SecondInputInfo.Decimals);
             _runningPoint.SetValue = new TValue(_runningPoint.SetValue.Value, decimals);
 
             RefTestChannel refVoltageChannel = new RefTestChannel(RunningInfo);
@@ -313,8 +313,8 @@ namespace SYLAVIO.UI.Documenting.Test
             Marker switchMarker = null;
 
             double t = (Native.GetTickCount() - _startTick) * 0.001;
-            // Both contacts are rounded with the first input's decimals.
-            ActionPoint point = new ActionPoint(new TValue(action.Value,_instrument.InputInfo.Decimals), segment.Direction);
+            // Each contact is rounded with its own input's decimals.
+            ActionPoint point = new ActionPoint(new TValue(action.Value, (sender == ElectricalChannel.CHA_Switch ? _instrument.InputInfo : _instrument.SecondInputInfo).Decimals), segment.Direction);
             if (action.Status == SwitchStatus.Open)
             {
                 if (sender == ElectricalChannel.CHA_Switch)
@@ -384,7 +384,7 @@ namespace SYLAVIO.UI.Documenting.Test
                         _ctrlSegment.Type = SegmentType.Switch;
                         if (segment.Direction == ProcessDirection.Up)
                             _ctrlSegment.Target = setpointArrary[2];
-                        else _ctrlSegment.Target = setpointArrary[2];
+                        else _ctrlSegment.Target = setpointArrary[1];
                         Controller.Entity.SetTargetValue(_ctrlSegment.Target, _ctrlSegment.Rate, 0, AutoRunning_OnDepartTargetValueArrivedTick, 2, 0.5, 0.5);
                     }
         }
@@ -407,11 +407,11 @@ namespace SYLAVIO.UI.Documenting.Test
                 }
                 _continueCount++;
 
-                // Both branches aim at the highest setpoint.
+                // The search sweeps to the other end of the setpoint limits.
                 if (_ctrlSegment.Target == setpointArrary[0])
                     _ctrlSegment.Target = setpointArrary[3];
                    
-                else _ctrlSegment.Target = setpointArrary[3];
+                else _ctrlSegment.Target = setpointArrary[0];
                 _ctrlSegment.Direction = Controller.Entity.PV > _ctrlSegment.Target ? ProcessDirection.Down : ProcessDirection.Up;
                 Controller.Entity.SetTargetValue(_ctrlSegment.Target, _ctrlSegment.Rate, 0, AutoRunning_OnTargetValueArrivedTick, 2, 0.5, 0.5);
             }
@@ -477,8 +477,8 @@ namespace SYLAVIO.UI.Documenting.Test
             (Electricity.Entity.CHB as SwitchChannel).OnSwitchStatusChanged -= new OnSwitchStatusChangedEventHandler(runningCH_OnSwitchStatusChanged);
             Controller.Entity.OnPVValueChanged -= new OnPVValueChangedEventHandler(Entity_OnPVValueChanged);
 
-            // Exiting after points were captured offers a save first. A dialog result of OK from
-            // the save is then overwritten by Cancel below.
+            // Exiting after points were captured offers a save first; a save closes with OK, else
+            // the form closes with Cancel.
             if (_firstOpenPoints.Count > 0 || _firstClosePoints.Count > 0 || _secondOpenPoints.Count > 0 || _secondClosePoints.Count > 0)
             {
                 if (DialogResult.Yes == IMessageBox.Show(StringsManager.GetString("DRADETO_Task_Msg_AskToSaveBeforExit"),
@@ -491,6 +491,7 @@ namespace SYLAVIO.UI.Documenting.Test
                         if (saveInfoForm.ShowDialog() == DialogResult.OK)
                         {
                             this.DialogResult = DialogResult.OK;
+                            return;
                         }
                     }
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using SYLAVIO.Documenting.Runtime;
+using SYLAVIO.Resources;
 using SYLAVIO.Windows.Forms;
 
 namespace SYLAVIO.UI.Documenting.Test
@@ -20,15 +21,19 @@ namespace SYLAVIO.UI.Documenting.Test
         public TestForm(TRunningInfo runningInfo)
         {
             RunningInfo = runningInfo;
+            Panel bar = new Panel();
+            bar.Bounds = new Rectangle(540, 0, 100, 480);
+            bar.BackColor = ThemesManager.Theme.LableTitleBackColor;
             ucToolButton[] buttons = new ucToolButton[6];
             for (int i = 0; i < buttons.Length; i++)
             {
                 buttons[i] = new ucToolButton();
-                buttons[i].Location = new Point(550, i * 80);
+                buttons[i].Location = new Point(10, i * 80);
                 buttons[i].Visible = false;
                 buttons[i].Tapped += Button_Tapped;
-                Controls.Add(buttons[i]);
+                bar.Controls.Add(buttons[i]);
             }
+            Controls.Add(bar);
             btnF1 = buttons[0]; btnF2 = buttons[1]; btnF3 = buttons[2];
             btnF4 = buttons[3]; btnF5 = buttons[4]; btnF6 = buttons[5];
         }

@@ -1,4 +1,5 @@
 using System.Drawing;
+using SelreFen.Application.Core;
 using System.Text;
 using System.Windows.Forms;
 using SYLAVIO.Documenting.Instruments;
@@ -57,7 +58,7 @@ namespace SYLAVIO.UI.Documenting.Tasks.TaskDetail
             {
                 if (run != null)
                     text.AppendFormat("{0}: {1}  {2}: {3}  {4}\n", StringsManager.GetString("DRADETO_Task_ResultType"), run.ResultType,
-                        StringsManager.GetString("DRADETO_RecordCommonOperator"), run.Operator, run.ExecuteDateTime);
+                        StringsManager.GetString("DRADETO_RecordCommonOperator"), run.Operator, DateTimeEx.ToDateTimeString(run.ExecuteDateTime, " "));
             }
             return text.ToString();
         }
