@@ -136,6 +136,22 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
+        public void EveryCategoryStoresItsDefaultInstrumentAndReopensItInItsForm()
+        {
+            string[] items = { "liRTD", "liTC", "liThermistor", "liTransmitter", "liSwitch", "liLiquidInGlassThermometer",
+                "liTemperatureController", "liBimetallicThermometer", "liFilledSystemThermometer", "liThermometersForTransformerWindings",
+                "liSurfaceThermometer", "liDigitalThermometer", "liDoubleContactSwitch", "liRTDDialGauge" };
+            foreach (string item in items)
+            {
+                Type formType = null;
+                TInstrument created = Create(item, f => { formType = f.GetType(); Tap(SaveButton(f)); });
+                using (InstrumentInfoForm form = CategoryForm.CreateCreationForm(InstrumentManager.Load(created.Id), CreationMode.Copy))
+                    Assert.Equal(formType, form.GetType());
+            }
+            Assert.Equal(items.Length, SCPIManager.GetInstrumentCount());
+        }
+
+        [Fact]
         public void DeleteInTheEditFormRemovesTheInstrument()
         {
             TInstrument created = DefaultSwitch();
