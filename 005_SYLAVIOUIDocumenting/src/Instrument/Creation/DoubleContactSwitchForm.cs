@@ -596,10 +596,8 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
             }
             else
             {
-                // Only a plain new record writes the defaults file; a copy or an edit leaves it
-                // alone. The second contact's range, setpoints, deadband, switch type and channel
-                // type are not written here, so the next new record gets them from whatever the
-                // file already held. Only SecondResolution is updated.
+                // Only a plain new record writes the defaults file (both contacts); a copy or an
+                // edit leaves it alone.
                 if (CreationMode != CreationMode.Copy)
                 {
                     Profile.Name = TaskName;
@@ -618,6 +616,18 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                     Profile.SwitchCatgory = this.switchCategory;
                     Profile.Resolution = this.resolution;
                     Profile.SecondResolution = this.secondResolution;
+                    Profile.SecondInputLRV = secondRange.Lrv;
+                    Profile.SecondInputURV = secondRange.Urv;
+                    Profile.SecondInputDigits = secondRange.Digits;
+                    Profile.SecondInputUnitId = secondRange.Unit.Id;
+                    Profile.SecondSwitchType = this.secondSwitchType;
+                    Profile.SecondSetpoint = this.secondSetpoint;
+                    Profile.SecondSetpointError = this.secondSetpointError;
+                    Profile.SecondDeadBandMin = this.secondDeadbandMin;
+                    Profile.SecondDeadBandMax = this.secondDeadbandMax;
+                    Profile.SecondSetpointLower = this.secondSetpointLower;
+                    Profile.SecondSetpointUpper = this.secondSetpointUpper;
+                    Profile.SecondSwitchCatgory = this.secondSwitchCategory;
 
                     // The file is overwritten, not appended, so it always holds exactly one
                     // serialized profile. The constructor reads this same file back.
@@ -783,8 +793,8 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
 
         void liSwitchCategory_Tapped(object sender, EventArgs e)
         {
-            // The option order must match the SwitchCategory enum order, because the selected
-            // index is cast straight to the enum. Reordering this list or the enum would store the
+            // The option order must match the SwitchCategory enum order from RTD3, because the
+            // selected index is counted on from RTD3. Reordering this list or the enum would store the
             // wrong channel type.
             string[] options = new string[] { 
                 StringsManager.GetString(SelreFen.Application.Core.EnumDescription.GetEnumDescription(SYLAVIO.Module.Electric.Enums.SwitchCategory.RTD3)),
@@ -795,7 +805,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
             {
                 if (select.ShowDialog() == DialogResult.OK)
                 {
-                    this.switchCategory = (SYLAVIO.Module.Electric.Enums.SwitchCategory)select.SelectedIndex;
+                    this.switchCategory = (SYLAVIO.Module.Electric.Enums.SwitchCategory)(select.SelectedIndex + (int)SYLAVIO.Module.Electric.Enums.SwitchCategory.RTD3);
                     liFirstSwitchCategory.TailText = StringsManager.GetString(SelreFen.Application.Core.EnumDescription.GetEnumDescription(this.switchCategory));
                 }
             }
@@ -985,7 +995,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                 {
                     // The selected index is cast straight to the enum, which relies on the same
                     // option order as the first contact.
-                    this.secondSwitchCategory = (SYLAVIO.Module.Electric.Enums.SwitchCategory)select.SelectedIndex;
+                    this.secondSwitchCategory = (SYLAVIO.Module.Electric.Enums.SwitchCategory)(select.SelectedIndex + (int)SYLAVIO.Module.Electric.Enums.SwitchCategory.RTD3);
                     this.liSecondSwitchCategory.TailText = StringsManager.GetString(SelreFen.Application.Core.EnumDescription.GetEnumDescription(this.secondSwitchCategory));
                 }
             }

@@ -31,7 +31,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Profile
         public double SetpointLower { get; set; } = 40;
         public double SetpointUpper { get; set; } = 60;
         public SwitchType SwitchType { get; set; }
-        public SwitchCategory SwitchCatgory { get; set; }
+        public SwitchCategory SwitchCatgory { get; set; } = SwitchCategory.RTD3;
 
         public double SecondInputLRV { get; set; }
         public double SecondInputURV { get; set; }
@@ -45,6 +45,6 @@ namespace SYLAVIO.UI.Documenting.Instrument.Profile
         public double SecondSetpointLower { get; set; } = 50;
         public double SecondSetpointUpper { get; set; } = 70;
         public SwitchType SecondSwitchType { get; set; }
-        public SwitchCategory SecondSwitchCatgory { get; set; }
+        public SwitchCategory SecondSwitchCatgory { get; set; } = SwitchCategory.RTD3;
     }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace SYLAVIO.Module.Electric.Enums
 {
     /// <summary>
@@ -14,9 +16,13 @@ namespace SYLAVIO.Module.Electric.Enums
         NPN = 6,
         PNP = 7,
         // The contact types the documenting switch forms list, in their list order.
-        RTD3 = AC_SW,
-        RTD4 = DC_SW,
-        Thermo = ON_OFF,
-        Pt = SOS
+        [Description("DRADETO_SwitchCategory_RTD3")]
+        RTD3 = 8,
+        [Description("DRADETO_SwitchCategory_RTD4")]
+        RTD4 = 9,
+        [Description("DRADETO_SwitchCategory_Thermo")]
+        Thermo = 10,
+        [Description("DRADETO_SwitchCategory_Pt")]
+        Pt = 11
     }
 }
