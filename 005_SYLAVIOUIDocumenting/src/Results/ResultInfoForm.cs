@@ -1823,7 +1823,7 @@ namespace SYLAVIO.UI.Documenting.Results
                 sb.Append(StringsManager.GetString("DRADETO_RecordCommonOperator") + "," + result.Operator + ","
                     + StringsManager.GetString("DRADETO_Task_ExecDateTime") + "," + DateTimeEx.ToDateTimeString(result.ExecuteDateTime, " ") + "\n");
 
-                sb.Append(StringsManager.GetString("DRADETO_Task_ResultType") + "," + StringsManager.GetString(EnumDescription.GetEnumDescription(result.ResultData.ResultType)) + "\n");
+                sb.Append(StringsManager.GetString("DRADETO_Task_ResultType") + "," + StringsManager.GetString(EnumDescription.GetEnumDescription(result.ResultType)) + "\n");
 
                 if (result.ResultData.ProcessResultPointLists.Count > 0)
                 {
@@ -2039,7 +2039,7 @@ namespace SYLAVIO.UI.Documenting.Results
         #endregion
 
         /// <summary>
-        /// Export needs the removable disk mounted at \Hard Disk; without it, only a message
+        /// Export needs the removable disk mounted at Hard Disk (the folder it writes to); without it, only a message
         /// appears. Any exception from Export, including on file creation, shows the export-failed
         /// message instead of leaving the handler.
         /// </summary>
@@ -2047,20 +2047,20 @@ namespace SYLAVIO.UI.Documenting.Results
         {
             try
             {
-                if (Directory.Exists(@"\Hard Disk"))
+                if (Directory.Exists("Hard Disk"))
                 {
                     Export(_result);
-                    IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportSuccess"), StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"), MessageBoxButtons.OK, MessageBoxIcon.Hand, 5000);
+                    IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportSuccess"), StringsManager.GetString("DRADETO_Apps_ExportData"), MessageBoxButtons.OK, MessageBoxIcon.Information, 5000);
                 }
                 else
                 {
-                    IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_USBNotFound"), StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_USBNotFound"), StringsManager.GetString("DRADETO_Apps_ExportData"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;
                 }
             }
             catch
             {
-                IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportFailed"), StringsManager.GetString("DRADETO_Applications_TemperatureControlDataLogging"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                IMessageBox.Show(StringsManager.GetString("DRADETO_Apps_ExportFailed"), StringsManager.GetString("DRADETO_Apps_ExportData"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 

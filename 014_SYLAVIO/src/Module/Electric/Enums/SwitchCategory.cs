@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace SYLAVIO.Module.Electric.Enums
 {
     /// <summary>
@@ -12,6 +14,15 @@ namespace SYLAVIO.Module.Electric.Enums
         DryContact = 4,
         WetContact = 5,
         NPN = 6,
-        PNP = 7
+        PNP = 7,
+        // The contact types the documenting switch forms list, in their list order.
+        [Description("DRADETO_SwitchCategory_RTD3")]
+        RTD3 = 8,
+        [Description("DRADETO_SwitchCategory_RTD4")]
+        RTD4 = 9,
+        [Description("DRADETO_SwitchCategory_Thermo")]
+        Thermo = 10,
+        [Description("DRADETO_SwitchCategory_Pt")]
+        Pt = 11
     }
 }
