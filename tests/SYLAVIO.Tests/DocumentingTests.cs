@@ -95,24 +95,24 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
-        public void AnInstrumentSentAsTypeAndBytesIsStoredOnceAndComesBackByteEqual()
+        public void AnInstrumentSentOverScpiIsStoredOnceComesBackByteEqualAndIsDeleted()
         {
             TransmitterInstrument transmitter = new TransmitterInstrument(InstrumentCategory.CATEGORY_TRANSMITTER, "TT-101", "7", "", "", "",
                 CreationFlag.Local, Range(0, 100, TemperatureUnit.C), Range(4, 20, ElectricUnit.mA), "", 0.01, Tolerance("± 0.05 mA", ErrorMode.Output),
                 TransmitterType.Analog, HartProcessType.PV);
-            byte[] sent = Bytes(transmitter.ConvertToDIInstrument());
+            string sent = Convert.ToBase64String(Bytes(transmitter.ConvertToDIInstrument()));
+            ScpiDriver.ClearErrors();
 
-            for (int i = 0; i < 2; i++)
-            {
-                DIInstrument record = SCPIManager.LoadDIInstrument("DIInstrumentTransmitter", sent);
-                if (SCPIManager.IsInstrumentExit(record.Id))
-                    SCPIManager.UpdateInstrument(record);
-                else
-                    SCPIManager.AddInstrument(record);
-            }
+            ScpiDriver.Query("TASK:ADD:INST DIInstrumentTransmitter," + sent);
+            ScpiDriver.Query("TASK:ADD:INST DIInstrumentTransmitter," + sent);
+            Assert.Equal("1", ScpiDriver.Query("TASK:INST:COUN?"));
+            Assert.Equal("1", ScpiDriver.Query("TASK:INST:SEAR:COUN? \"TT-1\""));
+            Assert.StartsWith("DIInstrumentTransmitter," + sent + ",", ScpiDriver.Query("TASK:INST:INF? " + transmitter.Id));
 
-            Assert.Equal(1, SCPIManager.GetInstrumentCount());
-            Assert.Equal(sent, Bytes(SCPIManager.LoadInstrument(transmitter.Id)));
+            ScpiDriver.Query("TASK:ADD:INST DIInstrumentTransmitter,@@@");
+            Assert.StartsWith("-200,", ScpiDriver.Query("SYST:ERR?"));
+            ScpiDriver.Query("TASK:DEL INST," + transmitter.Id);
+            Assert.Equal("0", ScpiDriver.Query("TASK:INST:COUN?"));
         }
 
         [Fact]
