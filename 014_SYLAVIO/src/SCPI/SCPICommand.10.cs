@@ -69,7 +69,7 @@ namespace SYLAVIO.SCPI
         /// </summary>
         private static bool LoadElectricityItem(CommandInfo commandInfo, ElectricalChannelItem item, params ChannelGroup[] groups)
         {
-            if (item == ElectricalChannelItem.HART测控 && !Settings.DRADETOHost.HARTEnable)
+            if (item == ElectricalChannelItem.HART测控 && !SYLAVIO.Core.Settings.DRADETOHost.HARTEnable)
             {
                 AddMessageToErrorQueue(CustomError.Function_Not_Support, commandInfo);
                 return false;

@@ -9,6 +9,7 @@ using SYLAVIO.Core.Module;
 using SYLAVIO.Core;
 using SYLAVIO.Module.Electric.Enums;
 using SelreFen.Protocols.SCPI;
+using Settings = SYLAVIO.Core.Settings;
 
 using System.Diagnostics;
 using DRADETO.FieldBus.HART;

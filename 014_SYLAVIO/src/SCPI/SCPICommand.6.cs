@@ -19,6 +19,7 @@ using SYLAVIO.Engineering.Hart;
 using SYLAVIO.Resources.Themes;
 using SYLAVIO.HardwareDefine.Battery;
 using SelreFen.Protocols.SCPI;
+using Settings = SYLAVIO.Core.Settings;
 using SelreFen.Protocols.SCPI.Common.DataTypes;
 using SelreFen.Protocols.SCPI.Common.Forms;
 using SelreFen.Protocols.SCPI.Common.Tools.SyntxTree;

@@ -43,6 +43,7 @@ using SelreFen.IO.Profile;
 using SelreFen.IO.Zip;
 using SelreFen.Protocols;
 using SelreFen.Protocols.SCPI;
+using Settings = SYLAVIO.Core.Settings;
 using SelreFen.SensorLib;
 using SelreFen.UI.Controls;
 using SelreFen.UI.Fields.FieldBus;
