@@ -75,7 +75,10 @@ namespace SYLAVIO.SCPI
             BLE ble = BLE.Entity;
             if (!ble.IsInitialize)
                 return true;
-            if (key == "Name" && ble.IsModuleOpened && !ble.SetName(value))
+            // In MLDP the module passes everything on to the app, so the name and the commands wait for the
+            // next start.
+            bool commandMode = ble.IsModuleOpened && ble.Mode == WorkMode.CMD;
+            if (key == "Name" && commandMode && !ble.SetName(value))
             {
                 AddMessageToErrorQueue(CustomError.Failed_to_set_BLE_Params, commandInfo);
                 return false;
@@ -85,8 +88,7 @@ namespace SYLAVIO.SCPI
                 AddMessageToErrorQueue(CustomError.Failed_to_set_BLE_Params, commandInfo);
                 return false;
             }
-            // In MLDP the module passes everything on to the app, so the commands wait for the next start.
-            if (IsBLEModuleCommand(key) && ble.IsModuleOpened && ble.Mode == WorkMode.CMD)
+            if (IsBLEModuleCommand(key) && commandMode)
                 ble.BLEConfig();
             return true;
         }
