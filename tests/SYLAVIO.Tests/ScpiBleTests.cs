@@ -19,6 +19,8 @@ namespace SYLAVIO.Tests
 
         public BleModuleFixture()
         {
+            if (File.Exists("/tmp/ttyBLE"))
+                throw new InvalidOperationException("A BLE module stand-in already runs on /tmp/ttyBLE (port 5031); stop it before these tests.");
             string script = Path.Combine(Path.GetDirectoryName(typeof(BleModuleFixture).Assembly.Location), "../../../../../stubs/BLEModule/ble_module.py");
             module = Process.Start(new ProcessStartInfo("python3", "\"" + Path.GetFullPath(script) + "\"") { UseShellExecute = false });
             for (int i = 0; i < 50 && !File.Exists("/tmp/ttyBLE"); i++)
