@@ -124,7 +124,7 @@ namespace SYLAVIO.BTLE
                         Thread.Sleep(100);
                     }
                 }
-                catch (Exception ex)
+                catch (IOException ex)
                 {
                     LogHelper.WriteInfo(typeof(BLESalve), "Read failed: " + ex.Message);
                     Thread.Sleep(1000);
