@@ -119,9 +119,10 @@ namespace SYLAVIO.BTLE
         {
             if (dataReceive != null)
             {
-                // Enqueued without _lock, both from the line-polling callback and from the
+                // Enqueued under _lock, both from the line-polling callback and from the
                 // live-data timer.
-                queueBuffer_DataReceive.Enqueue(dataReceive);
+                lock (_lock)
+                    queueBuffer_DataReceive.Enqueue(dataReceive);
                 _wh_MLDP.Set();
                 LogHelper.WriteInfo(typeof(BLE), String.Format("Add to the receive queue: {0}", dataReceive));
             }

@@ -19,7 +19,7 @@ namespace SYLAVIO.BTLE
     public partial class BLE : IClient
     {
         // [支持蓝牙下载升级程序需要]重定义了XmasCE.Comm.SerialPortClient类，涉及到SerialDataReceived事件的暴露，后续系统蓝牙下载升级程序默认使用该自定义类型，类名BLESalve 
-        BLESalve bleSlave = new BLESalve(System.Configuration.ConfigurationManager.AppSettings["BLEPort"] ?? "/tmp/ttyBLE", 115200, Parity.None, 8, StopBits.One);
+        BLESalve bleSlave = new BLESalve("COM2", 115200, Parity.None, 8, StopBits.One);
 
         /// <summary>
         /// One-shot timer, rearmed 50 ms after the latest serial chunk, so a burst of chunks is
@@ -302,7 +302,8 @@ namespace SYLAVIO.BTLE
             {
                 // CRLF is added here. The text is encoded as UTF-8, so the byte count can exceed
                 // the character count and sets the packet count.
-                buffer_DataSend.Enqueue(Encoding.UTF8.GetBytes(message + "\r\n"));
+                lock (_lock_SendToBLE)
+                    buffer_DataSend.Enqueue(Encoding.UTF8.GetBytes(message + "\r\n"));
                 _wh_dataSend.Set();
                 LogHelper.WriteInfo(typeof(BLE), String.Format("Add to the send queue: {0}", message));
             }
@@ -386,7 +387,8 @@ namespace SYLAVIO.BTLE
 
                 try
                 {
-                    buffer_SerialDataReceived.Enqueue(buffer);
+                    lock (buffer_SerialDataReceived)
+                        buffer_SerialDataReceived.Enqueue(buffer);
                 }
                 catch (Exception ex)
                 {
@@ -418,6 +420,10 @@ namespace SYLAVIO.BTLE
             {
                 // Dequeue on an empty queue throws. The exception is caught and logged, and the
                 // tick goes on with no new line.
+                // The reader thread queues while ticks may overlap, so the queue and WholeByte are
+                // taken under the queue's lock.
+                lock (buffer_SerialDataReceived)
+                {
                 buffer = buffer_SerialDataReceived.Dequeue();
                 WholeByte.AddRange(buffer);
                 // A line is complete only when the last byte of this chunk is LF. An LF in the
@@ -426,6 +432,7 @@ namespace SYLAVIO.BTLE
                 {
                     dataReceive = Encoding.UTF8.GetString(WholeByte.ToArray(), 0, WholeByte.Count);
                     WholeByte.Clear();
+                }
                 }
             }
             catch (Exception ex)
@@ -483,9 +490,13 @@ namespace SYLAVIO.BTLE
             //5.1 设置后50ms读取数据缓冲区
             send.Change(50, Timeout.Infinite);
 
-            if (buffer_DataReceive.Count > 0)
+            // Polls overlap while a handler sleeps, so the hand-off is taken under _lock.
+            lock (_lock)
             {
-                dataReceive = buffer_DataReceive.Dequeue();
+                if (buffer_DataReceive.Count > 0)
+                {
+                    dataReceive = buffer_DataReceive.Dequeue();
+                }
             }
 
             if (dataReceive != null && dataReceive != "")

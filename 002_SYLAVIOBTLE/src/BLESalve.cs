@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.IO.Ports;
 using System.Text;
@@ -9,10 +10,11 @@ using SelreFen.IO.Log;
 namespace SYLAVIO.BTLE
 {
     /// <summary>
-    /// The serial port of the BLE module, opened as the device file of its name (e.g. /tmp/ttyBLE). Mono's
-    /// SerialPort neither opens a pseudo-terminal (it sets modem lines a pty lacks) nor raises
-    /// DataReceived, so a reader thread reads the port into a buffer and raises
-    /// OnSerialDataReceivedEvent whenever bytes arrive. The line settings are those of the device.
+    /// The serial port of the BLE module (COM2 on the device), opened as the device file the BLEPort setting
+    /// names (default /tmp/ttyBLE), read at each opening. Mono's SerialPort neither opens a pseudo-terminal
+    /// (it sets modem lines a pty lacks) nor raises DataReceived, so a reader thread reads the port into a
+    /// buffer and raises OnSerialDataReceivedEvent whenever bytes arrive. The line settings are those of the
+    /// device.
     /// </summary>
     public class BLESalve
     {
@@ -55,13 +57,14 @@ namespace SYLAVIO.BTLE
         {
             if (port != null)
                 return true;
+            string device = ConfigurationManager.AppSettings["BLEPort"] ?? "/tmp/ttyBLE";
             try
             {
-                port = new FileStream(portName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+                port = new FileStream(device, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
             }
             catch (Exception ex)
             {
-                LogHelper.WriteInfo(typeof(BLESalve), string.Format("Open {0} failed: {1}", portName, ex.Message));
+                LogHelper.WriteInfo(typeof(BLESalve), string.Format("Open {0} ({1}) failed: {2}", portName, device, ex.Message));
                 return false;
             }
             new Thread(Listen) { IsBackground = true, Name = "BLESalve" }.Start();

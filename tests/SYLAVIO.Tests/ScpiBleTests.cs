@@ -1,7 +1,10 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using SYLAVIO.BTLE;
@@ -17,13 +20,28 @@ namespace SYLAVIO.Tests
     {
         private readonly Process module;
 
+        /// <summary>
+        /// The stand-in's phone end, a free port of this run.
+        /// </summary>
+        public static int PhonePort { get; private set; }
+
         public BleModuleFixture()
         {
-            if (File.Exists("/tmp/ttyBLE"))
-                throw new InvalidOperationException("A BLE module stand-in already runs on /tmp/ttyBLE (port 5031); stop it before these tests.");
+            // This run's own pty link, pin file and phone port (BLEPort and GpioFile are read at each use),
+            // so that a stand-in a user or another run has going is left alone.
+            // (Mono's configuration of the process, to which the settings are added.)
+            object system = typeof(ConfigurationManager).GetProperty("ConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            KeyValueConfigurationCollection settings = ((Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system)).AppSettings.Settings;
+            settings.Add("BLEPort", "/tmp/ttyBLE." + Process.GetCurrentProcess().Id);
+            settings.Add("GpioFile", "/tmp/SYLAVIO." + Process.GetCurrentProcess().Id + ".gpio");
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            PhonePort = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
             string script = Path.Combine(Path.GetDirectoryName(typeof(BleModuleFixture).Assembly.Location), "../../../../../stubs/BLEModule/ble_module.py");
-            module = Process.Start(new ProcessStartInfo("python3", "\"" + Path.GetFullPath(script) + "\"") { UseShellExecute = false });
-            for (int i = 0; i < 50 && !File.Exists("/tmp/ttyBLE"); i++)
+            module = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --port {1} --gpio {2} --phone {3}",
+                Path.GetFullPath(script), settings["BLEPort"].Value, settings["GpioFile"].Value, PhonePort)) { UseShellExecute = false });
+            for (int i = 0; i < 50 && !File.Exists(settings["BLEPort"].Value); i++)
                 Thread.Sleep(100);
             Thread.Sleep(500);
             // Start again until the module comes up: an earlier start (Program.Start) may have found no port.
@@ -61,7 +79,7 @@ namespace SYLAVIO.Tests
         private static Socket ConnectPhone(bool handshake)
         {
             Socket phone = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            phone.Connect("127.0.0.1", 5031);
+            phone.Connect("127.0.0.1", BleModuleFixture.PhonePort);
             phone.ReceiveTimeout = 100;
             if (handshake)
             {
