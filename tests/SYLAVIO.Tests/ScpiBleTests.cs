@@ -57,6 +57,7 @@ namespace SYLAVIO.Tests
         {
             module.Kill();
             module.WaitForExit();
+            File.Delete(ConfigurationManager.AppSettings["GpioFile"]);
         }
     }
 
