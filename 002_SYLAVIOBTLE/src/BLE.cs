@@ -424,15 +424,15 @@ namespace SYLAVIO.BTLE
                 // taken under the queue's lock.
                 lock (buffer_SerialDataReceived)
                 {
-                buffer = buffer_SerialDataReceived.Dequeue();
-                WholeByte.AddRange(buffer);
-                // A line is complete only when the last byte of this chunk is LF. An LF in the
-                // middle of a chunk does not end the line.
-                if (buffer[buffer.Length - 1] == 0x0A)
-                {
-                    dataReceive = Encoding.UTF8.GetString(WholeByte.ToArray(), 0, WholeByte.Count);
-                    WholeByte.Clear();
-                }
+                    buffer = buffer_SerialDataReceived.Dequeue();
+                    WholeByte.AddRange(buffer);
+                    // A line is complete only when the last byte of this chunk is LF. An LF in the
+                    // middle of a chunk does not end the line.
+                    if (buffer[buffer.Length - 1] == 0x0A)
+                    {
+                        dataReceive = Encoding.UTF8.GetString(WholeByte.ToArray(), 0, WholeByte.Count);
+                        WholeByte.Clear();
+                    }
                 }
             }
             catch (Exception ex)
