@@ -166,7 +166,7 @@ namespace SYLAVIO.Tests
             {
                 Assert.True(BLE.Entity.DataLiveUpLoadStatusChanged(true, 1000));
                 string live = Read(phone, 2600, null);
-                Assert.True(live.Split(new[] { "No error" }, StringSplitOptions.None).Length - 1 >= 2, live);
+                Assert.True(live.Split(new[] { "1.1.1," }, StringSplitOptions.None).Length - 1 >= 2, live);
                 Assert.True(BLE.Entity.DataLiveUpLoadStatusChanged(false, 1000));
                 Thread.Sleep(300);
                 Read(phone, 300, null);
