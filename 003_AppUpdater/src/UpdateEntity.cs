@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Stubs.Devices;
@@ -24,12 +25,21 @@ namespace App.Updater
 
         public static void KillApp()
         {
-            foreach (Process process in Process.GetProcessesByName("SYLAVIO"))
+            foreach (Process process in Process.GetProcesses().Where(p => p.ProcessName == "SYLAVIO" || RunsProgram(p.Id)))
             {
                 Log.WriteLine("KillApp", "End SYLAVIO " + process.Id);
                 process.Kill();
                 process.WaitForExit(10000);
             }
+        }
+
+        /// <summary>
+        /// Under Mono the program is a mono process whose command line names SYLAVIO.exe.
+        /// </summary>
+        private static bool RunsProgram(int id)
+        {
+            string commandLine = string.Format("/proc/{0}/cmdline", id);
+            return File.Exists(commandLine) && File.ReadAllText(commandLine).Split('\0').Any(a => Path.GetFileName(a) == "SYLAVIO.exe");
         }
 
         public static void Initialize(UpdateInfo updateInfo)
