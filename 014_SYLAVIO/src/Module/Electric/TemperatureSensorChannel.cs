@@ -53,7 +53,7 @@ namespace SYLAVIO.Module.Electric
         /// <summary>
         /// The signal of the simulated unit under test: the mV of its thermocouple (type TCType of
         /// devices.ini, cold junction at the terminals' ambient) or the ohms of its resistance
-        /// thermometer (RTDType).
+        /// thermometer (RTDType), corrected by the module's calibration table of the channel's code.
         /// </summary>
         public override double SV
         {
@@ -67,10 +67,10 @@ namespace SYLAVIO.Module.Electric
                     {
                         string type = DeviceSettings.GetString(section, "TCType", "K");
                         TC uut = System.Linq.Enumerable.FirstOrDefault(TC.InnerTCs, x => x.Name == type) ?? TC.K;
-                        return uut.ConvertToElectrical(t, DeviceSimulator.Ambient);
+                        return Electricity.Entity.CorrectReading(this, uut.ConvertToElectrical(t, DeviceSimulator.Ambient));
                     }
                     RTD rtd = RTD.GetRTDByOfficalName(DeviceSettings.GetString(section, "RTDType", "Pt100(385)"), true) ?? RTD.Pt100_385;
-                    return rtd.ConvertToElectrical(t);
+                    return Electricity.Entity.CorrectReading(this, rtd.ConvertToElectrical(t));
                 }
                 catch (ArgumentOutOfRangeException)
                 {
