@@ -39,7 +39,6 @@ namespace SYLAVIO.Base.Data { }
 namespace SYLAVIO.Comm { }
 namespace SYLAVIO.Configuring { }
 namespace SYLAVIO.Core.ConfigManager { }
-namespace SYLAVIO.Core.ControllerCalibration { }
 namespace SYLAVIO.Core.DataType { }
 namespace SYLAVIO.Core.Datum { }
 namespace SYLAVIO.Core.Helper { }
@@ -49,14 +48,11 @@ namespace SYLAVIO.Devices.TemperatureMeter { }
 namespace SYLAVIO.ExceptionXml { }
 namespace SYLAVIO.Storage { }
 namespace SYLAVIO.UI.Apps.STEPTest { }
-namespace SYLAVIO.UI.Setup.Service.ControllerCal { }
 namespace SYLAVIO.Wlan.Constants { }
 namespace SYLAVIO.Wlan.Helper { }
 namespace SelreFen.Application.Exceptions { }
-namespace SelreFen.CRC { }
 namespace SelreFen.Converter { }
 namespace SelreFen.Database { }
-namespace SelreFen.IO.Zip { }
 namespace SelreFen.ReportSystem { }
 namespace SelreFen.Temperature { }
 namespace SYLAVIO.CloudClient.Data { }
@@ -70,13 +66,8 @@ namespace SelreFen.Formulae.Pressure { }
 namespace SelreFen.Formulae.Pressure.Core { }
 namespace SYLAVIO.Core.Devices { }
 namespace SYLAVIO.Module.Core.Pressure { }
-namespace DRADETO.FieldBus.HART.Device { }
-namespace DRADETO.FieldBus.HART.OnlineDD { }
-namespace DRADETO.FieldBus.HARTDD.Parser.Common { }
-namespace SYLAVIO.BTLE { }
 namespace SYLAVIO.CloudClient { }
 namespace SYLAVIO.CloudClient.Data { }
-namespace SYLAVIO.CloudClient.LinkToServer { }
 namespace SYLAVIO.CloudClient.UI { }
 namespace SYLAVIO.Communication.Comm { }
 namespace SYLAVIO.ConstantsDefinition { }
@@ -112,8 +103,6 @@ namespace SelreFen.Components { }
 namespace SelreFen.Diagnosis { }
 namespace SelreFen.Formulae.Pressure { }
 namespace SelreFen.Formulae.Pressure.Core { }
-namespace SelreFen.MqttR.Client.Serialization { }
-namespace SelreFen.OS.Net { }
 namespace SelreFen.Protocols.SCPI.Common.DataTypes { }
 namespace SelreFen.Protocols.SCPI.Common.Forms { }
 namespace SelreFen.Protocols.SCPI.Common.Tools.SyntxTree { }
