@@ -13,6 +13,7 @@ using SYLAVIO.Module.Electric;
 using SYLAVIO.Module.Electric.Enums;
 using uPLibrary.Networking.M2Mqtt;
 using uPLibrary.Networking.M2Mqtt.Messages;
+using Stubs.Devices;
 using Xunit;
 
 namespace SYLAVIO.Tests
@@ -63,6 +64,8 @@ namespace SYLAVIO.Tests
         public void LiveDataArrivesAtTheIntervalAndFollowsTheController()
         {
             Assert.Equal(DevState.ConnectedAndOnline, ClientWrapper.Entity.State);
+            // the simulation stands still, so the record and the readings compared are of the same moment
+            DeviceSettings.Set("Simulation", "TimeScale", 0);
             MqttClient watcher = new MqttClient("127.0.0.1", 1883, false, null, null, MqttSslProtocols.None);
             BlockingCollection<MqttMsgPublishEventArgs> received = Watch(watcher, Topic(DevTopics.PUBTopic_LD));
             ElectricalChannel channelA = Electricity.Entity.CHA;
