@@ -72,10 +72,20 @@ namespace SYLAVIO.Tests
             try
             {
                 Electricity.Entity.LoadChannels(ElectricalChannel.GetChannel(ElectricalChannelItem.电流接收, ChannelGroup.CHA), null);
-                Next(received, 3000);
+                // records made before the channel changed may still come (one of a switch channel
+                // does not deserialize: its record type has no parameterless constructor)
+                LiveData data = null;
+                for (int i = 0; i < 5 && (data == null || !(data.Channel1 is LDEle_Channel)); i++)
+                {
+                    try { data = serializer.Deserialize<LiveData>(Next(received, 3000).Message); }
+                    catch (ProtoBuf.ProtoException) { data = null; }
+                }
+                MqttMsgPublishEventArgs waiting;
+                while (received.TryTake(out waiting)) { }
                 Stopwatch watch = Stopwatch.StartNew();
-                LiveData data = serializer.Deserialize<LiveData>(Next(received, 3000).Message);
-                Assert.InRange(watch.ElapsedMilliseconds, LinkProfile.Interval / 2, LinkProfile.Interval * 2);
+                for (int i = 0; i < 3; i++)
+                    Next(received, 3000);
+                Assert.InRange(watch.ElapsedMilliseconds, LinkProfile.Interval * 3 / 2, LinkProfile.Interval * 4);
                 Assert.Equal("1.1.1", data.Version);
                 Assert.Equal(DRADETOHost.SerialNumber, data.DeviceID);
                 Assert.Equal(Controller.Entity.IntRefTemperature, data.Temperature_Data.IntRefTem, 1);
