@@ -71,15 +71,16 @@ namespace SYLAVIO.Tests
             ElectricalChannel channelA = Electricity.Entity.CHA;
             try
             {
-                Electricity.Entity.LoadChannels(ElectricalChannel.GetChannel(ElectricalChannelItem.电流接收, ChannelGroup.CHA), null);
-                // records made before the channel changed may still come (one of a switch channel
+                // records made before channel A measured mA may still come (one of a switch channel
                 // does not deserialize: its record type has no parameterless constructor)
                 LiveData data = null;
-                for (int i = 0; i < 5 && (data == null || !(data.Channel1 is LDEle_Channel)); i++)
+                for (int i = 0; i < 10 && (data == null || !(data.Channel1 is LDEle_Channel)); i++)
                 {
+                    Assert.True(Electricity.Entity.LoadChannels(ElectricalChannel.GetChannel(ElectricalChannelItem.电流接收, ChannelGroup.CHA), null));
                     try { data = serializer.Deserialize<LiveData>(Next(received, 3000).Message); }
                     catch (ProtoBuf.ProtoException) { data = null; }
                 }
+                Assert.NotNull(data);
                 MqttMsgPublishEventArgs waiting;
                 while (received.TryTake(out waiting)) { }
                 Stopwatch watch = Stopwatch.StartNew();
