@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using SYLAVIO.Core;
+using SelreFen.IO.Profile;
 
 namespace SYLAVIO.BTLE
 {
@@ -12,7 +13,7 @@ namespace SYLAVIO.BTLE
     /// </summary>
     public static class BLESettingProfile
     {
-        private static readonly object fileLock = new object();
+        private static readonly NameValueProfile profile = new NameValueProfile(() => FileName);
 
         /// <summary>
         /// The factory values.
@@ -82,9 +83,7 @@ namespace SYLAVIO.BTLE
         /// </summary>
         public static string Get(string key)
         {
-            string value;
-            lock (fileLock)
-                return Load().TryGetValue(key, out value) ? value : factory[key];
+            return profile.Get(key) ?? factory[key];
         }
 
         /// <summary>
@@ -92,30 +91,7 @@ namespace SYLAVIO.BTLE
         /// </summary>
         public static void Set(string key, string value)
         {
-            lock (fileLock)
-            {
-                Dictionary<string, string> values = Load();
-                values[key] = value;
-                List<string> lines = new List<string>();
-                foreach (KeyValuePair<string, string> pair in values)
-                    lines.Add(pair.Key + "=" + pair.Value);
-                File.WriteAllLines(FileName, lines.ToArray());
-            }
-        }
-
-        private static Dictionary<string, string> Load()
-        {
-            Dictionary<string, string> values = new Dictionary<string, string>();
-            if (File.Exists(FileName))
-            {
-                foreach (string line in File.ReadAllLines(FileName))
-                {
-                    int i = line.IndexOf('=');
-                    if (i > 0)
-                        values[line.Substring(0, i)] = line.Substring(i + 1);
-                }
-            }
-            return values;
+            profile.Set(key, value);
         }
     }
 }

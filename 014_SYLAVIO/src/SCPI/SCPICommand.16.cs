@@ -45,8 +45,7 @@ namespace SYLAVIO.SCPI
 
         private static bool SetModel(CommandInfo commandInfo)
         {
-            DRADETOHost.Set("Model", commandInfo.ParamInfo[0].Value);
-            return true;
+            return SetHostValue("Model", commandInfo.ParamInfo[0].Value);
         }
 
         private static bool GetTag(CommandInfo commandInfo)
@@ -56,8 +55,7 @@ namespace SYLAVIO.SCPI
 
         private static bool SetTag(CommandInfo commandInfo)
         {
-            DRADETOHost.Set("Tag", commandInfo.ParamInfo[0].Value);
-            return true;
+            return SetHostValue("Tag", commandInfo.ParamInfo[0].Value);
         }
 
         private static bool GetName(CommandInfo commandInfo)
@@ -67,8 +65,7 @@ namespace SYLAVIO.SCPI
 
         private static bool SetName(CommandInfo commandInfo)
         {
-            DRADETOHost.Set("Name", commandInfo.ParamInfo[0].Value);
-            return true;
+            return SetHostValue("Name", commandInfo.ParamInfo[0].Value);
         }
 
         private static bool GetGuid(CommandInfo commandInfo)
@@ -84,13 +81,18 @@ namespace SYLAVIO.SCPI
                 AddMessageToErrorQueue(ExecutionError.Illegal_parameter_value, commandInfo);
                 return false;
             }
-            DRADETOHost.Set("Guid", guid.ToString());
-            return true;
+            return SetHostValue("Guid", guid.ToString());
         }
 
         private static bool QueryHostValue(string name)
         {
             ScpiListener.Entity.WriteToOutBuffer(DRADETOHost.Get(name) ?? string.Empty);
+            return true;
+        }
+
+        private static bool SetHostValue(string name, string value)
+        {
+            DRADETOHost.Set(name, value);
             return true;
         }
 

@@ -365,8 +365,7 @@ namespace SYLAVIO.SCPI
                     if (!started)
                     {
                         File.Delete(CopyDataSender.GetAddressFile(ScreenCheckWindow));
-                        string folder = Path.GetDirectoryName(typeof(SCPICommand).Assembly.Location);
-                        screenCheckProcess = Process.Start(new ProcessStartInfo(Path.Combine(folder, "Tools.ScreenCheck.exe")) { UseShellExecute = false, WorkingDirectory = folder });
+                        screenCheckProcess = Process.Start(new ProcessStartInfo(Path.Combine(ProgramFolder, "Tools.ScreenCheck.exe")) { UseShellExecute = false, WorkingDirectory = ProgramFolder });
                         started = true;
                     }
                     Thread.Sleep(200);

@@ -1,6 +1,5 @@
-using System.Collections.Generic;
-using System.IO;
 using Stubs.Devices;
+using SelreFen.IO.Profile;
 
 namespace SYLAVIO.Core.Settings
 {
@@ -10,7 +9,7 @@ namespace SYLAVIO.Core.Settings
     /// </summary>
     public static class DRADETOHost
     {
-        private static readonly object fileLock = new object();
+        private static readonly NameValueProfile profile = new NameValueProfile(() => FileName);
 
         private static string FileName
         {
@@ -76,9 +75,7 @@ namespace SYLAVIO.Core.Settings
         /// </summary>
         public static string Get(string name)
         {
-            string value;
-            lock (fileLock)
-                return Load().TryGetValue(name, out value) ? value : null;
+            return profile.Get(name);
         }
 
         /// <summary>
@@ -86,30 +83,7 @@ namespace SYLAVIO.Core.Settings
         /// </summary>
         public static void Set(string name, string value)
         {
-            lock (fileLock)
-            {
-                Dictionary<string, string> values = Load();
-                values[name] = value;
-                List<string> lines = new List<string>();
-                foreach (KeyValuePair<string, string> pair in values)
-                    lines.Add(pair.Key + "=" + pair.Value);
-                File.WriteAllLines(FileName, lines.ToArray());
-            }
-        }
-
-        private static Dictionary<string, string> Load()
-        {
-            Dictionary<string, string> values = new Dictionary<string, string>();
-            if (File.Exists(FileName))
-            {
-                foreach (string line in File.ReadAllLines(FileName))
-                {
-                    int i = line.IndexOf('=');
-                    if (i > 0)
-                        values[line.Substring(0, i)] = line.Substring(i + 1);
-                }
-            }
-            return values;
+            profile.Set(name, value);
         }
     }
 }

@@ -1,6 +1,5 @@
-using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
+using SelreFen.IO.Profile;
 
 namespace SYLAVIO.Core.Snapshot
 {
@@ -11,7 +10,7 @@ namespace SYLAVIO.Core.Snapshot
     /// </summary>
     public static class SnapshotProfile
     {
-        private static readonly object fileLock = new object();
+        private static readonly NameValueProfile profile = new NameValueProfile(() => FileName);
 
         private static string FileName
         {
@@ -83,37 +82,12 @@ namespace SYLAVIO.Core.Snapshot
         /// </summary>
         private static string Get(string name)
         {
-            string value;
-            lock (fileLock)
-                return Load().TryGetValue(name, out value) ? value : null;
+            return profile.Get(name);
         }
 
         private static void Set(string name, string value)
         {
-            lock (fileLock)
-            {
-                Dictionary<string, string> values = Load();
-                values[name] = value;
-                List<string> lines = new List<string>();
-                foreach (KeyValuePair<string, string> pair in values)
-                    lines.Add(pair.Key + "=" + pair.Value);
-                File.WriteAllLines(FileName, lines.ToArray());
-            }
-        }
-
-        private static Dictionary<string, string> Load()
-        {
-            Dictionary<string, string> values = new Dictionary<string, string>();
-            if (File.Exists(FileName))
-            {
-                foreach (string line in File.ReadAllLines(FileName))
-                {
-                    int i = line.IndexOf('=');
-                    if (i > 0)
-                        values[line.Substring(0, i)] = line.Substring(i + 1);
-                }
-            }
-            return values;
+            profile.Set(name, value);
         }
     }
 }

@@ -1,8 +1,7 @@
-using System.Collections.Generic;
 using System.Configuration;
 using System.Globalization;
-using System.IO;
 using SYLAVIO.Core;
+using SelreFen.IO.Profile;
 
 namespace SYLAVIO.CloudClient.LinkToServer
 {
@@ -13,7 +12,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
     /// </summary>
     public static class LinkProfile
     {
-        private static readonly object fileLock = new object();
+        private static readonly NameValueProfile profile = new NameValueProfile(() => FileName);
 
         private static string FileName
         {
@@ -82,38 +81,12 @@ namespace SYLAVIO.CloudClient.LinkToServer
 
         private static string Get(string name, string appSetting, string defaultValue)
         {
-            string value;
-            lock (fileLock)
-                if (Load().TryGetValue(name, out value)) return value;
-            return ConfigurationManager.AppSettings[appSetting] ?? defaultValue;
+            return profile.Get(name) ?? ConfigurationManager.AppSettings[appSetting] ?? defaultValue;
         }
 
         private static void Set(string name, string value)
         {
-            lock (fileLock)
-            {
-                Dictionary<string, string> values = Load();
-                values[name] = value ?? string.Empty;
-                List<string> lines = new List<string>();
-                foreach (KeyValuePair<string, string> pair in values)
-                    lines.Add(pair.Key + "=" + pair.Value);
-                File.WriteAllLines(FileName, lines.ToArray());
-            }
-        }
-
-        private static Dictionary<string, string> Load()
-        {
-            Dictionary<string, string> values = new Dictionary<string, string>();
-            if (File.Exists(FileName))
-            {
-                foreach (string line in File.ReadAllLines(FileName))
-                {
-                    int i = line.IndexOf('=');
-                    if (i > 0)
-                        values[line.Substring(0, i)] = line.Substring(i + 1);
-                }
-            }
-            return values;
+            profile.Set(name, value ?? string.Empty);
         }
     }
 }
