@@ -96,6 +96,15 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
+        public void ForwardedLineThatFailsIsQueuedAndTheListenerGoesOn()
+        {
+            ScpiDriver.ClearErrors();
+            Assert.Null(ScpiDriver.Query("300:R:TEMP"));
+            Assert.StartsWith("-200,\"Execution error;300:R:TEMP;", Listener.Entity.GetNextError());
+            Assert.NotNull(ScpiDriver.Query("1:R:TEMP"));
+        }
+
+        [Fact]
         public void LinesOnTheScpiPortAreAnsweredOnTheirConnection()
         {
             ScpiDriver.ClearErrors();

@@ -187,8 +187,16 @@ namespace SelreFen.Protocols.SCPI
                             CommandReceived(line);
                         }
 
-                        if (ProcessCommandHandle != null && ProcessCommandHandle(line, client))
+                        try
                         {
+                            if (ProcessCommandHandle != null && ProcessCommandHandle(line, client))
+                            {
+                                return;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            QueueError(-200, "Execution error", ErrorType.ExecutionError, line + ";" + ex.Message);
                             return;
                         }
 
