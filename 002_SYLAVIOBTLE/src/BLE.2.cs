@@ -100,7 +100,7 @@ namespace SYLAVIO.BTLE
         /// 依靠定时器等待返回指令
         /// </summary>
         /// <param name="atCommand"></param>
-        private API.ATResponse SendAPICommand(API.ATCommand atCommand)
+        internal API.ATResponse SendAPICommand(API.ATCommand atCommand)
         {
             // While the module is open, the command is sent up to three times with up to 1 s wait
             // each, until a reply comes.

@@ -64,7 +64,7 @@ namespace SYLAVIO.Documenting
         {
             Type type = typeof(DIInstrument).Assembly.GetType(typeof(DIInstrument).Namespace + "." + typeName);
             if (type == null || !type.IsSubclassOf(typeof(DIInstrument)))
-                throw new ArgumentException(string.Format("{0} is no instrument record", typeName), "typeName");
+                throw new ArgumentException(string.Format("{0} is no instrument record", typeName));
             using (MemoryStream stream = new MemoryStream(data))
                 return (DIInstrument)Serializer.NonGeneric.Deserialize(type, stream);
         }

@@ -28,30 +28,32 @@ namespace SYLAVIO
                 Button tile = new Button();
                 tile.Size = new Size(150, 110);
                 tile.Image = app.AppImage;
-                tile.Text = app.AppName;
                 tile.TextImageRelation = TextImageRelation.ImageAboveText;
                 tile.Tag = app;
                 tile.Click += Tile_Click;
                 tiles.Controls.Add(tile);
             }
-            Activated += (s, e) => RefreshEnable();
-            RefreshEnable();
+            Activated += (s, e) => RefreshTiles();
+            RefreshTiles();
         }
 
         /// <summary>
-        /// An application may be disabled by the state of the device, so this is read each time the
-        /// window comes back.
+        /// An application may be disabled by the state of the device, and its name follows the language,
+        /// so both are read each time the window comes back.
         /// </summary>
-        private void RefreshEnable()
+        private void RefreshTiles()
         {
             foreach (Control tile in tiles.Controls)
+            {
                 tile.Enabled = ((IApplication)tile.Tag).Enable;
+                tile.Text = ((IApplication)tile.Tag).AppName;
+            }
         }
 
         private void Tile_Click(object sender, EventArgs e)
         {
             ((IApplication)((Control)sender).Tag).Open();
-            RefreshEnable();
+            RefreshTiles();
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using SelreFen.Application.Core;
 using SelreFen.OS;
 using Stubs.Devices;
 using SYLAVIO.Core.Module;
@@ -205,10 +206,21 @@ namespace SYLAVIO.Tests
         public void ATaskWithTheSwitchRunsItsTestToTheEndAndIsSaved()
         {
             List<int> rows = new List<int>();
-            TResult result = RunSwitchTask(rows);
+            TResult result;
+            try
+            {
+                DateTimeEx.Offset = TimeSpan.FromDays(400);
+                result = RunSwitchTask(rows);
+            }
+            finally
+            {
+                DateTimeEx.Offset = TimeSpan.Zero;
+            }
 
             Assert.Equal(new[] { 1, 1, 1, 1 }, rows);
             Assert.True(SCPIManager.LoadTask(result.Task.Id).IsExecuted);
+            // saved at the program's clock
+            Assert.True(SCPIManager.LoadTask(result.Task.Id).UpdateTime > DateTime.Now.AddDays(300));
             TContactResultPointList first = result.ResultData.ContactResultPointLists[0], second = result.ResultData.ContactResultPointLists[1];
             Assert.InRange((double)first[0, SwitchStatus.Close].ActionValue, 49.5, 51);
             Assert.InRange((double)first[0, SwitchStatus.Open].ActionValue, 44, 45.5);

@@ -111,6 +111,8 @@ namespace SYLAVIO.Tests
 
             ScpiDriver.Query("TASK:ADD:INST DIInstrumentTransmitter,@@@");
             Assert.StartsWith("-200,", ScpiDriver.Query("SYST:ERR?"));
+            ScpiDriver.Query("TASK:ADD:INST DIFoo," + sent);
+            Assert.EndsWith("DIFoo is no instrument record\"", ScpiDriver.Query("SYST:ERR?"));
             ScpiDriver.Query("TASK:DEL INST," + transmitter.Id);
             Assert.Equal("0", ScpiDriver.Query("TASK:INST:COUN?"));
         }

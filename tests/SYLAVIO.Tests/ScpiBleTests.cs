@@ -141,6 +141,15 @@ namespace SYLAVIO.Tests
             ScpiDriver.Query("SYST:COMM:BLE:CONF " + Manufactor + ",PackSize,0");
             Assert.StartsWith("368,", ScpiDriver.Query("SYST:ERR?"));
             Assert.Equal("20", ScpiDriver.Query("SYST:COMM:BLE:CONF? PackSize"));
+            // a module command the module refuses, and an SS of other than 8 hex digits
+            // (after the module's replies to earlier commands: a reply does not name its command)
+            Thread.Sleep(1000);
+            string sr = ScpiDriver.Query("SYST:COMM:BLE:CONF? SR"), ss = ScpiDriver.Query("SYST:COMM:BLE:CONF? SS");
+            ScpiDriver.Query("SYST:COMM:BLE:CONF " + Manufactor + ",SR,zz");
+            Assert.StartsWith("368,", ScpiDriver.Query("SYST:ERR?"));
+            ScpiDriver.Query("SYST:COMM:BLE:CONF " + Manufactor + ",SS,C0");
+            Assert.StartsWith("368,", ScpiDriver.Query("SYST:ERR?"));
+            Assert.Equal(sr + ";" + ss, ScpiDriver.Query("SYST:COMM:BLE:CONF? SR;SYST:COMM:BLE:CONF? SS"));
         }
 
         [Fact]

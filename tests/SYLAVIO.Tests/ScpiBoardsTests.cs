@@ -138,8 +138,13 @@ namespace SYLAVIO.Tests
             try
             {
                 Assert.Equal("31", ScpiDriver.Query("DIAG:ELEC:POWERSTATUS?"));
+                ScpiDriver.Query("SENS:ELEC:CHIT1 TC");
                 ScpiDriver.Query("DIAG:ELEC:POW 0");
                 Assert.False(Electricity.Entity.IsOnline);
+                // the channel reads nothing: PV, signal and cold junction
+                string[] reading = ScpiDriver.Query("MEAS:ELEC1?").Split(',');
+                Assert.Equal(new[] { "NaN", "NaN", "NaN" }, new[] { reading[1], reading[3], reading[4] });
+                Assert.Equal("NaN", ScpiDriver.Query("MEAS:PV?").Split(',')[1]);
                 ScpiDriver.ClearErrors();
                 Assert.Null(ScpiDriver.Query("DIAG:ELEC:POWERSTATUS?"));
                 Assert.StartsWith("300,", Listener.Entity.GetNextError());

@@ -23,10 +23,11 @@ namespace SYLAVIO.Tests
         {
             public int Opened;
             public bool Enabled = true;
-            public override string AppName { get { return "Counting"; } }
+            public string Name = "Counting";
+            public override string AppName { get { return Name; } }
             public override Image AppImage { get { return null; } }
             public override bool Enable { get { return Enabled; } }
-            public override void Open() { Opened++; Enabled = false; }
+            public override void Open() { Opened++; Enabled = false; Name = "Counted"; }
         }
 
         [Fact]
@@ -43,8 +44,10 @@ namespace SYLAVIO.Tests
                 window.Show();
                 tile.PerformClick();
                 Assert.Equal(1, app.Opened);
-                // The app is disabled now, and its tile shows it once the app has closed.
+                // The app is disabled now and has another name (as after a change of language), and its
+                // tile shows both once the app has closed.
                 Assert.False(tile.Enabled);
+                Assert.Equal("Counted", tile.Text);
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using SelreFen.Application.Core;
 using SYLAVIO.Core.Settings;
 using SYLAVIO.Documenting;
 using SYLAVIO.Documenting.Results;
@@ -74,7 +75,7 @@ namespace SYLAVIO.UI.Documenting.Test
                 liOperator.TailText, liNotes.TailText, standards);
             ResultManager.Add(Result);
             runningInfo.Task.IsExecuted = true;
-            runningInfo.Task.UpdateTime = DateTime.Now;
+            runningInfo.Task.UpdateTime = DateTimeEx.Now;
             SCPIManager.UpdateTask(runningInfo.Task);
             DialogResult = DialogResult.OK;
         }

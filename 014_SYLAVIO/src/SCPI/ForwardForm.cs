@@ -1,14 +1,17 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using SYLAVIO.UI.Components;
+using SYLAVIO.Windows.Forms;
 
 namespace SYLAVIO.SCPI
 {
     /// <summary>
     /// The form a remote client puts in front of the screens (DIAGnostic:FORWardform): a title and the
-    /// values it sends, one line an index. While locked the user cannot close it.
+    /// values it sends, one line an index, full screen like the other screens. While locked the user cannot
+    /// close it (its home button).
     /// </summary>
-    public class ForwardForm : Form
+    public class ForwardForm : ucForm
     {
         private readonly SortedDictionary<int, string> values = new SortedDictionary<int, string>();
         private readonly Label valuesLabel = new Label { Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericSansSerif, 14f) };
@@ -16,10 +19,9 @@ namespace SYLAVIO.SCPI
         public ForwardForm(string title)
         {
             Text = title;
-            ClientSize = new Size(640, 480);
-            StartPosition = FormStartPosition.CenterScreen;
             TopMost = true;
             Controls.Add(valuesLabel);
+            Controls.Add(new ucTitleBar { Title = title, Dock = DockStyle.Top, HomeButtonVisible = true });
         }
 
         /// <summary>

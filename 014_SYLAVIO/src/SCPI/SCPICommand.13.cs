@@ -62,7 +62,7 @@ namespace SYLAVIO.SCPI
                     valid = int.TryParse(value, out number) && number >= 1000 && number <= 100000;
                     break;
                 default:
-                    valid = value.Length > 0;
+                    valid = value.Length > 0 && (key != "SS" || (value.Length == 8 && value.All(Uri.IsHexDigit)));
                     value = BLEModuleCommandPrefix(key) + "," + value;
                     break;
             }
@@ -71,13 +71,18 @@ namespace SYLAVIO.SCPI
                 AddMessageToErrorQueue(CustomError.Failed_to_set_BLE_Params, commandInfo);
                 return false;
             }
-            BLESettingProfile.Set(key, value);
             BLE ble = BLE.Entity;
+            // In MLDP the module passes everything on to the app, so the name and the commands wait for the
+            // next start; in command mode a module command the module refuses is not kept.
+            bool commandMode = ble.IsInitialize && ble.IsModuleOpened && ble.Mode == WorkMode.CMD;
+            if (IsBLEModuleCommand(key) && commandMode && ble.SendAPICommand(new BTLE.API.ATCommand(value)).Status != BTLE.API.ATResponse.FrameStatus.OK)
+            {
+                AddMessageToErrorQueue(CustomError.Failed_to_set_BLE_Params, commandInfo);
+                return false;
+            }
+            BLESettingProfile.Set(key, value);
             if (!ble.IsInitialize)
                 return true;
-            // In MLDP the module passes everything on to the app, so the name and the commands wait for the
-            // next start.
-            bool commandMode = ble.IsModuleOpened && ble.Mode == WorkMode.CMD;
             if (key == "Name" && commandMode && !ble.SetName(value))
             {
                 AddMessageToErrorQueue(CustomError.Failed_to_set_BLE_Params, commandInfo);

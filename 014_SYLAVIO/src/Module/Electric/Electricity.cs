@@ -228,10 +228,13 @@ namespace SYLAVIO.Module.Electric
 
         /// <summary>
         /// The cold junction of channel 0 (A) or 1 (B) in °C: the terminals (or, with the channels
-        /// attached, the external junction) at the ambient, read by a Pt1000 with the module's R0.
+        /// attached, the external junction) at the ambient, read by a Pt1000 with the module's R0; NaN
+        /// while the module is off line.
         /// </summary>
         public double CJCTemperature(int channel)
         {
+            if (!IsOnline)
+                return double.NaN;
             float r0;
             lock (sync)
                 r0 = cjcR0[ElectricitySettings.ElectricChannelsAttached ? 2 : channel];
@@ -305,10 +308,13 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
-        /// A reading of the channel corrected by the module's table of its code.
+        /// A reading of the channel corrected by the module's table of its code; NaN while the module
+        /// is off line.
         /// </summary>
         public double CorrectReading(ElectricalChannel channel, double raw)
         {
+            if (!IsOnline)
+                return double.NaN;
             return channel.ChannelParams == null ? raw : ElectricBoardCalibration.Correct((byte)channel.ChannelParams.ChannelCode, raw);
         }
 

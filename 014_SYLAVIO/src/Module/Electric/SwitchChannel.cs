@@ -47,11 +47,11 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
-        /// 1 while the contact is closed, 0 while open.
+        /// 1 while the contact is closed, 0 while open; NaN while the module is off line.
         /// </summary>
         public override double PV
         {
-            get { return SwichStatu == SwitchStatus.Close ? 1 : 0; }
+            get { return !Electricity.Entity.IsOnline ? double.NaN : SwichStatu == SwitchStatus.Close ? 1 : 0; }
         }
 
         public override string PVText

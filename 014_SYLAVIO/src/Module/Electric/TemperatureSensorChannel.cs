@@ -29,13 +29,15 @@ namespace SYLAVIO.Module.Electric
         }
 
         /// <summary>
-        /// The temperature the loaded sensor gives for the signal; NaN outside its range.
+        /// The temperature the loaded sensor gives for the signal; NaN outside its range or without a signal.
         /// </summary>
         public override double PV
         {
             get
             {
                 double e = SV;
+                if (double.IsNaN(e))
+                    return double.NaN;
                 try
                 {
                     TCParams tc = ChannelParams as TCParams;
