@@ -39,9 +39,9 @@ namespace SYLAVIO
 
         /// <summary>
         /// An application may be disabled by the state of the device, and its name follows the language,
-        /// so both are read each time the window comes back.
+        /// so both are read each time the window comes back or the display is sent home.
         /// </summary>
-        private void RefreshTiles()
+        internal void RefreshTiles()
         {
             foreach (Control tile in tiles.Controls)
             {

@@ -48,6 +48,10 @@ namespace SYLAVIO.Tests
                 // tile shows both once the app has closed.
                 Assert.False(tile.Enabled);
                 Assert.Equal("Counted", tile.Text);
+                // With the main window alone on the screen, a language sent with a return home renames at once.
+                app.Name = "Renamed";
+                ScpiDriver.Query("DISP:LANG en-US,1");
+                Assert.Equal("Renamed", tile.Text);
             }
         }
     }

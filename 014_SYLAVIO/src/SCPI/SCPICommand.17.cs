@@ -180,6 +180,7 @@ namespace SYLAVIO.SCPI
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().Where(f => !(f is MainWindow) && f.Visible).ToArray())
                     form.Close();
+                Application.OpenForms.OfType<MainWindow>().First().RefreshTiles();
             });
         }
 
