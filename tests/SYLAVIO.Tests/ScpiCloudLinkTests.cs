@@ -68,15 +68,17 @@ namespace SYLAVIO.Tests
             DeviceSettings.Set("Simulation", "TimeScale", 0);
             MqttClient watcher = new MqttClient("127.0.0.1", 1883, false, null, null, MqttSslProtocols.None);
             BlockingCollection<MqttMsgPublishEventArgs> received = Watch(watcher, Topic(DevTopics.PUBTopic_LD));
-            ElectricalChannel channelA = Electricity.Entity.CHA;
+            ElectricalChannel channelA = Electricity.Entity.CHA, channelB = Electricity.Entity.CHB;
             try
             {
-                // records made before channel A measured mA may still come (one of a switch channel
-                // does not deserialize: its record type has no parameterless constructor)
+                // records made before channels A and B measured mA may still come (one of a switch
+                // channel, as a switch test leaves B, does not deserialize: its record type has no
+                // parameterless constructor)
                 LiveData data = null;
                 for (int i = 0; i < 10 && (data == null || !(data.Channel1 is LDEle_Channel)); i++)
                 {
                     Assert.True(Electricity.Entity.LoadChannels(ElectricalChannel.GetChannel(ElectricalChannelItem.电流接收, ChannelGroup.CHA), null));
+                    Assert.True(Electricity.Entity.LoadChannels(ElectricalChannel.GetChannel(ElectricalChannelItem.电流接收, ChannelGroup.CHB), null));
                     try { data = serializer.Deserialize<LiveData>(Next(received, 3000).Message); }
                     catch (ProtoBuf.ProtoException) { data = null; }
                 }
@@ -98,6 +100,7 @@ namespace SYLAVIO.Tests
             finally
             {
                 Electricity.Entity.LoadChannels(channelA, channelA.ChannelParams);
+                Electricity.Entity.LoadChannels(channelB, channelB.ChannelParams);
                 watcher.Disconnect();
             }
         }
