@@ -110,6 +110,10 @@ namespace SYLAVIO.Tests
                 Assert.Contains(",PRT,T-4711,1,", first);
                 Assert.Equal(first, ScpiDriver.Query("SENS:REF?"));
                 Assert.Equal("0,\"No error\"", Listener.Entity.GetNextError());
+
+                ExternalReferenceChannel.Entity.TemperatureParams = new ExternalRefTemperatureParams(new SelreFen.Formulae.Temperature.NTCS.NTC("0", "N-1", "NTC 10k", "NTC 10k", SelreFen.Application.Core.TemperatureUnit.C.Id, -50, 150, 10000, 25, 3950));
+                Assert.Null(ScpiDriver.Query("SENS:REF?"));
+                Assert.Equal("218,\"Execution Error;SENS:REF?\"", Listener.Entity.GetNextError());
             }
             finally
             {

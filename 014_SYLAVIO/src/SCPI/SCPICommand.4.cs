@@ -335,7 +335,7 @@ namespace SYLAVIO.SCPI
                             SmartReferenceSensorInfo tmpSmartInfo = new SmartReferenceSensorInfo();		
                             tmpSmartInfo.SN =  ExternalReferenceChannel.Entity.TemperatureParams.Sensor.Sn;
                             // Any sensor that is not an SPRT is coded 1 and is then read as a
-                            // CVDEquation below.
+                            // CVDEquation below; one that is neither ends in the execution error.
                             tmpSmartInfo.SensorType = sensor is SPRT ? (byte)2 : (byte)1;
                             tmpSmartInfo.Name = sensor.Name;
                             tmpSmartInfo.TMin = (float)sensor.TMin;
@@ -344,6 +344,11 @@ namespace SYLAVIO.SCPI
                             {
                                 case 1:
                                     CVDEquation cvd = sensor as CVDEquation;
+                                    if (cvd == null)
+                                    {
+                                        AddMessageToErrorQueue(CustomError.Execution_Error, commandInfo);
+                                        return false;
+                                    }
                                     tmpSmartInfo.R0_Rtp = cvd.R0;
                                     tmpSmartInfo.A = cvd.A;
                                     tmpSmartInfo.B = cvd.B;

@@ -644,6 +644,11 @@ namespace SYLAVIO.SCPI
                 if (item != HartProcessItem.LoopCurrent)
                 {
                     Param param = hartChannel.HART.OnlineHartDDDevice.FindParam(item.ToString());
+                    if (param == null)
+                    {
+                        AddMessageToErrorQueue(CustomError.HART_NotFoundParam, commandInfo);
+                        return false;
+                    }
                     HartError hartError = hartChannel.HART.OnlineHartDDDevice.SendCommand(param.ReadCommand, null);
                     if (hartError.IsNoError)
                     {
