@@ -218,5 +218,22 @@ namespace SYLAVIO.Tests
                 DeviceSettings.ClearOverrides();
             }
         }
+
+        [Fact]
+        public void AStarPatternFindsAShortNameTwoFoldersDown()
+        {
+            string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(root, "a", "b"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(root, "a", "b", "x.log"), "");
+            try
+            {
+                Assert.Single(SCPI.FileHelper.SearchFiles("*.log", root));
+                Assert.Equal("x.log", SCPI.FileHelper.SearchFile("*.log", root).Name);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(root, true);
+            }
+        }
     }
 }

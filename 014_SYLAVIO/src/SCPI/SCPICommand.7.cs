@@ -567,8 +567,8 @@ namespace SYLAVIO.SCPI
 
             // Only '*' is rewritten. Every other character keeps its regex meaning, and the match
             // is not anchored. For "*.log" the regex is \S*.log, so '.' matches any character and
-            // "catalog.txt" also counts as a hit.
-            searchPattern = searchPattern.Replace("*", @"\S*");
+            // "catalog.txt" also counts as a hit. Subfolders get the pattern as given.
+            string regexPattern = searchPattern.Replace("*", @"\S*");
 
             foreach (FileSystemInfo info in fileinfo)
             {
@@ -580,7 +580,7 @@ namespace SYLAVIO.SCPI
                 }
                 else if (info is FileInfo)
                 {
-                    Match match = Regex.Match(info.Name, searchPattern, RegexOptions.IgnoreCase);
+                    Match match = Regex.Match(info.Name, regexPattern, RegexOptions.IgnoreCase);
                     if (match.Success)
                     {
                         files.Add(info as FileInfo);
@@ -610,7 +610,7 @@ namespace SYLAVIO.SCPI
                 return null;
             }
 
-            searchPattern = searchPattern.Replace("*", @"\S*");
+            string regexPattern = searchPattern.Replace("*", @"\S*");
 
             // The search is depth-first in listing order. A subfolder that holds a match wins over
             // files listed after it, and the first hit ends the whole search.
@@ -626,7 +626,7 @@ namespace SYLAVIO.SCPI
                 }
                 else if (info is FileInfo)
                 {
-                    Match match = Regex.Match(info.Name, searchPattern, RegexOptions.IgnoreCase);
+                    Match match = Regex.Match(info.Name, regexPattern, RegexOptions.IgnoreCase);
                     if (match.Success)
                     {
                         return info as FileInfo;
