@@ -630,7 +630,7 @@ new SCommand("SENSor:REF:AVAilable?",new OnCommandEventHandler(GetExtRefAvailabl
                 #region 特殊工序调试用
 
                 //某工序的调试用
-                new SCommand("DIAGnostic:EXCeption:TEST:SET <Numerric>,<Boolean>",new OnCommandEventHandler(SetExceptionTestEnable)),
+                new SCommand("DIAGnostic:EXCeption:TEST:SET <Numeric>,<Boolean>",new OnCommandEventHandler(SetExceptionTestEnable)),
                 new SCommand("DIAGnostic:DEHumidification:TEST:SKIP",new OnCommandEventHandler(SkipDehumidificationTest)),
                 
                 #endregion

@@ -119,12 +119,13 @@ namespace SYLAVIO.SCPI
             string tempCommand = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
             string errorMessage = string.Format("{0},\"{1};{2}", (int)error, error.ToString().Replace("_", " "), tempCommand.Trim());
 
-            LogHelper.WriteError(typeof(SCPICommand), errorMessage);
-
             if (detailMessage != null)
             {
-                errorMessage = errorMessage + ";" + detailMessage.Trim() + "\"";
+                errorMessage = errorMessage + ";" + detailMessage.Trim();
             }
+            errorMessage += "\"";
+
+            LogHelper.WriteError(typeof(SCPICommand), errorMessage);
 
             ScpiListener.Entity.AddItemToErrorQueue(errorMessage, ErrorType.ExecutionError);
         }
@@ -283,24 +284,26 @@ namespace SYLAVIO.SCPI
                 {
                     try
                     {
-                        FileStream fs = new FileStream(path, FileMode.Open);
-                        fs.Seek(pos, SeekOrigin.Begin);
+                        using (FileStream fs = new FileStream(path, FileMode.Open))
+                        {
+                            fs.Seek(pos, SeekOrigin.Begin);
 
-                        BinaryReader br = new BinaryReader(fs);
-                        byte[] data = new byte[length];
-                        br.Read(data, 0, length);//把整理数据读取出来
+                            BinaryReader br = new BinaryReader(fs);
+                            byte[] data = new byte[length];
+                            Array.Resize(ref data, br.Read(data, 0, length));//把整理数据读取出来
 
-                        string resultBase64String = Convert.ToBase64String(data);
-                        CRCEntity entity = new CRCEntity(CRCCoding.CRC232);
-                        ushort crcValue = (ushort)entity.Sum(data);
+                            string resultBase64String = Convert.ToBase64String(data);
+                            CRCEntity entity = new CRCEntity(CRCCoding.CRC232);
+                            ushort crcValue = (ushort)entity.Sum(data);
 
-                        ScpiListener.Entity.WriteToOutBuffer(string.Format("{0},{1}", resultBase64String, crcValue));
+                            ScpiListener.Entity.WriteToOutBuffer(string.Format("{0},{1}", resultBase64String, crcValue));
 
-                        br.Close();
-                        fs.Close();
-                        fs.Dispose();
+                            br.Close();
+                            fs.Close();
+                            fs.Dispose();
 
-                        return true;
+                            return true;
+                        }
                     }
                     catch
                     {

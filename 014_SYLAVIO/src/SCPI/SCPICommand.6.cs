@@ -831,9 +831,9 @@ namespace SYLAVIO.SCPI
                 string str = string.Empty;
                 for (int i = 0; i < bytes.Length; i++)
                 {
-                    // Bytes are written as lowercase hex without zero padding, so each byte yields
-                    // one or two digits: {0x0A, 0x1F, 0x00} becomes "a1f0".
-                    str += Convert.ToString(bytes[i], 16);
+                    // Bytes are written as two lowercase hex digits each: {0x0A, 0x1F, 0x00}
+                    // becomes "0a1f00".
+                    str += bytes[i].ToString("x2");
                 }
 
                 var checksum = new SelreFen.CRC.CRCEntity(SelreFen.CRC.CRCCoding.Sum);
