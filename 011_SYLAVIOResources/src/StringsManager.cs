@@ -11,11 +11,11 @@ namespace SYLAVIO.Resources
 		#region public static fields
 
 		/// <summary>
-		/// CodeBase is a URI-style location, so the directory taken from it may keep a URI prefix;
-		/// the language folder is always the "lang" subfolder beside the executing assembly.
+		/// Location is a plain file path (CodeBase would be a URI with a "file:" prefix); the
+		/// language folder is always the "lang" subfolder beside the executing assembly.
 		/// </summary>
 		public static readonly string LangRootPath = string.Format(@"{0}\lang",
-			Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
+			Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
 
 		#endregion
 

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using SYLAVIO.Apps.AppBase;
@@ -17,6 +18,15 @@ namespace SYLAVIO.Tests
             Assert.Equal("en-US", StringsManager.GetCurrentLanguage());
             Assert.Equal("Thermal Calculator", StringsManager.GetString("DRADETO_Applications_ThermalCalculator"));
             Assert.Equal("NoSuchKey", StringsManager.GetString("NoSuchKey"));
+        }
+
+        [Fact]
+        public void TheLanguageRootPathIsTheLangFolderBesideTheProgram()
+        {
+            // The path is written with Windows separators.
+            string path = StringsManager.LangRootPath.Replace('\\', Path.DirectorySeparatorChar);
+
+            Assert.True(File.Exists(Path.Combine(path, "en-US.xml")), path);
         }
 
         private class CountingApp : ApplicationBase

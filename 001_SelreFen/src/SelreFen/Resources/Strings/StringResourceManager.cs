@@ -12,8 +12,8 @@ namespace SelreFen.Resources.Strings
         private readonly string langRootPath;
 
         /// <summary>
-        /// The root path may come from Assembly.CodeBase, so a leading "file:" is removed and
-        /// backslashes are turned into the separator of this system.
+        /// A root path given as a file URI has its leading "file:" removed, and backslashes are
+        /// turned into the separator of this system.
         /// </summary>
         public StringResourceManager(string langRootPath)
         {
