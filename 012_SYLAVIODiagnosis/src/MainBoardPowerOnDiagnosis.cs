@@ -305,7 +305,8 @@ namespace SYLAVIO.Diagnosis
                 }
 
                 //然后校验写入文件和源文件是否一样
-                string destSDFileMD5 = GetMD5String(destSDFilePath, 1024 * 1024);
+                // A copy that failed may leave no file; it has no hash, so the check fails.
+                string destSDFileMD5 = File.Exists(destSDFilePath) ? GetMD5String(destSDFilePath, 1024 * 1024) : null;
 
                 if (sourceMD5 != destSDFileMD5)
                     IsCardWriteValidityCheckOK = false;
@@ -334,7 +335,7 @@ namespace SYLAVIO.Diagnosis
                 }
 
                 //读完过后，数据是否一致。同样用MD5来校验
-                string retSourceMD5 = GetMD5String(checkPath, 1024 * 1024);
+                string retSourceMD5 = File.Exists(checkPath) ? GetMD5String(checkPath, 1024 * 1024) : null;
 
                 // Compared with the card file's hash. When the write check passed, that hash
                 // equalled the source hash, so both checks passing means the data survived the
@@ -437,7 +438,7 @@ namespace SYLAVIO.Diagnosis
         private static bool SD_CheckItemCallback(DiagnosisItem item)
         {
             //检查SD卡挂载及读写是否正常
-            // A card that fails part-way (a copy missing, no Temp folder) counts as a failed check.
+            // A check that throws part-way (e.g. no Temp folder) counts as a failed check.
             bool sdmount_rst = true;
             try { sdmount_rst = !IsSDCardNormal(); } catch { }
             ushort err_code = 108;

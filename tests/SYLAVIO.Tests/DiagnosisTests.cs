@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -299,6 +300,30 @@ namespace SYLAVIO.Tests
             Assert.True(WaitFor(() => Lines(FactoryLog).Count > 0));
             Thread.Sleep(1200);
             Assert.Equal(new[] { "108" }, Lines(FactoryLog).Select(l => Fields(l)[1]).ToArray());
+        }
+
+        [Fact]
+        public void ACardThatTakesNoWriteIsReportedAndTheTestFileLeavesTemp()
+        {
+            Restart();
+            // A card folder nothing can be written to, not even by root: procfs.
+            Directory.Delete("Storage_Card", true);
+            Process.Start("ln", "-s /proc Storage_Card").WaitForExit();
+            try
+            {
+                MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
+                SelfTestManager.StartRunningDiagnosis();
+
+                Assert.True(WaitFor(() => Lines(FactoryLog).Count > 0));
+                Thread.Sleep(1200);
+                Assert.Equal(new[] { "108" }, Lines(FactoryLog).Select(l => Fields(l)[1]).ToArray());
+                Assert.Empty(Directory.GetFiles("Temp"));
+            }
+            finally
+            {
+                Process.Start("rm", "Storage_Card").WaitForExit();
+                Directory.CreateDirectory("Storage_Card");
+            }
         }
 
         [Fact]
