@@ -203,8 +203,11 @@ namespace SYLAVIO.Tests
                 server.MqttRReceviedEvent += (s, e) =>
                 {
                     object[] request = server.Serializer.Deserialize(e.Message, new[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(int) });
+                    string replyTopic = string.Format("@@/{0}/{1}/200", request[0], request[1]);
                     if ((string)request[4] == "Twice")
-                        server.Publish(string.Format("@@/{0}/{1}/200", request[0], request[1]), server.Serializer.Serialize(request[2], 2 * (int)request[5]));
+                        server.Publish(replyTopic, server.Serializer.Serialize(request[2], 2 * (int)request[5]));
+                    else if ((string)request[4] == "Later")
+                        ThreadPool.QueueUserWorkItem(o => { Thread.Sleep(500); server.Publish(replyTopic, server.Serializer.Serialize(request[2], "late")); });
                 };
                 server.Subscribe(new[] { "@/server1" }, new byte[] { 0 });
 
@@ -213,6 +216,17 @@ namespace SYLAVIO.Tests
                 Assert.Equal(42, value);
                 Assert.False(caller.TryInvoke("server1", "Hub", "Unknown", new object[] { 1 }, out value));
                 Assert.Equal(0, caller.Invoke<int>("nobody", "Hub", "Twice", 21));
+
+                // a text call still waiting is not ended by the number reply to a call made after it
+                string text = null;
+                bool later = false;
+                Thread waiting = new Thread(() => later = caller.TryInvoke("server1", "Hub", "Later", new object[] { 1 }, out text));
+                waiting.Start();
+                Thread.Sleep(200);
+                Assert.True(caller.TryInvoke("server1", "Hub", "Twice", new object[] { 2 }, out value));
+                waiting.Join();
+                Assert.True(later);
+                Assert.Equal("late", text);
             }
             finally
             {

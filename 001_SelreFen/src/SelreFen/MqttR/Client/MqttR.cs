@@ -139,8 +139,8 @@ namespace SelreFen.MqttR.Client
                 {
                     // Replies come in as [requestUID, T]. OK stores the value and signals.
                     // NoContent is ignored, so the wait runs on to timeout. Any other status sets
-                    // the error flag and signals. A reply that does not parse as [string, T] (e.g.
-                    // one to another call) is ignored.
+                    // the error flag. A reply that does not parse as [string, T] (e.g. one to
+                    // another call) is ignored.
                     h = (s, e) =>
                     {
                         Type[] types = new Type[] { typeof(string), typeof(T) };
@@ -161,7 +161,6 @@ namespace SelreFen.MqttR.Client
                                     }
                                     if (topicReceved.Status == StatusCode.NoContent) return;
                                     exceptionOnMessageHandling = true;
-                                    slim.Set();
 
                                 }
                                 catch { exceptionOnMessageHandling = true; slim.Set(); }
