@@ -382,6 +382,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
 					brush = new SolidBrush(HeadTextCustomColor);
 				}
 				g.DrawString(strType, lbItem.TextFont, brush, lbItem.Rect, ucGenericPageList<string, string>.MiddleLeftFormat); 
+				brush.Dispose();
             }
             catch { }
             // This runs outside the try block, so a BindingContext that is not a TemperatureSensor

@@ -20,8 +20,8 @@ namespace SYLAVIO.SDC
     /// </summary>
     public void LogSetup()
     {
-      // Setup and exit both pass the same flag of zero to the native module.
-      SDCLogSupport.PermitLog(0x00000000);
+      // Setup permits the channels GeneralLog routes (bits 4, 5 and 8); exit passes zero.
+      SDCLogSupport.PermitLog(0x00000130);
     }
 
 
