@@ -117,9 +117,9 @@ namespace SYLAVIO.BTLE
         {
             sw = string.Empty;
             API.ATResponse ATResponse = SendAPICommand(new API.ATCommand("GDR"));
-            // sw stays empty even on success.
             if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
             {
+                sw = ATResponse.Data[0];
                 return true;
             }
             return false;
@@ -269,12 +269,12 @@ namespace SYLAVIO.BTLE
             {
                 features_value |= (uint)item;
             }
-            uint tmp = 0;
-            // Each hex digit is reused as a decimal digit, so the text shows the hex value. For
-            // example, 0x8400 gives 8400 and is sent as "SR,8400".
+            string tmp = string.Empty;
+            // Eight places of one hex digit each, as the module reads them: for example,
+            // 0x32008000 is sent as "SR,32008000" and 0xA0000000 as "SR,A0000000".
             for (int i = 7; i >= 0; i--)
             {
-                tmp += (uint)(features_value / Math.Pow(16, i)) * (uint)Math.Pow(10, i);
+                tmp += ((uint)(features_value / Math.Pow(16, i))).ToString("X");
                 features_value = (uint)(features_value % Math.Pow(16, i));
             }
             API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SR,{0}", tmp)));
@@ -298,13 +298,11 @@ namespace SYLAVIO.BTLE
             {
                 services_value |= (uint)item;
             }
-            uint tmp = 0;
-            // Same digit re-encoding as SetFeatures. For example, 0xC000 is sent as "SS,C000"'s
-            // digits would not fit, so only values whose hex digits are all 0 to 9 print as their
-            // hex form.
+            string tmp = string.Empty;
+            // Same hex digits as SetFeatures. For example, 0xC0000001 is sent as "SS,C0000001".
             for (int i = 7; i >= 0; i--)
             {
-                tmp += (uint)(services_value / Math.Pow(16, i)) * (uint)Math.Pow(10, i);
+                tmp += ((uint)(services_value / Math.Pow(16, i))).ToString("X");
                 services_value = (uint)(services_value % Math.Pow(16, i));
             }
             API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SS,{0}", tmp)));

@@ -159,6 +159,9 @@ namespace SYLAVIO.Tests
             using (Socket phone = ConnectPhone(true))
             {
                 Assert.Equal("App", BLE.Entity.ConnectedAPP);
+                // in MLDP no module command goes out, so none is answered (not by an earlier command's reply)
+                string sw;
+                Assert.False(BLE.Entity.GetSwVersion(out sw));
                 Assert.Equal(BLESettingProfile.PackSize.ToString(), Ask(phone, "SYST:COMM:BLE:CONF? PackSize"));
                 Assert.Equal("0,\"No error\"", Ask(phone, "SYST:ERR?"));
                 phone.Shutdown(SocketShutdown.Both);
@@ -166,6 +169,26 @@ namespace SYLAVIO.Tests
             for (int i = 0; i < 30 && BLE.Entity.Status == ConnectionStatus.Connected; i++)
                 Thread.Sleep(100);
             Assert.Equal(ConnectionStatus.DisConnected, BLE.Entity.Status);
+        }
+
+        [Fact]
+        public void TheModuleGivesItsSoftwareVersionAndTakesHexBitmaps()
+        {
+            for (int i = 0; i < 30 && BLE.Entity.Mode != WorkMode.CMD; i++)
+                Thread.Sleep(100);
+            string sw;
+            Assert.True(BLE.Entity.GetSwVersion(out sw));
+            Assert.Equal("1.33", sw);
+            // 0xA0000000 and 0xC0000001 (the default SS): hex digits above 9, as SR,A0000000 and SS,C0000001
+            try
+            {
+                Assert.True(BLE.Entity.SetFeatures(Feature.Central, Feature.AutoAdvertise));
+                Assert.True(BLE.Entity.SetServices(Service.DeviceInformation, Service.Battery, Service.UserPrivate));
+            }
+            finally
+            {
+                BLE.Entity.SetFeatures(Feature.AutoAdvertise, Feature.EnableMLDP, Feature.UARTFlowControl, Feature.iOSMode);
+            }
         }
 
         [Fact]
