@@ -119,7 +119,7 @@ namespace SYLAVIO.BTLE
                 connectedAPP = value;
             }
         }
-        private string[] deviceInfomation = null;
+        private string[] deviceInfomation = new string[0];
         public string[] DeviceInfomation
         {
             get

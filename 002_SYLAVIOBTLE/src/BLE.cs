@@ -204,13 +204,14 @@ namespace SYLAVIO.BTLE
                     && GPIO.SetIOMode(Core.Gpios.BLUETOOTH_WAKE, GPIOMode.GPIOMode_Out_PushPull)
                     && bleSlave.StartListen())
                 {
-                    //绑定接收事件，通过监听SerialDataReceived事件得到数据
-                    bleSlave.OnSerialDataReceivedEvent += new SerialDataReceivedHanlder(OnSerialDataReceived);
-
                     //Timer
                     triggerTimer = new Timer(triggerTimer_Tick, null, Timeout.Infinite, Timeout.Infinite);
                     //Timer
                     send = new Timer(DataReceiveSend, null, Timeout.Infinite, Timeout.Infinite);
+                    // Bound after the timers, which the handler and its tick use.
+                    //绑定接收事件，通过监听SerialDataReceived事件得到数据
+                    bleSlave.OnSerialDataReceivedEvent += new SerialDataReceivedHanlder(OnSerialDataReceived);
+
                     // The module has to be marked open first, because SendAPICommand only sends
                     // anything while isModuleOpened is true.
                     Entity.OpenModuleOnly();
@@ -670,8 +671,10 @@ namespace SYLAVIO.BTLE
                     send.Change(Timeout.Infinite, Timeout.Infinite);
                     flag = true;
                     // Pending app commands and replies from the ended link are discarded.
-                    queueBuffer_DataReceive.Clear();
-                    buffer_DataSend.Clear();
+                    lock (_lock)
+                        queueBuffer_DataReceive.Clear();
+                    lock (_lock_SendToBLE)
+                        buffer_DataSend.Clear();
 
                     // More than 3 means four or more connections in a row ended without an '@'
                     // handshake.
@@ -798,7 +801,8 @@ namespace SYLAVIO.BTLE
                         //说明连接数超过最大
                         bleSlave.DiscardOutputBuffer();
                         bleSlave.DiscardInputBuffer();
-                        buffer_SerialDataReceived.Clear();
+                        lock (buffer_SerialDataReceived)
+                            buffer_SerialDataReceived.Clear();
                         SwitchToCmdMode();
                         StopConnection();
                         LogHelper.WriteInfo(typeof(BLE), "NFail : Handling exceptions");
