@@ -178,6 +178,7 @@ namespace SYLAVIO.Apps.Snapshot
             {
                 foreach (Image img in imgs)
                     img.Dispose();
+                timer.Dispose();
             }
             base.Dispose(disposing);
         }

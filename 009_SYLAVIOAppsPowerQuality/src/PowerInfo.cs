@@ -160,7 +160,7 @@ namespace SYLAVIO.Apps.PowerQuality
         {
             get
             {
-                if (IsHasFrequencyData && IsHasVoltData)
+                if (IsHasFrequencyData && IsHasVoltData && TestConfig != null)
                 {
                     // Values exactly on a limit pass. With a nominal 230 V, 207 and 253 both pass.
                     if (VoltMax > TestConfig.VoltUpperLimit || VoltMin < TestConfig.VoltLowerLimit ||

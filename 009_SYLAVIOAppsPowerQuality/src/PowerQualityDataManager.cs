@@ -319,6 +319,7 @@ namespace SYLAVIO.Apps.PowerQuality
                     }
                 }
             }
+            reader.Dispose();
             cmd.Dispose();
             return info;
         }

@@ -18,7 +18,7 @@ namespace SYLAVIO.Apps.PowerQuality
 
         /// <summary>
         /// The results ticked for deletion; OnItemClicked adds and removes entries, and
-        /// OnDelete_Click deletes every entry in it.
+        /// OnDelete_Click deletes every entry in it and empties it.
         /// </summary>
         List<PowerInfo> infoHeaders = new List<PowerInfo>();
 
@@ -57,6 +57,7 @@ namespace SYLAVIO.Apps.PowerQuality
                 {
                     PowerQualityDataManager.DeleteInfo(info.Guid);
                 }
+                infoHeaders.Clear();
 
                 // The count is read again after deleting so the list box pages over the rows that
                 // remain.
@@ -119,29 +120,31 @@ namespace SYLAVIO.Apps.PowerQuality
             if (item.BindingContext != null)
             {
                 PowerInfo info = item.BindingContext as PowerInfo;
-                // The tail image is the only record of whether a row is ticked; GetTailImage
-                // starts every row unchecked.
+                // The tail image shows whether a row is ticked; GetTailImage gives a row loaded
+                // again the tick its result has in infoHeaders.
                 if(item.TailImage == ImagesManager.List_UnChecked)
                 {
                     item.TailImage = ImagesManager.List_Checked;
-                    // Any existing entry is removed before adding, so a result is never listed
-                    // twice.
-                    if(infoHeaders.Contains(info))
-                        infoHeaders.Remove(info);
+                    // Any existing entry of that result (a row reloaded is a new object) is
+                    // removed before adding, so a result is never listed twice.
+                    infoHeaders.RemoveAll(i => i.Guid == info.Guid);
                     infoHeaders.Add(info);
                 }
                 else
                 {
                     item.TailImage = ImagesManager.List_UnChecked;
-                    if(infoHeaders.Contains(info))
-                        infoHeaders.Remove(info);
+                    infoHeaders.RemoveAll(i => i.Guid == info.Guid);
                 }
             }
         }
 
+        /// <summary>
+        /// A row loaded again (after scrolling or a delete) shows whether its result is ticked.
+        /// </summary>
         Image GetTailImage(LBItem item)
         {
-            return ImagesManager.List_UnChecked;
+            PowerInfo info = item.BindingContext as PowerInfo;
+            return infoHeaders.Exists(i => i.Guid == info.Guid) ? ImagesManager.List_Checked : ImagesManager.List_UnChecked;
         }
     }
 }

@@ -98,9 +98,8 @@ namespace SYLAVIO.Apps.PowerQuality
 
             Image img = info.IsPassed ? ImagesManager.Task_Passed : ImagesManager.Task_NotPassed;
 
-            // The pass/fail mark sits 6 pixels from the right edge, just left of the detail arrow
-            // tail image.
-            GraphicsHelper.DrawImageWithDefaultColorKey(g, img, new Rectangle(rect.Left + rect.Width - img.Width - 6, rect.Top + 3, img.Width, img.Height),
+            // The pass/fail mark sits 6 pixels left of the detail arrow tail image.
+            GraphicsHelper.DrawImageWithDefaultColorKey(g, img, new Rectangle(rect.Left + rect.Width - lbItem.TailImage.Width - img.Width - 6, rect.Top + 3, img.Width, img.Height),
                 new Rectangle(0, 0, img.Width, img.Height));
 
             g.DrawString(info.Name, firstTextFont, textBrush,

@@ -148,6 +148,7 @@ namespace SYLAVIO.Apps.PowerQuality
             // Written through a file stream, so the file lies where the export looks for it.
             using (System.IO.Stream file = System.IO.File.Create(info.ScreenImagePath))
                 image.Save(file, ImageFormat.Png);
+            image.Dispose();
             StopLogging();
 
             using (SaveForm frm = new SaveForm(info.Name, info.Operator, info.Note))

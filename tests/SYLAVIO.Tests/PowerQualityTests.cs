@@ -213,6 +213,26 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
+        public void ATickedResultStaysTickedWhenItsRowIsLoadedAgainAndCanBeUnticked()
+        {
+            for (int i = 0; i < 3; i++)
+                PowerQualityDataManager.AddPowerInfo(NewInfo("r" + i, 1));
+            using (ResultDeleteForm form = new ResultDeleteForm())
+            {
+                ucListBox list = Field<ucListBox>(form, "lbItems");
+                list.Update();
+                Call(form, "OnItemClicked", Rows(list)[0]);
+                list.Update();
+                LBItem row = Rows(list)[0];
+                Assert.Same(ImagesManager.List_Checked, row.TailImage);
+
+                Call(form, "OnItemClicked", row);
+                Call(form, "OnDelete_Click", form, EventArgs.Empty);
+                Assert.Equal(3, list.TotalItemCount);
+            }
+        }
+
+        [Fact]
         public void DetailShowsTheStoredReadingsAndAResultWithoutSamplesOpens()
         {
             PowerQualityDataManager.AddPowerInfo(NewInfo("full", 3));
@@ -284,6 +304,18 @@ namespace SYLAVIO.Tests
                 if (!attached)
                     Directory.Delete(DeviceMonitor.DiskPath);
             }
+        }
+
+        [Fact]
+        public void AResultWithSamplesButNoTestSettingsIsSavedWithItsOwnVerdict()
+        {
+            PowerInfo info = new PowerInfo(Guid.NewGuid().ToString(), "a", "", "", DateTime.Now, null);
+            info.VoltData.Add(230f);
+            info.FrequencyData.Add(50f);
+
+            PowerQualityDataManager.AddPowerInfo(info);
+
+            Assert.False(PowerQualityDataManager.LoadHeadPage(0, 1).Single().IsPassed);
         }
 
         [Fact]

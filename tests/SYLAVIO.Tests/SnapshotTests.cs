@@ -348,6 +348,21 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
+        public void ClosingTheViewerFreesItsImagesAndItsTimer()
+        {
+            SaveImage(Store, "a.png");
+            SnapshotView view = Shown(new SnapshotView());
+            Image image = Field<System.Collections.Generic.List<Image>>(view, "imgs")[0];
+            bool timerFreed = false;
+            Field<Timer>(view, "timer").Disposed += (s, e) => timerFreed = true;
+
+            view.Dispose();
+
+            Assert.ThrowsAny<Exception>(() => image.Width);
+            Assert.True(timerFreed);
+        }
+
+        [Fact]
         public void ViewerReadsTheUsbDiskOnlyWhileCaptureIsOn()
         {
             SaveImage(Store, "local.png");
