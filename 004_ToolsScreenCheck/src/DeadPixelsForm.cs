@@ -36,23 +36,24 @@ namespace Tools.ScreenCheck
             this.SuspendLayout();
             this.btnFailed.Visible = this.btnPassed.Visible = false;
             this.BackColor = Color.White;
-            // OnPaint increments before it reads, so the first paint shows colors[0].
-            this.index = -1;
+            // A tap advances the colour and OnPaint only reads it, so the first paint shows
+            // colors[0].
+            this.index = 0;
             this.Click += new EventHandler(DeadPixelsForm_Click);
             this.ResumeLayout(false);
         }
 
         void DeadPixelsForm_Click(object sender, EventArgs e)
         {
-            // When blue (index 4) is showing, index goes back to -1 so the next paint shows white
-            // again.
+            // When blue (index 4) is showing, index goes back to -1 so the tap shows white again.
             if (index >= colors.Length - 1)
             {
                 index = -1;
                 this.btnPassed.Visible = this.btnFailed.Visible = true;
             }
 
-            // Every paint advances the colour, not only a tap.
+            // Only a tap advances the colour; a repaint for any other reason shows the same one.
+            index++;
             this.Refresh();
             Sound.touchSound.PlaySound();
         }
@@ -66,12 +67,12 @@ namespace Tools.ScreenCheck
             Graphics gText = Graphics.FromImage(bitmap);
             gText.Clear(this.BackColor);
 
-            index++;
             this.enableColor = colors[index];
 
             // On the 640x480 client this leaves a 10-pixel BackColor border: 640 - 2*10 = 620 and
             // 480 - 2*10 = 460.
-            gText.FillRectangle(new SolidBrush(enableColor), new Rectangle(10, 10, 620, 460));
+            using (SolidBrush brush = new SolidBrush(enableColor))
+                gText.FillRectangle(brush, new Rectangle(10, 10, 620, 460));
 
             g.DrawImage(bitmap, 0, 0);
 

@@ -149,14 +149,16 @@ namespace Tools.ScreenCheck
                 {
                     // This erases only the text strip, x 10 to 210 (width 200), for the full
                     // height. Strokes inside that strip are erased too.
-                    g.FillRectangle(new SolidBrush(BackColor), 10, 10, width, Height);
+                    using (SolidBrush brush = new SolidBrush(BackColor))
+                        g.FillRectangle(brush, 10, 10, width, Height);
                 }
             }
             using (g = this.CreateGraphics())
             {
                 // Nothing is cleared before drawing. The text only grows, so the earlier lines are
                 // redrawn over themselves.
-                g.DrawString(text, Font, new SolidBrush(Color.Green), new RectangleF(10, 10, width, Height));
+                using (SolidBrush brush = new SolidBrush(Color.Green))
+                    g.DrawString(text, Font, brush, new RectangleF(10, 10, width, Height));
             }
             Sound.touchSound.PlaySound();
         }
@@ -170,7 +172,8 @@ namespace Tools.ScreenCheck
             {
                 using (Graphics g = this.CreateGraphics())
                 {
-                    g.DrawLine(new Pen(Color.Blue, 2F), lastPoint.X, lastPoint.Y, curPoint.X, curPoint.Y);
+                    using (Pen pen = new Pen(Color.Blue, 2F))
+                        g.DrawLine(pen, lastPoint.X, lastPoint.Y, curPoint.X, curPoint.Y);
                 }
             }
             // The first move in the form's lifetime is ignored. After that, every move becomes the

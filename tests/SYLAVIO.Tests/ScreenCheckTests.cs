@@ -57,6 +57,21 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
+        public void ARepaintWithoutATapKeepsTheLastDeadPixelColour()
+        {
+            using (DeadPixelsForm form = DeadPixelsForm.Entity)
+            {
+                form.Show();
+                Application.DoEvents();
+                for (int i = 0; i < 4; i++)
+                    Raise(form, "OnClick", EventArgs.Empty);
+                // uncovered or resized while blue shows
+                form.Refresh();
+                Assert.Equal(Color.Blue.ToArgb(), ScreenColor(200, 200));
+            }
+        }
+
+        [Fact]
         public void DrawerDrawsMovesClearWipesAndSucceedIsWritten()
         {
             using (DrawerForm form = DrawerForm.Entity)
