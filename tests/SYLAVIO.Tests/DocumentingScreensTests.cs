@@ -1,16 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SelreFen.Application.Core;
 using SelreFen.OS;
 using Stubs.Devices;
 using SYLAVIO.Core.Module;
 using SYLAVIO.Documenting;
+using SYLAVIO.Documenting.Errors;
 using SYLAVIO.Documenting.Instruments;
 using SYLAVIO.Documenting.Results;
 using SYLAVIO.Documenting.Runtime;
+using SYLAVIO.Documenting.Tasks;
+using SYLAVIO.Documenting.Types;
 using SYLAVIO.UI.Components;
 using SYLAVIO.UI.Documenting;
 using SYLAVIO.UI.Documenting.Common;
@@ -27,6 +32,7 @@ namespace SYLAVIO.Tests
     public class DocumentingScreensTests : IDisposable
     {
         private readonly List<string> messages = new List<string>();
+        private DialogResult closedWith;
 
         public DocumentingScreensTests()
         {
@@ -76,6 +82,15 @@ namespace SYLAVIO.Tests
             return Create("liDoubleContactSwitch", f => Tap(SaveButton(f)));
         }
 
+        /// <summary>
+        /// The cells' texts of the report rows that the PrintManager builder makes.
+        /// </summary>
+        private static List<string[]> ReportRows(string builder, params object[] args)
+        {
+            var rows = (List<PrintManager.LineInfo>)typeof(PrintManager).GetMethod(builder, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+            return rows.Select(r => r.LineStrings.Select(c => c.Txt).ToArray()).ToList();
+        }
+
         [Fact]
         public void TheTileOpensTheListsOfTheStore()
         {
@@ -102,6 +117,7 @@ namespace SYLAVIO.Tests
                 Assert.Equal(0, SCPIManager.GetInstrumentCount());
                 Enter(Field<ucListItem>(f, "liFirstSetpoint"), "52");
                 Type(Field<ucListItem>(f, "liSN"), "dcs7");
+                Field<ucListOptionsItem>(f, "liSecondSwitchType").SelectedIndex = 1;
                 Tap(SaveButton(f));
             });
 
@@ -111,6 +127,7 @@ namespace SYLAVIO.Tests
                 Assert.IsType<DoubleContactSwitchForm>(form);
                 Assert.Equal("52.0", Field<ucListItem>(form, "liFirstSetpoint").TailText);
                 Assert.Equal("dcs7", Field<ucListItem>(form, "liSN").TailText);
+                Assert.Equal(1, Field<ucListOptionsItem>(form, "liSecondSwitchType").SelectedIndex);
             }
         }
 
@@ -163,9 +180,10 @@ namespace SYLAVIO.Tests
 
         /// <summary>
         /// A task of the default double-contact switch made in the task list, run to the end with
-        /// the simulated contacts (A closes at 50 and opens at 45, B at 60 and 55) and saved.
+        /// the simulated contacts (A closes at 50 and opens at 45, B at 60 and 55, or as contactB
+        /// says) and saved with the button named close.
         /// </summary>
-        private static TResult RunSwitchTask(List<int> rows)
+        private TResult RunSwitchTask(List<int> rows, string contactB = "Auto", string close = "btnF6")
         {
             DeviceSettings.Set("Simulation", "TimeScale", 0);
             DeviceSettings.Set("Electric", "Fitted", 1);
@@ -176,6 +194,7 @@ namespace SYLAVIO.Tests
             DeviceSettings.Set("ChannelA", "SwitchOpen", 45);
             DeviceSettings.Set("ChannelB", "SwitchClose", 60);
             DeviceSettings.Set("ChannelB", "SwitchOpen", 55);
+            DeviceSettings.Set("ChannelB", "Contact", contactB);
             DefaultSwitch();
             using (DocumentingForm list = new DocumentingForm())
             {
@@ -195,7 +214,8 @@ namespace SYLAVIO.Tests
                     foreach (string points in new[] { "_firstOpenPoints", "_firstClosePoints", "_secondOpenPoints", "_secondClosePoints" })
                         rows.Add(Field<List<ActionPoint>>(test, points).Count);
                     WhenShown<SaveInfoForm>(save => Tap(SaveButton(save)));
-                    Tap(Field<ucToolButton>(test, "btnF6"));
+                    Tap(Field<ucToolButton>(test, close));
+                    closedWith = test.DialogResult;
                 });
                 Tap(tabs.TabPages[1].Controls.OfType<ucListItem>().Single());
             }
@@ -229,6 +249,18 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
+        public void ASecondContactThatNeverActsGetsASweepBackDownBeforeTheWarningAndExitSavesWithOK()
+        {
+            List<int> rows = new List<int>();
+            RunSwitchTask(rows, "Open", "btnF1");
+
+            // A closed on the way up to 70 and opened on the way back down to 40
+            Assert.Equal(new[] { 1, 1, 0, 0 }, rows);
+            Assert.Contains(SYLAVIO.Resources.StringsManager.GetString("DRADETO_Task_SwitchTest_NoAction"), messages);
+            Assert.Equal(DialogResult.OK, closedWith);
+        }
+
+        [Fact]
         public void TheResultExportsItsCsvAndPrintsItsPagesOrSaysThePrinterIsOffLine()
         {
             TResult result = RunSwitchTask(new List<int>());
@@ -251,9 +283,41 @@ namespace SYLAVIO.Tests
 
             string csv = Directory.GetFiles("Hard Disk", "t1_*_" + result.ExecutionId + ".csv").Single();
             Assert.Contains("Setpoint °C,50.0, ,60.0", File.ReadAllText(csv));
+            // each contact's open and close under its own set point's Open and Close
+            TContactResultPointList first = result.ResultData.ContactResultPointLists[0], second = result.ResultData.ContactResultPointLists[1];
+            List<string[]> rows = ReportRows("GetSwtichContactLinesInfo", result, 1);
+            Assert.Contains(new[] { "1", first[0, SwitchStatus.Open].ActionValue.ToString(), first[0, SwitchStatus.Close].ActionValue.ToString(), "", "" }, rows);
+            Assert.Contains(new[] { "1", "", "", second[0, SwitchStatus.Open].ActionValue.ToString(), second[0, SwitchStatus.Close].ActionValue.ToString() }, rows);
             Assert.True(pages > 0);
             Assert.Equal(pages, Directory.GetFiles(PrintHelper.Folder, "*.png").Length);
             Assert.Contains("The printer is not online.", messages);
+        }
+
+        [Fact]
+        public void AReadingToleranceTransmitterPrintsAndExportsItsErrorsUnderTheirHeadersAndAnEmptyFirstListStillPrints()
+        {
+            TErrorDataInfo tolerance = new TErrorDataInfo(InstrumentCategory.CATEGORY_TRANSMITTER, ErrorSegmentMethod.FullRange, ErrorMode.Output, null,
+                new[] { "± 1 %" }, new[] { "± 1 %" }, ErrorType.ReadingError, null);
+            TransmitterInstrument tx = new TransmitterInstrument(InstrumentCategory.CATEGORY_TRANSMITTER, "TT-9", "9", "", "", "", CreationFlag.Local,
+                new TRange(IOType.AO, 0.1, new TValue(0, 1), new TValue(100, 1), TemperatureUnit.C),
+                new TRange(IOType.AO, 0.1, new TValue(4, 3), new TValue(20, 3), ElectricUnit.mA), "", 0.001, tolerance, TransmitterType.Analog, HartProcessType.PV);
+            TTask task = new TTask("tx", "", new TTestInfo(23.5, TemperatureUnit.C, 45, new TProcessSetting(1),
+                new TStandardSettings(1, 0.1f, 60, 0.2f, 5, false, 0.05f, 30)), new List<TInstrument> { tx });
+            TProcessResultPoint point = new TProcessResultPoint(new TValue(0, 1), new TValue(0.05, 2), new TValue(4.012, 3));
+            TProcessResultPointList list = new TProcessResultPointList();
+            list.Lists.Add(new List<TProcessResultPoint> { point });
+            TResult result = new TResult(task, tx, new TResultData(new List<TProcessResultPointList> { list }, null), TResultType.Actual, Guid.NewGuid(), "Ann", "", null);
+
+            // setpoint, corrected, indication, absolute error, result error: as the header says
+            ErrorResult error = tx.ErrorInfo.CalculateError(point.SetValue, point.InputValue, point.OutputValue);
+            string[] cells = { point.SetValue.ToString(), point.InputValue.ToString(), point.OutputValue.ToString(), error.AbsErrorValue.ToString(), error.ResultErrorValueText };
+            Assert.Equal(cells, ReportRows("GetGeneralResultDataLineInfo", result, 1, tx.ErrorInfo, list, "°C", "mA").Last());
+            Assert.Contains(string.Join(",", cells) + "\n", ResultInfoForm.CreateResultDataTableCsv(result, tx.ErrorInfo, list, "°C", "mA"));
+
+            TResult empty = new TResult(task, tx, new TResultData(new List<TProcessResultPointList> { null }, null), TResultType.Actual, Guid.NewGuid(), "Ann", "", null);
+            List<Bitmap> pages = PrintManager.InitializePages(empty, 1, 1, new Size(800, 1100));
+            Assert.Single(pages);
+            pages.ForEach(p => p.Dispose());
         }
     }
 }

@@ -151,6 +151,8 @@ namespace SYLAVIO.UI.Documenting.Print
                 bitmap.Add(image);
             }
 
+            myPen.Dispose();
+            myFont.Dispose();
             return bitmap;
         }
 
@@ -231,7 +233,8 @@ namespace SYLAVIO.UI.Documenting.Print
             {
                 TProcessResultPointList resultList = result.ResultData.ProcessResultPointLists[0];
                 IError ierror = result.DUTInstrument.ErrorInfo;
-                if (resultList.Count > 0)
+                // A null slot 0 is skipped here as in InitializePages.
+                if (resultList != null && resultList.Count > 0)
                 {
                     // The summary is computed from all repeats of the list. The detail table
                     // below, by contrast, shows only the first three repeats.
@@ -378,8 +381,8 @@ namespace SYLAVIO.UI.Documenting.Print
 
             MultiErrorResults errorResults = ierror.CalculateErrors(processResultPointList);
             // Only reading-type errors carry a per-point tolerance, so only that case adds a
-            // tolerance column.
-            if (errorResults.MaxError.Error != null && errorResults.MaxError.Error is TReadingError)
+            // tolerance column; a transmitter keeps its absolute and result error columns.
+            if (errorResults.MaxError.Error != null && errorResults.MaxError.Error is TReadingError && !(result.DUTInstrument is TransmitterInstrument))
                 hasTolerance = true;
 
             //Task_Result_DetailData

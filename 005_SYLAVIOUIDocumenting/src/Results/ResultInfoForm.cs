@@ -1066,7 +1066,7 @@ namespace SYLAVIO.UI.Documenting.Results
 
             bool existResultError = false;
             MultiErrorResults errorResults = ierror.CalculateErrors(processResultPointList);
-            if (errorResults.MaxError.Error != null && errorResults.MaxError.Error is TReadingError)
+            if (errorResults.MaxError.Error != null && errorResults.MaxError.Error is TReadingError && !(result.DUTInstrument is TransmitterInstrument))
             {
                 existResultError = true;
             }
@@ -1389,7 +1389,7 @@ namespace SYLAVIO.UI.Documenting.Results
         /// <summary>
         /// Probes the printer and then opens a preview; nothing is sent to the printer in this
         /// method. The device context is opened only to read the scale and page size, and it is
-        /// closed again after a successful probe.
+        /// closed again after the probe.
         /// </summary>
         private void btnPrint_Tapped(object sender, EventArgs e)
         {
@@ -1421,6 +1421,7 @@ namespace SYLAVIO.UI.Documenting.Results
                         PrintHelper.ClosePrinterDC(hdc);
                         return DialogResult.OK;
                     }
+                    PrintHelper.ClosePrinterDC(hdc);
                 }
 
                 return DialogResult.Cancel;
@@ -1522,7 +1523,7 @@ namespace SYLAVIO.UI.Documenting.Results
 
             bool existResultError = false;
             MultiErrorResults errorResults = ierror.CalculateErrors(processResultPointList);
-            if (errorResults.MaxError.Error != null && errorResults.MaxError.Error is TReadingError)
+            if (errorResults.MaxError.Error != null && errorResults.MaxError.Error is TReadingError && !(result.DUTInstrument is TransmitterInstrument))
             {
                 existResultError = true;
             }

@@ -288,7 +288,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
             liSecondSwitchType.OptionsTexts = new string[2] { "", "" };
             liSecondSwitchType.Size = new Size(530, 55);
             liSecondSwitchType.TabIndex = 21;
-            liSecondSwitchType.Tapped += new EventHandler(liSecondSwitchType_Tapped);
+            liSecondSwitchType.OnOptionsSelectedChanged += liSecondSwitchType_OnOptionsSelectedChanged;
             // 
             // liSecondSwitchCategory
             // 
@@ -975,10 +975,9 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
             }
         }
 
-        void liSecondSwitchType_Tapped(object sender, EventArgs e)
+        void liSecondSwitchType_OnOptionsSelectedChanged(object sender, EventArgs e)
         {
-            // This is read on a tap, not on an options change as the first contact does, so the
-            // value is taken from the selection the control has at the moment it is tapped.
+            // Read on an options change, as the first contact does.
             this.secondSwitchType = (SwitchType)liSecondSwitchType.SelectedIndex;
         }
 
