@@ -175,7 +175,8 @@ namespace SYLAVIO
                         MessageBox.Show("Preencha o endereço SMTP", "E-mail");
                         return;
                     }
-                    if (this.txtPorta.Text == "")
+                    int porta;
+                    if (!int.TryParse(this.txtPorta.Text, out porta))
                     {
                         MessageBox.Show("Preencha a porta", "E-mail");
                         return;
@@ -222,10 +223,7 @@ namespace SYLAVIO
                     cmd.Parameters.AddWithValue("@Remetente", txtRemetente.Text);
                     cmd.Parameters.AddWithValue("@SMTP", txtSMTP.Text);
                     cmd.Parameters.AddWithValue("@Senha", txtSenha.Text);
-                    // txtPorta accepts only digits but up to 10 of them. Text above 2147483647
-                    // makes int.Parse throw OverflowException, which is outside the OleDbException
-                    // catch.
-                    cmd.Parameters.AddWithValue("@Porta", int.Parse(this.txtPorta.Text));
+                    cmd.Parameters.AddWithValue("@Porta", porta);
                     cmd.Parameters.AddWithValue("@Destinatario", this.txtDestinatario.Text);
                     cmd.Parameters.AddWithValue("@Copia", txtCopia.Text);
                     cmd.Parameters.AddWithValue("@SSL", ssl);
@@ -291,8 +289,8 @@ namespace SYLAVIO
                     this.lblSenha.Text = "Contraseña para el servidor de e-mail:";
                     this.lblPorta.Text = "Puerto de envío:";
                     this.chkSSL.Text = "El servidor requiere una conexión cifrada (SSL).";
-                    this.tabPage1.Text = "E-mail para enviar";
-                    this.tabPage2.Text = "Remitente de datos";
+                    this.tabPage1.Text = "Remitente de datos";
+                    this.tabPage2.Text = "E-mail para enviar";
                     
                     this.Text = "E-mail";
                     break;
@@ -307,8 +305,8 @@ namespace SYLAVIO
                     this.lblSenha.Text = "Password for the e-mail server:";
                     this.lblPorta.Text = "Send port:";
                     this.chkSSL.Text = "Server requires an encrypted connection (SSL)";
-                    this.tabPage1.Text = "E-mail to send";
-                    this.tabPage2.Text = "Data Sender To";
+                    this.tabPage1.Text = "Data Sender To";
+                    this.tabPage2.Text = "E-mail to send";
 
                     this.Text = "E-mail";
                     break;
@@ -324,8 +322,8 @@ namespace SYLAVIO
                     this.lblSenha.Text = "Пароль сервера электронной почты:";
                     this.lblPorta.Text = "Порт отправки:";
                     this.chkSSL.Text = "Сервер требует шифрованного соединения (SSL)";
-                    this.tabPage1.Text = "Электронная почта для отправки";
-                    this.tabPage2.Text = "Отправитель данных";
+                    this.tabPage1.Text = "Отправитель данных";
+                    this.tabPage2.Text = "Электронная почта для отправки";
 
                     this.Text = "Электронная почта";
                     break;
@@ -659,8 +657,7 @@ namespace SYLAVIO
         }
 
         /// <summary>
-        /// Sender field: only letters, '.', '@' and backspace are kept. Digits, '-' and '_' are
-        /// rejected.
+        /// Sender field: only letters, digits, '.', '@', '-', '_' and backspace are kept.
         /// </summary>
         private void txtRemetente_KeyPress(object sender, KeyPressEventArgs e)
         {
@@ -672,7 +669,7 @@ namespace SYLAVIO
             }
 
             //Letras níndigena, caractes especiais não aceitos /\ | * ? entre outros - || Tecla backspace é o caracte 8 (&#8)
-            if (!Char.IsLetter(e.KeyChar) && e.KeyChar != 8 && e.KeyChar != '.' && e.KeyChar != '@')
+            if (!Char.IsLetterOrDigit(e.KeyChar) && e.KeyChar != 8 && e.KeyChar != '.' && e.KeyChar != '@' && e.KeyChar != '-' && e.KeyChar != '_')
             {
                 e.Handled = true;
             }
@@ -680,8 +677,8 @@ namespace SYLAVIO
         }
 
         /// <summary>
-        /// SMTP field: only letters, '.' and backspace are kept, so a numeric IP address cannot be
-        /// typed.
+        /// SMTP field: only letters, digits, '.', '-' and backspace are kept, so a host name or a
+        /// numeric IP address can be typed.
         /// </summary>
         private void txtSMTP_KeyPress(object sender, KeyPressEventArgs e)
         {
@@ -692,7 +689,7 @@ namespace SYLAVIO
                 SendKeys.Send("{TAB}");
             }
 
-            if (!Char.IsLetter(e.KeyChar) && e.KeyChar != 8 && e.KeyChar != '.')
+            if (!Char.IsLetterOrDigit(e.KeyChar) && e.KeyChar != 8 && e.KeyChar != '.' && e.KeyChar != '-')
             {
                 e.Handled = true;
             }
