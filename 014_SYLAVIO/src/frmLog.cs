@@ -27,13 +27,14 @@ namespace SYLAVIO
         {
             SetaConfiguracoes();
 
-            // Language 3 writes the pickers as MM-dd-yyyy and every other value as dd/MM/yyyy. The
-            // text has to match how the picker and the later DateTime.Parse read it, so a change
-            // here must agree with the culture set below.
+            // Language 3 sets the pickers' date itself, as month-first text would be read day-first
+            // under the pt-BR culture set below; every other value writes dd/MM/yyyy. The text has
+            // to match how the picker and the later DateTime.Parse read it, so a change here must
+            // agree with the culture set below.
             if (configuracoes._Linguagem == 3)
             {
-                dataInicial.Text = System.DateTime.Now.ToString("MM-dd-yyyy");
-                dataFinal.Text = System.DateTime.Now.ToString("MM-dd-yyyy");
+                dataInicial.Value = System.DateTime.Today;
+                dataFinal.Value = System.DateTime.Today;
             }
             else
             {
@@ -180,9 +181,9 @@ namespace SYLAVIO
                         // yyyy-MM-dd form, while only the ID goes in as a positional ? parameter.
                         // DateTime.Parse reads the picker text using the current culture, which
                         // frmLog_Load sets to pt-BR after filling the pickers, so picker text must
-                        // stay parseable as a pt-BR date. The window runs from 00:01 to 23:59, so
-                        // readings stamped in the first or last minute of a day are left out.
-                        OleDbDataAdapter dadosAd = new OleDbDataAdapter(@"Select Codigo, ID, Desfibrilador, ECG, Bateria, Bateria2, Rede, Data from Log Where ID = ? and Data >= #" + DateTime.Parse(dataInicial.Text).ToString("yyyy-MM-dd") + " 00:01:00# and Data <= #" + DateTime.Parse(dataFinal.Text).ToString("yyyy-MM-dd") + " 23:59:00# order by Codigo", conexao);
+                        // stay parseable as a pt-BR date. The window runs from 00:00:00 to 23:59:59,
+                        // so every reading of the chosen days is in it.
+                        OleDbDataAdapter dadosAd = new OleDbDataAdapter(@"Select Codigo, ID, Desfibrilador, ECG, Bateria, Bateria2, Rede, Data from Log Where ID = ? and Data >= #" + DateTime.Parse(dataInicial.Text).ToString("yyyy-MM-dd") + " 00:00:00# and Data <= #" + DateTime.Parse(dataFinal.Text).ToString("yyyy-MM-dd") + " 23:59:59# order by Codigo", conexao);
                         // OLE DB binds ? parameters by position, not by name. The "@ID" label is
                         // ignored, and the ID is sent as a string.
                         dadosAd.SelectCommand.Parameters.AddWithValue("@ID", comboID.Text);
@@ -228,7 +229,7 @@ namespace SYLAVIO
                         // ECG or Rede is zero. This mirrors the grid formatting, where
                         // Desfibrilador 0 and ECG/Rede 1 read as OK; keep both in step if the
                         // codes change.
-                        OleDbDataAdapter dadosAd = new OleDbDataAdapter(@"Select Codigo, ID, Desfibrilador, ECG, Bateria, Bateria2, Rede, Data from Log where Data >= #" + DateTime.Parse(dataInicial.Text).ToString("yyyy-MM-dd") + " 00:01:00# and Data <= #" + DateTime.Parse(dataFinal.Text).ToString("yyyy-MM-dd") + " 23:59:00# and (Desfibrilador > 0 or ECG = 0 or Rede = 0) and ID = ? order by Codigo", conexao);
+                        OleDbDataAdapter dadosAd = new OleDbDataAdapter(@"Select Codigo, ID, Desfibrilador, ECG, Bateria, Bateria2, Rede, Data from Log where Data >= #" + DateTime.Parse(dataInicial.Text).ToString("yyyy-MM-dd") + " 00:00:00# and Data <= #" + DateTime.Parse(dataFinal.Text).ToString("yyyy-MM-dd") + " 23:59:59# and (Desfibrilador > 0 or ECG = 0 or Rede = 0) and ID = ? order by Codigo", conexao);
                         dadosAd.SelectCommand.Parameters.AddWithValue("@ID", comboID.Text);
                         DataTable tabela = new DataTable();
                         dadosAd.Fill(tabela);
@@ -272,7 +273,7 @@ namespace SYLAVIO
                         // The no-error filter is the exact complement of the error filter only for
                         // rows whose ECG and Rede hold 0 or 1. A row with any other ECG or Rede
                         // value, such as 100, matches neither filter.
-                        OleDbDataAdapter dadosAd = new OleDbDataAdapter(@"Select Codigo, ID, Desfibrilador, ECG, Bateria, Bateria2, Rede, Data from Log where Data >= #" + DateTime.Parse(dataInicial.Text).ToString("yyyy-MM-dd") + " 00:01:00# and Data <= #" + DateTime.Parse(dataFinal.Text).ToString("yyyy-MM-dd") + " 23:59:00# and  (Desfibrilador = 0 and ECG = 1 and Rede = 1) and ID = ? order by Codigo", conexao);
+                        OleDbDataAdapter dadosAd = new OleDbDataAdapter(@"Select Codigo, ID, Desfibrilador, ECG, Bateria, Bateria2, Rede, Data from Log where Data >= #" + DateTime.Parse(dataInicial.Text).ToString("yyyy-MM-dd") + " 00:00:00# and Data <= #" + DateTime.Parse(dataFinal.Text).ToString("yyyy-MM-dd") + " 23:59:59# and  (Desfibrilador = 0 and ECG = 1 and Rede = 1) and ID = ? order by Codigo", conexao);
                         dadosAd.SelectCommand.Parameters.AddWithValue("@ID", comboID.Text);
                         DataTable tabela = new DataTable();
                         dadosAd.Fill(tabela);
@@ -657,9 +658,9 @@ namespace SYLAVIO
 
         private void dataGridView1_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            // The code is read from the current row, not from e.RowIndex. Clicking a header or the
-            // empty new row gives a blank code, which is skipped.
-            String sCodigo = Convert.ToString(dataGridView1.CurrentRow.Cells[0].Value);
+            // The code is read from the clicked row. Clicking a header or the empty new row gives a
+            // blank code, which is skipped.
+            String sCodigo = e.RowIndex < 0 ? "" : Convert.ToString(dataGridView1.Rows[e.RowIndex].Cells[0].Value);
 
             if (sCodigo != "")
             {

@@ -41,13 +41,13 @@ namespace SYLAVIO
                 {
                     conexao.Open();
 
-                    // The days run from 00:01 to 23:59, as in frmLog's filters.
+                    // The days run from 00:00:00 to 23:59:59, as in frmLog's filters.
                     OleDbDataAdapter dadosAd = new OleDbDataAdapter(sql + " order by Codigo", conexao);
                     if (!todosLogs)
                     {
                         dadosAd.SelectCommand.Parameters.AddWithValue("@ID", ClsParametros.idAparelho);
-                        dadosAd.SelectCommand.Parameters.AddWithValue("@DataInicial", DateTime.Parse(ClsParametros.dataInicial).Date.AddMinutes(1));
-                        dadosAd.SelectCommand.Parameters.AddWithValue("@DataFinal", DateTime.Parse(ClsParametros.dataFinal).Date.AddMinutes(23 * 60 + 59));
+                        dadosAd.SelectCommand.Parameters.AddWithValue("@DataInicial", DateTime.Parse(ClsParametros.dataInicial).Date);
+                        dadosAd.SelectCommand.Parameters.AddWithValue("@DataFinal", DateTime.Parse(ClsParametros.dataFinal).Date.AddSeconds(24 * 60 * 60 - 1));
                     }
                     DataTable tabela = new DataTable();
                     dadosAd.Fill(tabela);
