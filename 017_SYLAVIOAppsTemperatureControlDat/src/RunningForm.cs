@@ -782,6 +782,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             UIHelper.UIThreadSafe(this, () =>
             {
                 _internalFluctuationTimer.Enabled = false;
+                _internalFluctuationStart = false;
                 if (!_isExtControl)
                     StopLogging();
             });
@@ -792,6 +793,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             UIHelper.UIThreadSafe(this, () =>
             {
                 _externalFluctuationTimer.Enabled = false;
+                _externalFluctuationStart = false;
                 if (_isExtControl)
                     StopLogging();
             });
@@ -802,6 +804,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             UIHelper.UIThreadSafe(this, () =>
             {
                 _ch1FluctuationTimer.Enabled = false;
+                _ch1FluctuationStart = false;
             });
         }
 
@@ -810,6 +813,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             UIHelper.UIThreadSafe(this, () =>
             {
                 _ch2FluctuationTimer.Enabled = false;
+                _ch2FluctuationStart = false;
             });
         }
 
@@ -1132,6 +1136,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             // Written through a file stream, so the file lies where deleting it looks.
             using (System.IO.Stream file = System.IO.File.Create(_dataInfo.DataImagePath))
                 ScreenFC.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            ScreenFC.Dispose();
 
             bool isCanceled = false;
             SaveForm sf = new SaveForm(_dataInfo.Name, _dataInfo.Operator, _dataInfo.Note);

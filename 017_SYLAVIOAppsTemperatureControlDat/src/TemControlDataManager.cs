@@ -114,7 +114,7 @@ using SelreFen.Application.Core;
             values.Add("Notes", info.Note);
             // StartTime is stored as 24-hour text with whole seconds, so 2:05:09.750 PM on 3 March
             // 2024 becomes "2024-03-03 14:05:09" and the fraction is dropped.
-            values.Add("StartTime", info.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
+            values.Add("StartTime", info.StartTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
             values.Add("Path", info.DataFilePath);
             values.Add("ImagePath", info.DataImagePath);
 
@@ -183,26 +183,29 @@ using SelreFen.Application.Core;
         public static TemControlDataLoggingInfo LoadInfo(SQLiteConnection conn, string guid)
         {
             TemControlDataLoggingInfo info = new TemControlDataLoggingInfo();
-            SQLiteCommand cmd = new SQLiteCommand();
-            cmd.Connection = conn;
-            cmd.CommandText = "SELECT * FROM DataLoggingInfo WHERE Guid=@guid;";
-            cmd.Parameters.AddWithValue("@guid", guid);
-            SQLiteDataReader reader = cmd.ExecuteReader();
-            // Guid is the primary key, so at most one row matches; with no match a blank info with
-            // default fields is returned rather than null.
-            while (reader.Read())
+            using (SQLiteCommand cmd = new SQLiteCommand())
             {
-                info.Guid = reader["Guid"].ToString();
-                // StartTime is read back from the text written by GetLoggerInfoKeyValues, so that
-                // format must stay parseable by DateTime.Parse.
-                info.StartTime = DateTime.Parse(reader["StartTime"].ToString());
-                info.Name = reader["Name"].ToString();
-                info.Operator = reader["Operator"].ToString();
-                info.Note = reader["Notes"].ToString();
-                info.DataFilePath = reader["Path"].ToString();
-                info.DataImagePath = reader["ImagePath"].ToString();
+                cmd.Connection = conn;
+                cmd.CommandText = "SELECT * FROM DataLoggingInfo WHERE Guid=@guid;";
+                cmd.Parameters.AddWithValue("@guid", guid);
+                using (SQLiteDataReader reader = cmd.ExecuteReader())
+                {
+                    // Guid is the primary key, so at most one row matches; with no match a blank
+                    // info with default fields is returned rather than null.
+                    while (reader.Read())
+                    {
+                        info.Guid = reader["Guid"].ToString();
+                        // StartTime is read back from the text written by GetLoggerInfoKeyValues,
+                        // so that format must stay parseable by DateTime.Parse.
+                        info.StartTime = DateTime.Parse(reader["StartTime"].ToString());
+                        info.Name = reader["Name"].ToString();
+                        info.Operator = reader["Operator"].ToString();
+                        info.Note = reader["Notes"].ToString();
+                        info.DataFilePath = reader["Path"].ToString();
+                        info.DataImagePath = reader["ImagePath"].ToString();
+                    }
+                }
             }
-            cmd.Dispose();
             return info;
         }
 

@@ -145,6 +145,25 @@ namespace SYLAVIO.Tests
         }
 
         [Fact]
+        public void EachChannelsFluctuationIsTrackedOnlyUntilItsFluctuationTimeEnds()
+        {
+            TemControlDataLoggingProfile profile = Profile(50);
+            profile.IsFluctuationEnable = true;
+            using (RunningForm running = new RunningForm(profile))
+            {
+                foreach (string ch in new[] { "ch1", "ch2" })
+                {
+                    Call(running, "_" + ch + "DwellTimer_Tick", running, EventArgs.Empty);
+                    Assert.True(Field<bool>(running, "_" + ch + "FluctuationStart"));
+                    Call(running, "_" + ch + "FluctuationTimer_Tick", running, EventArgs.Empty);
+                    Assert.False(Field<bool>(running, "_" + ch + "FluctuationStart"));
+                }
+                Call(running, "btnStop_Click", running, EventArgs.Empty);
+                Call(running, "CancelButton_Click", running, EventArgs.Empty);
+            }
+        }
+
+        [Fact]
         public void DiscardingAStoppedTestRemovesItsRecordAndFiles()
         {
             TemControlDataLoggingInfo info;
