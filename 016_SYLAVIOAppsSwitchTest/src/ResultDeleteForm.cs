@@ -24,7 +24,7 @@ namespace SYLAVIO.Apps.SwitchTest
         ucListBox lbItems = new ucListBox();
         /// <summary>
         /// Results currently checked for deletion; a result is added when its row is checked and
-        /// removed when unchecked.
+        /// removed when unchecked, and all are removed once deleted.
         /// </summary>
         List<SwitchInfo> infoHeaders = new List<SwitchInfo>();
         
@@ -64,6 +64,7 @@ namespace SYLAVIO.Apps.SwitchTest
                 {
                     SwitchTestDataManager.DeleteInfo(info.Guid);                  
                 }
+                infoHeaders.Clear();
 
                 // The count is re-read after deleting so the list shrinks to the rows that remain.
                 lbItems.TotalItemCount = SwitchTestDataManager.GetCount();
