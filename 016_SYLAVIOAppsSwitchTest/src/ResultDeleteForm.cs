@@ -122,24 +122,23 @@ namespace SYLAVIO.Apps.SwitchTest
                     item.TailImage = ImagesManager.List_Checked;
 
                     // Removing before adding keeps each result in the list at most once when its
-                    // row is checked again.
-                    if(infoHeaders.Contains(bindingASSInfo))
-                        infoHeaders.Remove(bindingASSInfo);
+                    // row is checked again (a row loaded again is a new object of that result).
+                    infoHeaders.RemoveAll(i => i.Guid == bindingASSInfo.Guid);
                     infoHeaders.Add(bindingASSInfo);
                 }
                 else
                 {
                     item.TailImage = ImagesManager.List_UnChecked;
-                    if(infoHeaders.Contains(bindingASSInfo))
-                        infoHeaders.Remove(bindingASSInfo);
+                    infoHeaders.RemoveAll(i => i.Guid == bindingASSInfo.Guid);
                 }
             }
         }
 
         private Image GetTailImage(LBItem item)
         {
-            // Every row starts unchecked whenever it is loaded.
-            return ImagesManager.List_UnChecked;             
+            // A row loaded again (after scrolling or a delete) shows whether its result is ticked.
+            SwitchInfo info = item.BindingContext as SwitchInfo;
+            return infoHeaders.Exists(i => i.Guid == info.Guid) ? ImagesManager.List_Checked : ImagesManager.List_UnChecked;
         }
 
     }

@@ -116,9 +116,8 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                 else
                 {
                     item.TailImage = ImagesManager.List_UnChecked;
-                    // Remove drops the first entry equal to this object. This only works if the
-                    // list box hands back the same bound instance that was added.
-                    selectedItems.Remove(item.BindingContext as TemControlDataLoggingInfo);
+                    // A row loaded again is a new object, so its result is found by its Guid.
+                    selectedItems.RemoveAll(i => i.Guid == (item.BindingContext as TemControlDataLoggingInfo).Guid);
                 }
             }
             else
@@ -133,13 +132,15 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
         }
         /// <summary>
         /// Every row starts unchecked when delete mode is entered, which matches the selection
-        /// being cleared in the IsDeleteStyle setter.
+        /// being cleared in the IsDeleteStyle setter; a row loaded again shows whether its
+        /// result is ticked.
         /// </summary>
         private Image GetTailImage(LBItem item)
         {
             if (IsDeleteStyle)
             {
-                return ImagesManager.List_UnChecked;
+                TemControlDataLoggingInfo info = item.BindingContext as TemControlDataLoggingInfo;
+                return selectedItems.Exists(i => i.Guid == info.Guid) ? ImagesManager.List_Checked : ImagesManager.List_UnChecked;
             }
             return ImagesManager.DetailArrow;
         }

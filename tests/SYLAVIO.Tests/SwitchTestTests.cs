@@ -141,6 +141,11 @@ namespace SYLAVIO.Tests
                     list.Update();
                     Raise(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
                     Tap(list);
+                    // A row loaded again keeps its tick, and a tick set and taken back is not deleted.
+                    Call(form, "OnItemClicked", Rows(list)[1]);
+                    list.Update();
+                    Assert.Same(SYLAVIO.Resources.ImagesManager.List_Checked, Rows(list)[0].TailImage);
+                    Call(form, "OnItemClicked", Rows(list)[1]);
                     Tap(BottomButton(form));
                 }
             }

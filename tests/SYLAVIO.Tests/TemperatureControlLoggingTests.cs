@@ -216,8 +216,13 @@ namespace SYLAVIO.Tests
                 Call(form, "btnDeleteMgr_Tapped", form, EventArgs.Empty);
                 List<LBItem> rows = Rows(list);
                 Call(form, "OnItemClicked", rows[0]);
+                Call(form, "OnItemClicked", rows[1]);
                 Call(form, "OnItemClicked", rows[2]);
+                // A row loaded again keeps its tick, and a tick set and taken back is not deleted.
+                list.Update();
+                rows = Rows(list);
                 Assert.Same(ImagesManager.List_Checked, rows[0].TailImage);
+                Call(form, "OnItemClicked", rows[1]);
                 Call(form, "BottomButton_Tapped", form, EventArgs.Empty);
                 Assert.Equal(1, list.TotalItemCount);
             }
