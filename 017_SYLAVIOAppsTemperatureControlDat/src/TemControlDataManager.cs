@@ -183,29 +183,27 @@ using SelreFen.Application.Core;
         public static TemControlDataLoggingInfo LoadInfo(SQLiteConnection conn, string guid)
         {
             TemControlDataLoggingInfo info = new TemControlDataLoggingInfo();
-            using (SQLiteCommand cmd = new SQLiteCommand())
+            SQLiteCommand cmd = new SQLiteCommand();
+            cmd.Connection = conn;
+            cmd.CommandText = "SELECT * FROM DataLoggingInfo WHERE Guid=@guid;";
+            cmd.Parameters.AddWithValue("@guid", guid);
+            SQLiteDataReader reader = cmd.ExecuteReader();
+            // Guid is the primary key, so at most one row matches; with no match a blank info with
+            // default fields is returned rather than null.
+            while (reader.Read())
             {
-                cmd.Connection = conn;
-                cmd.CommandText = "SELECT * FROM DataLoggingInfo WHERE Guid=@guid;";
-                cmd.Parameters.AddWithValue("@guid", guid);
-                using (SQLiteDataReader reader = cmd.ExecuteReader())
-                {
-                    // Guid is the primary key, so at most one row matches; with no match a blank
-                    // info with default fields is returned rather than null.
-                    while (reader.Read())
-                    {
-                        info.Guid = reader["Guid"].ToString();
-                        // StartTime is read back from the text written by GetLoggerInfoKeyValues,
-                        // so that format must stay parseable by DateTime.Parse.
-                        info.StartTime = DateTime.Parse(reader["StartTime"].ToString());
-                        info.Name = reader["Name"].ToString();
-                        info.Operator = reader["Operator"].ToString();
-                        info.Note = reader["Notes"].ToString();
-                        info.DataFilePath = reader["Path"].ToString();
-                        info.DataImagePath = reader["ImagePath"].ToString();
-                    }
-                }
+                info.Guid = reader["Guid"].ToString();
+                // StartTime is read back from the text written by GetLoggerInfoKeyValues, so that
+                // format must stay parseable by DateTime.Parse.
+                info.StartTime = DateTime.Parse(reader["StartTime"].ToString());
+                info.Name = reader["Name"].ToString();
+                info.Operator = reader["Operator"].ToString();
+                info.Note = reader["Notes"].ToString();
+                info.DataFilePath = reader["Path"].ToString();
+                info.DataImagePath = reader["ImagePath"].ToString();
             }
+            reader.Dispose();
+            cmd.Dispose();
             return info;
         }
 

@@ -12,19 +12,11 @@ namespace SelreFen.Resources.Strings
         private readonly string langRootPath;
 
         /// <summary>
-        /// A root path given as a file URI has its leading "file:" removed, and backslashes are
-        /// turned into the separator of this system.
+        /// Backslashes in the root path are turned into the separator of this system.
         /// </summary>
         public StringResourceManager(string langRootPath)
         {
             string path = langRootPath ?? string.Empty;
-            if (path.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
-            {
-                path = path.Substring(5);
-                // "file:///C:/dir" keeps the drive letter; "file:/dir" or "file:///dir" keep one slash
-                while (path.StartsWith("//")) path = path.Substring(1);
-                if (path.Length > 2 && path[0] == '/' && path[2] == ':') path = path.Substring(1);
-            }
             this.langRootPath = path.Replace('\\', Path.DirectorySeparatorChar).Replace('/', Path.DirectorySeparatorChar);
         }
 
