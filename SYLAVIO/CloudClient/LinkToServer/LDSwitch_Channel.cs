@@ -37,7 +37,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
                 case 1:
                     this.SwitchValue1 = new LDSwitch_Value();
                     this.SwitchValue1.Status = swch.GetSwitchActionFirst().Status;
-                    this.SwitchValue1.Value = (double)swch.GetSwitchActionFirst().Value;
+                    this.SwitchValue1.Value = swch.GetSwitchActionFirst().Value;
                     this.SwitchValue1.UnitId = swch.GetSwitchActionFirst().Unit.Id;
                     // Decimals come from the controller entity, not the switch action, so every
                     // value shares one precision.
@@ -46,13 +46,13 @@ namespace SYLAVIO.CloudClient.LinkToServer
                 case 2:
                     this.SwitchValue1 = new LDSwitch_Value();
                     this.SwitchValue1.Status = swch.GetSwitchActionFirst().Status;
-                    this.SwitchValue1.Value = (double)swch.GetSwitchActionFirst().Value;
+                    this.SwitchValue1.Value = swch.GetSwitchActionFirst().Value;
                     this.SwitchValue1.UnitId = swch.GetSwitchActionFirst().Unit.Id;
                     this.SwitchValue1.Decimal = Controller.Entity.Decimals;
 
                     this.SwitchValue2 = new LDSwitch_Value();
                     this.SwitchValue2.Status = swch.GetSwitchActionSecond().Status;
-                    this.SwitchValue2.Value = (double)swch.GetSwitchActionSecond().Value;
+                    this.SwitchValue2.Value = swch.GetSwitchActionSecond().Value;
                     this.SwitchValue2.UnitId = swch.GetSwitchActionSecond().Unit.Id;
                     this.SwitchValue2.Decimal = Controller.Entity.Decimals;
                     break;

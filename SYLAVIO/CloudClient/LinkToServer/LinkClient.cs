@@ -38,10 +38,9 @@ namespace SYLAVIO.CloudClient.LinkToServer
             // Null or empty input sends nothing.
             if (string.IsNullOrEmpty(message)) return;
             MqMessage.Message = Encoding.UTF8.GetBytes(message);
-            byte[] mseeage = serializer.Serialize(MqMessage);
             // Publishing goes through the default overload, and the topic must be set before the
             // first Send.
-            _client.Publish(topic, mseeage);
+            _client.Publish(topic, serializer.Serialize(MqMessage));
         }
 
         /// <summary>
@@ -52,8 +51,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
         {
             if (bytes == null || bytes.Length == 0) return;
             MqMessage.Message = bytes;
-            byte[] mseeage = serializer.Serialize(MqMessage);
-            _client.Publish(topic, mseeage);
+            _client.Publish(topic, serializer.Serialize(MqMessage));
         }
     }
 }

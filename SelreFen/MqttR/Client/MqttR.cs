@@ -96,14 +96,14 @@ namespace SelreFen.MqttR.Client
 				// The reply topic is scoped to this device type and client id. For example,
 				// DeviceType "X" and ClientId "7" give "@@/X/7/#". Recevier routes the "@@" root
 				// to RPCReceviedEvent.
-				string c = String.Format("@@/{0}/{1}/#", _deviceType, ClientId);
+				string replyTopic = String.Format("@@/{0}/{1}/#", _deviceType, ClientId);
 
 				// The fourth argument passes true to the library's Connect for every session.
 				byte ret = MqttClient.Connect(ClientId, mqttBrokerOptions.Username, mqttBrokerOptions.Password, true, mqttBrokerOptions.Will.QosLevel, mqttBrokerOptions.Will.Flag, mqttBrokerOptions.Will.Topic, mqttBrokerOptions.Will.Message, mqttBrokerOptions.CleanSession, mqttBrokerOptions.KeepAlivePeriod);
 
 				// Subscribe is issued once the broker has accepted the link, using QoS 0.
 				if (ret == MqttMsgConnack.CONN_ACCEPTED)
-					MqttClient.Subscribe(new string[] { c }, new byte[] { new byte() });
+					MqttClient.Subscribe(new string[] { replyTopic }, new byte[] { MqttMsgBase.QOS_LEVEL_AT_MOST_ONCE });
 				return ret;
 			}
 			catch(Exception ex)

@@ -245,7 +245,6 @@ namespace SYLAVIO.CloudClient.LinkToServer
             ChannelType = ChannelType.RTD;
             IsStabled = false;
             TemperatureSensorChannel tempChannel = channel as TemperatureSensorChannel;
-            string PVValue = TextConverter.Format(PV.Value, PV.Value_Decimal);
             if (channel.PVText.Contains("---"))
                 PV.OverRange = ValueStatus.OverAndNaN;
             else
