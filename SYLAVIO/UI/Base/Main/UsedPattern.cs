@@ -4,8 +4,6 @@ using SYLAVIO.OS;
 
 namespace SYLAVIO.UI.Base.Main
 {
-    public delegate object ShowHartFormsEventHandler(string formName);
-
     /// <summary>
     /// None is -1, so zero means Normal. The calibrator patterns start at 10 and count up to 11, 12
     /// and 13.
@@ -19,11 +17,4 @@ namespace SYLAVIO.UI.Base.Main
         CalibratorGaugeSource,
         CalibratorSwitchSource,
     }
-
-    public enum UserControlDisplayMode
-    {
-        Expand,
-        Collapse,
-    }
-
 }

@@ -35,16 +35,4 @@ namespace SYLAVIO.UI.Base.Application.StepTest
         BWithRef = SingleB | SingleRef,
         Three = AWithB | SingleRef,
     }
-
-    /// <summary>
-    /// None is zero and so is the value of an unset field.
-    /// </summary>
-    internal enum ucControllerOperateViewMode
-    {
-        None,
-        Standard,
-        Simple,
-    }
-
-
 }

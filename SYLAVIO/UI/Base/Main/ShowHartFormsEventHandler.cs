@@ -1,0 +1,4 @@
+namespace SYLAVIO.UI.Base.Main
+{
+    public delegate object ShowHartFormsEventHandler(string formName);
+}

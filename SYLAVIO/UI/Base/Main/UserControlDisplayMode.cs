@@ -1,0 +1,8 @@
+namespace SYLAVIO.UI.Base.Main
+{
+    public enum UserControlDisplayMode
+    {
+        Expand,
+        Collapse,
+    }
+}
