@@ -63,8 +63,7 @@ namespace SYLAVIO.Windows.XForms
         public static XSlideDataPanelRowData Parse(string data) {
             // Splits on every comma with no quoting, so "a,,b" gives three values with an empty
             // middle one, "" gives one empty value, and null throws.
-            string[] arr = data.Split(',');
-            return new XSlideDataPanelRowData(arr);
+            return new XSlideDataPanelRowData(data.Split(','));
         }
 
         #endregion
