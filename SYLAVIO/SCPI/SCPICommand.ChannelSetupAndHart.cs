@@ -66,7 +66,6 @@ namespace SYLAVIO.SCPI
         {
             SwitchChannel sc = ElectricalChannel.GetChannel(ElectricalChannelItem.Switch, ((commandInfo.NumericSuffix[0] == 1) ? ChannelGroup.CHA : ChannelGroup.CHB)) as SwitchChannel;
 
-            Boolean retval = false;
             string scType = "DryContact";
             switch (sc.SwitchParams.SwitchType)
             {
@@ -74,10 +73,8 @@ namespace SYLAVIO.SCPI
                 case SwitchCategory.NPN: scType = "NPN"; break;
                 case SwitchCategory.PNP: scType = "PNP"; break;
             }
-            string buffer = string.Format("{0}", scType);
-            ScpiListener.Entity.WriteToOutBuffer(buffer);
-            retval = true;
-            return retval;
+            ScpiListener.Entity.WriteToOutBuffer(scType);
+            return true;
         }
 
         /// <summary>
@@ -421,8 +418,7 @@ namespace SYLAVIO.SCPI
             }
             List<HartUniversalDevice> list = hartChannel.HART.Devices;
             StringBuilder retstr = new StringBuilder();
-            int num = list.Count;
-            retstr.Append(num);
+            retstr.Append(list.Count);
             if (list != null && list.Count > 0)
             {
                 foreach (HartUniversalDevice dev in list)
@@ -652,8 +648,7 @@ namespace SYLAVIO.SCPI
                     HartError hartError = hartChannel.HART.OnlineHartDDDevice.SendCommand(param.ReadCommand, null);
                     if (hartError.IsNoError)
                     {
-                        string str_value = param.ToString();
-                        float value = float.Parse(str_value);
+                        float value = float.Parse(param.ToString());
                         ScpiListener.Entity.WriteToOutBuffer(string.Format("{0},{1}", value, hartChannel.UnitName));
                         return true;
                     }

@@ -219,7 +219,7 @@ namespace SYLAVIO.SCPI
         /// <summary>
         /// name,version;... of the program's assemblies, or the version of the one named.
         /// </summary>
-        private static bool QureyAppVersion(CommandInfo commandInfo)
+        private static bool QueryAppVersion(CommandInfo commandInfo)
         {
             string name = commandInfo.ParamInfo[0].Value.Trim('"');
             string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
@@ -347,13 +347,13 @@ namespace SYLAVIO.SCPI
             get { return Path.Combine(FilePath.Profiles, "Authorization.ini"); }
         }
 
-        private static bool SetDiagnosticAuthoriaztionEnableState(CommandInfo commandInfo)
+        private static bool SetDiagnosticAuthorizationEnableState(CommandInfo commandInfo)
         {
             DRADETOHost.Set("AuthorizationEnable", commandInfo.ParamInfo[0].Value);
             return true;
         }
 
-        private static bool GetDiagnosticAuthoriaztionEnableState(CommandInfo commandInfo)
+        private static bool GetDiagnosticAuthorizationEnableState(CommandInfo commandInfo)
         {
             ScpiListener.Entity.WriteToOutBuffer(DRADETOHost.Get("AuthorizationEnable") == "1" ? "1" : "0");
             return true;
@@ -362,7 +362,7 @@ namespace SYLAVIO.SCPI
         /// <summary>
         /// Keeps record &lt;index&gt; of an authorization id.
         /// </summary>
-        private static bool SetDiagnosticAuthoriaztion(CommandInfo commandInfo)
+        private static bool SetDiagnosticAuthorization(CommandInfo commandInfo)
         {
             if (!new iProfile(AuthorizationFile).SetValue(commandInfo.ParamInfo[0].Value, commandInfo.ParamInfo[1].Value, TrimQuoteStr(commandInfo.ParamInfo[2].Value)))
             {
@@ -372,7 +372,7 @@ namespace SYLAVIO.SCPI
             return true;
         }
 
-        private static bool GetDiagnosticAuthoriaztion(CommandInfo commandInfo)
+        private static bool GetDiagnosticAuthorization(CommandInfo commandInfo)
         {
             if (!File.Exists(AuthorizationFile) || CheckSectionKey(AuthorizationFile, commandInfo.ParamInfo[0].Value, commandInfo.ParamInfo[1].Value) != 0)
             {
@@ -383,7 +383,7 @@ namespace SYLAVIO.SCPI
             return true;
         }
 
-        private static bool ResetDiagnosticAuthoriaztion(CommandInfo commandInfo)
+        private static bool ResetDiagnosticAuthorization(CommandInfo commandInfo)
         {
             if (!File.Exists(AuthorizationFile) || CheckSectionKey(AuthorizationFile, commandInfo.ParamInfo[0].Value, commandInfo.ParamInfo[1].Value) != 0)
             {

@@ -214,25 +214,25 @@ namespace SYLAVIO.SCPI
             return true;
         }
 
-        private static bool DeleteApplicationData(CommandInfo commadnInfo)
+        private static bool DeleteApplicationData(CommandInfo commandInfo)
         {
-            IApplication app = GetApp(commadnInfo.ParamInfo[0].Value);
-            if (app != null && commadnInfo.ParamInfo.Length >= 2)
+            IApplication app = GetApp(commandInfo.ParamInfo[0].Value);
+            if (app != null && commandInfo.ParamInfo.Length >= 2)
             {
                 try
                 {
-                    app.DeleteData(commadnInfo.ParamInfo[1].Value);
+                    app.DeleteData(commandInfo.ParamInfo[1].Value);
                 }
                 catch
                 {
-                    AddMessageToErrorQueue(ExecutionError.Parameter_error, commadnInfo);
+                    AddMessageToErrorQueue(ExecutionError.Parameter_error, commandInfo);
                     return false;
                 }
             }
             else
             { 
                 //Log Error Message
-                AddMessageToErrorQueue(ExecutionError.Parameter_error, commadnInfo);
+                AddMessageToErrorQueue(ExecutionError.Parameter_error, commandInfo);
                 return false;
             }
             return true;
@@ -656,8 +656,7 @@ namespace SYLAVIO.SCPI
             }
             ZipHelper zip = new ZipHelper();
 
-            bool ret = zip.Extract(fileFullName, password, dir);
-            return ret;
+            return zip.Extract(fileFullName, password, dir);
         }
 
         private static bool DeleteFile(CommandInfo commandInfo)

@@ -860,10 +860,10 @@ namespace SYLAVIO.SCPI
                 AddMessageToErrorQueue(CustomError.Function_Not_Support, commandInfo);
                 return false;
             }
-             int resultBit = SCPIManager.GetInstrumentCount();
+             int count = SCPIManager.GetInstrumentCount();
            
            
-            ScpiListener.Entity.WriteToOutBuffer(resultBit.ToString());
+            ScpiListener.Entity.WriteToOutBuffer(count.ToString());
             return true;
         }
 
@@ -882,9 +882,9 @@ namespace SYLAVIO.SCPI
 
             string guid = commandInfo.ParamInfo[0].Value;
 
-            int resultBit = SCPIManager.GetInstrumentResultCount(new Guid(guid));
+            int count = SCPIManager.GetInstrumentResultCount(new Guid(guid));
 
-            ScpiListener.Entity.WriteToOutBuffer(resultBit.ToString());
+            ScpiListener.Entity.WriteToOutBuffer(count.ToString());
             return true;
         }
 
@@ -1033,14 +1033,14 @@ namespace SYLAVIO.SCPI
             // QueryInstrumentInfo's reply.
             var diInstrumentByte = Convert.FromBase64String(commandInfo.ParamInfo[1].Value);
 
-            var diInstument = SCPIManager.LoadDIInstrument(diInstrumentType, diInstrumentByte);//确保反序列化后结果不会为null
+            var diInstrument = SCPIManager.LoadDIInstrument(diInstrumentType, diInstrumentByte);//确保反序列化后结果不会为null
 
             // Adding works as an upsert keyed on Id: a record whose Id already exists replaces the
             // stored one instead of creating a duplicate.
-            if (SCPIManager.IsInstrumentExit(diInstument.Id))
-                SCPIManager.UpdateInstrument(diInstument);
+            if (SCPIManager.IsInstrumentExit(diInstrument.Id))
+                SCPIManager.UpdateInstrument(diInstrument);
             else
-                SCPIManager.AddInstrument(diInstument);
+                SCPIManager.AddInstrument(diInstrument);
             return true;
         }
 
@@ -1060,10 +1060,10 @@ namespace SYLAVIO.SCPI
             string searchName = TrimQuoteStr(commandInfo.ParamInfo[0].Value);
 
 
-            int resultBit = SCPIManager.GetInstrumentCountByCandition(searchName);
+            int count = SCPIManager.GetInstrumentCountByCandition(searchName);
 
 
-            ScpiListener.Entity.WriteToOutBuffer(resultBit.ToString());
+            ScpiListener.Entity.WriteToOutBuffer(count.ToString());
             return true;
         }
 

@@ -223,7 +223,7 @@ namespace SYLAVIO.SCPI
             return true;
         }
 
-        private static bool SetEthernetGatway(CommandInfo commandInfo)
+        private static bool SetEthernetGateway(CommandInfo commandInfo)
         {
             return SetEthernetStatic(commandInfo, a => Net.EthernetAdapter.Gateway = a);
         }

@@ -209,7 +209,7 @@ namespace SYLAVIO.SCPI
                  new SCommand("CALibration:CONTroller:DATA:FACTorsecondorder:INDication:ABSolute <UnquoStr>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>",new OnCommandEventHandler(SetControllerIndicationSecondOrderCalDataAbsolute)),
                  new SCommand("CALibration:CONTroller:DATA:FIELd? Manufactor|User,<UnquoStr>",new OnCommandEventHandler(GetControllerTempFieldCalibrationData)),
                  new SCommand("CALibration:CONTroller:DATA:FIELd:INCRement Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>",new OnCommandEventHandler(SetControllerTempFieldCalibrationDataIncrement)),
-                 new SCommand("CALibration:CONTroller:DATA:FIELd:ABSolute Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>",new OnCommandEventHandler(SetControllerTempFieldCalibrationDataAbsulote)),
+                 new SCommand("CALibration:CONTroller:DATA:FIELd:ABSolute Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>",new OnCommandEventHandler(SetControllerTempFieldCalibrationDataAbsolute)),
                  new SCommand("CALibration:CONTroller:FRESet 1|2|3",new OnCommandEventHandler(TempFieldCalibrationDataRestore)),
                  new SCommand("CALibration:CONTroller:PERiod:COUNt?",new OnCommandEventHandler(GetPeriodCount)),
                  new SCommand("CALibration:CONTroller:PERiod:HEADer?",new OnCommandEventHandler(GetPeriodHeaders)),
@@ -264,7 +264,7 @@ namespace SYLAVIO.SCPI
                 new SCommand("SYSTem:COMMunicate:SOCKet:ETHernet:MASK?",new OnCommandEventHandler(GetEthernetMask)),
                 new SCommand("SYSTem:COMMunicate:SOCKet:ETHernet:MASK <UnquoStr>",new OnCommandEventHandler(SetEthernetMask)),
                 new SCommand("SYSTem:COMMunicate:SOCKet:ETHernet:GATeway?",new OnCommandEventHandler(GetEthernetGateway)),
-                new SCommand("SYSTem:COMMunicate:SOCKet:ETHernet:GATeway <UnquoStr>",new OnCommandEventHandler(SetEthernetGatway)),
+                new SCommand("SYSTem:COMMunicate:SOCKet:ETHernet:GATeway <UnquoStr>",new OnCommandEventHandler(SetEthernetGateway)),
                 new SCommand("SYSTem:COMMunicate:SOCKet:ETHernet:PHYSicaladdress?",new OnCommandEventHandler(GetEthernetPhysicalAddress)),
 
 
@@ -483,7 +483,7 @@ new SCommand("SENSor:REF:AVAilable?",new OnCommandEventHandler(GetExtRefAvailabl
                  new SCommand("DIAGnostic:PROFile? <QuoteStr>,<UnquoStr>,<UnquoStr>",new OnCommandEventHandler(QueryProfileFieldValue)),
                  new SCommand("DIAGnostic:PROFile <QuoteStr>,<UnquoStr>,<UnquoStr>,<QuoteStr>",new OnCommandEventHandler(SetProfileFieldValue)),
 
-                 new SCommand("DIAGnostic:VERSion[:PRODuct]? [ALL|<QuoteStr>]",new OnCommandEventHandler(QureyAppVersion)),
+                 new SCommand("DIAGnostic:VERSion[:PRODuct]? [ALL|<QuoteStr>]",new OnCommandEventHandler(QueryAppVersion)),
 
                  new SCommand("DIAGnostic:FEATures:ENABle? [0|1|2|3|4|5|ALL|HART|TASK|Electric|WLAN|BLE]",new OnCommandEventHandler(QueryFunctionEnable)),
                  new SCommand("DIAGnostic:FEATures:ENABle [0|1|2|3|4|5|ALL|HART|TASK|Electric|WLAN|BLE,]<Boolean>",new OnCommandEventHandler(SetFunctionEnable)),
@@ -613,11 +613,11 @@ new SCommand("SENSor:REF:AVAilable?",new OnCommandEventHandler(GetExtRefAvailabl
                 //屏幕坏点和音频故障自检功能以及须受二校和特性校准
                 new SCommand("DIAGnostic:SCREen:CHECker <Numeric>[,<Numeric>]",new OnCommandEventHandler(ScreenAndAudioCheckCommand)),
                 //诊断认证
-                new SCommand("DIAGnostic:AUTHoriaztion:ENABle <Boolean>",new OnCommandEventHandler(SetDiagnosticAuthoriaztionEnableState)),
-                new SCommand("DIAGnostic:AUTHoriaztion:ENABle?",new OnCommandEventHandler(GetDiagnosticAuthoriaztionEnableState)),
-                new SCommand("DIAGnostic:AUTHoriaztion:WRITe <UnquoStr>,<Numeric>,<QuoteStr>",new OnCommandEventHandler(SetDiagnosticAuthoriaztion)),
-                new SCommand("DIAGnostic:AUTHoriaztion:READ? <UnquoStr>,<Numeric>",new OnCommandEventHandler(GetDiagnosticAuthoriaztion)),
-                new SCommand("DIAGnostic:AUTHoriaztion:RESet <UnquoStr>,<Numeric>",new OnCommandEventHandler(ResetDiagnosticAuthoriaztion)),
+                new SCommand("DIAGnostic:AUTHoriaztion:ENABle <Boolean>",new OnCommandEventHandler(SetDiagnosticAuthorizationEnableState)),
+                new SCommand("DIAGnostic:AUTHoriaztion:ENABle?",new OnCommandEventHandler(GetDiagnosticAuthorizationEnableState)),
+                new SCommand("DIAGnostic:AUTHoriaztion:WRITe <UnquoStr>,<Numeric>,<QuoteStr>",new OnCommandEventHandler(SetDiagnosticAuthorization)),
+                new SCommand("DIAGnostic:AUTHoriaztion:READ? <UnquoStr>,<Numeric>",new OnCommandEventHandler(GetDiagnosticAuthorization)),
+                new SCommand("DIAGnostic:AUTHoriaztion:RESet <UnquoStr>,<Numeric>",new OnCommandEventHandler(ResetDiagnosticAuthorization)),
                 #endregion
 
                 #region 上传值

@@ -21,7 +21,7 @@ namespace SYLAVIO.SCPI
     public partial class SCPICommand : SCPICommandRegister
     {
         #region create reference
-        private static bool  SetControllerTempFieldCalibrationDataAbsulote(CommandInfo commandInfo)
+        private static bool  SetControllerTempFieldCalibrationDataAbsolute(CommandInfo commandInfo)
         {
             ushort deviceType = ushort.Parse(commandInfo.ParamInfo[2].Value);
             float innerLRV = float.Parse(commandInfo.ParamInfo[3].Value);
