@@ -16,10 +16,10 @@ namespace SYLAVIO
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmLog));
-            this.radioButton1 = new System.Windows.Forms.RadioButton();
-            this.radioButton2 = new System.Windows.Forms.RadioButton();
+            this.rdbTodos = new System.Windows.Forms.RadioButton();
+            this.rdbComErro = new System.Windows.Forms.RadioButton();
             this.dataGridView1 = new System.Windows.Forms.DataGridView();
-            this.radioButton3 = new System.Windows.Forms.RadioButton();
+            this.rdbSemErro = new System.Windows.Forms.RadioButton();
             this.btnRelatorio = new System.Windows.Forms.Button();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.rdbTodosEquipamentos = new System.Windows.Forms.RadioButton();
@@ -36,29 +36,29 @@ namespace SYLAVIO
             this.groupBox2.SuspendLayout();
             this.SuspendLayout();
             // 
-            // radioButton1
+            // rdbTodos
             // 
-            this.radioButton1.AutoSize = true;
-            this.radioButton1.Location = new System.Drawing.Point(6, 40);
-            this.radioButton1.Name = "radioButton1";
-            this.radioButton1.Size = new System.Drawing.Size(196, 17);
-            this.radioButton1.TabIndex = 2;
-            this.radioButton1.TabStop = true;
-            this.radioButton1.Text = "Exibir todos os log's do equipamento";
-            this.radioButton1.UseVisualStyleBackColor = true;
-            this.radioButton1.CheckedChanged += new System.EventHandler(this.radioButton1_CheckedChanged);
+            this.rdbTodos.AutoSize = true;
+            this.rdbTodos.Location = new System.Drawing.Point(6, 40);
+            this.rdbTodos.Name = "rdbTodos";
+            this.rdbTodos.Size = new System.Drawing.Size(196, 17);
+            this.rdbTodos.TabIndex = 2;
+            this.rdbTodos.TabStop = true;
+            this.rdbTodos.Text = "Exibir todos os log's do equipamento";
+            this.rdbTodos.UseVisualStyleBackColor = true;
+            this.rdbTodos.CheckedChanged += new System.EventHandler(this.radioButton1_CheckedChanged);
             // 
-            // radioButton2
+            // rdbComErro
             // 
-            this.radioButton2.AutoSize = true;
-            this.radioButton2.Location = new System.Drawing.Point(6, 63);
-            this.radioButton2.Name = "radioButton2";
-            this.radioButton2.Size = new System.Drawing.Size(197, 17);
-            this.radioButton2.TabIndex = 3;
-            this.radioButton2.TabStop = true;
-            this.radioButton2.Text = "Exibir log's com erro do equipamento";
-            this.radioButton2.UseVisualStyleBackColor = true;
-            this.radioButton2.CheckedChanged += new System.EventHandler(this.radioButton2_CheckedChanged);
+            this.rdbComErro.AutoSize = true;
+            this.rdbComErro.Location = new System.Drawing.Point(6, 63);
+            this.rdbComErro.Name = "rdbComErro";
+            this.rdbComErro.Size = new System.Drawing.Size(197, 17);
+            this.rdbComErro.TabIndex = 3;
+            this.rdbComErro.TabStop = true;
+            this.rdbComErro.Text = "Exibir log's com erro do equipamento";
+            this.rdbComErro.UseVisualStyleBackColor = true;
+            this.rdbComErro.CheckedChanged += new System.EventHandler(this.radioButton2_CheckedChanged);
             // 
             // dataGridView1
             // 
@@ -70,17 +70,17 @@ namespace SYLAVIO
             this.dataGridView1.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView1_CellClick);
             this.dataGridView1.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.dataGridView1_CellFormatting);
             // 
-            // radioButton3
+            // rdbSemErro
             // 
-            this.radioButton3.AutoSize = true;
-            this.radioButton3.Location = new System.Drawing.Point(6, 86);
-            this.radioButton3.Name = "radioButton3";
-            this.radioButton3.Size = new System.Drawing.Size(201, 17);
-            this.radioButton3.TabIndex = 4;
-            this.radioButton3.TabStop = true;
-            this.radioButton3.Text = "Exibir log's sem erros do equipamento";
-            this.radioButton3.UseVisualStyleBackColor = true;
-            this.radioButton3.CheckedChanged += new System.EventHandler(this.radioButton3_CheckedChanged);
+            this.rdbSemErro.AutoSize = true;
+            this.rdbSemErro.Location = new System.Drawing.Point(6, 86);
+            this.rdbSemErro.Name = "rdbSemErro";
+            this.rdbSemErro.Size = new System.Drawing.Size(201, 17);
+            this.rdbSemErro.TabIndex = 4;
+            this.rdbSemErro.TabStop = true;
+            this.rdbSemErro.Text = "Exibir log's sem erros do equipamento";
+            this.rdbSemErro.UseVisualStyleBackColor = true;
+            this.rdbSemErro.CheckedChanged += new System.EventHandler(this.radioButton3_CheckedChanged);
             // 
             // btnRelatorio
             // 
@@ -95,9 +95,9 @@ namespace SYLAVIO
             // groupBox1
             // 
             this.groupBox1.Controls.Add(this.rdbTodosEquipamentos);
-            this.groupBox1.Controls.Add(this.radioButton3);
-            this.groupBox1.Controls.Add(this.radioButton2);
-            this.groupBox1.Controls.Add(this.radioButton1);
+            this.groupBox1.Controls.Add(this.rdbSemErro);
+            this.groupBox1.Controls.Add(this.rdbComErro);
+            this.groupBox1.Controls.Add(this.rdbTodos);
             this.groupBox1.Controls.Add(this.groupBox2);
             this.groupBox1.Location = new System.Drawing.Point(12, 12);
             this.groupBox1.Name = "groupBox1";
@@ -195,7 +195,7 @@ namespace SYLAVIO
             this.btnCancel.Size = new System.Drawing.Size(64, 39);
             this.btnCancel.TabIndex = 1;
             this.btnCancel.UseVisualStyleBackColor = true;
-            this.btnCancel.Click += new System.EventHandler(this.button1_Click);
+            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
             // frmLog
             // 
@@ -224,10 +224,10 @@ namespace SYLAVIO
         }
 
         private System.Windows.Forms.Button btnCancel;
-        private System.Windows.Forms.RadioButton radioButton1;
-        private System.Windows.Forms.RadioButton radioButton2;
+        private System.Windows.Forms.RadioButton rdbTodos;
+        private System.Windows.Forms.RadioButton rdbComErro;
         private System.Windows.Forms.DataGridView dataGridView1;
-        private System.Windows.Forms.RadioButton radioButton3;
+        private System.Windows.Forms.RadioButton rdbSemErro;
         private System.Windows.Forms.Button btnRelatorio;
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.Label lblAte;

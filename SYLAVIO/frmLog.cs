@@ -17,7 +17,7 @@ namespace SYLAVIO
             InitializeComponent();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnCancel_Click(object sender, EventArgs e)
         {
             Close();
         }
@@ -70,9 +70,9 @@ namespace SYLAVIO
                 case 2:
                     {
                         rdbTodosEquipamentos.Text = "Ver todos los registros";
-                        radioButton1.Text = "Ver todos los registros del equipo";
-                        radioButton2.Text = "Ver registro con error del equipo";
-                        radioButton3.Text = "Ver registro sin error del equipo";
+                        rdbTodos.Text = "Ver todos los registros del equipo";
+                        rdbComErro.Text = "Ver registro con error del equipo";
+                        rdbSemErro.Text = "Ver registro sin error del equipo";
                         lblDE.Text = "Desde:";
                         lblAte.Text = "Hasta:";
                         lblEquipamento.Text = "Equipo:";
@@ -84,9 +84,9 @@ namespace SYLAVIO
                 case 3:
                     {
                         rdbTodosEquipamentos.Text = "Show all logs";
-                        radioButton1.Text = "Show logs from device";
-                        radioButton2.Text = "Show error logs from device";
-                        radioButton3.Text = "Show no error logs from device";
+                        rdbTodos.Text = "Show logs from device";
+                        rdbComErro.Text = "Show error logs from device";
+                        rdbSemErro.Text = "Show no error logs from device";
                         lblDE.Text = "From:";
                         lblAte.Text = "To:";
                         lblEquipamento.Text = "Device:";
@@ -98,9 +98,9 @@ namespace SYLAVIO
                 case 4:
                     {
                         rdbTodosEquipamentos.Text = "Показать все журналы";
-                        radioButton1.Text = "Показать все журналы прибора";
-                        radioButton2.Text = "Показать журнал ошибок прибора";
-                        radioButton3.Text = "Показать журнал без ошибок прибора";
+                        rdbTodos.Text = "Показать все журналы прибора";
+                        rdbComErro.Text = "Показать журнал ошибок прибора";
+                        rdbSemErro.Text = "Показать журнал без ошибок прибора";
                         lblDE.Text = "OT:";
                         lblAte.Text = "До:";
                         lblEquipamento.Text = "прибора:";
@@ -168,7 +168,7 @@ namespace SYLAVIO
             // The guard makes the query run only for the radio that became checked. Unchecking a
             // radio also raises CheckedChanged, and without the guard each switch would run two
             // queries.
-            if (radioButton1.Checked && !radioButton2.Checked && !radioButton3.Checked && !rdbTodosEquipamentos.Checked)
+            if (rdbTodos.Checked && !rdbComErro.Checked && !rdbSemErro.Checked && !rdbTodosEquipamentos.Checked)
             {
 
                 using (OleDbConnection conexao = ClsDados.getInstancia().getConexao())
@@ -216,7 +216,7 @@ namespace SYLAVIO
                 return;
             }
             
-            if (radioButton2.Checked && !radioButton1.Checked && !radioButton3.Checked && !rdbTodosEquipamentos.Checked)
+            if (rdbComErro.Checked && !rdbTodos.Checked && !rdbSemErro.Checked && !rdbTodosEquipamentos.Checked)
             {
 
                 using (OleDbConnection conexao = ClsDados.getInstancia().getConexao())
@@ -261,7 +261,7 @@ namespace SYLAVIO
                 return;
             }
             
-            if (radioButton3.Checked && !radioButton1.Checked && !radioButton2.Checked && !rdbTodosEquipamentos.Checked)
+            if (rdbSemErro.Checked && !rdbTodos.Checked && !rdbComErro.Checked && !rdbTodosEquipamentos.Checked)
             {
 
                 using (OleDbConnection conexao = ClsDados.getInstancia().getConexao())
@@ -312,15 +312,15 @@ namespace SYLAVIO
             ClsParametros.dataFinal = dataFinal.Text;
             // The radios share a group, so at most one of these branches applies. If none is
             // checked, tipoRelatorio keeps whatever value it had from an earlier report.
-            if (radioButton1.Checked)
+            if (rdbTodos.Checked)
             {
                   ClsParametros.tipoRelatorio = "todos";
             }
-            if (radioButton2.Checked)
+            if (rdbComErro.Checked)
             {
                   ClsParametros.tipoRelatorio = "comErro";
             }
-            if (radioButton3.Checked)
+            if (rdbSemErro.Checked)
             {
                   ClsParametros.tipoRelatorio = "semErro";
             }
@@ -548,15 +548,15 @@ namespace SYLAVIO
 
         private void comboID_TextChanged(object sender, EventArgs e)
         {
-            if (radioButton1.Checked)
+            if (rdbTodos.Checked)
             {
                 radioButton1_CheckedChanged(sender, e);
             }
-            if (radioButton2.Checked)
+            if (rdbComErro.Checked)
             {
                 radioButton2_CheckedChanged(sender, e);
             }
-            if (radioButton3.Checked)
+            if (rdbSemErro.Checked)
             {
                 radioButton3_CheckedChanged(sender, e);
             }
@@ -572,15 +572,15 @@ namespace SYLAVIO
                     return;
             }
 
-            if (radioButton1.Checked)
+            if (rdbTodos.Checked)
             {
                 radioButton1_CheckedChanged(sender, e);
             }
-            if (radioButton2.Checked)
+            if (rdbComErro.Checked)
             {
                 radioButton2_CheckedChanged(sender, e);
             }
-            if (radioButton3.Checked)
+            if (rdbSemErro.Checked)
             {
                 radioButton3_CheckedChanged(sender, e);
             }
@@ -594,17 +594,17 @@ namespace SYLAVIO
                 return;
             }
 
-            if (radioButton1.Checked)
+            if (rdbTodos.Checked)
             {
                 radioButton1_CheckedChanged(sender, e);
 
             }
-            if (radioButton2.Checked)
+            if (rdbComErro.Checked)
             {
                 radioButton2_CheckedChanged(sender, e);
                 
             }
-            if (radioButton3.Checked)
+            if (rdbSemErro.Checked)
             {
                 radioButton3_CheckedChanged(sender, e);
                 
@@ -614,16 +614,16 @@ namespace SYLAVIO
         /// <summary>
         /// This works the same as string.IsNullOrEmpty.
         /// </summary>
-        public static bool IsNullOrEmpty(String array)
+        public static bool IsNullOrEmpty(String value)
         {
-            return (array == null || array.Length == 0);
+            return (value == null || value.Length == 0);
         }
 
         private void rdbTodosEquipamentos_CheckedChanged(object sender, EventArgs e)
         {
             // The all-logs view ignores both the unit and the date range. That is why comboID and
             // the date handlers never refresh it.
-            if (rdbTodosEquipamentos.Checked && !radioButton1.Checked && !radioButton2.Checked && !radioButton3.Checked)
+            if (rdbTodosEquipamentos.Checked && !rdbTodos.Checked && !rdbComErro.Checked && !rdbSemErro.Checked)
             {
 
                 using (OleDbConnection conexao = ClsDados.getInstancia().getConexao())
