@@ -19,8 +19,8 @@ namespace SYLAVIO
 
 
         private TabControl tabControl1;
-        private TabPage tabPage1;
-        private TabPage tabPage2;
+        private TabPage tabRemetente;
+        private TabPage tabDestinatario;
 
         #region private
 
@@ -146,7 +146,7 @@ namespace SYLAVIO
 
         #region Eventos
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btnCancel_Click(object sender, EventArgs e)
         {
             this.Close();
         }
@@ -154,7 +154,7 @@ namespace SYLAVIO
         /// <summary>
         /// Saves the form into row Codigo = 1 of Email and offers to restart the application.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void btnOK_Click(object sender, EventArgs e)
         {
             using (OleDbConnection conn = ClsDados.getInstancia().getConexao())
             {
@@ -192,27 +192,6 @@ namespace SYLAVIO
                         return;
                     }
 
-                    bool ssl;
-
-                    if (this.chkSSL.Checked)
-                    {
-                        ssl = true;
-                    }
-                    else
-                    {
-                        ssl = false;
-                    }
-                    bool enviaemail;
-
-                    if (this.chkenviaemail.Checked)
-                    {
-                        enviaemail = true;
-                    }
-                    else
-                    {
-                        enviaemail = false;
-                    }
-
                     // OleDb binds "?" markers by position, not by name. The Add calls below must
                     // keep this exact order: Remetente, SMTP, Senha, Porta, Destinatario, Copia,
                     // SSL, EnviarEmail.
@@ -226,8 +205,8 @@ namespace SYLAVIO
                     cmd.Parameters.AddWithValue("@Porta", porta);
                     cmd.Parameters.AddWithValue("@Destinatario", this.txtDestinatario.Text);
                     cmd.Parameters.AddWithValue("@Copia", txtCopia.Text);
-                    cmd.Parameters.AddWithValue("@SSL", ssl);
-                    cmd.Parameters.AddWithValue("@EnviarEmail", enviaemail);
+                    cmd.Parameters.AddWithValue("@SSL", this.chkSSL.Checked);
+                    cmd.Parameters.AddWithValue("@EnviarEmail", this.chkenviaemail.Checked);
 
                     OleDbDataAdapter Adap = new OleDbDataAdapter();
                     Adap.SelectCommand = cmd;
@@ -289,8 +268,8 @@ namespace SYLAVIO
                     this.lblSenha.Text = "Contraseña para el servidor de e-mail:";
                     this.lblPorta.Text = "Puerto de envío:";
                     this.chkSSL.Text = "El servidor requiere una conexión cifrada (SSL).";
-                    this.tabPage1.Text = "Remitente de datos";
-                    this.tabPage2.Text = "E-mail para enviar";
+                    this.tabRemetente.Text = "Remitente de datos";
+                    this.tabDestinatario.Text = "E-mail para enviar";
                     
                     this.Text = "E-mail";
                     break;
@@ -305,8 +284,8 @@ namespace SYLAVIO
                     this.lblSenha.Text = "Password for the e-mail server:";
                     this.lblPorta.Text = "Send port:";
                     this.chkSSL.Text = "Server requires an encrypted connection (SSL)";
-                    this.tabPage1.Text = "Data Sender To";
-                    this.tabPage2.Text = "E-mail to send";
+                    this.tabRemetente.Text = "Data Sender To";
+                    this.tabDestinatario.Text = "E-mail to send";
 
                     this.Text = "E-mail";
                     break;
@@ -322,8 +301,8 @@ namespace SYLAVIO
                     this.lblSenha.Text = "Пароль сервера электронной почты:";
                     this.lblPorta.Text = "Порт отправки:";
                     this.chkSSL.Text = "Сервер требует шифрованного соединения (SSL)";
-                    this.tabPage1.Text = "Отправитель данных";
-                    this.tabPage2.Text = "Электронная почта для отправки";
+                    this.tabRemetente.Text = "Отправитель данных";
+                    this.tabDestinatario.Text = "Электронная почта для отправки";
 
                     this.Text = "Электронная почта";
                     break;
@@ -388,13 +367,13 @@ namespace SYLAVIO
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmEmail));
             this.tabControl1 = new System.Windows.Forms.TabControl();
-            this.tabPage2 = new System.Windows.Forms.TabPage();
+            this.tabDestinatario = new System.Windows.Forms.TabPage();
             this.chkenviaemail = new System.Windows.Forms.CheckBox();
             this.txtCopia = new System.Windows.Forms.TextBox();
             this.lblCopia = new System.Windows.Forms.Label();
             this.txtDestinatario = new System.Windows.Forms.TextBox();
             this.lblDestinatario = new System.Windows.Forms.Label();
-            this.tabPage1 = new System.Windows.Forms.TabPage();
+            this.tabRemetente = new System.Windows.Forms.TabPage();
             this.chkSSL = new System.Windows.Forms.CheckBox();
             this.txtSenha = new System.Windows.Forms.TextBox();
             this.lblSenha = new System.Windows.Forms.Label();
@@ -407,36 +386,36 @@ namespace SYLAVIO
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnOK = new System.Windows.Forms.Button();
             this.tabControl1.SuspendLayout();
-            this.tabPage2.SuspendLayout();
-            this.tabPage1.SuspendLayout();
+            this.tabDestinatario.SuspendLayout();
+            this.tabRemetente.SuspendLayout();
             this.SuspendLayout();
             // 
             // tabControl1
             // 
             this.tabControl1.Appearance = System.Windows.Forms.TabAppearance.Buttons;
-            this.tabControl1.Controls.Add(this.tabPage2);
-            this.tabControl1.Controls.Add(this.tabPage1);
+            this.tabControl1.Controls.Add(this.tabDestinatario);
+            this.tabControl1.Controls.Add(this.tabRemetente);
             this.tabControl1.Location = new System.Drawing.Point(12, 21);
             this.tabControl1.Name = "tabControl1";
             this.tabControl1.SelectedIndex = 0;
             this.tabControl1.Size = new System.Drawing.Size(615, 275);
             this.tabControl1.TabIndex = 3;
             // 
-            // tabPage2
+            // tabDestinatario
             // 
-            this.tabPage2.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.tabPage2.Controls.Add(this.chkenviaemail);
-            this.tabPage2.Controls.Add(this.txtCopia);
-            this.tabPage2.Controls.Add(this.lblCopia);
-            this.tabPage2.Controls.Add(this.txtDestinatario);
-            this.tabPage2.Controls.Add(this.lblDestinatario);
-            this.tabPage2.Location = new System.Drawing.Point(4, 25);
-            this.tabPage2.Name = "tabPage2";
-            this.tabPage2.Padding = new System.Windows.Forms.Padding(3);
-            this.tabPage2.Size = new System.Drawing.Size(607, 246);
-            this.tabPage2.TabIndex = 1;
-            this.tabPage2.Text = "E-mail para enviar";
-            this.tabPage2.UseVisualStyleBackColor = true;
+            this.tabDestinatario.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+            this.tabDestinatario.Controls.Add(this.chkenviaemail);
+            this.tabDestinatario.Controls.Add(this.txtCopia);
+            this.tabDestinatario.Controls.Add(this.lblCopia);
+            this.tabDestinatario.Controls.Add(this.txtDestinatario);
+            this.tabDestinatario.Controls.Add(this.lblDestinatario);
+            this.tabDestinatario.Location = new System.Drawing.Point(4, 25);
+            this.tabDestinatario.Name = "tabDestinatario";
+            this.tabDestinatario.Padding = new System.Windows.Forms.Padding(3);
+            this.tabDestinatario.Size = new System.Drawing.Size(607, 246);
+            this.tabDestinatario.TabIndex = 1;
+            this.tabDestinatario.Text = "E-mail para enviar";
+            this.tabDestinatario.UseVisualStyleBackColor = true;
             // 
             // chkenviaemail
             // 
@@ -484,25 +463,25 @@ namespace SYLAVIO
             this.lblDestinatario.TabIndex = 0;
             this.lblDestinatario.Text = "Endereço do destinatário:";
             // 
-            // tabPage1
+            // tabRemetente
             // 
-            this.tabPage1.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.tabPage1.Controls.Add(this.chkSSL);
-            this.tabPage1.Controls.Add(this.txtSenha);
-            this.tabPage1.Controls.Add(this.lblSenha);
-            this.tabPage1.Controls.Add(this.txtPorta);
-            this.tabPage1.Controls.Add(this.lblPorta);
-            this.tabPage1.Controls.Add(this.txtSMTP);
-            this.tabPage1.Controls.Add(this.lblSMTP);
-            this.tabPage1.Controls.Add(this.txtRemetente);
-            this.tabPage1.Controls.Add(this.lblRemetente);
-            this.tabPage1.Location = new System.Drawing.Point(4, 25);
-            this.tabPage1.Name = "tabPage1";
-            this.tabPage1.Padding = new System.Windows.Forms.Padding(3);
-            this.tabPage1.Size = new System.Drawing.Size(607, 246);
-            this.tabPage1.TabIndex = 0;
-            this.tabPage1.Text = "Dados do Remetente";
-            this.tabPage1.UseVisualStyleBackColor = true;
+            this.tabRemetente.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+            this.tabRemetente.Controls.Add(this.chkSSL);
+            this.tabRemetente.Controls.Add(this.txtSenha);
+            this.tabRemetente.Controls.Add(this.lblSenha);
+            this.tabRemetente.Controls.Add(this.txtPorta);
+            this.tabRemetente.Controls.Add(this.lblPorta);
+            this.tabRemetente.Controls.Add(this.txtSMTP);
+            this.tabRemetente.Controls.Add(this.lblSMTP);
+            this.tabRemetente.Controls.Add(this.txtRemetente);
+            this.tabRemetente.Controls.Add(this.lblRemetente);
+            this.tabRemetente.Location = new System.Drawing.Point(4, 25);
+            this.tabRemetente.Name = "tabRemetente";
+            this.tabRemetente.Padding = new System.Windows.Forms.Padding(3);
+            this.tabRemetente.Size = new System.Drawing.Size(607, 246);
+            this.tabRemetente.TabIndex = 0;
+            this.tabRemetente.Text = "Dados do Remetente";
+            this.tabRemetente.UseVisualStyleBackColor = true;
             // 
             // chkSSL
             // 
@@ -594,7 +573,7 @@ namespace SYLAVIO
             this.btnCancel.Size = new System.Drawing.Size(71, 36);
             this.btnCancel.TabIndex = 7;
             this.btnCancel.UseVisualStyleBackColor = true;
-            this.btnCancel.Click += new System.EventHandler(this.button2_Click);
+            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
             // btnOK
             // 
@@ -606,7 +585,7 @@ namespace SYLAVIO
             this.btnOK.TabIndex = 6;
             this.btnOK.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             this.btnOK.UseVisualStyleBackColor = true;
-            this.btnOK.Click += new System.EventHandler(this.button1_Click);
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // frmEmail
             // 
@@ -624,10 +603,10 @@ namespace SYLAVIO
             this.Text = "E-mail";
             this.Load += new System.EventHandler(this.frmEmail_Load);
             this.tabControl1.ResumeLayout(false);
-            this.tabPage2.ResumeLayout(false);
-            this.tabPage2.PerformLayout();
-            this.tabPage1.ResumeLayout(false);
-            this.tabPage1.PerformLayout();
+            this.tabDestinatario.ResumeLayout(false);
+            this.tabDestinatario.PerformLayout();
+            this.tabRemetente.ResumeLayout(false);
+            this.tabRemetente.PerformLayout();
             this.ResumeLayout(false);
 
         }
