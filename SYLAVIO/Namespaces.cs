@@ -67,11 +67,8 @@ namespace SelreFen.Formulae.Pressure.Core { }
 namespace SYLAVIO.Core.Devices { }
 namespace SYLAVIO.Module.Core.Pressure { }
 namespace SYLAVIO.CloudClient { }
-namespace SYLAVIO.CloudClient.Data { }
-namespace SYLAVIO.CloudClient.UI { }
 namespace SYLAVIO.Communication.Comm { }
 namespace SYLAVIO.ConstantsDefinition { }
-namespace SYLAVIO.Core.Devices { }
 namespace SYLAVIO.Core.Language { }
 namespace SYLAVIO.DBAccess { }
 namespace SYLAVIO.DataDefine.DAO { }
@@ -80,8 +77,6 @@ namespace SYLAVIO.Engineering.Hart { }
 namespace SYLAVIO.HardwareDefine.Battery { }
 namespace SYLAVIO.MISC { }
 namespace SYLAVIO.Module.Controller.FieldBusAction { }
-namespace SYLAVIO.Module.Core.Pressure { }
-namespace SYLAVIO.Module.Electricity { }
 namespace SYLAVIO.Module.SDC { }
 namespace SYLAVIO.Module.Wlan { }
 namespace SYLAVIO.Resources.Languages { }
@@ -101,8 +96,6 @@ namespace SYLAVIO.Wlan.PKI { }
 namespace SelreFen.Bluetooth { }
 namespace SelreFen.Components { }
 namespace SelreFen.Diagnosis { }
-namespace SelreFen.Formulae.Pressure { }
-namespace SelreFen.Formulae.Pressure.Core { }
 namespace SelreFen.Protocols.SCPI.Common.DataTypes { }
 namespace SelreFen.Protocols.SCPI.Common.Forms { }
 namespace SelreFen.Protocols.SCPI.Common.Tools.SyntxTree { }

@@ -114,7 +114,7 @@ namespace SYLAVIO.Core.ControllerCalibration
         /// </summary>
         private TemperatureUnit Unit
         {
-            get { return UnitID == 2 ? TemperatureUnit.F : UnitID == 3 ? TemperatureUnit.K : TemperatureUnit.C; }
+            get { return UnitID == TemperatureUnit.F.Id ? TemperatureUnit.F : UnitID == TemperatureUnit.K.Id ? TemperatureUnit.K : TemperatureUnit.C; }
         }
 
         /// <summary>
