@@ -66,7 +66,7 @@ namespace SYLAVIO
         /// Loads the Email table into the fields. A null or empty column keeps the designer's
         /// value. If there are several rows, the last non-empty value wins.
         /// </summary>
-        public void initMsAccessSingleton()
+        public void CarregaEmail()
         {
             using (OleDbConnection conn = ClsDados.getInstancia().getConexao())
             {
@@ -252,7 +252,7 @@ namespace SYLAVIO
         /// </summary>
         private void frmEmail_Load(object sender, EventArgs e)
         {
-            this.initMsAccessSingleton();
+            this.CarregaEmail();
             this.SetaConfiguracoes();
 
             switch (configuracoes._Linguagem)
