@@ -285,7 +285,7 @@ namespace SYLAVIO.Tests
             Assert.Contains("Setpoint °C,50.0, ,60.0", File.ReadAllText(csv));
             // each contact's open and close under its own set point's Open and Close
             TContactResultPointList first = result.ResultData.ContactResultPointLists[0], second = result.ResultData.ContactResultPointLists[1];
-            List<string[]> rows = ReportRows("GetSwtichContactLinesInfo", result, 1);
+            List<string[]> rows = ReportRows("GetSwitchContactLinesInfo", result, 1);
             Assert.Contains(new[] { "1", first[0, SwitchStatus.Open].ActionValue.ToString(), first[0, SwitchStatus.Close].ActionValue.ToString(), "", "" }, rows);
             Assert.Contains(new[] { "1", "", "", second[0, SwitchStatus.Open].ActionValue.ToString(), second[0, SwitchStatus.Close].ActionValue.ToString() }, rows);
             Assert.True(pages > 0);

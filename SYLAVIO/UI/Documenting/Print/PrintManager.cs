@@ -65,13 +65,13 @@ namespace SYLAVIO.UI.Documenting.Print
             // through the general indication layout, followed by an optional contact table.
             if (result.DUTInstrument is SwitchInstrument)
             {
-                allLineInfos = GetSwtichLinesInfo(result, scaleX);
+                allLineInfos = GetSwitchLinesInfo(result, scaleX);
 
                 // The contact detail table is appended only when at least one setpoint list
                 // exists. This avoids emitting a header with no data under it.
                 if (result.ResultData.ContactResultPointLists.Count > 0)
                 {
-                    List<LineInfo> resultSwitchDataLineInfos = GetSwtichContactLinesInfo(result, scaleX);
+                    List<LineInfo> resultSwitchDataLineInfos = GetSwitchContactLinesInfo(result, scaleX);
                     if (resultSwitchDataLineInfos.Count > 0)
                         allLineInfos.AddRange(resultSwitchDataLineInfos);
                 }
@@ -131,9 +131,9 @@ namespace SYLAVIO.UI.Documenting.Print
                 // 绘制外框
                 g.DrawLine(myPen, left, y, right, y);
                 // y坐标终点值
-                int blottom = y + rowHeight * item.Count;
-                g.DrawLine(myPen, left, y, left, blottom);
-                g.DrawLine(myPen, right, y, right, blottom);
+                int rowsBottom = y + rowHeight * item.Count;
+                g.DrawLine(myPen, left, y, left, rowsBottom);
+                g.DrawLine(myPen, right, y, right, rowsBottom);
 
                 // Each row draws its own bottom line and inner dividers. The only horizontal line
                 // drawn here is the top edge above the first row.
@@ -164,7 +164,7 @@ namespace SYLAVIO.UI.Documenting.Print
         private static List<List<LineInfo>> SplitLineInfos(List<LineInfo> lines, int drawYHeight, int rowHeight)
         {
             List<List<LineInfo>> splitLines = new List<List<LineInfo>>();
-            int linesCount = (int)System.Math.Floor((double)(drawYHeight / rowHeight));
+            int linesCount = drawYHeight / rowHeight;
             int count = 1;
             // The first page is created up front. An empty row list therefore still produces one
             // page, which shows only the frame's top line.
@@ -539,9 +539,7 @@ namespace SYLAVIO.UI.Documenting.Print
             }
 
             int column1Width, column2Width, column3Width, column4Width, column5Width;
-            // The unit shown in these headers is taken from OutputInfo, even though the variable
-            // is named inputUnit.
-            string inputUnit = result.DUTInstrument.OutputInfo.UnitText;
+            string outputUnit = result.DUTInstrument.OutputInfo.UnitText;
 
             if (count == 1)
             {
@@ -552,12 +550,12 @@ namespace SYLAVIO.UI.Documenting.Print
 
                 lineInfos.Add(new LineInfo(new TxtInfo(StringsManager.GetString("DRADETO_Task_Result_DetailData"), textClr,
                                                        column1Width + column2Width + column3Width)));
-                lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), inputUnit), textClr, column1Width),
+                lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit), textClr, column1Width),
                                            new TxtInfo(TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString(), textClr,
                                                        column2Width + column3Width)));
                 lineInfos.Add(new LineInfo(new TxtInfo(StringsManager.GetString("DRADETO_Task_Repeats"), textClr, column1Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), inputUnit), textClr, column2Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), inputUnit), textClr, column3Width)));
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit), textClr, column2Width),
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), outputUnit), textClr, column3Width)));
             }
             else
             {
@@ -572,7 +570,7 @@ namespace SYLAVIO.UI.Documenting.Print
                 if (count > 0)
                 {
                     // This branch reads list index 1, so it relies on count being at least 2 here.
-                    lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), inputUnit), textClr, column1Width),
+                    lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit), textClr, column1Width),
                                                new TxtInfo(TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString(), textClr,
                                                            column2Width + column3Width),
                                                new TxtInfo(TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString(), textClr,
@@ -580,16 +578,16 @@ namespace SYLAVIO.UI.Documenting.Print
                 }
                 else
                 {
-                    lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), inputUnit), textClr, column1Width),
+                    lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit), textClr, column1Width),
                                                new TxtInfo(string.Empty, textClr, column2Width + column3Width),
                                                new TxtInfo(string.Empty, textClr, column4Width + column5Width)));
                 }
 
                 lineInfos.Add(new LineInfo(new TxtInfo(StringsManager.GetString("DRADETO_Task_Repeats"), textClr, column1Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), inputUnit), textClr, column2Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), inputUnit), textClr, column3Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), inputUnit), textClr, column4Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), inputUnit), textClr, column5Width)));
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit), textClr, column2Width),
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), outputUnit), textClr, column3Width),
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit), textClr, column4Width),
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), outputUnit), textClr, column5Width)));
             }
 
             // 获取最大一组数据的条数
@@ -646,14 +644,14 @@ namespace SYLAVIO.UI.Documenting.Print
             }
 
             // Task_Result_DetailData
-            lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), inputUnit), textClr, column1Width),
+            lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit), textClr, column1Width),
                                        new TxtInfo(errorResults != null ? errorResults.SetpointError.ToString() : string.Empty,
                                                   errorResults != null && errorResults.SetpointError.IsOver ? Color.Red : textClr,
                                                   column2Width + column3Width),
                                        new TxtInfo(errorResults2 != null ? errorResults2.SetpointError.ToString() : string.Empty,
                                                   errorResults2 != null && errorResults2.SetpointError.IsOver ? Color.Red : textClr,
                                                   column4Width + column5Width)));
-            lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), inputUnit), textClr, column1Width),
+            lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit), textClr, column1Width),
                                        new TxtInfo(errorResults != null ? errorResults.Deadband.ToString() : string.Empty,
                                                   errorResults != null && errorResults.Deadband.IsOver ? Color.Red : textClr,
                                                   column2Width + column3Width),
@@ -663,7 +661,7 @@ namespace SYLAVIO.UI.Documenting.Print
             // Repeatability needs at least two repeats, so the row is omitted when no list has
             // more than one point.
             if (maxResultCount > 1)
-                lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), inputUnit), textClr, column1Width),
+                lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), outputUnit), textClr, column1Width),
                                            new TxtInfo(errorResults != null ? errorResults.RepeatabilityError.ToString() : string.Empty,
                                                        errorResults != null && errorResults.RepeatabilityError.IsOver ? Color.Red : textClr,
                                                        column2Width + column3Width),
@@ -678,7 +676,7 @@ namespace SYLAVIO.UI.Documenting.Print
         /// Builds the summary block for switch instruments: basic info, a setpoint block per
         /// contact list, and the standards. The basic-info rows match GetGeneralLinesInfo.
         /// </summary>
-        private static List<LineInfo> GetSwtichLinesInfo(TResult result, int scaleX)
+        private static List<LineInfo> GetSwitchLinesInfo(TResult result, int scaleX)
         {
             Color textClr = Color.FromArgb(0, 0, 0);  // 文本颜色
             List<LineInfo> lineInfos = new List<LineInfo>();
@@ -759,7 +757,7 @@ namespace SYLAVIO.UI.Documenting.Print
         /// Builds the raw contact reading table for switch instruments. Each dictionary in a list's
         /// List becomes one numbered row, and ProcessIndex selects the reading within it.
         /// </summary>
-        private static List<LineInfo> GetSwtichContactLinesInfo(TResult result, int scaleX)
+        private static List<LineInfo> GetSwitchContactLinesInfo(TResult result, int scaleX)
         {
             Color textClr = Color.FromArgb(0, 0, 0);  // 文本颜色
 
@@ -768,7 +766,7 @@ namespace SYLAVIO.UI.Documenting.Print
             int count = result.ResultData.ContactResultPointLists.Count;
 
             int column1Width, column2Width, column3Width, column4Width, column5Width;
-            string inputUnit = result.DUTInstrument.OutputInfo.UnitText;
+            string outputUnit = result.DUTInstrument.OutputInfo.UnitText;
 
             if (count == 1)
             {
@@ -779,12 +777,12 @@ namespace SYLAVIO.UI.Documenting.Print
 
                 lineInfos.Add(new LineInfo(new TxtInfo(StringsManager.GetString("DRADETO_Task_Result_DetailData"), textClr,
                                                        column1Width + column2Width + column3Width)));
-                lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), inputUnit), textClr, column1Width),
+                lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit), textClr, column1Width),
                                            new TxtInfo(TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString(), textClr,
                                                        column2Width + column3Width)));
                 lineInfos.Add(new LineInfo(new TxtInfo(StringsManager.GetString("DRADETO_Task_Repeats"), textClr, column1Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), inputUnit), textClr, column2Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), inputUnit), textClr, column3Width)));
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit), textClr, column2Width),
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), outputUnit), textClr, column3Width)));
 
                 foreach (TContactResultPointList item in result.ResultData.ContactResultPointLists)
                 {
@@ -814,7 +812,7 @@ namespace SYLAVIO.UI.Documenting.Print
                 if (count > 0)
                 {
                     // This reads list index 1, so count must be at least 2 on this path.
-                    lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), inputUnit), textClr, column1Width),
+                    lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit), textClr, column1Width),
                                                new TxtInfo(TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString(), textClr,
                                                            column2Width + column3Width),
                                                new TxtInfo(TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString(), textClr,
@@ -822,17 +820,17 @@ namespace SYLAVIO.UI.Documenting.Print
                 }
                 else
                 {
-                    lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), inputUnit), textClr, column1Width),
+                    lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit), textClr, column1Width),
                                                new TxtInfo(string.Empty, textClr, column2Width + column3Width),
                                                new TxtInfo(string.Empty, textClr, column4Width + column5Width)));
                 }
 
 
                 lineInfos.Add(new LineInfo(new TxtInfo(StringsManager.GetString("DRADETO_Task_Repeats"), textClr, column1Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), inputUnit), textClr, column2Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), inputUnit), textClr, column3Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), inputUnit), textClr, column4Width),
-                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), inputUnit), textClr, column5Width)));
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit), textClr, column2Width),
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), outputUnit), textClr, column3Width),
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit), textClr, column4Width),
+                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Close"), outputUnit), textClr, column5Width)));
 
                 foreach (TContactResultPointList item in result.ResultData.ContactResultPointLists)
                 {
