@@ -437,14 +437,14 @@ namespace SYLAVIO.UI.Documenting.Results
             // Switch summaries are computed per contact list with CalculateSwitchErrors and the
             // switch type. The general table instead uses CalculateContactErrors without a switch
             // type.
-            SwitchInstrument instrumentS = result.DUTInstrument as SwitchInstrument;
+            SwitchInstrument switchInstrument = result.DUTInstrument as SwitchInstrument;
 
-            if (result.ResultData.ContactResultPointLists.Count > 0 && instrumentS != null)
+            if (result.ResultData.ContactResultPointLists.Count > 0 && switchInstrument != null)
             {
                 foreach (TContactResultPointList cresultPointList in result.ResultData.ContactResultPointLists)
                 {
                     IError error = result.DUTInstrument.ErrorInfo;
-                    SwitchType switchType = instrumentS.SwitchType;
+                    SwitchType switchType = switchInstrument.SwitchType;
 
                     // The second contact list of a double-contact switch is evaluated with the
                     // second error settings and the second switch type. Indexing [1] needs at
@@ -859,24 +859,24 @@ namespace SYLAVIO.UI.Documenting.Results
                         // The error is computed once per point from InputValue and OutputValue,
                         // not from the individual readings. It is written into the first row of
                         // the group, which the merge extends over the whole group.
-                        ErrorResult result1 = error.CalculateError(p.SetValue, p.InputValue, p.OutputValue);
+                        ErrorResult pointError = error.CalculateError(p.SetValue, p.InputValue, p.OutputValue);
                         // Four columns give one error cell. Five columns with a reading-based
                         // error give the error and that row's tolerance. Five columns otherwise
                         // give the absolute and the result error. Over-limit values use the
                         // theme's alarm colour; the tolerance cell is not coloured.
                         if (table.ColumnHead.Count >= 5 && !existResultError)
                         {
-                            table.SetCellText(row.Number, 3, result1.AbsErrorValue.ToString(), result1.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
-                            table.SetCellText(row.Number, 4, result1.ResultErrorValueText, result1.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
+                            table.SetCellText(row.Number, 3, pointError.AbsErrorValue.ToString(), pointError.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
+                            table.SetCellText(row.Number, 4, pointError.ResultErrorValueText, pointError.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
                         }
                         else if (table.ColumnHead.Count >= 5 && existResultError)
                         {
-                            table.SetCellText(row.Number, 3, result1.ResultErrorValueText, result1.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
-                            table.SetCellText(row.Number, 4, result1.Tolerance.ToString(), TableCell.DefaultForeColor);
+                            table.SetCellText(row.Number, 3, pointError.ResultErrorValueText, pointError.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
+                            table.SetCellText(row.Number, 4, pointError.Tolerance.ToString(), TableCell.DefaultForeColor);
                         }
                         else
                         {
-                            table.SetCellText(row.Number, 3, result1.ResultErrorValueText, result1.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
+                            table.SetCellText(row.Number, 3, pointError.ResultErrorValueText, pointError.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
                         }
                     }
                 }
@@ -1158,20 +1158,20 @@ namespace SYLAVIO.UI.Documenting.Results
 
                     // As in the dial table, the error comes from InputValue and OutputValue and
                     // fills the merged first row of the point.
-                    ErrorResult result1 = ierror.CalculateError(point.SetValue, point.InputValue, point.OutputValue);
+                    ErrorResult pointError = ierror.CalculateError(point.SetValue, point.InputValue, point.OutputValue);
                     if (table.ColumnHead.Count >= 5 && !existResultError)
                     {
-                        table.SetCellText(row.Number, 3, result1.AbsErrorValue.ToString(), result1.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
-                        table.SetCellText(row.Number, 4, result1.ResultErrorValueText, result1.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
+                        table.SetCellText(row.Number, 3, pointError.AbsErrorValue.ToString(), pointError.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
+                        table.SetCellText(row.Number, 4, pointError.ResultErrorValueText, pointError.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
                     }
                     else if (table.ColumnHead.Count >= 5 && existResultError)
                     {
-                        table.SetCellText(row.Number, 3, result1.ResultErrorValueText, result1.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
-                        table.SetCellText(row.Number, 4, result1.Tolerance.ToString(), TableCell.DefaultForeColor);
+                        table.SetCellText(row.Number, 3, pointError.ResultErrorValueText, pointError.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
+                        table.SetCellText(row.Number, 4, pointError.Tolerance.ToString(), TableCell.DefaultForeColor);
                     }
                     else
                     {
-                        table.SetCellText(row.Number, 3, result1.ResultErrorValueText, result1.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
+                        table.SetCellText(row.Number, 3, pointError.ResultErrorValueText, pointError.IsOver ? ThemesManager.Theme.AlarmTextClr : TableCell.DefaultForeColor);
                     }
                 }
             }
@@ -1374,14 +1374,14 @@ namespace SYLAVIO.UI.Documenting.Results
             {
                 using (TaskDetailForm form = new TaskDetailForm(_result,_otherResult))
                 {
-                    DialogResult dr = form.ShowDialog();
+                    form.ShowDialog();
                 }
             }
             else
             {
                 using (TaskDetailForm form = new TaskDetailForm(_result))
                 {
-                    DialogResult dr = form.ShowDialog();
+                    form.ShowDialog();
                 }
             }
         }
@@ -1428,7 +1428,7 @@ namespace SYLAVIO.UI.Documenting.Results
             }));
             if (result == DialogResult.OK)
             {
-                TResult result1 = _result;
+                TResult resultToPrint = _result;
 
                 // Prints the counterpart only when it exists and the second tab is selected. In
                 // the RTD dial layout _otherResult is null, so the main result is printed
@@ -1437,10 +1437,10 @@ namespace SYLAVIO.UI.Documenting.Results
                 {
                     if (tabControl.SelectedIndex == 1 && _otherResult != null)
                     {
-                        result1 = _otherResult;
+                        resultToPrint = _otherResult;
                     }
                 }
-                using (PrintPreviewForm f = new PrintPreviewForm(result1, scaleX, scaleY, pageSize))
+                using (PrintPreviewForm f = new PrintPreviewForm(resultToPrint, scaleX, scaleY, pageSize))
                 {
                     f.ShowDialog();
                 }
@@ -1579,18 +1579,18 @@ namespace SYLAVIO.UI.Documenting.Results
 
                         // The error fields go on the first line of the point and are computed from
                         // InputValue and OutputValue, as on screen.
-                        ErrorResult result1 = ierror.CalculateError(point.SetValue, point.InputValue, point.OutputValue);
+                        ErrorResult pointError = ierror.CalculateError(point.SetValue, point.InputValue, point.OutputValue);
                         if (columns >= 5 && !existResultError)
                         {
-                            sb.Append(result1.AbsErrorValue.ToString() + "," + result1.ResultErrorValueText + "\n");
+                            sb.Append(pointError.AbsErrorValue.ToString() + "," + pointError.ResultErrorValueText + "\n");
                         }
                         else if (columns >= 5 && existResultError)
                         {
-                            sb.Append(result1.ResultErrorValueText + "," + result1.Tolerance.ToString() + "\n");
+                            sb.Append(pointError.ResultErrorValueText + "," + pointError.Tolerance.ToString() + "\n");
                         }
                         else
                         {
-                            sb.Append(result1.ResultErrorValueText + "\n");
+                            sb.Append(pointError.ResultErrorValueText + "\n");
                         }
 
                         for (int i = 1; i < point.ReadingCount; i++)
@@ -1605,18 +1605,18 @@ namespace SYLAVIO.UI.Documenting.Results
                             + point.InputValue.ToString() + ","
                             + point.OutputValue.ToString() + ",");
 
-                        ErrorResult result1 = ierror.CalculateError(point.SetValue, point.InputValue, point.OutputValue);
+                        ErrorResult pointError = ierror.CalculateError(point.SetValue, point.InputValue, point.OutputValue);
                         if (columns >= 5 && !existResultError)
                         {
-                            sb.Append(result1.AbsErrorValue.ToString() + "," + result1.ResultErrorValueText + "\n");
+                            sb.Append(pointError.AbsErrorValue.ToString() + "," + pointError.ResultErrorValueText + "\n");
                         }
                         else if (columns >= 5 && existResultError)
                         {
-                            sb.Append(result1.ResultErrorValueText + "," + result1.Tolerance.ToString() + "\n");
+                            sb.Append(pointError.ResultErrorValueText + "," + pointError.Tolerance.ToString() + "\n");
                         }
                         else
                         {
-                            sb.Append(result1.ResultErrorValueText + "\n");
+                            sb.Append(pointError.ResultErrorValueText + "\n");
                         }
                     }
                 }
@@ -1657,14 +1657,14 @@ namespace SYLAVIO.UI.Documenting.Results
 
                 sb.Append(StringsManager.GetString("DRADETO_Task_ResultType") + "," + StringsManager.GetString(EnumDescription.GetEnumDescription(result.ResultType)) + "\n");
 
-                SwitchInstrument instrumentS = result.DUTInstrument as SwitchInstrument;
+                SwitchInstrument switchInstrument = result.DUTInstrument as SwitchInstrument;
 
-                if (result.ResultData.ContactResultPointLists.Count > 0 && instrumentS != null)
+                if (result.ResultData.ContactResultPointLists.Count > 0 && switchInstrument != null)
                 {
                     foreach (TContactResultPointList cresultPointList in result.ResultData.ContactResultPointLists)
                     {
                         IError error = result.DUTInstrument.ErrorInfo;
-                        SwitchType switchType = instrumentS.SwitchType;
+                        SwitchType switchType = switchInstrument.SwitchType;
 
                         if (result.DUTInstrument is DoubleContactSwitchInstrument && cresultPointList.Equals(result.ResultData.ContactResultPointLists[1]))
                         {
@@ -1753,18 +1753,18 @@ namespace SYLAVIO.UI.Documenting.Results
                         }
                         sb.Append("\n");
                     }
-                    string str1 = string.Empty;
-                    string str2 = string.Empty;
-                    string str3 = string.Empty;
+                    string setpointErrorLine = string.Empty;
+                    string deadbandLine = string.Empty;
+                    string repeatabilityLine = string.Empty;
                     // Summary lines list one value per contact list after the label, in the order
                     // setpoint error, deadband, repeatability. The repeatability line appears only
                     // with more than one repeat. Repeatability is appended first inside the loop,
                     // but it builds its own line, so the line order is unchanged.
                     if (maxRepeats > 1)
                     {
-                        str1 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
-                        str2 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
-                        str3 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), outputUnit) + ",");
+                        setpointErrorLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
+                        deadbandLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
+                        repeatabilityLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), outputUnit) + ",");
                         foreach (TContactResultPointList resultPointlist in result.ResultData.ContactResultPointLists)
                         {
                             IError error = result.DUTInstrument.ErrorInfo;
@@ -1775,18 +1775,18 @@ namespace SYLAVIO.UI.Documenting.Results
 
                             SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
 
-                            str3 = str3 + (sresults.RepeatabilityError.ToString() + ",");
-                            str1 =  str1 +(sresults.SetpointError.ToString() + ",");
-                            str2 = str2 + (sresults.Deadband.ToString() + ",");
+                            repeatabilityLine = repeatabilityLine + (sresults.RepeatabilityError.ToString() + ",");
+                            setpointErrorLine =  setpointErrorLine +(sresults.SetpointError.ToString() + ",");
+                            deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
                         }
-                        sb.Append(str1 + "\n");
-                        sb.Append(str2 + "\n");
-                        sb.Append(str3 + "\n");
+                        sb.Append(setpointErrorLine + "\n");
+                        sb.Append(deadbandLine + "\n");
+                        sb.Append(repeatabilityLine + "\n");
                     }
                     else
                     {
-                        str1 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
-                        str2 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
+                        setpointErrorLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
+                        deadbandLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
                         foreach (TContactResultPointList resultPointlist in result.ResultData.ContactResultPointLists)
                         {
                             IError error = result.DUTInstrument.ErrorInfo;
@@ -1796,12 +1796,12 @@ namespace SYLAVIO.UI.Documenting.Results
                             }
 
                             SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
-                            str1 = str1 + (sresults.SetpointError.ToString() + ",");
-                            str2 = str2 + (sresults.Deadband.ToString() + ",");
+                            setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
+                            deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
                         }
 
-                        sb.Append(str1 + "\n");
-                        sb.Append(str2 + "\n");
+                        sb.Append(setpointErrorLine + "\n");
+                        sb.Append(deadbandLine + "\n");
                     }
                 }
             }
@@ -1986,14 +1986,14 @@ namespace SYLAVIO.UI.Documenting.Results
                         }
                         sb.Append("\n");
                     }
-                    string str1 = string.Empty;
-                    string str2 = string.Empty;
-                    string str3 = string.Empty;
+                    string setpointErrorLine = string.Empty;
+                    string deadbandLine = string.Empty;
+                    string repeatabilityLine = string.Empty;
                     if (maxRepeats > 1)
                     {
-                        str1 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
-                        str2 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
-                        str3 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), outputUnit) + ",");
+                        setpointErrorLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
+                        deadbandLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
+                        repeatabilityLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), outputUnit) + ",");
                         foreach (TContactResultPointList resultPointlist in result.ResultData.ContactResultPointLists)
                         {
                             IError error = result.DUTInstrument.ErrorInfo;
@@ -2004,18 +2004,18 @@ namespace SYLAVIO.UI.Documenting.Results
 
                             SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
 
-                            str3 = str3 + (sresults.RepeatabilityError.ToString() + ",");
-                            str1 = str1 + (sresults.SetpointError.ToString() + ",");
-                            str2 = str2 + (sresults.Deadband.ToString() + ",");
+                            repeatabilityLine = repeatabilityLine + (sresults.RepeatabilityError.ToString() + ",");
+                            setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
+                            deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
                         }
-                        sb.Append(str1 + "\n");
-                        sb.Append(str2 + "\n");
-                        sb.Append(str3 + "\n");
+                        sb.Append(setpointErrorLine + "\n");
+                        sb.Append(deadbandLine + "\n");
+                        sb.Append(repeatabilityLine + "\n");
                     }
                     else
                     {
-                        str1 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
-                        str2 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
+                        setpointErrorLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
+                        deadbandLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
                         foreach (TContactResultPointList resultPointlist in result.ResultData.ContactResultPointLists)
                         {
                             IError error = result.DUTInstrument.ErrorInfo;
@@ -2025,12 +2025,12 @@ namespace SYLAVIO.UI.Documenting.Results
                             }
 
                             SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
-                            str1 = str1 + (sresults.SetpointError.ToString() + ",");
-                            str2 = str2 + (sresults.Deadband.ToString() + ",");
+                            setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
+                            deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
                         }
 
-                        sb.Append(str1 + "\n");
-                        sb.Append(str2 + "\n");
+                        sb.Append(setpointErrorLine + "\n");
+                        sb.Append(deadbandLine + "\n");
                     }
                 }
             }
@@ -2074,15 +2074,15 @@ namespace SYLAVIO.UI.Documenting.Results
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(CreateRTDDialPartGeneralTableControlsCSV(result));
+            sb.Append(CreateRTDDialPartGeneralTableCsv(result));
             if (result.ResultData.ProcessResultPointLists.Count > 0 && result.ResultData.ProcessResultPointLists[0] != null)
             {
                 // The main error settings only decide the columns and header units here. The
                 // per-row values come from the dial error settings inside the callee.
-                sb.Append(CreateResultRTDDialPartDataTableControlsCSV(result, result.DUTInstrument.ErrorInfo, result.ResultData.ProcessResultPointLists[0], result.DUTInstrument.InputInfo.UnitText, result.DUTInstrument.OutputInfo.UnitText));
+                sb.Append(CreateResultRTDDialPartDataTableCsv(result, result.DUTInstrument.ErrorInfo, result.ResultData.ProcessResultPointLists[0], result.DUTInstrument.InputInfo.UnitText, result.DUTInstrument.OutputInfo.UnitText));
                 if (result.ResultData.ProcessResultPointLists.Count > 1 && result.ResultData.ProcessResultPointLists[1] != null)
                 {
-                    sb.Append(CreateResultRTDDialPartDataTableControlsCSV(result, (result.DUTInstrument as DigitGaugeInstrument).AnalogErrorInfo, result.ResultData.ProcessResultPointLists[1], result.DUTInstrument.InputInfo.UnitText, (result.DUTInstrument as DigitGaugeInstrument).AnalogOutputInfo.UnitText));
+                    sb.Append(CreateResultRTDDialPartDataTableCsv(result, (result.DUTInstrument as DigitGaugeInstrument).AnalogErrorInfo, result.ResultData.ProcessResultPointLists[1], result.DUTInstrument.InputInfo.UnitText, (result.DUTInstrument as DigitGaugeInstrument).AnalogOutputInfo.UnitText));
                 }
             }
 
@@ -2135,14 +2135,14 @@ namespace SYLAVIO.UI.Documenting.Results
                     }
                     sb.Append("\n");
                 }
-                string str1 = string.Empty;
-                string str2 = string.Empty;
-                string str3 = string.Empty;
+                string setpointErrorLine = string.Empty;
+                string deadbandLine = string.Empty;
+                string repeatabilityLine = string.Empty;
                 if (maxRepeats > 1)
                 {
-                    str1 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
-                    str2 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
-                    str3 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), outputUnit) + ",");
+                    setpointErrorLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
+                    deadbandLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
+                    repeatabilityLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), outputUnit) + ",");
                     foreach (TContactResultPointList resultPointlist in result.ResultData.ContactResultPointLists)
                     {
                         IError error = result.DUTInstrument.ErrorInfo;
@@ -2153,18 +2153,18 @@ namespace SYLAVIO.UI.Documenting.Results
 
                         SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
 
-                        str3 = str3 + (sresults.RepeatabilityError.ToString() + ",");
-                        str1 = str1 + (sresults.SetpointError.ToString() + ",");
-                        str2 = str2 + (sresults.Deadband.ToString() + ",");
+                        repeatabilityLine = repeatabilityLine + (sresults.RepeatabilityError.ToString() + ",");
+                        setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
+                        deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
                     }
-                    sb.Append(str1 + "\n");
-                    sb.Append(str2 + "\n");
-                    sb.Append(str3 + "\n");
+                    sb.Append(setpointErrorLine + "\n");
+                    sb.Append(deadbandLine + "\n");
+                    sb.Append(repeatabilityLine + "\n");
                 }
                 else
                 {
-                    str1 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
-                    str2 += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
+                    setpointErrorLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), outputUnit) + ",");
+                    deadbandLine += (string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), outputUnit) + ",");
                     foreach (TContactResultPointList resultPointlist in result.ResultData.ContactResultPointLists)
                     {
                         IError error = result.DUTInstrument.ErrorInfo;
@@ -2174,12 +2174,12 @@ namespace SYLAVIO.UI.Documenting.Results
                         }
 
                         SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
-                        str1 = str1 + (sresults.SetpointError.ToString() + ",");
-                        str2 = str2 + (sresults.Deadband.ToString() + ",");
+                        setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
+                        deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
                     }
 
-                    sb.Append(str1 + "\n");
-                    sb.Append(str2 + "\n");
+                    sb.Append(setpointErrorLine + "\n");
+                    sb.Append(deadbandLine + "\n");
                 }
             }
 
@@ -2188,7 +2188,7 @@ namespace SYLAVIO.UI.Documenting.Results
         /// <summary>
         /// 创建一次流程的结果数据显示表格。
         /// </summary>
-        public static string CreateResultRTDDialPartDataTableControlsCSV(TResult result, IError ierror, TProcessResultPointList processResultPointList, string inputUnit, string outputUnit)
+        public static string CreateResultRTDDialPartDataTableCsv(TResult result, IError ierror, TProcessResultPointList processResultPointList, string inputUnit, string outputUnit)
         {
             // CSV twin of CreateResultRTDDialPartDataTableControls. It uses the same layout rule,
             // the same three-repeat limit, and the same stop at a missing secondary point.
@@ -2249,18 +2249,18 @@ namespace SYLAVIO.UI.Documenting.Results
                             + p.InputProcessValues[0].ToString() + "," 
                             + p.OutputProcessValues[0].ToString() + ",");
 
-                            ErrorResult result1 = error.CalculateError(p.SetValue, p.InputValue, p.OutputValue);
+                            ErrorResult pointError = error.CalculateError(p.SetValue, p.InputValue, p.OutputValue);
                             if (columns >= 5 && !existResultError)
                             {
-                                sb.Append(result1.AbsErrorValue.ToString() + "," + result1.ResultErrorValueText + "\n");
+                                sb.Append(pointError.AbsErrorValue.ToString() + "," + pointError.ResultErrorValueText + "\n");
                             }
                             else if (columns >= 5 && existResultError)
                             {
-                                sb.Append(result1.ResultErrorValueText + "," + result1.Tolerance.ToString() + "\n");
+                                sb.Append(pointError.ResultErrorValueText + "," + pointError.Tolerance.ToString() + "\n");
                             }
                             else
                             {
-                                sb.Append(result1.ResultErrorValueText + "\n");
+                                sb.Append(pointError.ResultErrorValueText + "\n");
                             }
 
                             for (int i = 1; i < p.ReadingCount; i++)
@@ -2275,18 +2275,18 @@ namespace SYLAVIO.UI.Documenting.Results
                             + p.InputValue.ToString() + "," 
                             + p.OutputValue.ToString() + ",");
 
-                            ErrorResult result1 = error.CalculateError(p.SetValue, p.InputValue, p.OutputValue);
+                            ErrorResult pointError = error.CalculateError(p.SetValue, p.InputValue, p.OutputValue);
                             if (columns >= 5 && !existResultError)
                             {
-                                sb.Append(result1.AbsErrorValue.ToString() + "," + result1.ResultErrorValueText + "\n");
+                                sb.Append(pointError.AbsErrorValue.ToString() + "," + pointError.ResultErrorValueText + "\n");
                             }
                             else if (columns >= 5 && existResultError)
                             {
-                                sb.Append(result1.ResultErrorValueText + "," + result1.Tolerance.ToString() + "\n");
+                                sb.Append(pointError.ResultErrorValueText + "," + pointError.Tolerance.ToString() + "\n");
                             }
                             else
                             {
-                                sb.Append(result1.ResultErrorValueText + "\n");
+                                sb.Append(pointError.ResultErrorValueText + "\n");
                             }
                         }
                     }
@@ -2301,7 +2301,7 @@ namespace SYLAVIO.UI.Documenting.Results
         /// list is again evaluated on each point's SecondlyResultPoint with the dial error
         /// settings.
         /// </summary>
-        public static string CreateRTDDialPartGeneralTableControlsCSV(TResult result)
+        public static string CreateRTDDialPartGeneralTableCsv(TResult result)
         {
             StringBuilder sb = new StringBuilder();
 
