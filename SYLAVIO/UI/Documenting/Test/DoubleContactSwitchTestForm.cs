@@ -53,8 +53,8 @@ namespace SYLAVIO.UI.Documenting.Test
         List<ActionPoint> _secondClosePoints = new List<ActionPoint>();
 
         //start相关
-        List<double> setpointArrary = null;
-        bool isSetpointDepart = false;
+        List<double> setpointLimits = null;
+        bool isSetpointRangesApart = false;
 
         //自动校准相关
         bool isFirstPointAction = false;
@@ -159,27 +159,27 @@ namespace SYLAVIO.UI.Documenting.Test
         }
 
         #region 根据试验点调整升降方向
-        private void SetSetpointArrary(double firstRangeLow, double firstRangeHigh, double secondRangeLow, double secondRangeHigh)
+        private void SetSetpointLimits(double firstRangeLow, double firstRangeHigh, double secondRangeLow, double secondRangeHigh)
         {
             // After sorting, index 0 is the lowest and index 3 is the highest of the four limits.
             // The ramp ends use only those two, with index 2 reserved for the separated-range
             // stop.
-            setpointArrary = new List<double>() { 
+            setpointLimits = new List<double>() { 
                firstRangeLow,
                firstRangeHigh,
                secondRangeLow,
                secondRangeHigh
 
            };
-            setpointArrary.Sort((x, y) =>
+            setpointLimits.Sort((x, y) =>
             {
                 return x.CompareTo(y);
             });
             // The ranges count as separated only when one lies wholly above the other. Touching or
-            // overlapping ranges leave isSetpointDepart false, and the plain end-to-end sweep is
+            // overlapping ranges leave isSetpointRangesApart false, and the plain end-to-end sweep is
             // used.
-            if (firstRangeLow > secondRangeHigh || secondRangeLow > firstRangeHigh) isSetpointDepart = true;
-            else isSetpointDepart = false;
+            if (firstRangeLow > secondRangeHigh || secondRangeLow > firstRangeHigh) isSetpointRangesApart = true;
+            else isSetpointRangesApart = false;
 
         }
         #endregion
@@ -218,10 +218,10 @@ namespace SYLAVIO.UI.Documenting.Test
 
             isFirstPointAction = false;
             isSecondPointAction = false;
-            SetSetpointArrary(_firstSetpointLower, _firstSetpointUpper, _secondSetpointLower, _secondSetpointUpper);
+            SetSetpointLimits(_firstSetpointLower, _firstSetpointUpper, _secondSetpointLower, _secondSetpointUpper);
             // The process is first driven to the lowest sorted setpoint. The automatic sweep
             // begins only when that target is reached.
-            Controller.Entity.SetTargetValue(setpointArrary[0], _maxRate, 0, Start_OnTargetValueArrivedTick, 2, 0.5, 0.5);
+            Controller.Entity.SetTargetValue(setpointLimits[0], _maxRate, 0, Start_OnTargetValueArrivedTick, 2, 0.5, 0.5);
 
             // The chart time origin is taken after the first target is issued. All marker and
             // curve times are seconds since this tick.
@@ -243,7 +243,7 @@ namespace SYLAVIO.UI.Documenting.Test
 
             // The first sweep goes to the highest sorted setpoint. Its direction comes from where
             // the PV stands when the start point is reached.
-            _ctrlSegment = new SwitchTestSegment(setpointArrary[3], _maxRate, SegmentType.Continue, Controller.Entity.PV > setpointArrary[3] ? ProcessDirection.Down : ProcessDirection.Up);
+            _ctrlSegment = new SwitchTestSegment(setpointLimits[3], _maxRate, SegmentType.Continue, Controller.Entity.PV > setpointLimits[3] ? ProcessDirection.Down : ProcessDirection.Up);
             _ctrlSegment.TargetArrived = new SwitchTestSegment.TargetArrivedHandler(segment_TargetArrived);
 
             Controller.Entity.SetTargetValue(_ctrlSegment.Target, _ctrlSegment.Rate, 0, AutoRunning_OnTargetValueArrivedTick, 2, 0.5, 0.5);
@@ -299,8 +299,8 @@ namespace SYLAVIO.UI.Documenting.Test
         void AutoRunning_OnDepartTargetValueArrivedTick(double targetValue, int delaySec)
         {
             if (_ctrlSegment.Direction == ProcessDirection.Up)
-                _ctrlSegment.Target = setpointArrary[3];
-            else _ctrlSegment.Target = setpointArrary[0];
+                _ctrlSegment.Target = setpointLimits[3];
+            else _ctrlSegment.Target = setpointLimits[0];
             Controller.Entity.SetTargetValue(_ctrlSegment.Target, _ctrlSegment.Rate, 0, AutoRunning_OnTargetValueArrivedTick, 2, 0.5, 0.5);
         }
         void segment_SwitchStatusChanged(BaseChannel sender, SwitchAction action, SwitchTestSegment segment)
@@ -363,9 +363,9 @@ namespace SYLAVIO.UI.Documenting.Test
                 if (isFirstPointAction && isSecondPointAction)
                 {
                     if (segment.Direction == ProcessDirection.Up)
-                        _ctrlSegment.Target = setpointArrary[0];
+                        _ctrlSegment.Target = setpointLimits[0];
                     else 
-                        _ctrlSegment.Target = setpointArrary[3];
+                        _ctrlSegment.Target = setpointLimits[3];
 
                     _ctrlSegment.Direction = Controller.Entity.PV > _ctrlSegment.Target ? ProcessDirection.Down : ProcessDirection.Up;
                     _ctrlSegment.Rate = segment.Rate;
@@ -378,13 +378,13 @@ namespace SYLAVIO.UI.Documenting.Test
                     isSecondPointAction = false;
                 }
                 else
-                    if (isSetpointDepart)
+                    if (isSetpointRangesApart)
                     {
                         _ctrlSegment.Rate = segment.Rate;
                         _ctrlSegment.Type = SegmentType.Switch;
                         if (segment.Direction == ProcessDirection.Up)
-                            _ctrlSegment.Target = setpointArrary[2];
-                        else _ctrlSegment.Target = setpointArrary[1];
+                            _ctrlSegment.Target = setpointLimits[2];
+                        else _ctrlSegment.Target = setpointLimits[1];
                         Controller.Entity.SetTargetValue(_ctrlSegment.Target, _ctrlSegment.Rate, 0, AutoRunning_OnDepartTargetValueArrivedTick, 2, 0.5, 0.5);
                     }
         }
@@ -408,10 +408,10 @@ namespace SYLAVIO.UI.Documenting.Test
                 _continueCount++;
 
                 // The search sweeps to the other end of the setpoint limits.
-                if (_ctrlSegment.Target == setpointArrary[0])
-                    _ctrlSegment.Target = setpointArrary[3];
+                if (_ctrlSegment.Target == setpointLimits[0])
+                    _ctrlSegment.Target = setpointLimits[3];
                    
-                else _ctrlSegment.Target = setpointArrary[0];
+                else _ctrlSegment.Target = setpointLimits[0];
                 _ctrlSegment.Direction = Controller.Entity.PV > _ctrlSegment.Target ? ProcessDirection.Down : ProcessDirection.Up;
                 Controller.Entity.SetTargetValue(_ctrlSegment.Target, _ctrlSegment.Rate, 0, AutoRunning_OnTargetValueArrivedTick, 2, 0.5, 0.5);
             }

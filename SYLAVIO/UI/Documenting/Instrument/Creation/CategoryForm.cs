@@ -148,8 +148,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                 // The arguments must follow the parameter order above: title, instrument, mode,
                 // task name. The "as" cast returns null when the constructed object is not an
                 // InstrumentInfoForm.
-                InstrumentInfoForm formInput = constructor.Invoke(new object[] { title, instrument, mode, taskName }) as InstrumentInfoForm;
-                return formInput;
+                return constructor.Invoke(new object[] { title, instrument, mode, taskName }) as InstrumentInfoForm;
             }
             return null;
         }
@@ -162,7 +161,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
         public static InstrumentInfoForm CreateCreationForm(TInstrument instrument, CreationMode mode)
         {
             Type type = null;
-            string DRADETO_Name = null;
+            string titleKeyword = null;
             // Each case pairs a form type with a string key. The pairs must match the list item
             // bindings and LocalizableHeadTextKeyword values in the designer, so a new category
             // needs changes in both places.
@@ -170,70 +169,70 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
             {
                 case InstrumentCategory.CATEGORY_RTD: // 1
                     type = typeof(RTDForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_RTD";
+                    titleKeyword = "DRADETO_Task_Instrument_RTD";
                     break;
                 case InstrumentCategory.CATEGORY_TC: // 2
                     type = typeof(TCForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_TC";
+                    titleKeyword = "DRADETO_Task_Instrument_TC";
                     break;
                 case InstrumentCategory.CATEGORY_THERMISTOR: // 3
                     type = typeof(ThermistorForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_Thermistor";
+                    titleKeyword = "DRADETO_Task_Instrument_Thermistor";
                     break;
                 case InstrumentCategory.CATEGORY_TRANSMITTER: // 4
                     type = typeof(TransmitterForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_Transmitter";
+                    titleKeyword = "DRADETO_Task_Instrument_Transmitter";
                     break;
                 case InstrumentCategory.CATEGORY_SWITCH: // 5
                     type = typeof(SwitchForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_Switch";
+                    titleKeyword = "DRADETO_Task_Instrument_Switch";
                     break;
                 case InstrumentCategory.CATEGORY_LIQUIDINGLASSTHERMOMETER: // 6
                     type = typeof(LiquidInGlassThermometerForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_LiquidInGlassThermometer";
+                    titleKeyword = "DRADETO_Task_Instrument_LiquidInGlassThermometer";
                     break;
                 case InstrumentCategory.CATEGORY_TEMPERATURECONTROLLER: // 7
                     type = typeof(TemperatureControllerForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_TemperatureController";
+                    titleKeyword = "DRADETO_Task_Instrument_TemperatureController";
                     break;
                 case InstrumentCategory.CATEGORY_BIMETALLICTHERMOMETER: // 8
                     type = typeof(BimetallicThermometerForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_BimetallicThermometer";
+                    titleKeyword = "DRADETO_Task_Instrument_BimetallicThermometer";
                     break;
                 case InstrumentCategory.CATEGORY_FILLEDSYSTEMTHERMOMETER: // 9
                     type = typeof(FilledSystemThermometerForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_FilledSystemThermometer";
+                    titleKeyword = "DRADETO_Task_Instrument_FilledSystemThermometer";
                     break;
                 case InstrumentCategory.CATEGORY_THERMOMETERSFORTRANSFORMERWINDINGS: // 10
                     type = typeof(ThermometersForTransformerWindingsForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_ThermometersForTransformerWindings";
+                    titleKeyword = "DRADETO_Task_Instrument_ThermometersForTransformerWindings";
                     break;
                 case InstrumentCategory.CATEGORY_SURFACETHERMOMETER: // 11
                     type = typeof(SurfaceThermometerForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_SurfaceThermometer";
+                    titleKeyword = "DRADETO_Task_Instrument_SurfaceThermometer";
                     break;
                 case InstrumentCategory.CATEGORY_DIGITALTHERMOMETER: // 12
                     type = typeof(DigitalThermometerForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_DigitalThermometer";
+                    titleKeyword = "DRADETO_Task_Instrument_DigitalThermometer";
                     break;
                 case InstrumentCategory.CATEGORY_DOUBLECONTACTSWITCH: // 13
                     type = typeof(DoubleContactSwitchForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_DoubleContactSwitch";
+                    titleKeyword = "DRADETO_Task_Instrument_DoubleContactSwitch";
                     break;
                 case InstrumentCategory.CATEGORY_RTDDIALGAUGETHERMOMETER: // 14
                     type = typeof(RTDDialGaugeForm);
-                    DRADETO_Name = "DRADETO_Task_Instrument_RTDDialGaugeThermometer";
+                    titleKeyword = "DRADETO_Task_Instrument_RTDDialGaugeThermometer";
                     break;
              
                 default:
                     break;
             }
 
-            if (null != type && null != DRADETO_Name)
+            if (null != type && null != titleKeyword)
             {
                 // The instrument's own Name is passed as the task name; new instruments from the
                 // list get an empty string instead.
-                InstrumentInfoForm form = CreateCreationForm(type, StringsManager.GetString(DRADETO_Name),
+                InstrumentInfoForm form = CreateCreationForm(type, StringsManager.GetString(titleKeyword),
                     instrument, mode, instrument.Name);
                 if(null != form)
                 {

@@ -398,7 +398,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                 #region Flow For Instrument
                 this.resolution = inst.Resolution;
                 this.switchType = inst.SwitchType;
-                this.firstSetpoint = (double)inst.FirstSetpoint;
+                this.firstSetpoint = inst.FirstSetpoint;
                 this.setpointError = inst.SetpointError;
                 this.deadbandMin = inst.DeadBandMin;
                 this.deadbandMax = inst.DeadBandMax;
@@ -407,7 +407,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                 this.switchCategory = inst.SwitchCatgory;
 
                 this.secondSwitchType = inst.SecondSwitchType;
-                this.secondSetpoint = (double)inst.SecondSetpoint;
+                this.secondSetpoint = inst.SecondSetpoint;
                 this.secondSetpointError = inst.SecondSetpointError;
                 this.secondDeadbandMin = inst.SecondDeadBandMin;
                 this.secondDeadbandMax = inst.SecondDeadBandMax;
@@ -698,8 +698,8 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                 // when saving.
                 numeric.Value = (float)Math.Round(this.firstSetpoint, range.Decimals);
                 numeric.Decimals = range.Decimals;
-                numeric.LowLimit = (double)range.Lrv;
-                numeric.HighLimit = (double)range.Urv;
+                numeric.LowLimit = range.Lrv;
+                numeric.HighLimit = range.Urv;
                 numeric.Title = string.Format("({0}~{1}){2}", numeric.LowLimit, numeric.HighLimit, range.Unit.Name);
                 if (numeric.ShowDialog() == DialogResult.OK)
                 {
@@ -775,8 +775,8 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                 // shown with fewer decimals than the range itself. The lower and upper values are
                 // taken as entered, with no swap.
                 numeric.Decimals = Math.Max(range.Lrv.Decimals, range.Urv.Decimals);
-                numeric.LowLimit = (double)range.Lrv;
-                numeric.HighLimit = (double)range.Urv;
+                numeric.LowLimit = range.Lrv;
+                numeric.HighLimit = range.Urv;
                 numeric.Title = this.liFirstSetpointRange.HeadText;
                 numeric.Message = string.Format("({0}~{1}){2}", TextConverter.Format(numeric.LowLimit, 3), TextConverter.Format(numeric.HighLimit, 3), numeric.Unit.Name);
                 if (numeric.ShowDialog() == DialogResult.OK)
@@ -902,8 +902,8 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
             {
                 numeric.Value = (float)Math.Round(this.secondSetpoint, this.secondRange.Decimals);
                 numeric.Decimals = this.secondRange.Decimals;
-                numeric.LowLimit = (double)this.secondRange.Lrv;
-                numeric.HighLimit = (double)this.secondRange.Urv;
+                numeric.LowLimit = this.secondRange.Lrv;
+                numeric.HighLimit = this.secondRange.Urv;
                 numeric.Title = string.Format("({0}~{1}){2}", numeric.LowLimit, numeric.HighLimit, secondRange.Unit.Name);
                 if (numeric.ShowDialog() == DialogResult.OK)
                 {
@@ -921,8 +921,8 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                 numeric.UnitVisible = true;
                 numeric.Values = new double[] { this.secondSetpointLower, this.secondSetpointUpper };
                 numeric.Decimals = Math.Max(this.secondRange.Lrv.Decimals, this.secondRange.Urv.Decimals);
-                numeric.LowLimit = (double)this.secondRange.Lrv;
-                numeric.HighLimit = (double)this.secondRange.Urv;
+                numeric.LowLimit = this.secondRange.Lrv;
+                numeric.HighLimit = this.secondRange.Urv;
                 numeric.Title = this.liSecondSetpointRange.HeadText;
                 numeric.Message = string.Format("({0}~{1}){2}", TextConverter.Format(numeric.LowLimit, 3), TextConverter.Format(numeric.HighLimit, 3), numeric.Unit.Name);
                 if (numeric.ShowDialog() == DialogResult.OK)
