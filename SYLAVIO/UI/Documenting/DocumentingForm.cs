@@ -10,7 +10,6 @@ using SYLAVIO.Documenting.Results;
 using SYLAVIO.Documenting.Runtime;
 using SYLAVIO.Documenting.Serialization.DIInstruments;
 using SYLAVIO.Documenting.Serialization.DIResults;
-using SYLAVIO.Documenting.Serialization.DITasks;
 using SYLAVIO.Documenting.Tasks;
 using SYLAVIO.Resources;
 using SYLAVIO.UI.Components;
@@ -170,8 +169,7 @@ namespace SYLAVIO.UI.Documenting
 
         void liTask_Tapped(object sender, EventArgs e)
         {
-            DITask diTask = SCPIManager.LoadTask((Guid)((ucListItem)sender).BindingObject);
-            TTask task = diTask;
+            TTask task = SCPIManager.LoadTask((Guid)((ucListItem)sender).BindingObject);
             if (task == null || task.Instruments.Count == 0 || !(task.Instruments[0] is DoubleContactSwitchInstrument)) return;
             using (DoubleContactSwitchTestForm form = new DoubleContactSwitchTestForm(task.Name, new TRunningInfo(task)))
                 form.ShowDialog();

@@ -89,15 +89,15 @@ namespace SYLAVIO.UI.Documenting.Test.TestingViews
         {
             chart.Clear();
             DoubleContactSwitchInstrument instrument = Instrument;
-            double low = Math.Min(Math.Min(instrument.SetpointLower, instrument.SecondSetpointLower), Controller(false));
-            double high = Math.Max(Math.Max(instrument.SetpointUpper, instrument.SecondSetpointUpper), Controller(true));
+            double low = Math.Min(Math.Min(instrument.SetpointLower, instrument.SecondSetpointLower), PVForAxis(false));
+            double high = Math.Max(Math.Max(instrument.SetpointUpper, instrument.SecondSetpointUpper), PVForAxis(true));
             chart.XAxis = new DAxis("s", chart.GridArea.Width, 5, 0, 300, 0);
             chart.YAxisLeft = new DAxis(instrument.InputInfo.UnitText, chart.GridArea.Height, 6, Math.Floor(low - 5), Math.Ceiling(high + 5), 0);
             drawing = true;
             chart.Invalidate();
         }
 
-        private static double Controller(bool upper)
+        private static double PVForAxis(bool upper)
         {
             double pv = SYLAVIO.Module.Controller.Controller.Entity.PV;
             return double.IsNaN(pv) ? (upper ? double.MinValue : double.MaxValue) : pv;
