@@ -1037,7 +1037,7 @@ namespace SYLAVIO.SCPI
 
             // Adding works as an upsert keyed on Id: a record whose Id already exists replaces the
             // stored one instead of creating a duplicate.
-            if (SCPIManager.IsInstrumentExit(diInstument.Id))
+            if (SCPIManager.InstrumentExists(diInstument.Id))
                 SCPIManager.UpdateInstrument(diInstument);
             else
                 SCPIManager.AddInstrument(diInstument);
@@ -1060,7 +1060,7 @@ namespace SYLAVIO.SCPI
             string searchName = TrimQuoteStr(commandInfo.ParamInfo[0].Value);
 
 
-            int resultBit = SCPIManager.GetInstrumentCountByCandition(searchName);
+            int resultBit = SCPIManager.GetInstrumentCountByCondition(searchName);
 
 
             ScpiListener.Entity.WriteToOutBuffer(resultBit.ToString());

@@ -169,7 +169,7 @@ namespace SYLAVIO.SCPI
 
             // Adding is an upsert keyed on the task Id: a task already stored under that Id is
             // updated, not duplicated.
-            if (SYLAVIO.Documenting.SCPIManager.IsTaskExit(taskInfo.Id))
+            if (SYLAVIO.Documenting.SCPIManager.TaskExists(taskInfo.Id))
                 SYLAVIO.Documenting.SCPIManager.UpdateTask(taskInfo);
             else
                 SYLAVIO.Documenting.SCPIManager.AddTask(taskInfo);
@@ -303,7 +303,7 @@ namespace SYLAVIO.SCPI
 
             string name = TrimQuoteStr(commandInfo.ParamInfo[0].Value);
 
-            int count = SYLAVIO.Documenting.SCPIManager.GetTaskCountByCandition(name);
+            int count = SYLAVIO.Documenting.SCPIManager.GetTaskCountByCondition(name);
             ScpiListener.Entity.WriteToOutBuffer(count.ToString());
             return true;
         }
@@ -421,7 +421,7 @@ namespace SYLAVIO.SCPI
 
             string name = TrimQuoteStr(commandInfo.ParamInfo[0].Value);
 
-            int count = SYLAVIO.Documenting.SCPIManager.GetResultCountByCandition(name);
+            int count = SYLAVIO.Documenting.SCPIManager.GetResultCountByCondition(name);
             ScpiListener.Entity.WriteToOutBuffer(count.ToString());
             return true;
         }

@@ -84,8 +84,8 @@ namespace SYLAVIO.Tests
             InstrumentManager.Add(instrument);
 
             Assert.Equal(1, SCPIManager.GetInstrumentCount());
-            Assert.Equal(1, SCPIManager.GetInstrumentCountByCandition("oven"));
-            Assert.Equal(0, SCPIManager.GetInstrumentCountByCandition("bath"));
+            Assert.Equal(1, SCPIManager.GetInstrumentCountByCondition("oven"));
+            Assert.Equal(0, SCPIManager.GetInstrumentCountByCondition("bath"));
             DIInstrumentHeader header = SCPIManager.LoadInstrumentSearchPage(0, 10, "switch").Single();
             Assert.Equal("DIIstrumentDoubleContactSwitch", header.TypeName);
             DoubleContactSwitchInstrument loaded = (DoubleContactSwitchInstrument)InstrumentManager.Load(instrument.Id);
@@ -128,7 +128,7 @@ namespace SYLAVIO.Tests
             DITask header = SCPIManager.LoadTaskHeaders(0, 10).Single();
             Assert.Equal(instrument.Id.ToString(), header.UutIDs);
             Assert.Equal(InstrumentCategory.DoubleContactSwitch, header.Category);
-            Assert.Equal(1, SCPIManager.GetTaskCountByCandition("WEEKLY"));
+            Assert.Equal(1, SCPIManager.GetTaskCountByCondition("WEEKLY"));
             TTask loaded = SCPIManager.LoadTask(task.Id);
             Assert.Equal("DCS", Assert.IsType<DoubleContactSwitchInstrument>(loaded.Instruments.Single()).Name);
             Assert.Equal(3, loaded.TestInfo.ProcessSetting.Repeats);
@@ -163,7 +163,7 @@ namespace SYLAVIO.Tests
 
             Assert.Equal(2, SCPIManager.GetTaskResultCount(task.Id));
             Assert.Equal(2, SCPIManager.GetInstrumentResultCount(instrument.Id));
-            Assert.Equal(2, SCPIManager.GetResultCountByCandition("run"));
+            Assert.Equal(2, SCPIManager.GetResultCountByCondition("run"));
             Assert.Null(SCPIManager.LoadTaskResultHeaders(task.Id, 0, 10)[0].ResultData);
             TResult other = ResultManager.LoadOtherResult(actual.Id, TResultType.Actual, execution);
             Assert.Equal(standard.Id, other.Id);

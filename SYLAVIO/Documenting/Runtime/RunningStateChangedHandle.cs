@@ -1,14 +1,7 @@
 namespace SYLAVIO.Documenting.Runtime
 {
     /// <summary>
-    /// The state of a test run.
+    /// Raised when a run's state changes, with the state before.
     /// </summary>
-    public enum TRunningState
-    {
-        Ready,
-        Running,
-        RunCompleted
-    }
-
     public delegate void RunningStateChangedHandle(TRunningInfo sender, TRunningState state, TRunningState preState);
 }

@@ -25,7 +25,7 @@ namespace SYLAVIO.Documenting
             return DocumentingStore.Count("SELECT COUNT(*) FROM Instrument");
         }
 
-        public static int GetInstrumentCountByCandition(string name)
+        public static int GetInstrumentCountByCondition(string name)
         {
             return DocumentingStore.Count("SELECT COUNT(*) FROM Instrument WHERE Name LIKE @Name", NameLike(name));
         }
@@ -69,7 +69,7 @@ namespace SYLAVIO.Documenting
                 return (DIInstrument)Serializer.NonGeneric.Deserialize(type, stream);
         }
 
-        public static bool IsInstrumentExit(Guid id)
+        public static bool InstrumentExists(Guid id)
         {
             return Exists("Instrument", id);
         }
@@ -123,7 +123,7 @@ namespace SYLAVIO.Documenting
             return DocumentingStore.Count("SELECT COUNT(*) FROM Task");
         }
 
-        public static int GetTaskCountByCandition(string name)
+        public static int GetTaskCountByCondition(string name)
         {
             return DocumentingStore.Count("SELECT COUNT(*) FROM Task WHERE Name LIKE @Name", NameLike(name));
         }
@@ -137,7 +137,7 @@ namespace SYLAVIO.Documenting
             return DocumentingStore.Deserialize<DITask>(data);
         }
 
-        public static bool IsTaskExit(Guid id)
+        public static bool TaskExists(Guid id)
         {
             return Exists("Task", id);
         }
@@ -244,7 +244,7 @@ namespace SYLAVIO.Documenting
         /// <summary>
         /// Results are found by their task's name.
         /// </summary>
-        public static int GetResultCountByCandition(string name)
+        public static int GetResultCountByCondition(string name)
         {
             return DocumentingStore.Count("SELECT COUNT(*) FROM Result WHERE TaskName LIKE @Name", NameLike(name));
         }
