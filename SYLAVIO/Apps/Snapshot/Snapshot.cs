@@ -104,7 +104,7 @@ namespace SYLAVIO.Apps.Snapshot
                 numBox.Value = SnapshotProfile.StorageCapacity;
                 numBox.Decimals = 0;
                 numBox.Title = string.Format("({0}~{1})", (int)numBox.LowLimit, (int)numBox.HighLimit);
-                if (((Form)numBox).ShowDialog() == DialogResult.OK)
+                if (numBox.ShowDialog() == DialogResult.OK)
                 {
                     // The value is read back through ValueF and truncated to int; with Decimals
                     // set to 0 no fraction is expected.
@@ -182,7 +182,7 @@ namespace SYLAVIO.Apps.Snapshot
                 numBox.Value = SnapshotProfile.StartIdx;
                 numBox.Decimals = 0;
                 numBox.Title = string.Format("({0}~{1})", (int)numBox.LowLimit, (int)numBox.HighLimit);
-                if (((Form)numBox).ShowDialog() == DialogResult.OK)
+                if (numBox.ShowDialog() == DialogResult.OK)
                 {
                     SnapshotProfile.StartIdx = (int)numBox.ValueF;
                     this.liStartIndex.TailText = SnapshotProfile.StartIdx.ToString();
@@ -238,15 +238,15 @@ namespace SYLAVIO.Apps.Snapshot
                 fileSource.Add(file);
             }
 
-            var myForm = new ExportToUSBForm(fileSource);
+            var exportForm = new ExportToUSBForm(fileSource);
             try
             {
-                myForm.ShowDialog();
+                exportForm.ShowDialog();
             }
             finally
             {
                 // The form is disposed even if ShowDialog throws.
-                if (myForm != null) myForm.Dispose();
+                if (exportForm != null) exportForm.Dispose();
             }
         }
 

@@ -39,10 +39,10 @@ namespace SYLAVIO.Apps.Snapshot
             this.SuspendLayout();
             // The folder only follows the storage setting while the profile is enabled; otherwise
             // it always falls back to the storage card.
-            string ImagesPaths = (SnapshotProfile.Enabled ? (SnapshotProfile.StoragePathIdx == 0 ? "Storage_Card" : "Hard Disk") : "Storage_Card") + "/SnapshotImages";
-            if (Directory.Exists(ImagesPaths))
+            string imagesFolder = (SnapshotProfile.Enabled ? (SnapshotProfile.StoragePathIdx == 0 ? "Storage_Card" : "Hard Disk") : "Storage_Card") + "/SnapshotImages";
+            if (Directory.Exists(imagesFolder))
             {
-                files = Directory.GetFiles(ImagesPaths);
+                files = Directory.GetFiles(imagesFolder);
             }
             List<string> names = new List<string>();
             foreach (string fileName in files)
@@ -110,12 +110,12 @@ namespace SYLAVIO.Apps.Snapshot
         /// Paging stops at either end instead of wrapping; a swipe past the first or last image
         /// changes nothing.
         /// </summary>
-        void flipPanel_FilpOperateEvent(FlipDirection filpDirection)
+        void flipPanel_FilpOperateEvent(FlipDirection flipDirection)
         {
             if (imgs.Count != 0)
             {
-                int temp = currentIdx;
-                if (filpDirection == FlipDirection.Previous)
+                int previousIdx = currentIdx;
+                if (flipDirection == FlipDirection.Previous)
                 {
                     if (!(currentIdx - 1 < 0))
                     {
@@ -133,7 +133,7 @@ namespace SYLAVIO.Apps.Snapshot
 
                 }
                 // Labels and image are refreshed only when the index actually moved.
-                if (temp != currentIdx)
+                if (previousIdx != currentIdx)
                 {
                     lblTitle.Text = Path.GetFileName(files[currentIdx]);
                     lblNO.Text = string.Format("({0}/{1})", currentIdx + 1, files.Length);

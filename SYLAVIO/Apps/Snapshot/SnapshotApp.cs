@@ -130,9 +130,9 @@ namespace SYLAVIO.Apps.Snapshot
             string path = "Storage_Card/SnapshotImages";
             // The name is given without extension and only a .png file is deleted; jpg and bmp
             // captures with that name are left.
-            string definePath = string.Format("{0}/{1}.png", path, fileName);
-            if (Directory.Exists(path) == true && File.Exists(definePath) == true)
-                File.Delete(definePath);
+            string filePath = string.Format("{0}/{1}.png", path, fileName);
+            if (Directory.Exists(path) == true && File.Exists(filePath) == true)
+                File.Delete(filePath);
         }
         #endregion
     }
