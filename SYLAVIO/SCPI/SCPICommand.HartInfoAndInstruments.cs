@@ -1037,7 +1037,7 @@ namespace SYLAVIO.SCPI
 
             // Adding works as an upsert keyed on Id: a record whose Id already exists replaces the
             // stored one instead of creating a duplicate.
-            if (SCPIManager.IsInstrumentExit(diInstrument.Id))
+            if (SCPIManager.InstrumentExists(diInstrument.Id))
                 SCPIManager.UpdateInstrument(diInstrument);
             else
                 SCPIManager.AddInstrument(diInstrument);
@@ -1060,7 +1060,7 @@ namespace SYLAVIO.SCPI
             string searchName = TrimQuoteStr(commandInfo.ParamInfo[0].Value);
 
 
-            int count = SCPIManager.GetInstrumentCountByCandition(searchName);
+            int count = SCPIManager.GetInstrumentCountByCondition(searchName);
 
 
             ScpiListener.Entity.WriteToOutBuffer(count.ToString());
