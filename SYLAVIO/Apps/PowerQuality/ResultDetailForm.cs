@@ -400,23 +400,23 @@ namespace SYLAVIO.Apps.PowerQuality
             loggerChart.XAxis = new DAxis("Time", loggerChart.GridArea.Width, 5, 0, 300, 1);
             // Both Y axes take their drawn range from the test configuration, not from the
             // recorded data, so samples outside the configured draw range can fall off the chart.
-            loggerChart.YAxisLeft = new DAxis("V", loggerChart.GridArea.Height, 7, (double)dataInfo.TestConfig.VoltDrawLower, (double)dataInfo.TestConfig.VoltDrawUpper,2);
-            loggerChart.YAxisRight = new DAxis("Hz", loggerChart.GridArea.Height, 3, (double)dataInfo.TestConfig.FrequencyDrawLower, (double)dataInfo.TestConfig.FrequencyDrawUpper, 2);
+            loggerChart.YAxisLeft = new DAxis("V", loggerChart.GridArea.Height, 7, dataInfo.TestConfig.VoltDrawLower, dataInfo.TestConfig.VoltDrawUpper,2);
+            loggerChart.YAxisRight = new DAxis("Hz", loggerChart.GridArea.Height, 3, dataInfo.TestConfig.FrequencyDrawLower, dataInfo.TestConfig.FrequencyDrawUpper, 2);
             loggerChart.LeftAxisYForeColoer = TestRunningForm.Y1_COLOR;
             loggerChart.RightAxisYForeColor = TestRunningForm.Y2_COLOR;
 
             // Two points at X 0 and 300 form the flat nominal voltage line. The true flag is also
             // passed for the voltage limits and samples, while every frequency series passes
             // false.
-            loggerChart.AddPoint("VoltStandard", new DPoint(0, (double)dataInfo.TestConfig.ACVolt), TestRunningForm.Y1B_COLOR, 1, true);
-            loggerChart.AddPoint("VoltStandard", new DPoint(300, (double)dataInfo.TestConfig.ACVolt), TestRunningForm.Y1B_COLOR, 1, true);
+            loggerChart.AddPoint("VoltStandard", new DPoint(0, dataInfo.TestConfig.ACVolt), TestRunningForm.Y1B_COLOR, 1, true);
+            loggerChart.AddPoint("VoltStandard", new DPoint(300, dataInfo.TestConfig.ACVolt), TestRunningForm.Y1B_COLOR, 1, true);
 
             DLine lineVolt1 = new DLine("VoltUpper", TestRunningForm.Y1B_COLOR, 1, true);
 
             lineVolt1.Data = new List<DPoint>
             {
-                new DPoint(0,(double)dataInfo.TestConfig.VoltUpperLimit),
-                new DPoint(300, (double)dataInfo.TestConfig.VoltUpperLimit)
+                new DPoint(0,dataInfo.TestConfig.VoltUpperLimit),
+                new DPoint(300, dataInfo.TestConfig.VoltUpperLimit)
             };
             // Limit lines are dashed so they stand apart from the solid nominal lines in the same
             // colour.
@@ -426,19 +426,19 @@ namespace SYLAVIO.Apps.PowerQuality
             DLine lineVolt2 = new DLine("VoltLower", TestRunningForm.Y1B_COLOR, 1, true);
             lineVolt2.Data = new List<DPoint>
             {
-                new DPoint(0,(double)dataInfo.TestConfig.VoltLowerLimit),
-                new DPoint(300, (double)dataInfo.TestConfig.VoltLowerLimit)
+                new DPoint(0,dataInfo.TestConfig.VoltLowerLimit),
+                new DPoint(300, dataInfo.TestConfig.VoltLowerLimit)
             };
             lineVolt2.LinePen.DashStyle = DashStyle.Dash;
             loggerChart.AddLine(lineVolt2);
 
-            loggerChart.AddPoint("FrequencyStandard", new DPoint(0, (double)dataInfo.TestConfig.ACFrequency), TestRunningForm.Y2B_COLOR, 1, false);
-            loggerChart.AddPoint("FrequencyStandard", new DPoint(300, (double)dataInfo.TestConfig.ACFrequency), TestRunningForm.Y2B_COLOR, 1, false);
+            loggerChart.AddPoint("FrequencyStandard", new DPoint(0, dataInfo.TestConfig.ACFrequency), TestRunningForm.Y2B_COLOR, 1, false);
+            loggerChart.AddPoint("FrequencyStandard", new DPoint(300, dataInfo.TestConfig.ACFrequency), TestRunningForm.Y2B_COLOR, 1, false);
             DLine lineFreq1 = new DLine("FrequencyUpper", TestRunningForm.Y2B_COLOR, 1, false);
             lineFreq1.Data = new List<DPoint>
             {
-                new DPoint(0,(double)dataInfo.TestConfig.FrequencyUpperLimit),
-                new DPoint(300, (double)dataInfo.TestConfig.FrequencyUpperLimit)
+                new DPoint(0,dataInfo.TestConfig.FrequencyUpperLimit),
+                new DPoint(300, dataInfo.TestConfig.FrequencyUpperLimit)
             };
             lineFreq1.LinePen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
             loggerChart.AddLine(lineFreq1);
@@ -446,8 +446,8 @@ namespace SYLAVIO.Apps.PowerQuality
             DLine lineFreq2 = new DLine("FrequencyLower", TestRunningForm.Y2B_COLOR, 1, false);
             lineFreq2.Data = new List<DPoint>
             {
-                new DPoint(0,(double)dataInfo.TestConfig.FrequencyLowerLimit),
-                new DPoint(300, (double)dataInfo.TestConfig.FrequencyLowerLimit)
+                new DPoint(0,dataInfo.TestConfig.FrequencyLowerLimit),
+                new DPoint(300, dataInfo.TestConfig.FrequencyLowerLimit)
             };
             lineFreq2.LinePen.DashStyle = DashStyle.Dash;
             loggerChart.AddLine(lineFreq2);
@@ -461,8 +461,8 @@ namespace SYLAVIO.Apps.PowerQuality
             {
                 // The sample index is the X value, so each stored sample takes one unit on the 0
                 // to 300 time axis.
-                DPoint voltPoint = new DPoint(i, (double)dataInfo.VoltData[i]);
-                DPoint freqPoint = new DPoint(i, (double)dataInfo.FrequencyData[i]);
+                DPoint voltPoint = new DPoint(i, dataInfo.VoltData[i]);
+                DPoint freqPoint = new DPoint(i, dataInfo.FrequencyData[i]);
                 loggerChart.AddPoint("Volt", voltPoint, Color.LightBlue, 1, true);
                 loggerChart.AddPoint("Frequency", freqPoint, Color.Red, 1, false);
             }
@@ -476,15 +476,15 @@ namespace SYLAVIO.Apps.PowerQuality
             // The labels are set through UIHelper.UIThread, which takes the form and a delegate.
             UIHelper.UIThread(this, () =>
             {
-                lblVoltMax.Text = string.Format("Max:{0}", Math.Round((double)dataInfo.VoltMax, 3));
-                lblVoltMin.Text = string.Format("Min:{0}", Math.Round((double)dataInfo.VoltMin, 3));
-                lblVoltAvg.Text = string.Format("Avg:{0}", Math.Round((double)dataInfo.VoltAvg, 3));
+                lblVoltMax.Text = string.Format("Max:{0}", Math.Round(dataInfo.VoltMax, 3));
+                lblVoltMin.Text = string.Format("Min:{0}", Math.Round(dataInfo.VoltMin, 3));
+                lblVoltAvg.Text = string.Format("Avg:{0}", Math.Round(dataInfo.VoltAvg, 3));
                 // Peak-to-peak is rounded to 4 decimal places, while max, min and average use 3.
-                lblVoltVariance.Text = string.Format("pk-pk :{0}", Math.Round((double)dataInfo.VoltPeakToPeak, 4));
-                lblFreMax.Text = string.Format("Max:{0}", Math.Round((double)dataInfo.FrequencyMax, 3));
-                lblFreMin.Text = string.Format("Min:{0}", Math.Round((double)dataInfo.FrequencyMin, 3));
-                lblFreAvg.Text = string.Format("Avg:{0}", Math.Round((double)dataInfo.FrequencyAvg, 3));
-                lblFreVariance.Text = string.Format("pk-pk :{0}", Math.Round((double)dataInfo.FrequncyPeakToPeak, 4));
+                lblVoltVariance.Text = string.Format("pk-pk :{0}", Math.Round(dataInfo.VoltPeakToPeak, 4));
+                lblFreMax.Text = string.Format("Max:{0}", Math.Round(dataInfo.FrequencyMax, 3));
+                lblFreMin.Text = string.Format("Min:{0}", Math.Round(dataInfo.FrequencyMin, 3));
+                lblFreAvg.Text = string.Format("Avg:{0}", Math.Round(dataInfo.FrequencyAvg, 3));
+                lblFreVariance.Text = string.Format("pk-pk :{0}", Math.Round(dataInfo.FrequencyPeakToPeak, 4));
             });
         }
         #endregion

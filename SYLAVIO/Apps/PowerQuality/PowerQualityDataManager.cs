@@ -225,7 +225,7 @@ namespace SYLAVIO.Apps.PowerQuality
 
             // Newest rows come first, by descending rowid. Offset 20 with count 10 returns rows 21
             // to 30 counting from the most recent.
-            stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "SELECT {0} FROM {1} order by rowid desc limit {2} offset {3}", (object)columns, (object)tableName, (object)count, (object)offset);
+            stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "SELECT {0} FROM {1} order by rowid desc limit {2} offset {3}", columns, tableName, count, offset);
 
             DataSet dataSet = SQLiteHelper.ExecuteDataSet(conn, stringBuilder.ToString());
             return dataSet;
@@ -302,8 +302,7 @@ namespace SYLAVIO.Apps.PowerQuality
                 Stream stream = null;
                 try
                 {
-                    int vsesor = reader.GetOrdinal("binaryData");
-                    stream = GetStream(reader, vsesor);
+                    stream = GetStream(reader, reader.GetOrdinal("binaryData"));
                     info = Serializer.Deserialize<PowerInfo>(stream);
                 }
                 catch

@@ -136,7 +136,7 @@ namespace SYLAVIO.Apps.PowerQuality
             }
         }
         [JsonIgnore]
-        public float FrequncyPeakToPeak
+        public float FrequencyPeakToPeak
         {
             get
             {

@@ -92,7 +92,7 @@ namespace SYLAVIO.Apps.PowerQuality
             this.lblVoltUnit.Font = this.lblACFreUnit.Font = ThemesManager.Theme.PVUnitMediumFont;
             this.lblVoltAvg.ForeColor = this.lblVoltMax.ForeColor = this.lblVoltMin.ForeColor = this.lblVoltVariance.ForeColor = Y1_COLOR;
             this.lblFreAvg.ForeColor = this.lblFreMax.ForeColor = this.lblFreMin.ForeColor = this.lblFreVariance.ForeColor = Y2_COLOR;
-            StartTem();
+            StartTest();
             this.ResumeLayout(false);
         }
 
@@ -112,7 +112,7 @@ namespace SYLAVIO.Apps.PowerQuality
             }
         }
 
-        private void StartTem()
+        private void StartTest()
         {
             UIHelper.UIThreadSafe(this, delegate()
             {
@@ -123,8 +123,7 @@ namespace SYLAVIO.Apps.PowerQuality
                 lblVoltUnit.Visible = true;
                 lblPrepare.Visible = false;
                 // A new Guid per run identifies the record and names its screenshot.
-                Guid guid = Guid.NewGuid();
-                info = new PowerInfo(guid.ToString(), string.Empty, string.Empty, string.Empty, SelreFen.Application.Core.DateTimeEx.Now, configration);
+                info = new PowerInfo(Guid.NewGuid().ToString(), string.Empty, string.Empty, string.Empty, SelreFen.Application.Core.DateTimeEx.Now, configration);
                 StartLogging();
             });
         }
@@ -144,7 +143,7 @@ namespace SYLAVIO.Apps.PowerQuality
             Image image = Graphic.ScreenShot(new Rectangle(0, 55, 540, 425));
             // The record's Guid names the image file, so each test gets its own file in the photo
             // folder.
-            info.ScreenImagePath = string.Format("{0}\\{1}.png", PowerQualityDataManager.PROFILES_PHOTO_PATH, info.Guid.ToString());
+            info.ScreenImagePath = string.Format("{0}\\{1}.png", PowerQualityDataManager.PROFILES_PHOTO_PATH, info.Guid);
             // Written through a file stream, so the file lies where the export looks for it.
             using (System.IO.Stream file = System.IO.File.Create(info.ScreenImagePath))
                 image.Save(file, ImageFormat.Png);
@@ -267,16 +266,14 @@ namespace SYLAVIO.Apps.PowerQuality
                 }
 
                 int tickStart = Environment.TickCount;
-                float supplymV = ControlRelatedData.SupplyVoltage;
-                float supplyHz = DiagnosisData.ACFrequency;
+                float volt = ControlRelatedData.SupplyVoltage;
+                float fre = DiagnosisData.ACFrequency;
                
                 // A reading where either value is NaN is dropped entirely. Volts and frequency
                 // stay paired, so both lists and both chart series always hold the same count at
                 // the same X index.
-                if (!float.IsNaN(supplymV) && !float.IsNaN(supplyHz))
+                if (!float.IsNaN(volt) && !float.IsNaN(fre))
                 {
-                    float volt = supplymV;
-                    float fre = supplyHz;
                     DPoint vPoint = new DPoint(logCount, volt);
                     DPoint fPoint = new DPoint(logCount, fre);
                     // Points go into the chart from the logging thread. Drawing them waits for the
@@ -287,8 +284,8 @@ namespace SYLAVIO.Apps.PowerQuality
                     {
                         // The live readings show 3 and 2 decimals. The statistics below show 2
                         // decimals, and peak-to-peak shows 4.
-                        lblACVolt.Text = TextConverter.Format((double)supplymV, 3);
-                        lblACFre.Text = TextConverter.Format((double)supplyHz, 2);
+                        lblACVolt.Text = TextConverter.Format(volt, 3);
+                        lblACFre.Text = TextConverter.Format(fre, 2);
                     }); 
                     info.VoltData.Add(volt);
                     info.FrequencyData.Add(fre);
@@ -311,14 +308,14 @@ namespace SYLAVIO.Apps.PowerQuality
         {
             UIHelper.UIThread(this, delegate()
             {
-                lblVoltMax.Text = String.Format("Max:{0}", TextConverter.Format((Double)info.VoltMax, 2));
-                lblVoltMin.Text = String.Format("Min:{0}", TextConverter.Format((Double)info.VoltMin, 2));
-                lblVoltAvg.Text = String.Format("Avg:{0}", TextConverter.Format((Double)info.VoltAvg, 2));
-                lblVoltVariance.Text = String.Format("pk-pk:{0}", TextConverter.Format((Double)info.VoltPeakToPeak, 4));
-                lblFreMax.Text = String.Format("Max:{0}", TextConverter.Format((Double)info.FrequencyMax, 2));
-                lblFreMin.Text = String.Format("Min:{0}", TextConverter.Format((Double)info.FrequencyMin, 2));
-                lblFreAvg.Text = String.Format("Avg:{0}", TextConverter.Format((Double)info.FrequencyAvg, 2));
-                lblFreVariance.Text = String.Format("pk-pk:{0}", TextConverter.Format((Double)info.FrequncyPeakToPeak, 4));
+                lblVoltMax.Text = String.Format("Max:{0}", TextConverter.Format(info.VoltMax, 2));
+                lblVoltMin.Text = String.Format("Min:{0}", TextConverter.Format(info.VoltMin, 2));
+                lblVoltAvg.Text = String.Format("Avg:{0}", TextConverter.Format(info.VoltAvg, 2));
+                lblVoltVariance.Text = String.Format("pk-pk:{0}", TextConverter.Format(info.VoltPeakToPeak, 4));
+                lblFreMax.Text = String.Format("Max:{0}", TextConverter.Format(info.FrequencyMax, 2));
+                lblFreMin.Text = String.Format("Min:{0}", TextConverter.Format(info.FrequencyMin, 2));
+                lblFreAvg.Text = String.Format("Avg:{0}", TextConverter.Format(info.FrequencyAvg, 2));
+                lblFreVariance.Text = String.Format("pk-pk:{0}", TextConverter.Format(info.FrequencyPeakToPeak, 4));
             });
         }
 
