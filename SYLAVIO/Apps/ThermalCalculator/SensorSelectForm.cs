@@ -82,7 +82,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 this.tpTCs.TitleText = StringsManager.GetString("DRADETO_Sensor_TC");
 
                 this.lbTC.Location = new System.Drawing.Point(5, 0);
-                this.lbTC.Size = new System.Drawing.Size((int)(530), 425);
+                this.lbTC.Size = new System.Drawing.Size(530, 425);
                 this.lbTC.AutoScroll = true;
                 this.lbTC.Parent = tpTCs;
 
@@ -133,7 +133,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 this.tpThermistor.TitleText = StringsManager.GetString("DRADETO_Sensor_Thermistor");
 
                 this.lbRTD.Location = new System.Drawing.Point(5, 0);
-                this.lbRTD.Size = new System.Drawing.Size((int)(530), 425);
+                this.lbRTD.Size = new System.Drawing.Size(530, 425);
                 this.lbRTD.AutoScroll = true;
                 this.lbRTD.Parent = tpRTDs;
 
@@ -148,7 +148,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 this.lbRTD.Name = "lbPRT";
 
                 this.lbSPRT.Location = new System.Drawing.Point(5, 0);
-                this.lbSPRT.Size = new System.Drawing.Size((int)(530), 425);
+                this.lbSPRT.Size = new System.Drawing.Size(530, 425);
                 this.lbSPRT.AutoScroll = true;
                 this.lbSPRT.Parent = tpSPRTs;
 
@@ -163,7 +163,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 this.lbSPRT.Name = "lbSPRT";
 
                 this.lbCVD.Location = new System.Drawing.Point(5, 0);
-                this.lbCVD.Size = new System.Drawing.Size((int)(530), 425);
+                this.lbCVD.Size = new System.Drawing.Size(530, 425);
                 this.lbCVD.AutoScroll = true;
                 this.lbCVD.Parent = tpCVDs;
 
@@ -178,7 +178,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 this.lbCVD.Name = "lbCVD";
 
                 this.lbThermistor.Location = new System.Drawing.Point(5, 0);
-                this.lbThermistor.Size = new System.Drawing.Size((int)(530), 425);
+                this.lbThermistor.Size = new System.Drawing.Size(530, 425);
                 this.lbThermistor.AutoScroll = true;
                 this.lbThermistor.Parent = tpThermistor;
 
