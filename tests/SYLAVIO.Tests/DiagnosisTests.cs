@@ -87,7 +87,7 @@ namespace SYLAVIO.Tests
         static List<string> Lines(string file)
         {
             var lines = new List<string>();
-            using (DiagnosisLogBrower browser = DiagnosisLogManager.GetLogBrowser(file))
+            using (DiagnosisLogBrowser browser = DiagnosisLogManager.GetLogBrowser(file))
                 for (string line = browser.ReadLine(); line != null; line = browser.ReadLine())
                     lines.Add(line);
             return lines;
@@ -237,7 +237,7 @@ namespace SYLAVIO.Tests
                 logger.LogFunc(new DiagnosisLog((SelreFen.Application.Core.DateTimeEx)new DateTime(2024, 1, code), code, "msg" + code, "c", "s"));
 
             var codes = new List<ushort>();
-            using (DiagnosisLogBrower browser = DiagnosisLogManager.GetLogBrowser(FactoryLog))
+            using (DiagnosisLogBrowser browser = DiagnosisLogManager.GetLogBrowser(FactoryLog))
             {
                 DiagnosisLog log;
                 for (string line = browser.ReverseReadLine(); line != null; line = browser.ReverseReadLine())
@@ -348,7 +348,7 @@ namespace SYLAVIO.Tests
             string file = Path.Combine(Environment.CurrentDirectory, "reverse.txt");
             File.WriteAllText(file, "line-one\r\nline-two\r\n");
 
-            using (DiagnosisLogBrower browser = DiagnosisLogManager.GetLogBrowser(file))
+            using (DiagnosisLogBrowser browser = DiagnosisLogManager.GetLogBrowser(file))
             {
                 Assert.Equal("line-two", browser.ReverseReadLine());
                 Assert.Equal("line-one", browser.ReverseReadLine());
@@ -360,7 +360,7 @@ namespace SYLAVIO.Tests
         public void TryParseRejectsALineWithoutDateOrFields()
         {
             DiagnosisLog log;
-            using (DiagnosisLogBrower browser = DiagnosisLogManager.GetLogBrowser("none.txt"))
+            using (DiagnosisLogBrowser browser = DiagnosisLogManager.GetLogBrowser("none.txt"))
             {
                 Assert.False(browser.TryParse("not a date\u00A0101\u00A0m\u00A0c\u00A0s", out log));
                 Assert.False(browser.TryParse("2024-01-01 00:00:00\u00A0101\u00A0m", out log));

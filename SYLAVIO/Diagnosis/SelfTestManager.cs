@@ -91,7 +91,7 @@ namespace SYLAVIO.Diagnosis
         {
             // Created stopped (due and period -1); it starts only when diagnosis is initialised or
             // started.
-            _mainboardTimer = new System.Threading.Timer(new System.Threading.TimerCallback(MainboardTimerCallback), null, -1, -1);
+            _mainboardTimer = new System.Threading.Timer(new System.Threading.TimerCallback(MainboardTimerCallback), null, Timeout.Infinite, Timeout.Infinite);
 
             // Each log keeps up to 3 backups of 102400 bytes (100 KB) plus the live file.
             _diagnosisLogger = DiagnosisLogManager.GetLogger(LogDirectoryPath, 3, 102400, true);
@@ -180,7 +180,7 @@ namespace SYLAVIO.Diagnosis
             ExceptionManager.Clear();
             DiagnosisManager.Suspend();
             ExceptionManager.Suspend();
-            _mainboardTimer.Change(-1, -1);
+            _mainboardTimer.Change(Timeout.Infinite, Timeout.Infinite);
         }
 
         public static void FactoryClearLog(bool factory)

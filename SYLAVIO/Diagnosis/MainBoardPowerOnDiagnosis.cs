@@ -58,14 +58,14 @@ namespace SYLAVIO.Diagnosis
                         var multi = result as MultiDiagnosisResult;
                         if (multi.Exceptions != null)
                         {
-                            foreach (var item1 in multi.Exceptions)
+                            foreach (var exception in multi.Exceptions)
                             {
-                                if (item1 != null)
+                                if (exception != null)
                                 {
-                                    if (item1.Active)
-                                        ExceptionManager.Add(item1);
+                                    if (exception.Active)
+                                        ExceptionManager.Add(exception);
                                     else
-                                        ExceptionManager.Remove(item1.ErrorCode);
+                                        ExceptionManager.Remove(exception.ErrorCode);
                                 }
                             }
                         }
@@ -105,14 +105,14 @@ namespace SYLAVIO.Diagnosis
                         var multi = result as MultiDiagnosisResult;
                         if (multi.Exceptions != null)
                         {
-                            foreach (var item1 in multi.Exceptions)
+                            foreach (var exception in multi.Exceptions)
                             {
-                                if (item1 != null)
+                                if (exception != null)
                                 {
-                                    if (item1.Active)
-                                        ExceptionManager.Add(item1);
+                                    if (exception.Active)
+                                        ExceptionManager.Add(exception);
                                     else
-                                        ExceptionManager.Remove(item1.ErrorCode);
+                                        ExceptionManager.Remove(exception.ErrorCode);
                                 }
                             }
                         }
@@ -409,11 +409,11 @@ namespace SYLAVIO.Diagnosis
         private static bool Ble_ItemCallback(DiagnosisItem item)
         {
             //检查蓝牙功能是否正常
-            string strversion1 = string.Empty;
-            string strversion2 = string.Empty;
-            BT.Entity.GetStackVersions(ref strversion1, ref strversion2);
+            string stackVersion = string.Empty;
+            string sdkVersion = string.Empty;
+            BT.Entity.GetStackVersions(ref stackVersion, ref sdkVersion);
             // Only the second version string returned by the stack is checked.
-            bool b_rst = !IsBluetoothNormal(strversion2);
+            bool b_rst = !IsBluetoothNormal(sdkVersion);
             ushort err_code = 107;
 
             if (VirtualDiagnosisManager.IsVirtualStateOn)

@@ -19,9 +19,9 @@ namespace SYLAVIO.Diagnosis.Log
             return new DiagnosisLogger(fileDir, fileNum, fileSize, isAppend);
         }
 
-        public static DiagnosisLogBrower GetLogBrowser(string fileName)
+        public static DiagnosisLogBrowser GetLogBrowser(string fileName)
         {
-            return new DiagnosisLogBrower(fileName);
+            return new DiagnosisLogBrowser(fileName);
         }
     }
 

@@ -8,7 +8,7 @@ namespace SYLAVIO.Diagnosis.Log
     /// <summary>
     /// Reads a diagnosis log file forwards with ReadLine or backwards with ReverseReadLine.
     /// </summary>
-    public class DiagnosisLogBrower : IDisposable
+    public class DiagnosisLogBrowser : IDisposable
     {
         /// <summary>
         /// 读写缓冲区大小
@@ -64,19 +64,19 @@ namespace SYLAVIO.Diagnosis.Log
         /// The finalizer path leaves the reader alone, since that managed object may already be
         /// finalized.
         /// </summary>
-        ~DiagnosisLogBrower()
+        ~DiagnosisLogBrowser()
         {
             Dispose(false);
         }
 
-        private DiagnosisLogBrower()
+        private DiagnosisLogBrowser()
         {
         }
         /// <summary>
         /// 构造一个操作器
         /// </summary>
         /// <param name="fileName">要操作的文件</param>
-        internal DiagnosisLogBrower(string fileName)
+        internal DiagnosisLogBrowser(string fileName)
         {
             // A missing file leaves the reader as StreamReader.Null and FileName empty. ReadLine
             // and ReverseReadLine then return null.

@@ -93,11 +93,11 @@ namespace SYLAVIO.Diagnosis
             {
                 // Faults are raised at factory level, so they go to the factory log only and never
                 // reach the user log.
-                TExceptionOption promptOption = SelfTestManager.LogOption;
+                TExceptionOption logOption = SelfTestManager.LogOption;
                 string description = StringsManager.GetString("Diagnosis_101");
                 // The format string takes low limit, high limit and reading as {0}, {1} and {2}.
                 description = string.Format(description, lowLimit, highLimit, volValue);
-                item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode, promptOption, true, description, "", ""));
+                item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode, logOption, true, description, "", ""));
                 return false;
             }
             // A result built from the code alone records this item as passing.
@@ -120,9 +120,9 @@ namespace SYLAVIO.Diagnosis
 
             if (isError)
             {
-                TExceptionOption promptOption = SelfTestManager.LogOption;
+                TExceptionOption logOption = SelfTestManager.LogOption;
                 string description = string.Format(StringsManager.GetString("Diagnosis_103"), lowLimit, highLimit, volValue);
-                item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode, promptOption, true, description, "", ""));
+                item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode, logOption, true, description, "", ""));
                 return false;
             }
             item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode));
@@ -144,9 +144,9 @@ namespace SYLAVIO.Diagnosis
 
             if (isError)
             {
-                TExceptionOption promptOption = SelfTestManager.LogOption;
+                TExceptionOption logOption = SelfTestManager.LogOption;
                 string description = string.Format(StringsManager.GetString("Diagnosis_104"), lowLimit, highLimit, volValue);
-                item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode, promptOption, true, description, "", ""));
+                item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode, logOption, true, description, "", ""));
                 return false;
             }
             item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode));
@@ -168,9 +168,9 @@ namespace SYLAVIO.Diagnosis
 
             if (isError)
             {
-                TExceptionOption promptOption = SelfTestManager.LogOption;
+                TExceptionOption logOption = SelfTestManager.LogOption;
                 string description = string.Format(StringsManager.GetString("Diagnosis_105"), lowLimit, highLimit, volValue);
-                item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode, promptOption, true, description, "", ""));
+                item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode, logOption, true, description, "", ""));
                 return false;
             }
             item.DiagnosisResult = new SingleDiagnosisResult(new TException(errCode));
