@@ -57,8 +57,6 @@ namespace SYLAVIO.Apps.SwitchTest
         {
             if (IMessageBox.Show(StringsManager.GetString("DRADETO_Applications_MsgAskToDeleteResultsSelected"), StringsManager.GetString("DRADETO_Applications_SwitchTest"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
-                List<System.Guid> deleteGuiies = new List<System.Guid>();
-
                 // Each checked result is deleted one by one by its Guid after the user confirms.
                 foreach (SwitchInfo info in infoHeaders)
                 {
@@ -86,34 +84,30 @@ namespace SYLAVIO.Apps.SwitchTest
             
             // Each text column gets half of the width left after the check image, so names sit on
             // the left half and notes and dates on the right half.
-            int tailImageWidth = (iRect.Width - lbItem.TailImage.Width) / 2;
+            int columnWidth = (iRect.Width - lbItem.TailImage.Width) / 2;
             // Two text lines per row: name over operator on the left, note over start date on the
             // right.
             int height = iRect.Height / 2;
 
-            g.DrawString(bindingInfo.Name, titleFont, b, new Rectangle(iRect.Left + 4, iRect.Top, tailImageWidth, height), ucGenericPageList<SwitchInfo, SwitchInfo>.MiddleLeftFormat);
-            g.DrawString(bindingInfo.Operator, textFont, b, new Rectangle(iRect.Left + 4, iRect.Top + height, tailImageWidth, height), ucGenericPageList<SwitchInfo, SwitchInfo>.MiddleLeftFormat);
-            g.DrawString(bindingInfo.Note, textFont, b, new Rectangle(iRect.Left + tailImageWidth, iRect.Top, tailImageWidth, height), ucGenericPageList<SwitchInfo, SwitchInfo>.MiddleRightFormat);
-            g.DrawString(SelreFen.Application.Core.DateTimeEx.ToDateString(bindingInfo.StartTime), textFont, b, new Rectangle(iRect.Left + tailImageWidth, iRect.Top + height, tailImageWidth, height), ucGenericPageList<SwitchInfo, SwitchInfo>.MiddleRightFormat);
+            g.DrawString(bindingInfo.Name, titleFont, b, new Rectangle(iRect.Left + 4, iRect.Top, columnWidth, height), ucGenericPageList<SwitchInfo, SwitchInfo>.MiddleLeftFormat);
+            g.DrawString(bindingInfo.Operator, textFont, b, new Rectangle(iRect.Left + 4, iRect.Top + height, columnWidth, height), ucGenericPageList<SwitchInfo, SwitchInfo>.MiddleLeftFormat);
+            g.DrawString(bindingInfo.Note, textFont, b, new Rectangle(iRect.Left + columnWidth, iRect.Top, columnWidth, height), ucGenericPageList<SwitchInfo, SwitchInfo>.MiddleRightFormat);
+            g.DrawString(SelreFen.Application.Core.DateTimeEx.ToDateString(bindingInfo.StartTime), textFont, b, new Rectangle(iRect.Left + columnWidth, iRect.Top + height, columnWidth, height), ucGenericPageList<SwitchInfo, SwitchInfo>.MiddleRightFormat);
         }
 
         private List<object> GetData(int index, int count)
         {
-            List<object> rValue = null;
-
             List<SwitchInfo> infos = SwitchTestDataManager.LoadHeadPage(index, count);
             // The list control takes plain objects, so the typed page is widened element by
             // element.
-            rValue = infos.ConvertAll<object>(delegate (SwitchInfo info) { return info; });
-
-            return rValue;
+            return infos.ConvertAll<object>(delegate (SwitchInfo info) { return info; });
         }
 
         private void OnItemClicked(LBItem item)
         {            
             if (item.BindingContext != null)
             {
-                SwitchInfo bindingASSInfo = item.BindingContext as SwitchInfo;
+                SwitchInfo bindingInfo = item.BindingContext as SwitchInfo;
 
                 // The check image doubles as the selection state, so the row's image decides
                 // whether this click checks or unchecks it.
@@ -123,13 +117,13 @@ namespace SYLAVIO.Apps.SwitchTest
 
                     // Removing before adding keeps each result in the list at most once when its
                     // row is checked again (a row loaded again is a new object of that result).
-                    infoHeaders.RemoveAll(i => i.Guid == bindingASSInfo.Guid);
-                    infoHeaders.Add(bindingASSInfo);
+                    infoHeaders.RemoveAll(i => i.Guid == bindingInfo.Guid);
+                    infoHeaders.Add(bindingInfo);
                 }
                 else
                 {
                     item.TailImage = ImagesManager.List_UnChecked;
-                    infoHeaders.RemoveAll(i => i.Guid == bindingASSInfo.Guid);
+                    infoHeaders.RemoveAll(i => i.Guid == bindingInfo.Guid);
                 }
             }
         }

@@ -111,8 +111,6 @@ namespace SYLAVIO.Apps.SwitchTest
 
         public override void DeleteData(string guid)
         {
-            var infos = new List<SwitchInfo>();
-
             SQLiteConnection sqliteConnection = new SQLiteConnection("Data Source=" + SwitchTestDataManager.DBSource + ";Pooling=true;FailIfMissing=false");
             sqliteConnection.Open();
 

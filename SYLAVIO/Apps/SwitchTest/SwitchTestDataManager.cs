@@ -91,17 +91,17 @@ namespace SYLAVIO.Apps.SwitchTest
         /// </summary>
         public static void AddInfo(SwitchInfo info)
         {
-            Dictionary<string, object> d = new Dictionary<string, object>();
-            d.Add("Guid", info.Guid);
-            d.Add("Name", info.Name);
-            d.Add("Operator", info.Operator);
-            d.Add("Notes", info.Note);
+            Dictionary<string, object> values = new Dictionary<string, object>();
+            values.Add("Guid", info.Guid);
+            values.Add("Name", info.Name);
+            values.Add("Operator", info.Operator);
+            values.Add("Notes", info.Note);
             // Fixed 24-hour text, so the DATETIME column sorts and reads back the same.
-            d.Add("StartTime", info.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
-            d.Add("jsonData", JsonConvert.SerializeObject(info));
-            using (SQLiteCommand cMD = new SQLiteCommand(SqlConn))
+            values.Add("StartTime", info.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
+            values.Add("jsonData", JsonConvert.SerializeObject(info));
+            using (SQLiteCommand cmd = new SQLiteCommand(SqlConn))
             {
-                SQLiteHelper.Insert(cMD, TableName, d);
+                SQLiteHelper.Insert(cmd, TableName, values);
             }
         }
 

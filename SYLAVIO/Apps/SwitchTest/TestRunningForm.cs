@@ -145,7 +145,7 @@ namespace SYLAVIO.Apps.SwitchTest
                 {
                     Seconds = Math.Round((SelreFen.Application.Core.DateTimeEx.Now - info.StartTime).TotalSeconds, 1),
                     Status = action.Status,
-                    Value = (double)action.Value,
+                    Value = action.Value,
                     UnitName = action.Unit == null ? string.Empty : action.Unit.Name
                 });
             }

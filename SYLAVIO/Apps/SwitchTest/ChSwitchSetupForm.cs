@@ -95,8 +95,8 @@ namespace SYLAVIO.Apps.SwitchTest {
         private void liSwitchType_Click(object sender, EventArgs e) {
             List<string> typeNames = new List<string>();
 
-            foreach (var ty in types) {
-                typeNames.Add(SwitchParams.GetSwitchTypeName(ty));
+            foreach (var type in types) {
+                typeNames.Add(SwitchParams.GetSwitchTypeName(type));
             }
 
             // If ChSwitchType is not in the list, IndexOf returns -1 and that is passed as the
