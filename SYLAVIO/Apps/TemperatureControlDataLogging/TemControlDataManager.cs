@@ -146,8 +146,7 @@ using SelreFen.Application.Core;
             // with count 10 returns the 21st to 30th newest sessions.
             strSql.AppendFormat(CultureInfo.InvariantCulture, "SELECT {0} FROM {1} order by rowid desc limit {2} offset {3}",
                                columns, tableName, count, offset);
-            DataSet ds = SQLiteHelper.ExecuteDataSet(conn, strSql.ToString(), null);
-            return ds;
+            return SQLiteHelper.ExecuteDataSet(conn, strSql.ToString(), null);
         }
 
         public static List<TemControlDataLoggingInfo> LoadInfos(int offsetIndex, int count)

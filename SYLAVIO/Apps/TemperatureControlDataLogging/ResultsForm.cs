@@ -76,29 +76,27 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
         {
             Rectangle r = new Rectangle(lbItem.Rect.X, lbItem.Rect.Y, lbItem.Rect.Width - 10, lbItem.Rect.Height);
             TemControlDataLoggingInfo info = lbItem.BindingContext as TemControlDataLoggingInfo;
-            Font smalleFont = lbItem.TextFont;
-            Font largeFont = lbItem.SecondTextFont;
+            Font titleFont = lbItem.TextFont;
+            Font textFont = lbItem.SecondTextFont;
             Brush textBrush = lbItem.TextBrush;
             // The width left after the tail image is split into two columns, and the height into
             // two rows. For a 530 px row with a 40 px image, each column is 245 px wide.
             int w = (r.Width - lbItem.TailImage.Width) / 2;
             int h = r.Height / 2;
 
-            g.DrawString(info.Name, smalleFont, textBrush,
+            g.DrawString(info.Name, titleFont, textBrush,
                 new Rectangle(r.Left+4, r.Top, w , h), ucGenericPageList<TemControlDataLoggingInfo,TemControlDataLoggingInfo>.MiddleLeftFormat);
-            g.DrawString(info.Operator, largeFont, textBrush,
+            g.DrawString(info.Operator, textFont, textBrush,
                  new Rectangle(r.Left+4, r.Top + h, w , h), ucGenericPageList<TemControlDataLoggingInfo, TemControlDataLoggingInfo>.MiddleLeftFormat);
-            g.DrawString(info.Note, largeFont, textBrush,
+            g.DrawString(info.Note, textFont, textBrush,
                 new Rectangle(r.Left +w, r.Top, w , h), ucGenericPageList<TemControlDataLoggingInfo, TemControlDataLoggingInfo>.MiddleRightFormat);
-            g.DrawString(DateTimeEx.ToDateTimeString(info.StartTime, " "), largeFont, textBrush,
+            g.DrawString(DateTimeEx.ToDateTimeString(info.StartTime, " "), textFont, textBrush,
                 new Rectangle(r.Left + w, r.Top + h, w, h), ucGenericPageList<TemControlDataLoggingInfo, TemControlDataLoggingInfo>.MiddleRightFormat);
         }
         private List<object> GetData(int index, int count)
         {
             // Called by the list box for one page of rows: count records starting at index.
-            var total = TemControlDataManager.LoadInfos(index, count);
-            List<object> result = total.ConvertAll<object>(info => (object)info);
-            return result;
+            return TemControlDataManager.LoadInfos(index, count).ConvertAll<object>(info => info);
         }
         List<TemControlDataLoggingInfo> selectedItems = new List<TemControlDataLoggingInfo>();
         private void OnItemClicked(LBItem item)

@@ -120,7 +120,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
         /// Seconds elapsed since logging began, used as the chart X value. Only the logging thread
         /// advances it; the split lines read it from the UI thread.
         /// </summary>
-        private int count = 0;
+        private int elapsedSeconds = 0;
 
         private bool _isArrived = false;
 
@@ -129,7 +129,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
         /// <summary>
         /// RunningForm Constructor
         /// </summary>
-        public RunningForm(TemControlDataLoggingProfile _settings)
+        public RunningForm(TemControlDataLoggingProfile settings)
         {
             InitializeComponent();
 
@@ -143,7 +143,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             this.toolBar.BottomButton.Image = Resources.ImagesManager.Stop;
             this.toolBar.BottomButton.Tapped += btnStop_Click;
 
-            _Settings = _settings;
+            _Settings = settings;
             // Without the electrical module, only the internal channel is logged and internal
             // control is assumed.
             if (Electricity.Enabled)
@@ -277,7 +277,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             liLogChart.Clear();
 
             liLogChart.Margins = new Margin(60, 25, 40, 25);
-            // The X axis starts at 0 to 600 seconds, in the same unit as count.
+            // The X axis starts at 0 to 600 seconds, in the same unit as elapsedSeconds.
             liLogChart.XAxis = new DAxis("Time", liLogChart.GridArea.Width, 5, 0, 600, 1);
             // The Y axis always runs from the lower to the higher of start and end, whichever way
             // the run goes.
@@ -456,19 +456,19 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             // The first header line holds the channel names and the second holds the date plus
             // each label and unit. Both follow logChannels order, which is also the column order
             // of every data line.
-            string tmpStr = "Time\t";
+            string line = "Time\t";
             for (int i = 0; i < logChannels.Count; i++)
             {
-                tmpStr += logChannels[i].Name + "\t";
+                line += logChannels[i].Name + "\t";
             }
-            _dataLogger.Add(tmpStr + "\n");
+            _dataLogger.Add(line + "\n");
 
-            tmpStr = _startTime.ToString("yyyy-MM-dd") + "\t";
+            line = _startTime.ToString("yyyy-MM-dd") + "\t";
             for (int i = 0; i < logLabels.Count; i++)
             {
-                tmpStr += logLabels[i].Text + logChannels[i].UnitName + "\t";
+                line += logLabels[i].Text + logChannels[i].UnitName + "\t";
             }
-            _dataLogger.Add(tmpStr + "\n");
+            _dataLogger.Add(line + "\n");
 
             //Set End Tem
             Controller.Entity.SetTargetValue(
@@ -494,39 +494,38 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
         {
             while (true)
             {
-                int tickPerCircle = Environment.TickCount;
+                int passStartTick = Environment.TickCount;
 
-                string tmpStr = string.Format("{0}\t", DateTimeEx.Now.ToString("HH:mm:ss"));
+                string line = string.Format("{0}\t", DateTimeEx.Now.ToString("HH:mm:ss"));
                 for (int i = 0; i < logChannels.Count; i++)
                 {
                     // The chart plots the scaled value for non-convertible electrical channels,
-                    // while the file always stores the raw PV. That is why tmp is reassigned from
+                    // while the file always stores the raw PV. That is why value is reassigned from
                     // PV before it is written.
-                    float tmp = (float)logChannels[i].PV;
+                    float value = (float)logChannels[i].PV;
                     if (logChannels[i] is ElectricalChannel)
                     {
                         if (!(logChannels[i] is TemperatureSensorChannel && (logChannels[i] as TemperatureSensorChannel).IsTemperatureConvertible)
                             || !(logChannels[i] is TemperatureSensorChannel))
-                            tmp = (float)Math.Round((logChannels[i] as ElectricalChannel).ScalePV,
+                            value = (float)Math.Round((logChannels[i] as ElectricalChannel).ScalePV,
                                 (logChannels[i] as ElectricalChannel).ScaleDecimal);
                     }
-                    DPoint tmpPoint = new DPoint(count, tmp);
-                    liLogChart.AddPoint(logLabels[i].Text, tmpPoint, logColors[i], 2, true);
-                    tmp = (float)logChannels[i].PV;
-                    tmpStr += string.Format("{0}\t", tmp.ToString());
+                    liLogChart.AddPoint(logLabels[i].Text, new DPoint(elapsedSeconds, value), logColors[i], 2, true);
+                    value = (float)logChannels[i].PV;
+                    line += string.Format("{0}\t", value.ToString());
                 }
-                tmpStr += "\n";
-                _dataLogger.Add(tmpStr);
+                line += "\n";
+                _dataLogger.Add(line);
 
-                // count advances by the interval in seconds, matching the X axis unit.
-                count += _Settings.Interval;
+                // elapsedSeconds advances by the interval in seconds, matching the X axis unit.
+                elapsedSeconds += _Settings.Interval;
 
                 int tickAfterMs = Environment.TickCount;
                 // The loop sleeps for whatever is left of the interval after this pass's work, so
                 // the sample spacing stays close to the interval. Example: interval 2 with 150 ms
                 // of work sleeps 1850 ms. If the work takes longer than the interval, it does not
                 // sleep at all.
-                int sleepms = 1000 * _Settings.Interval - (tickAfterMs - tickPerCircle);
+                int sleepms = 1000 * _Settings.Interval - (tickAfterMs - passStartTick);
                 if (sleepms > 0)
                     Thread.Sleep(sleepms);
             }
@@ -555,7 +554,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                     // stabilisation and the end of dwell. Only the controlling reference channel
                     // (INT under internal control, EXT under external control) adds the later
                     // ones.
-                    liLogChart.AddSplitLine(new DPoint(count, 0));
+                    liLogChart.AddSplitLine(new DPoint(elapsedSeconds, 0));
 
                     // If a channel is already stable on arrival, its dwell starts now. Otherwise
                     // the dwell is deferred to that channel's stabilised event. The same pattern
@@ -563,7 +562,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                     if (Controller.Entity.IsIntRefStabled)
                     {
                         if (!_isExtControl)
-                            liLogChart.AddSplitLine(new DPoint(count, 0));
+                            liLogChart.AddSplitLine(new DPoint(elapsedSeconds, 0));
 
                         _internalStabledTime = DateTimeEx.Now;
                         _internalDwellTimer = new System.Windows.Forms.Timer();
@@ -581,7 +580,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                         if (Controller.Entity.IsExtRefStabled)
                         {
                             if (_isExtControl)
-                                liLogChart.AddSplitLine(new DPoint(count, 0));
+                                liLogChart.AddSplitLine(new DPoint(elapsedSeconds, 0));
 
                             _externalStabledTime = DateTimeEx.Now;
                             _externalDwellTimer = new System.Windows.Forms.Timer();
@@ -632,7 +631,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                 if (bStabled)
                 {
                     if (!_isExtControl)
-                        liLogChart.AddSplitLine(new DPoint(count, 0));
+                        liLogChart.AddSplitLine(new DPoint(elapsedSeconds, 0));
                     InternalReferenceChannel.Entity.OnPVStabledChanged -= new OnPVStabledChangedEventHandler(IntEntity_OnPVStabledChanged);
                     _internalStabledTime = DateTimeEx.Now;
                     // This reuses the field timer created at construction. The already-stable
@@ -651,7 +650,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                 if (bStabled)
                 {
                     if (_isExtControl)
-                        liLogChart.AddSplitLine(new DPoint(count, 0));
+                        liLogChart.AddSplitLine(new DPoint(elapsedSeconds, 0));
                     ExternalReferenceChannel.Entity.OnPVStabledChanged -= new OnPVStabledChangedEventHandler(ExtEntity_OnPVStabledChanged);
                     _externalStabledTime = DateTimeEx.Now;
                     _externalDwellTimer.Interval = _Settings.DwellTime * 60 * 1000;
@@ -702,7 +701,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                 if (_Settings.IsFluctuationEnable)
                 {
                     if (!_isExtControl)
-                        liLogChart.AddSplitLine(new DPoint(count, 0));
+                        liLogChart.AddSplitLine(new DPoint(elapsedSeconds, 0));
                     _internalFluctuationTimer.Interval = _Settings.FuctuationTime * 60 * 1000;
                     _internalFluctuationTimer.Tick += new EventHandler(_internalFluctuationTimer_Tick);
                     _internalFluctuationTimer.Enabled = true;
@@ -726,7 +725,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
                 if (_Settings.IsFluctuationEnable)
                 {
                     if (_isExtControl)
-                        liLogChart.AddSplitLine(new DPoint(count, 0));
+                        liLogChart.AddSplitLine(new DPoint(elapsedSeconds, 0));
                     _externalFluctuationTimer.Interval = _Settings.FuctuationTime * 60 * 1000;
                     _externalFluctuationTimer.Tick += new EventHandler(_externalFluctuationTimer_Tick);
                     _externalFluctuationTimer.Enabled = true;
@@ -1130,13 +1129,12 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
         {
             // The screenshot is taken before the save dialog opens, so it captures the chart and
             // result table. Its 540-pixel width leaves out the toolbar at x = 540.
-            Image ScreenFC = Graphic.ScreenShot(new Rectangle(0, 0, 540, 480));
+            Image screenshot = Graphic.ScreenShot(new Rectangle(0, 0, 540, 480));
             // The image is written even if the user then cancels the dialog, and it stays on disk
             // while the form remains open.
-            // Written through a file stream, so the file lies where deleting it looks.
             using (System.IO.Stream file = System.IO.File.Create(_dataInfo.DataImagePath))
-                ScreenFC.Save(file, System.Drawing.Imaging.ImageFormat.Png);
-            ScreenFC.Dispose();
+                screenshot.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            screenshot.Dispose();
 
             bool isCanceled = false;
             SaveForm sf = new SaveForm(_dataInfo.Name, _dataInfo.Operator, _dataInfo.Note);
