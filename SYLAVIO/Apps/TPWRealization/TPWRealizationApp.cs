@@ -31,7 +31,7 @@ namespace SYLAVIO.Apps.TPWRealization
         /// </summary>
         public override void Open()
         {
-            TemperatureReference temp = Controller.Entity.TempReference;
+            TemperatureReference tempReference = Controller.Entity.TempReference;
             bool isExtRef = ControlConfigSettings.IsAutoExtRefSource;
             // Capture the reference and external-source flag before forcing the internal one, so
             // both exits below can restore them.
@@ -49,16 +49,16 @@ namespace SYLAVIO.Apps.TPWRealization
                     , MessageBoxButtons.OK
                     , MessageBoxIcon.Information);
                 // Restore here too, or the early return would leave the internal reference forced.
-                Controller.Entity.RecoverControlTemperatureReference(isExtRef, temp);
+                Controller.Entity.RecoverControlTemperatureReference(isExtRef, tempReference);
                 return;
             }
 
-            using (TPWRealizationForm writeCoefficents = new TPWRealizationForm())
+            using (TPWRealizationForm form = new TPWRealizationForm())
             {
-                writeCoefficents.ShowDialog();
+                form.ShowDialog();
             }
 
-            Controller.Entity.RecoverControlTemperatureReference(isExtRef, temp);
+            Controller.Entity.RecoverControlTemperatureReference(isExtRef, tempReference);
         }
 
         public override bool Enable
