@@ -51,10 +51,10 @@ namespace SYLAVIO.Apps.SwitchTest {
 
             // The group in param picks the A or B switch channel; the matching None channel is
             // kept beside it.
-            this.sChannel = ((param.IsCHAGroup == ChannelGroup.CHA) ? ElectricalChannel.CHA_Switch :
+            this.sChannel = ((param.Group == ChannelGroup.CHA) ? ElectricalChannel.CHA_Switch :
                                                                       ElectricalChannel.CHB_Switch) as SwitchChannel;
 
-            this.noneChannel = param.IsCHAGroup == ChannelGroup.CHA ? ElectricalChannel.CHA_None : ElectricalChannel.CHB_None;
+            this.noneChannel = param.Group == ChannelGroup.CHA ? ElectricalChannel.CHA_None : ElectricalChannel.CHB_None;
 
             this.SuspendLayout();
 

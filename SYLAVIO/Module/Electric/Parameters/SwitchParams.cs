@@ -7,8 +7,8 @@ namespace SYLAVIO.Module.Electric.Parameters
     [iProfileContract]
     public class SwitchParams : ElectricChannelParams
     {
-        public SwitchParams(ChannelGroup ischaGroup, Wires wire, SwitchCategory switchType)
-            : base(ischaGroup, wire)
+        public SwitchParams(ChannelGroup group, Wires wire, SwitchCategory switchType)
+            : base(group, wire)
         {
             SwitchType = switchType;
         }
@@ -20,12 +20,12 @@ namespace SYLAVIO.Module.Electric.Parameters
 
         public override ElectricalChannelCode ChannelCode
         {
-            get { return IsCHAGroup == ChannelGroup.CHA ? ElectricalChannelCode.CHA_Switch : ElectricalChannelCode.CHB_Switch; }
+            get { return Group == ChannelGroup.CHA ? ElectricalChannelCode.CHA_Switch : ElectricalChannelCode.CHB_Switch; }
         }
 
         public override ElectricChannelParams Clone()
         {
-            return new SwitchParams(IsCHAGroup, Wire, SwitchType);
+            return new SwitchParams(Group, Wire, SwitchType);
         }
 
         /// <summary>

@@ -10,8 +10,8 @@ namespace SYLAVIO.Module.Electric.Parameters
 	{
 		#region Construction
 
-        public mAParams(ChannelGroup ischaGroup, Wires wire)
-            : base(ischaGroup, wire)
+        public mAParams(ChannelGroup group, Wires wire)
+            : base(group, wire)
         {
         }
 
@@ -24,7 +24,7 @@ namespace SYLAVIO.Module.Electric.Parameters
             get
             {
                 // Any group other than CHA yields the CHB code.
-                return IsCHAGroup == ChannelGroup.CHA
+                return Group == ChannelGroup.CHA
                     ? ElectricalChannelCode.CHA_mAParams
                     : ElectricalChannelCode.CHB_mAParams;
             }
@@ -41,14 +41,14 @@ namespace SYLAVIO.Module.Electric.Parameters
 		public override ElectricChannelParams Clone()
 		{
             // Only the group and wire are passed to the new instance.
-            return new mAParams(IsCHAGroup, Wire);
+            return new mAParams(Group, Wire);
         }
 
-        public override ElectricChannelParams Copy(ChannelGroup isCHAGroup)
+        public override ElectricChannelParams Copy(ChannelGroup group)
         {
             // Keeps this wire but takes the group from the argument, so the copy reports that
             // group's channel code.
-            return new mAParams(isCHAGroup, Wire);
+            return new mAParams(group, Wire);
         }
 
 		public override string ToString()

@@ -9,8 +9,8 @@ namespace SYLAVIO.Module.Electric.Parameters
     /// </summary>
     public class TCParams : ElectricChannelParams
     {
-        public TCParams(ChannelGroup ischaGroup, TC sensor, bool isAutoCJC, double fixedCJC)
-            : base(ischaGroup, Wires.Two)
+        public TCParams(ChannelGroup group, TC sensor, bool isAutoCJC, double fixedCJC)
+            : base(group, Wires.Two)
         {
             Sensor = sensor;
             IsAutoCJC = isAutoCJC;
@@ -25,12 +25,12 @@ namespace SYLAVIO.Module.Electric.Parameters
 
         public override ElectricalChannelCode ChannelCode
         {
-            get { return IsCHAGroup == ChannelGroup.CHA ? ElectricalChannelCode.CHA_TC : ElectricalChannelCode.CHB_TC; }
+            get { return Group == ChannelGroup.CHA ? ElectricalChannelCode.CHA_TC : ElectricalChannelCode.CHB_TC; }
         }
 
         public override ElectricChannelParams Clone()
         {
-            return new TCParams(IsCHAGroup, Sensor, IsAutoCJC, FixedCJC);
+            return new TCParams(Group, Sensor, IsAutoCJC, FixedCJC);
         }
     }
 }

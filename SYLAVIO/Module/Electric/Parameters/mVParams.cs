@@ -22,26 +22,26 @@ namespace SYLAVIO.Module.Electric.Parameters
                 // Category is read on every get, so the code can change without this object
                 // changing; any category other than Normal yields the AUX codes.
                 if (Electricity.Entity.Category == ElectricCategory.Normal)
-                    return IsCHAGroup == ChannelGroup.CHA ? UFA.ProNorm.UFAElectricalChannelCode.mV : UFA.ProNorm.UFAElectricalChannelCode.mVB;
+                    return Group == ChannelGroup.CHA ? UFA.ProNorm.UFAElectricalChannelCode.mV : UFA.ProNorm.UFAElectricalChannelCode.mVB;
 				else
-					return IsCHAGroup == ChannelGroup.CHA ? UFA.Aux.UFAElectricalChannelCode.AUX_mV : UFA.Aux.UFAElectricalChannelCode.AUX_mVB;
+					return Group == ChannelGroup.CHA ? UFA.Aux.UFAElectricalChannelCode.AUX_mV : UFA.Aux.UFAElectricalChannelCode.AUX_mVB;
             }
         }
-        public mVParams(ChannelGroup ischaGroup, Wires wire)
-            : base(ischaGroup, wire)
+        public mVParams(ChannelGroup group, Wires wire)
+            : base(group, wire)
         {
         }
 
         public override ElectricChannelParams Clone()
         {
             // Only the group and wire are carried over.
-            return new mVParams(IsCHAGroup, Wire);
+            return new mVParams(Group, Wire);
         }
 
-        public override ElectricChannelParams Copy(ChannelGroup isCHAGroup)
+        public override ElectricChannelParams Copy(ChannelGroup group)
         {
             // Keeps the wire; only the group changes.
-            return new mVParams(isCHAGroup, Wire);
+            return new mVParams(group, Wire);
         }
     }
 }

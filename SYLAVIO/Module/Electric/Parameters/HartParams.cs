@@ -12,19 +12,19 @@ namespace SYLAVIO.Module.Electric.Parameters
             get
             {
                 // Any group other than CHA, not only a second group, maps to the AI2 HART code.
-                return IsCHAGroup == ChannelGroup.CHA ? ElectricalChannelCode.AI1_HART : ElectricalChannelCode.AI2_HART;
+                return Group == ChannelGroup.CHA ? ElectricalChannelCode.AI1_HART : ElectricalChannelCode.AI2_HART;
             }
         }
 
-        public HartParams(ChannelGroup ischaGroup, Wires wire)
-            : base(ischaGroup, wire)
+        public HartParams(ChannelGroup group, Wires wire)
+            : base(group, wire)
         {
         }
 
         public override ElectricChannelParams Clone()
         {
             // The copy is rebuilt from group and wire alone.
-            return new HartParams(this.IsCHAGroup, this.Wire);
+            return new HartParams(this.Group, this.Wire);
         }
     }
 }

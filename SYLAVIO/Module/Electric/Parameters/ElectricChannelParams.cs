@@ -7,16 +7,16 @@ namespace SYLAVIO.Module.Electric.Parameters
     /// </summary>
     public abstract class ElectricChannelParams
     {
-        protected ElectricChannelParams(ChannelGroup isCHAGroup, Wires wire)
+        protected ElectricChannelParams(ChannelGroup group, Wires wire)
         {
-            IsCHAGroup = isCHAGroup;
+            Group = group;
             Wire = wire;
         }
 
         /// <summary>
         /// The channel (A or B) the setup is for.
         /// </summary>
-        public ChannelGroup IsCHAGroup { get; private set; }
+        public ChannelGroup Group { get; private set; }
 
         public Wires Wire { get; private set; }
 
@@ -30,10 +30,10 @@ namespace SYLAVIO.Module.Electric.Parameters
         /// <summary>
         /// The same setup for the given channel.
         /// </summary>
-        public virtual ElectricChannelParams Copy(ChannelGroup isCHAGroup)
+        public virtual ElectricChannelParams Copy(ChannelGroup group)
         {
             ElectricChannelParams copy = Clone();
-            copy.IsCHAGroup = isCHAGroup;
+            copy.Group = group;
             return copy;
         }
     }

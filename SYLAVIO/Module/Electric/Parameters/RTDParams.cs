@@ -10,8 +10,8 @@ namespace SYLAVIO.Module.Electric.Parameters
     /// </summary>
     public class RTDParams : ElectricChannelParams
     {
-        public RTDParams(ChannelGroup ischaGroup, Wires wire, string sensorKind, string sensorName, TemperatureSensor sensor)
-            : base(ischaGroup, wire)
+        public RTDParams(ChannelGroup group, Wires wire, string sensorKind, string sensorName, TemperatureSensor sensor)
+            : base(group, wire)
         {
             SensorKind = sensorKind;
             SensorName = sensorName;
@@ -26,12 +26,12 @@ namespace SYLAVIO.Module.Electric.Parameters
 
         public override ElectricalChannelCode ChannelCode
         {
-            get { return IsCHAGroup == ChannelGroup.CHA ? ElectricalChannelCode.CHA_RTD : ElectricalChannelCode.CHB_RTD; }
+            get { return Group == ChannelGroup.CHA ? ElectricalChannelCode.CHA_RTD : ElectricalChannelCode.CHB_RTD; }
         }
 
         public override ElectricChannelParams Clone()
         {
-            return new RTDParams(IsCHAGroup, Wire, SensorKind, SensorName, Sensor);
+            return new RTDParams(Group, Wire, SensorKind, SensorName, Sensor);
         }
     }
 }

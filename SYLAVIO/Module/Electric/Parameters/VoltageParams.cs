@@ -7,8 +7,8 @@ namespace SYLAVIO.Module.Electric.Parameters
     /// </summary>
     public class VoltageParams : ElectricChannelParams
     {
-        public VoltageParams(ChannelGroup ischaGroup, VoltageType type)
-            : base(ischaGroup, Wires.Two)
+        public VoltageParams(ChannelGroup group, VoltageType type)
+            : base(group, Wires.Two)
         {
             Type = type;
         }
@@ -17,12 +17,12 @@ namespace SYLAVIO.Module.Electric.Parameters
 
         public override ElectricalChannelCode ChannelCode
         {
-            get { return IsCHAGroup == ChannelGroup.CHA ? ElectricalChannelCode.CHA_Volt : ElectricalChannelCode.CHB_Volt; }
+            get { return Group == ChannelGroup.CHA ? ElectricalChannelCode.CHA_Volt : ElectricalChannelCode.CHB_Volt; }
         }
 
         public override ElectricChannelParams Clone()
         {
-            return new VoltageParams(IsCHAGroup, Type);
+            return new VoltageParams(Group, Type);
         }
     }
 }
