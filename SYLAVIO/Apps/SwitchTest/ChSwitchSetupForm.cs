@@ -51,10 +51,10 @@ namespace SYLAVIO.Apps.SwitchTest {
 
             // The group in param picks the A or B switch channel; the matching None channel is
             // kept beside it.
-            this.sChannel = ((param.IsCHAGroup == ChannelGroup.CHA) ? ElectricalChannel.CHA_Switch :
+            this.sChannel = ((param.Group == ChannelGroup.CHA) ? ElectricalChannel.CHA_Switch :
                                                                       ElectricalChannel.CHB_Switch) as SwitchChannel;
 
-            this.noneChannel = param.IsCHAGroup == ChannelGroup.CHA ? ElectricalChannel.CHA_None : ElectricalChannel.CHB_None;
+            this.noneChannel = param.Group == ChannelGroup.CHA ? ElectricalChannel.CHA_None : ElectricalChannel.CHB_None;
 
             this.SuspendLayout();
 
@@ -95,8 +95,8 @@ namespace SYLAVIO.Apps.SwitchTest {
         private void liSwitchType_Click(object sender, EventArgs e) {
             List<string> typeNames = new List<string>();
 
-            foreach (var ty in types) {
-                typeNames.Add(SwitchParams.GetSwitchTypeName(ty));
+            foreach (var type in types) {
+                typeNames.Add(SwitchParams.GetSwitchTypeName(type));
             }
 
             // If ChSwitchType is not in the list, IndexOf returns -1 and that is passed as the
