@@ -78,20 +78,20 @@ namespace SYLAVIO.BTLE
             }
             #endregion
 
-            if (timer != null)
+            if (handshakeTimer != null)
             {
-                lock (_TemerLock)
+                lock (_handshakeTimerLock)
                 {
-                    if (timer != null)
+                    if (handshakeTimer != null)
                     {
                         // While the handshake timer exists, every line is consumed here. Only one
                         // starting with '@' ends the handshake, and the text after '@' is kept as
                         // the app.
                         if (dataReceive.StartsWith("@"))
                         {
-                            timer.Change(Timeout.Infinite, Timeout.Infinite);
-                            timer.Dispose();
-                            timer = null;
+                            handshakeTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                            handshakeTimer.Dispose();
+                            handshakeTimer = null;
 
                             //此步骤有时BB会发送连续两次@
                             connectedAPP = dataReceive.Substring(1);

@@ -12,7 +12,7 @@ namespace SYLAVIO.BTLE
     {
         private static object atComandLockObject = new object();
 
-        private static readonly Object _TemerLock = new Object();
+        private static readonly Object _handshakeTimerLock = new Object();
 
 //同步锁
         private static object syncObject = new object();

@@ -29,11 +29,11 @@ namespace SYLAVIO.BTLE
         /// <summary>
         /// 与BB App连接之后的定时器
         /// </summary>
-        private Timer timer;
+        private Timer handshakeTimer;
         /// <summary>
         /// 接收数据解析和发送数据的定时器
         /// </summary>
-        private Timer send;
+        private Timer linePollTimer;
         /// <summary>
         /// Created on the first live-data start and afterwards only stopped, never disposed, so
         /// later starts reuse it with a new period.
@@ -52,7 +52,7 @@ namespace SYLAVIO.BTLE
         /// <summary>
         /// 发送查询设备连接的状态指令
         /// </summary>
-        bool flag = true;
+        bool linePollStopped = true;
         //发送端事件等待
         EventWaitHandle _wh_dataReceive = new AutoResetEvent(false);
         //接收处理事件等待
@@ -207,7 +207,7 @@ namespace SYLAVIO.BTLE
                     //Timer
                     triggerTimer = new Timer(triggerTimer_Tick, null, Timeout.Infinite, Timeout.Infinite);
                     //Timer
-                    send = new Timer(DataReceiveSend, null, Timeout.Infinite, Timeout.Infinite);
+                    linePollTimer = new Timer(DataReceiveSend, null, Timeout.Infinite, Timeout.Infinite);
                     // Bound after the timers, which the handler and its tick use.
                     //绑定接收事件，通过监听SerialDataReceived事件得到数据
                     bleSlave.OnSerialDataReceivedEvent += new SerialDataReceivedHanlder(OnSerialDataReceived);
@@ -382,7 +382,7 @@ namespace SYLAVIO.BTLE
             {
                 // Cancels any pending tick, so the tick fires only after a 50 ms gap with no new
                 // data.
-                triggerTimer.Change(-1, -1);
+                triggerTimer.Change(Timeout.Infinite, Timeout.Infinite);
                 buffer = new byte[readlen];
                 bleSlave.Read(buffer, 0, readlen);
 
@@ -450,22 +450,22 @@ namespace SYLAVIO.BTLE
                     // ends in LF is split here.
                     if (sbFormat.ToString().EndsWith("\r\n") || sbFormat.ToString().EndsWith("\r\n\n") || sbFormat.ToString().EndsWith("\n"))
                     {
-                        string tmp = sbFormat.ToString();
+                        string text = sbFormat.ToString();
                         sbFormat.Remove(0, sbFormat.Length);
                         // For example, "CMD\r\nMLDP\r\n" becomes "CMD", "MLDP" and "". The empty
                         // entries are skipped later by DataReceiveSend.
-                        string[] array = tmp.Replace("\r\n", "$").Split('$');
+                        string[] array = text.Replace("\r\n", "$").Split('$');
                         for (int i = 0; i < array.Length; i++)
                         {
                             array[i] = array[i].Trim('\r', '\n');
                             buffer_DataReceive.Enqueue(array[i]);
                         }
-                        // flag makes the polling timer start only once. "Connection End" stops
-                        // that timer and sets flag back to true.
-                        if (flag)
+                        // linePollStopped makes the polling timer start only once. "Connection End"
+                        // stops that timer and sets linePollStopped back to true.
+                        if (linePollStopped)
                         {
-                            send.Change(0, Timeout.Infinite);
-                            flag = false;
+                            linePollTimer.Change(0, Timeout.Infinite);
+                            linePollStopped = false;
                         }
                     }
                 }
@@ -489,7 +489,7 @@ namespace SYLAVIO.BTLE
             string dataReceive = null;
 
             //5.1 设置后50ms读取数据缓冲区
-            send.Change(50, Timeout.Infinite);
+            linePollTimer.Change(50, Timeout.Infinite);
 
             // Polls overlap while a handler sleeps, so the hand-off is taken under _lock.
             lock (_lock)
@@ -615,7 +615,7 @@ namespace SYLAVIO.BTLE
         {
             //界面返回msg = DIALOG代表BB界面上按下了连接按钮
 
-            Action<string> Connected = (commandInfo) =>
+            Action<string> MldpEntered = (commandInfo) =>
             {
                 try
                 {
@@ -626,7 +626,7 @@ namespace SYLAVIO.BTLE
                         mode = WorkMode.MLDP;
                         //启动计时器
                         bleSlave.DiscardOutputBuffer();
-                        timer.Change(1000, 1000);
+                        handshakeTimer.Change(1000, 1000);
                     }
                 }
                 catch
@@ -655,10 +655,10 @@ namespace SYLAVIO.BTLE
                     {
                         sendLivedataTimer.Change(Timeout.Infinite, Timeout.Infinite);
                     }
-                    if (timer != null)
+                    if (handshakeTimer != null)
                     {
-                        timer.Dispose();
-                        timer = null;
+                        handshakeTimer.Dispose();
+                        handshakeTimer = null;
                     }
                     SwitchToCmdMode();
                     NFail_num = 0;
@@ -668,8 +668,8 @@ namespace SYLAVIO.BTLE
 
                     // Stops line polling and re-enables its first start, so the next received line
                     // starts it again.
-                    send.Change(Timeout.Infinite, Timeout.Infinite);
-                    flag = true;
+                    linePollTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                    linePollStopped = true;
                     // Pending app commands and replies from the ended link are discarded.
                     lock (_lock)
                         queueBuffer_DataReceive.Clear();
@@ -715,7 +715,7 @@ namespace SYLAVIO.BTLE
                     idx_Reboot++;
                     // Created stopped. The "MLDP" message starts it, and each tick sends CODE?
                     // until the app answers with '@'.
-                    timer = new Timer(DialogResult, null, Timeout.Infinite, Timeout.Infinite);
+                    handshakeTimer = new Timer(handshakeTimer_Tick, null, Timeout.Infinite, Timeout.Infinite);
 
                     Status = ConnectionStatus.Connected;
                 }
@@ -819,7 +819,7 @@ namespace SYLAVIO.BTLE
             BLEMsgTable = new Dictionary<string, Action<string>>()
             {
                 {"Connected", Connect },
-                {"MLDP", Connected},
+                {"MLDP", MldpEntered},
                 {"Connection End", ConnectEnd},
                 {"CMD", CMD},
                 {"NFail",ABORT }
@@ -832,7 +832,7 @@ namespace SYLAVIO.BTLE
             };
         }
 
-        private void DialogResult(object obj)
+        private void handshakeTimer_Tick(object obj)
         {
             
             //Connection timeout
@@ -843,7 +843,7 @@ namespace SYLAVIO.BTLE
             {
                 //无需timer，自身从busyh回到off
                 idx_KillConnection = 0;
-                timer.Change(Timeout.Infinite, Timeout.Infinite);
+                handshakeTimer.Change(Timeout.Infinite, Timeout.Infinite);
                 KillConnection(obj);
             }
             else
@@ -863,12 +863,12 @@ namespace SYLAVIO.BTLE
                 bleSlave.DiscardOutputBuffer();
                 // Packet count rounds up. For example, 45 bytes with length 20 gives 3 packets of
                 // 20, 20 and 5. 40 bytes gives 2 packets, the last one 20.
-                int tmp = (int)Math.Ceiling((double)bytes.Length / (double)length);
-                int tmp_shifting = bytes.Length - (tmp - 1) * length;
-                for (int i = 0; i < tmp; i++)
+                int packetCount = (int)Math.Ceiling((double)bytes.Length / length);
+                int lastPacketLength = bytes.Length - (packetCount - 1) * length;
+                for (int i = 0; i < packetCount; i++)
                 {
-                    int _len = i == tmp - 1 ? tmp_shifting : length;
-                    bleSlave.Client.Write(bytes, i * length, _len);
+                    int packetLength = i == packetCount - 1 ? lastPacketLength : length;
+                    bleSlave.Client.Write(bytes, i * length, packetLength);
                     // The pause follows every packet, including the last one.
                     Thread.Sleep(PackIntervalMillisecond);
                 }
@@ -911,11 +911,9 @@ namespace SYLAVIO.BTLE
             {
                 return false;
             }
-            bool isUpLoad_new = isUpLoad;
-            int timeIntervalMillisecond_new = timeIntervalMillisecond;
             try
             {
-                if (isUpLoad_new)
+                if (isUpLoad)
                 {
                     if (sendLivedataTimer == null)
                     {

@@ -37,17 +37,17 @@ namespace SYLAVIO.BTLE
             // WaitOne returns true when a response was signalled. Only timeouts retry, so at most
             // four "+" are sent.
             int i = 0;
-            bool isTimeOut = false;
+            bool answered = false;
             lock (atComandLockObject)
             {
                 do
                 {
                     Send("+");
-                    isTimeOut = _autoATCommandEvent.WaitOne(1000, false); //超时时间为1000ms
-                    if (isTimeOut && _atResponse != null && _atResponse.Command == "+")
+                    answered = _autoATCommandEvent.WaitOne(1000, false); //超时时间为1000ms
+                    if (answered && _atResponse != null && _atResponse.Command == "+")
                         return true;
 
-                } while (!isTimeOut && i++ < 3);
+                } while (!answered && i++ < 3);
             }
             return false;
         }
@@ -88,8 +88,7 @@ namespace SYLAVIO.BTLE
         /// <param name="dataReceive"></param>
         private void DataReceive_CMD(string dataReceive)
         {
-            API.ATResponse atResponse = null;
-            atResponse = API.ATResponse.Parse(dataReceive);
+            API.ATResponse atResponse = API.ATResponse.Parse(dataReceive);
             if (atResponse != null)
             {
                 HandleATCommandResponse(atResponse);

@@ -269,15 +269,15 @@ namespace SYLAVIO.BTLE
             {
                 features_value |= (uint)item;
             }
-            string tmp = string.Empty;
+            string hex = string.Empty;
             // Eight places of one hex digit each, as the module reads them: for example,
             // 0x32008000 is sent as "SR,32008000" and 0xA0000000 as "SR,A0000000".
             for (int i = 7; i >= 0; i--)
             {
-                tmp += ((uint)(features_value / Math.Pow(16, i))).ToString("X");
+                hex += ((uint)(features_value / Math.Pow(16, i))).ToString("X");
                 features_value = (uint)(features_value % Math.Pow(16, i));
             }
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SR,{0}", tmp)));
+            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SR,{0}", hex)));
             if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
@@ -298,14 +298,14 @@ namespace SYLAVIO.BTLE
             {
                 services_value |= (uint)item;
             }
-            string tmp = string.Empty;
+            string hex = string.Empty;
             // Same hex digits as SetFeatures. For example, 0xC0000001 is sent as "SS,C0000001".
             for (int i = 7; i >= 0; i--)
             {
-                tmp += ((uint)(services_value / Math.Pow(16, i))).ToString("X");
+                hex += ((uint)(services_value / Math.Pow(16, i))).ToString("X");
                 services_value = (uint)(services_value % Math.Pow(16, i));
             }
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SS,{0}", tmp)));
+            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SS,{0}", hex)));
             if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
