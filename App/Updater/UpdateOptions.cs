@@ -5,44 +5,6 @@ using System.IO;
 namespace App.Updater
 {
     /// <summary>
-    /// What an update works on and what came of it.
-    /// </summary>
-    public class UpdateInfo
-    {
-        public string AppUserDataPath { get; set; }
-
-        public string ServicePath { get; set; }
-
-        public string AppHostProfile { get; set; }
-
-        public DeviceType DeviceType { get; set; }
-
-        public UpdateOptions Options { get; set; }
-
-        public string FullFileNameFirmwareController { get; set; }
-
-        public string FullFileNameFirmwareElectricity { get; set; }
-
-        public UpdateResult AppUpdateResult { get; set; }
-
-        public UpdateResult ControllerUpdateResult { get; set; }
-
-        public UpdateResult ElectricityUpdateResult { get; set; }
-    }
-
-    /// <summary>
-    /// One entry of the file-option table: what to do with a file or folder of the pack.
-    /// </summary>
-    public class FileOption
-    {
-        public FileOptionMode Mode { get; set; }
-
-        public string Source { get; set; }
-
-        public string Target { get; set; }
-    }
-
-    /// <summary>
     /// The options of a service pack, from its UpdateOptions.txt ("VID=", "PID=", "Language=" and
     /// "File=mode,source,target" lines); a pack without the file changes none of them.
     /// </summary>

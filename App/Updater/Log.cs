@@ -21,19 +21,4 @@ namespace App.Updater
                 File.AppendAllText(fileName, string.Format("{0:yyyy-MM-dd HH:mm:ss} [{1}] {2}{3}", DateTime.Now, tag, text, Environment.NewLine));
         }
     }
-
-    /// <summary>
-    /// The names of the updater's files.
-    /// </summary>
-    public static class FilePathHelper
-    {
-        public const string UpdateLog = "Update.log";
-
-        public const string UpdateOptions = "UpdateOptions.txt";
-
-        /// <summary>
-        /// The folder whose *.lnk files name the programs started at boot.
-        /// </summary>
-        public const string StartUp = "StartUp";
-    }
 }
