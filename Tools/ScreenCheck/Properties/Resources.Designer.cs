@@ -18,8 +18,7 @@ namespace Tools.ScreenCheck.Properties
             {
                 if ((_resMgr == null))
                 {
-                    System.Resources.ResourceManager temp = new System.Resources.ResourceManager("Tools.ScreenCheck.Properties.Resources", typeof(Resources).Assembly);
-                    _resMgr = temp;
+                    _resMgr = new System.Resources.ResourceManager("Tools.ScreenCheck.Properties.Resources", typeof(Resources).Assembly);
                 }
                 return _resMgr;
             }

@@ -161,7 +161,7 @@ namespace Tools.ScreenCheck
             // At 0 the tap changes nothing but still plays the click.
             if (progressBar.Value > 0)
             {
-                progressBar.Value -= (float)Delta;
+                progressBar.Value -= Delta;
 
                 Sound.touchSound.PlaySound();
             }
@@ -174,7 +174,7 @@ namespace Tools.ScreenCheck
             if (progressBar.Value < 100)
             {
                 // The new volume is applied by ProgressBarValueChanged, not here.
-                progressBar.Value += (float)Delta;
+                progressBar.Value += Delta;
 
                 Sound.touchSound.PlaySound();
             }

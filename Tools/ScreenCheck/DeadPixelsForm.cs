@@ -64,19 +64,19 @@ namespace Tools.ScreenCheck
 
             // The frame is drawn offscreen and copied in one DrawImage.
             Bitmap bitmap = new Bitmap(this.Width, this.Height);
-            Graphics gText = Graphics.FromImage(bitmap);
-            gText.Clear(this.BackColor);
+            Graphics gBitmap = Graphics.FromImage(bitmap);
+            gBitmap.Clear(this.BackColor);
 
-            this.enableColor = colors[index];
+            this.paintColor = colors[index];
 
             // On the 640x480 client this leaves a 10-pixel BackColor border: 640 - 2*10 = 620 and
             // 480 - 2*10 = 460.
-            using (SolidBrush brush = new SolidBrush(enableColor))
-                gText.FillRectangle(brush, new Rectangle(10, 10, 620, 460));
+            using (SolidBrush brush = new SolidBrush(paintColor))
+                gBitmap.FillRectangle(brush, new Rectangle(10, 10, 620, 460));
 
             g.DrawImage(bitmap, 0, 0);
 
-            gText.Dispose();
+            gBitmap.Dispose();
             bitmap.Dispose();
         }
         private System.ComponentModel.IContainer components = null;
@@ -137,7 +137,7 @@ namespace Tools.ScreenCheck
         private SYLAVIO.Windows.Forms.ucButton btnPassed;
         private SYLAVIO.Windows.Forms.ucButton btnFailed;
         private int index;
-        private System.Drawing.Color enableColor;
+        private System.Drawing.Color paintColor;
 
         private void btnFailed_Click(object sender, EventArgs e)
         {
