@@ -100,7 +100,7 @@ namespace SYLAVIO.BTLE
             {
                 // The address is read only when the info has exactly 7 fields. The first four
                 // characters of field 0 are dropped; otherwise the last value is returned.
-                if (deviceInfomation.Length == 7)
+                if (deviceInfomation.Length == API.ATResponse.DeviceInfoLines)
                 {
                     bluetoothAddress = deviceInfomation[0].Substring(4);
                 }

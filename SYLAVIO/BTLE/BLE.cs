@@ -207,7 +207,7 @@ namespace SYLAVIO.BTLE
                     //Timer
                     triggerTimer = new Timer(triggerTimer_Tick, null, Timeout.Infinite, Timeout.Infinite);
                     //Timer
-                    linePollTimer = new Timer(DataReceiveSend, null, Timeout.Infinite, Timeout.Infinite);
+                    linePollTimer = new Timer(linePollTimer_Tick, null, Timeout.Infinite, Timeout.Infinite);
                     // Bound after the timers, which the handler and its tick use.
                     //绑定接收事件，通过监听SerialDataReceived事件得到数据
                     bleSlave.OnSerialDataReceivedEvent += new SerialDataReceivedHanlder(OnSerialDataReceived);
@@ -453,7 +453,7 @@ namespace SYLAVIO.BTLE
                         string text = sbFormat.ToString();
                         sbFormat.Remove(0, sbFormat.Length);
                         // For example, "CMD\r\nMLDP\r\n" becomes "CMD", "MLDP" and "". The empty
-                        // entries are skipped later by DataReceiveSend.
+                        // entries are skipped later by linePollTimer_Tick.
                         string[] array = text.Replace("\r\n", "$").Split('$');
                         for (int i = 0; i < array.Length; i++)
                         {
@@ -484,7 +484,7 @@ namespace SYLAVIO.BTLE
         /// 循环查询BB发送来的消息，然后序列化computer的请求，进入另一个线程进行处理
         /// </summary>
         /// <param name="sender"></param>
-        private void DataReceiveSend(object sender)
+        private void linePollTimer_Tick(object sender)
         {
             string dataReceive = null;
 

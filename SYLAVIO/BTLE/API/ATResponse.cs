@@ -12,7 +12,7 @@ namespace SYLAVIO.BTLE.API
         /// <summary>
         /// The number of lines of the device information ("BTA=", "Name=", "Connected=", ...).
         /// </summary>
-        private const int DeviceInfoLines = 7;
+        internal const int DeviceInfoLines = 7;
 
         private static readonly List<string> deviceInfo = new List<string>();
 
