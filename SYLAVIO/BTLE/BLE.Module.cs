@@ -12,7 +12,7 @@ namespace SYLAVIO.BTLE
     {
         private static object atComandLockObject = new object();
 
-        private static readonly Object _TemerLock = new Object();
+        private static readonly Object _handshakeTimerLock = new Object();
 
 //同步锁
         private static object syncObject = new object();
@@ -100,7 +100,7 @@ namespace SYLAVIO.BTLE
             {
                 // The address is read only when the info has exactly 7 fields. The first four
                 // characters of field 0 are dropped; otherwise the last value is returned.
-                if (deviceInfomation.Length == 7)
+                if (deviceInfomation.Length == API.ATResponse.DeviceInfoLines)
                 {
                     bluetoothAddress = deviceInfomation[0].Substring(4);
                 }
