@@ -583,7 +583,7 @@ namespace SYLAVIO.SCPI
                 return false;
             }
             string pv = string.Empty;
-            switch (hartChannel.ProccessItem)
+            switch (hartChannel.ProcessItem)
             {
                 case HartProcessItem.PV: pv = "PV"; break;
                 case HartProcessItem.PVAO: pv = "AO"; break;
@@ -630,9 +630,9 @@ namespace SYLAVIO.SCPI
                     ScpiListener.Entity.WriteToOutBuffer(string.Format("{0},{1}", hartChannel.PVText, hartChannel.UnitName));
                     return true;
             }
-            if (hartChannel.ProccessItem != item)
+            if (hartChannel.ProcessItem != item)
             {
-                if (!hartChannel.SetProccessItem(item, false))
+                if (!hartChannel.SetProcessItem(item, false))
                 {
                     AddMessageToErrorQueue(ExecutionError.Execution_Error, commandInfo);
                     return false;
@@ -694,7 +694,7 @@ namespace SYLAVIO.SCPI
                 default: pv = commandInfo.ParamInfo[0].Value; break;
             }
             HartProcessItem item = (HartProcessItem)Enum.Parse(typeof(HartProcessItem), pv, true);
-            if (!hartChannel.SetProccessItem(item, false))
+            if (!hartChannel.SetProcessItem(item, false))
             {
                 AddMessageToErrorQueue(ExecutionError.Execution_Error, commandInfo);
                 return false;

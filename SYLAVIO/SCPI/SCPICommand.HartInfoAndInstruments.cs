@@ -217,12 +217,12 @@ namespace SYLAVIO.SCPI
                         break;
                     case "finalassemble":
                     case "assemble":
-                        DRADETO.FieldBus.HARTDD.Parser.Common.Param paFinalAssamblyNumber = hartChannel.HART.OnlineHartDDDevice.FindParam("FinalAssamblyNumber");
-                        if (!paFinalAssamblyNumber.IsGood)
-                            hartError = hartChannel.HART.OnlineHartDDDevice.SendCommand(paFinalAssamblyNumber.ReadCommand, null);
-                        if (paFinalAssamblyNumber.IsGood || hartError.IsNoError)
+                        DRADETO.FieldBus.HARTDD.Parser.Common.Param paFinalAssemblyNumber = hartChannel.HART.OnlineHartDDDevice.FindParam("FinalAssamblyNumber");
+                        if (!paFinalAssemblyNumber.IsGood)
+                            hartError = hartChannel.HART.OnlineHartDDDevice.SendCommand(paFinalAssemblyNumber.ReadCommand, null);
+                        if (paFinalAssemblyNumber.IsGood || hartError.IsNoError)
                         {
-                            result = paFinalAssamblyNumber.ToString();
+                            result = paFinalAssemblyNumber.ToString();
                             resultStringBld.Append(result);
                         }
                         if (isALl)

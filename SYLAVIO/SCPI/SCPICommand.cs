@@ -178,7 +178,7 @@ namespace SYLAVIO.SCPI
         {
             if (commandInfo.ParamInfo[0].Value.Equals("P1", StringComparison.OrdinalIgnoreCase))
             {
-                if (TempFieldCalibartionMgr.PhaseStart(1))
+                if (TempFieldCalibrationMgr.PhaseStart(1))
                     return true;
                 else
                 {
@@ -189,7 +189,7 @@ namespace SYLAVIO.SCPI
             }
             else if (commandInfo.ParamInfo[0].Value.Equals("P2", StringComparison.OrdinalIgnoreCase))
             {
-                if (TempFieldCalibartionMgr.PhaseStart(2))
+                if (TempFieldCalibrationMgr.PhaseStart(2))
                     return true;
                 else
                 {
@@ -207,8 +207,8 @@ namespace SYLAVIO.SCPI
 
         private static bool QueryTempFieldStageInfo(CommandInfo commandInfo)
         {
-            string strBack = string.Format("{0},{1},{2},{3}", (byte)TempFieldCalibartionMgr.Phase,
-                (byte)TempFieldCalibartionMgr.Status, TempFieldCalibartionMgr.CalIndex, TempFieldCalibartionMgr.CurrentSetpoint);
+            string strBack = string.Format("{0},{1},{2},{3}", (byte)TempFieldCalibrationMgr.Phase,
+                (byte)TempFieldCalibrationMgr.Status, TempFieldCalibrationMgr.CalIndex, TempFieldCalibrationMgr.CurrentSetpoint);
             ScpiListener.Entity.WriteToOutBuffer(strBack);
             return true;
         }
@@ -216,7 +216,7 @@ namespace SYLAVIO.SCPI
         private static bool QueryTempFieldPh1CaledData(CommandInfo commandInfo)
         {
             float[] setpoints, extRefs, khs, kls;
-            if (TempFieldCalibartionMgr.GetPhaseOneCaledData(out setpoints, out extRefs, out khs, out kls))
+            if (TempFieldCalibrationMgr.GetPhaseOneCaledData(out setpoints, out extRefs, out khs, out kls))
             {
                 StringBuilder sbSetpoints = new StringBuilder();
                 StringBuilder sbExtRefs = new StringBuilder();
@@ -258,7 +258,7 @@ namespace SYLAVIO.SCPI
         {
             ControllerCalibrationData controllerData = null;
             TemperatureFieldCalibrationData tempFieldData = null;
-            if (TempFieldCalibartionMgr.GetCaledData(ref controllerData, ref tempFieldData))
+            if (TempFieldCalibrationMgr.GetCaledData(ref controllerData, ref tempFieldData))
             {
                 string strController = GetControllerCalString(controllerData);
                 string strTempField = GetTempFieldCalString(tempFieldData);
@@ -277,7 +277,7 @@ namespace SYLAVIO.SCPI
         private static bool GetTempFieldShowData(CommandInfo commandInfo)
         {
             TemperatureFieldDataSave temp = new TemperatureFieldDataSave();
-            if (TempFieldCalibartionMgr.GetShowData(ref temp))
+            if (TempFieldCalibrationMgr.GetShowData(ref temp))
             {
                 int count = temp.SetPoints.Length;
                 int unit_id = Controller.Entity.TemperatureUnit.Id;
@@ -339,7 +339,7 @@ namespace SYLAVIO.SCPI
 
         private static bool SaveTempFieldCalData(CommandInfo commandInfo)
         {
-            return TempFieldCalibartionMgr.PhaseStart(-1);
+            return TempFieldCalibrationMgr.PhaseStart(-1);
         }
 
         private static bool ResetTempFieldFacCalSetpoints(CommandInfo commandInfo)

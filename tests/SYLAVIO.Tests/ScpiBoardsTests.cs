@@ -175,7 +175,7 @@ namespace SYLAVIO.Tests
                 SwitchChannel channel = (SwitchChannel)ElectricalChannel.CHA_Switch;
                 Electricity.Entity.LoadChannels(channel, null);
                 ScpiDriver.Query("DIAG:ELEC:CLS:STAC1");
-                DeviceSettings.Set("ChannelA", "Contact", channel.SwichStatu == SwitchStatus.Close ? "Open" : "Closed");
+                DeviceSettings.Set("ChannelA", "Contact", channel.SwitchStatus == SwitchStatus.Close ? "Open" : "Closed");
                 DeviceSimulator.Step(1);
                 Assert.NotNull(channel.GetSwitchActionFirst().Unit);
                 ScpiDriver.Query("DIAG:ELEC:CLS:STAC1");

@@ -146,7 +146,7 @@ namespace SYLAVIO.Tests
                 DeviceSettings.Set("ExternalProbe", "Offset", 0.2);
                 ScpiDriver.Query("DIAG:CONT:TEMP:RSET \"25,26\",\"0,1\"");
                 ScpiDriver.Query("DIAG:CONT:TEMP:STAR P1");
-                for (int i = 0; i < 120 && TempFieldCalibartionMgr.Status == TempFieldCalStatus.Running; i++)
+                for (int i = 0; i < 120 && TempFieldCalibrationMgr.Status == TempFieldCalStatus.Running; i++)
                     DeviceSimulator.Step(10);
                 Assert.Equal("1,2,2,26", ScpiDriver.Query("DIAG:CONT:TEMP:QUER?"));
 

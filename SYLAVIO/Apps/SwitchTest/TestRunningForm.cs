@@ -173,7 +173,7 @@ namespace SYLAVIO.Apps.SwitchTest
             lock (actions)
             {
                 int opens = actions.FindAll(a => a.Status == SwitchStatus.Open).Count;
-                text.AppendFormat("{0}  {1}  {2}\n", name, SwitchParams.GetSwitchTypeName(type), SwitchActionRecord.GetStatusText(channel.SwichStatu));
+                text.AppendFormat("{0}  {1}  {2}\n", name, SwitchParams.GetSwitchTypeName(type), SwitchActionRecord.GetStatusText(channel.SwitchStatus));
                 text.AppendFormat("{0}: {1}   {2}: {3}\n", SwitchActionRecord.GetStatusText(SwitchStatus.Open), opens,
                     SwitchActionRecord.GetStatusText(SwitchStatus.Closed), actions.Count - opens);
                 for (int i = Math.Max(0, actions.Count - SHOWN_ACTIONS); i < actions.Count; i++)

@@ -29,7 +29,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
             // The cast yields null for any channel that is not a SwitchChannel, and the next line
             // then throws.
             SwitchChannel swch = channel as SwitchChannel;
-            this.Current_Status = swch.SwichStatu;
+            this.Current_Status = swch.SwitchStatus;
             // Only counts 1 and 2 fill values; any other count leaves both values null even though
             // they are marked required.
             switch (swch.GetSwitchValueCount())

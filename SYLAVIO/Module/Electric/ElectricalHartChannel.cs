@@ -9,7 +9,7 @@ namespace SYLAVIO.Module.Electric
 {
     /// <summary>
     /// The HART channel: the HART modem on channel A, the field device connected over it and the
-    /// value of the device it shows (ProccessItem).
+    /// value of the device it shows (ProcessItem).
     /// </summary>
     public class ElectricalHartChannel : ElectricalChannel
     {
@@ -75,12 +75,12 @@ namespace SYLAVIO.Module.Electric
             }
         }
 
-        public HartProcessItem ProccessItem
+        public HartProcessItem ProcessItem
         {
             get { lock (sync) return item; }
         }
 
-        public bool SetProccessItem(HartProcessItem processItem, bool save)
+        public bool SetProcessItem(HartProcessItem processItem, bool save)
         {
             if (!IsHartConnected)
                 return false;
@@ -96,7 +96,7 @@ namespace SYLAVIO.Module.Electric
         {
             get
             {
-                HartProcessItem shown = ProccessItem;
+                HartProcessItem shown = ProcessItem;
                 return Read(shown == HartProcessItem.LoopCurrent ? HartProcessItem.PVAO : shown);
             }
         }
@@ -113,7 +113,7 @@ namespace SYLAVIO.Module.Electric
         {
             get
             {
-                switch (ProccessItem)
+                switch (ProcessItem)
                 {
                     case HartProcessItem.PVAO:
                     case HartProcessItem.LoopCurrent:

@@ -41,7 +41,7 @@ namespace SYLAVIO.Module.Electric
         /// <summary>
         /// The state of the contact.
         /// </summary>
-        public SwitchStatus SwichStatu
+        public SwitchStatus SwitchStatus
         {
             get { lock (sync) return status; }
         }
@@ -51,12 +51,12 @@ namespace SYLAVIO.Module.Electric
         /// </summary>
         public override double PV
         {
-            get { return !Electricity.Entity.IsOnline ? double.NaN : SwichStatu == SwitchStatus.Close ? 1 : 0; }
+            get { return !Electricity.Entity.IsOnline ? double.NaN : SwitchStatus == SwitchStatus.Close ? 1 : 0; }
         }
 
         public override string PVText
         {
-            get { return StringsManager.GetString(SwichStatu == SwitchStatus.Close ? "DRADETO_Task_SwitchTest_Close" : "DRADETO_Task_SwitchTest_Open"); }
+            get { return StringsManager.GetString(SwitchStatus == SwitchStatus.Close ? "DRADETO_Task_SwitchTest_Close" : "DRADETO_Task_SwitchTest_Open"); }
         }
 
         public override string UnitName

@@ -14,7 +14,7 @@ namespace SYLAVIO.UI.Setup.Service.ControllerCal
     /// and the external reference there. Phase 1 gives the new tables, phase 2 checks them; saving
     /// writes them to the controller as the factory's and keeps them as the factory record.
     /// </summary>
-    public static class TempFieldCalibartionMgr
+    public static class TempFieldCalibrationMgr
     {
         private class Point
         {
