@@ -169,7 +169,7 @@ namespace SYLAVIO.SCPI
         {
             string kind = TrimQuoteStr(commandInfo.ParamInfo[0].Value);
             string name = TrimQuoteStr(commandInfo.ParamInfo[1].Value);
-            TemperatureSensor sensor = RTD.GetRTDByOfficalName(kind, true);
+            TemperatureSensor sensor = RTD.GetRTDByOfficialName(kind, true);
             SensorType type;
             if (sensor == null && Enum.TryParse(kind, true, out type))
             {
@@ -189,7 +189,7 @@ namespace SYLAVIO.SCPI
         /// </summary>
         private static bool SetTemporaryRTDConfig(CommandInfo commandInfo)
         {
-            RTD curve = RTD.GetRTDByOfficalName(TrimQuoteStr(commandInfo.ParamInfo[0].Value), true);
+            RTD curve = RTD.GetRTDByOfficialName(TrimQuoteStr(commandInfo.ParamInfo[0].Value), true);
             double r0;
             if (curve == null || !double.TryParse(commandInfo.ParamInfo[1].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out r0))
             {

@@ -96,8 +96,8 @@ namespace SelreFen.SensorLib
             SPRTSensor sprt = info as SPRTSensor;
             if (cvd != null)
                 sensor = new CVDEquation(id, info.SN, info.Name, info.Name, unitId, cvd.R0, cvd.A, cvd.B, cvd.C, cvd.eMin, cvd.eMax, info.TMin, info.TMax);
-            else if (rtd != null && RTD.GetRTDByOfficalName(rtd.BaseSensorName, true) != null)
-                sensor = new RTD(RTD.GetRTDByOfficalName(rtd.BaseSensorName, true), rtd.R0, info.Name, id, info.SN, true);
+            else if (rtd != null && RTD.GetRTDByOfficialName(rtd.BaseSensorName, true) != null)
+                sensor = new RTD(RTD.GetRTDByOfficialName(rtd.BaseSensorName, true), rtd.R0, info.Name, id, info.SN, true);
             else if (sprt != null)
                 sensor = new SPRT(id, info.SN, info.Name, info.Name, unitId, info.TMin, info.TMax, sprt.Rtp, sprt.W660_323,
                     sprt.a, sprt.b, sprt.c, sprt.d, sprt.a4, sprt.b4, (SPRT_LR_Type)sprt.LRType, (SRPT_HR_Type)sprt.HRType);

@@ -193,14 +193,14 @@ namespace SYLAVIO.Tests
         [Fact]
         public void ARemoteCallGivesTheServersValueAndFalseWithoutAnswer()
         {
-            MqttBorkerOptions options = new MqttBorkerOptions();
+            MqttBrokerOptions options = new MqttBrokerOptions();
             MqttR caller = new MqttR(options, "T", "caller1");
             MqttR server = new MqttR(options, "S", "server1");
             try
             {
                 Assert.Equal(MqttMsgConnack.CONN_ACCEPTED, caller.Connect());
                 Assert.Equal(MqttMsgConnack.CONN_ACCEPTED, server.Connect());
-                server.MqttRReceviedEvent += (s, e) =>
+                server.MqttRReceivedEvent += (s, e) =>
                 {
                     object[] request = server.Serializer.Deserialize(e.Message, new[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(int) });
                     string replyTopic = string.Format("@@/{0}/{1}/200", request[0], request[1]);
@@ -239,7 +239,7 @@ namespace SYLAVIO.Tests
         public void TheLinkComesBackWhenTheBrokerDoes()
         {
             Process broker = Process.Start("mosquitto", "-p 18830");
-            MqttBorkerOptions options = new MqttBorkerOptions { Port = 18830, KeepAlivePeriod = 2 };
+            MqttBrokerOptions options = new MqttBrokerOptions { Port = 18830, KeepAlivePeriod = 2 };
             MqttR link = new MqttR(options, "T", "reconnect1") { AutoReconnectPeriod = 200 };
             using (ManualResetEvent back = new ManualResetEvent(false))
             {

@@ -298,11 +298,11 @@ namespace SYLAVIO.Tests
         [Fact]
         public void UserResistanceSensorsScaleTheirCurveAndTakeLimitsInTheirUnit()
         {
-            RTD pt1000 = new RTD(RTD.GetRTDByOfficalName(RTD.Pt100_385.Name, false), 1000, "Probe", "id", "sn", true);
+            RTD pt1000 = new RTD(RTD.GetRTDByOfficialName(RTD.Pt100_385.Name, false), 1000, "Probe", "id", "sn", true);
             CVDEquation cvd = new CVDEquation("id", "sn", "CVD", "CVD", TemperatureUnit.F.Id, 100, 3.9083E-3, -5.775E-7, -4.183E-12, 80, 180, -40, 392);
 
             Assert.Equal(1385.055, pt1000.ConvertToElectrical(100), 6);
-            Assert.Null(RTD.GetRTDByOfficalName("Pt100(999)", false));
+            Assert.Null(RTD.GetRTDByOfficialName("Pt100(999)", false));
             Assert.Equal(-40, cvd.TMin, 9);
             Assert.Equal(200, cvd.TMax, 9);
             Assert.Equal(100, cvd.ConvertToTemperature(138.5055), 9);

@@ -226,7 +226,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 {
                     RTDSensor sensor = TableUUTSensor.GetSensor(sensorInfo.Id) as RTDSensor;
                     {
-                        RTD rtd = new RTD(RTD.GetRTDByOfficalName(sensor.BaseSensorName, false), sensor.R0, sensor.Name, sensor.Id.ToString(), sensor.SN,true);
+                        RTD rtd = new RTD(RTD.GetRTDByOfficialName(sensor.BaseSensorName, false), sensor.R0, sensor.Name, sensor.Id.ToString(), sensor.SN,true);
 
                         this.sensorRTDs.Insert(0, rtd);
                         this.sensorsType.Add(rtd, SensorInfosMgr.RTDHead);

@@ -91,7 +91,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 }
                 return TC.K;
             }
-            TemperatureSensor sensor = RTD.GetRTDByOfficalName(SensorName, false);
+            TemperatureSensor sensor = RTD.GetRTDByOfficialName(SensorName, false);
             if (sensor != null)
                 return sensor;
             foreach (TemperatureSensorInfo info in TableUUTSensor.GetSensorInfo())
@@ -116,7 +116,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                     return new CVDEquation(id, cvd.SN, cvd.Name, cvd.Name, cvd.TemperatureUnitId, cvd.R0, cvd.A, cvd.B, cvd.C, cvd.eMin, cvd.eMax, cvd.TMin, cvd.TMax);
                 case SensorType.RTDCurve:
                     RTDSensor rtd = (RTDSensor)info;
-                    return new RTD(RTD.GetRTDByOfficalName(rtd.BaseSensorName, false), rtd.R0, rtd.Name, id, rtd.SN, true);
+                    return new RTD(RTD.GetRTDByOfficialName(rtd.BaseSensorName, false), rtd.R0, rtd.Name, id, rtd.SN, true);
                 case SensorType.ULNTCSL:
                     NTCSensor ntc = (NTCSensor)info;
                     return new NTC(id, ntc.SN, ntc.Name, ntc.Name, ntc.TemperatureUnitId, ntc.TMin, ntc.TMax, ntc.Rn, ntc.Tn, ntc.B);

@@ -63,7 +63,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
 
         public event OnClientStateChangedEventHandler OnClientStateChanged;
         public event UpdateIntervalChangedHandler OnUpdateIntervalChanged;
-        public event OnDevRelationRefleshhandle OnDevRelationReflesh;
+        public event OnDevRelationRefreshHandle OnDevRelationReflesh;
         public event OnQRcodeRequestInfoChangedEventHandler OnQRcodeRequestInfoChanged;
         public event LinkedToServerChangedHandler OnLinkedToServerChanged;
 
@@ -108,7 +108,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
                 if (mqttR != null) return;
                 deviceId = DRADETOHost.SerialNumber;
                 deviceType = LinkProfile.DeviceType;
-                MqttBorkerOptions options = new MqttBorkerOptions();
+                MqttBrokerOptions options = new MqttBrokerOptions();
                 options.HostName = LinkProfile.BrokerHost;
                 options.Port = LinkProfile.BrokerPort;
                 options.Username = LinkProfile.Username;
@@ -120,7 +120,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
                 client = mqttR = new MqttR(options, deviceType, deviceId);
                 linkClient = new LinkClient(mqttR);
                 linkClient.topic = string.Format(DevTopics.PUBTopic_IO, deviceType, deviceId);
-                mqttR.MqttRReceviedEvent += Received;
+                mqttR.MqttRReceivedEvent += Received;
                 mqttR.MqttRConnectionClosedEvent += delegate(object s, EventArgs e) { SetState(DevState.Connecting); };
                 mqttR.MqttRReConnectedEvent += delegate(object s) { Linked(client); };
                 liveDataTimer = new Timer(PublishLiveData, null, LinkProfile.Interval, LinkProfile.Interval);

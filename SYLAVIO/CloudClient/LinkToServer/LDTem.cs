@@ -221,7 +221,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
     public delegate void UpdateIntervalChangedHandler(int interval);
     public delegate void OnClientStateChangedEventHandler(DevState state);
 
-    public delegate void OnDevRelationRefleshhandle();
+    public delegate void OnDevRelationRefreshHandle();
     public delegate void OnQRcodeRequestInfoChangedEventHandler();
     public delegate void LinkedToServerChangedHandler();
 }

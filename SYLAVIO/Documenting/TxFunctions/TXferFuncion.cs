@@ -30,7 +30,7 @@ namespace SYLAVIO.Documenting.TxFunctions
         {
             if (name == SquareRootXferFunction.NAME)
                 return new SquareRootXferFunction(input, output);
-            TemperatureSensor sensor = (TemperatureSensor)RTD.GetRTDByOfficalName(name, false) ?? TC.InnerTCs.FirstOrDefault(tc => tc.Name == name);
+            TemperatureSensor sensor = (TemperatureSensor)RTD.GetRTDByOfficialName(name, false) ?? TC.InnerTCs.FirstOrDefault(tc => tc.Name == name);
             if (sensor != null)
                 return new SensorXferFunction(sensor, input.Unit);
             return new LinearXferFunction(input, output);

@@ -71,7 +71,7 @@ namespace SYLAVIO.Module.Electric
                         TC uut = System.Linq.Enumerable.FirstOrDefault(TC.InnerTCs, x => x.Name == type) ?? TC.K;
                         return Electricity.Entity.CorrectReading(this, uut.ConvertToElectrical(t, DeviceSimulator.Ambient));
                     }
-                    RTD rtd = RTD.GetRTDByOfficalName(DeviceSettings.GetString(section, "RTDType", "Pt100(385)"), true) ?? RTD.Pt100_385;
+                    RTD rtd = RTD.GetRTDByOfficialName(DeviceSettings.GetString(section, "RTDType", "Pt100(385)"), true) ?? RTD.Pt100_385;
                     return Electricity.Entity.CorrectReading(this, rtd.ConvertToElectrical(t));
                 }
                 catch (ArgumentOutOfRangeException)

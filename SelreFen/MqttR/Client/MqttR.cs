@@ -29,7 +29,7 @@ namespace SelreFen.MqttR.Client
 		string _clientId = string.Empty;
 
         private string _deviceType = string.Empty;
-		MqttBorkerOptions mqttBrokerOptions= new MqttBorkerOptions();
+		MqttBrokerOptions mqttBrokerOptions= new MqttBrokerOptions();
 		/// <summary>
 		/// Milliseconds slept between failed reconnect attempts.
 		/// </summary>
@@ -38,9 +38,9 @@ namespace SelreFen.MqttR.Client
 		#endregion
 
 		#region Public Methods
-		public MqttR(MqttBorkerOptions brokerOptions,string clientID)
+		public MqttR(MqttBrokerOptions brokerOptions,string clientID)
 			: this(brokerOptions,string.Empty, clientID) { }
-        public MqttR(MqttBorkerOptions brokerOptions, string devType,string clientID)
+        public MqttR(MqttBrokerOptions brokerOptions, string devType,string clientID)
 		{
 			mqttBrokerOptions = brokerOptions;
             DeviceType = devType;
@@ -92,10 +92,10 @@ namespace SelreFen.MqttR.Client
 				// subscription are attached again each time.
 				MqttClient = new MqttClient(mqttBrokerOptions.HostName, mqttBrokerOptions.Port, false, null, null, mqttBrokerOptions.MqttSslProtocols);
 				MqttClient.ConnectionClosed += MqttClient_ConnectionClosed;
-				MqttClient.MqttMsgPublishReceived += Recevier;
+				MqttClient.MqttMsgPublishReceived += Receiver;
 				// The reply topic is scoped to this device type and client id. For example,
-				// DeviceType "X" and ClientId "7" give "@@/X/7/#". Recevier routes the "@@" root
-				// to RPCReceviedEvent.
+				// DeviceType "X" and ClientId "7" give "@@/X/7/#". Receiver routes the "@@" root
+				// to RPCReceivedEvent.
 				string replyTopic = String.Format("@@/{0}/{1}/#", _deviceType, ClientId);
 
 				// The fourth argument passes true to the library's Connect for every session.
@@ -126,13 +126,13 @@ namespace SelreFen.MqttR.Client
 			// A fresh id per call lets the reply handler ignore answers meant for other concurrent
 			// calls.
 			string requestUID = vGuid.New();
-			string topickToPublish = "@/" + target;
+			string topicToPublish = "@/" + target;
             //预统一程序发送端消息配置
             List<object> args; byte[] byteMessage;
             //配置接收方参数
             bool exceptionOnMessageHandling = false;
-            TopicParser topicReceved = null; T ret = default(T);
-            OnRPCReceviedHandler h = null;
+            TopicParser topicReceived = null; T ret = default(T);
+            OnRPCReceivedHandler h = null;
             using (var slim = new AutoResetEvent(false))
             {
                 try
@@ -148,18 +148,18 @@ namespace SelreFen.MqttR.Client
                         {
                             //反序列化
                             var msgPackage = Serializer.Deserialize(e.Message, types);
-                            topicReceved = new TopicParser(e.Topic);
+                            topicReceived = new TopicParser(e.Topic);
                             if (msgPackage[0].ToString() == requestUID)
                             {
                                 try
                                 {
-                                    if (topicReceved.Status == StatusCode.OK)
+                                    if (topicReceived.Status == StatusCode.OK)
                                     {
                                         ret = (T)msgPackage[1];
                                         slim.Set();
                                         return;
                                     }
-                                    if (topicReceved.Status == StatusCode.NoContent) return;
+                                    if (topicReceived.Status == StatusCode.NoContent) return;
                                     exceptionOnMessageHandling = true;
 
                                 }
@@ -170,7 +170,7 @@ namespace SelreFen.MqttR.Client
                     };
                     // The handler is attached before publishing so a fast reply is not missed. The
                     // finally block always detaches it.
-                    RPCReceviedEvent += h;
+                    RPCReceivedEvent += h;
                     //并联到回调方法
                     if (arguments == null) arguments = new object[] { };
 
@@ -180,7 +180,7 @@ namespace SelreFen.MqttR.Client
                     //发布
                     byteMessage = Serializer.Serialize(args.ToArray());
                     // QoS 0 is used, so a lost request is only noticed through the timeout.
-                    MqttClient.Publish(topickToPublish, byteMessage, MqttMsgBase.QOS_LEVEL_AT_MOST_ONCE, false);
+                    MqttClient.Publish(topicToPublish, byteMessage, MqttMsgBase.QOS_LEVEL_AT_MOST_ONCE, false);
                     //当等待超时,值将保持初始默认值.
                     if (slim.WaitOne(TimeoutOnRequesting, false))
                     {
@@ -198,7 +198,7 @@ namespace SelreFen.MqttR.Client
                 {
                     return false;
                 }
-                finally { RPCReceviedEvent -= h; }
+                finally { RPCReceivedEvent -= h; }
             }
 		}
 		#endregion
@@ -207,11 +207,11 @@ namespace SelreFen.MqttR.Client
 		/// <summary>
 		/// 远过程调用Handler
 		/// </summary>
-		public event OnRPCReceviedHandler RPCReceviedEvent = null;
+		public event OnRPCReceivedHandler RPCReceivedEvent = null;
 		/// <summary>
 		/// Publish、Subscribe事件Handler
 		/// </summary>
-		public event MqttRReceviedHandler MqttRReceviedEvent = null;
+		public event MqttRReceivedHandler MqttRReceivedEvent = null;
 		/// <summary>
 		/// MQTT失去Borker连接事件Handler
 		/// </summary>
@@ -222,19 +222,19 @@ namespace SelreFen.MqttR.Client
 		public event MqttRReConnectedHandler MqttRReConnectedEvent = null;
 		#endregion
 
-		private void Recevier(object sender, MqttMsgPublishEventArgs e)
+		private void Receiver(object sender, MqttMsgPublishEventArgs e)
 		{
 			try
 			{
 				TopicParser tp = new TopicParser(e.Topic);
 				// "@@" topics go to the RPC handlers only when at least one is attached. Otherwise
 				// they fall through to the plain message event.
-				if (tp.Root == "@@" && RPCReceviedEvent != null)
+				if (tp.Root == "@@" && RPCReceivedEvent != null)
 				{
-					RPCReceviedEvent(sender, e); return;
+					RPCReceivedEvent(sender, e); return;
 				}
 				//普通Mqtt协议调用
-				if (MqttRReceviedEvent != null) MqttRReceviedEvent(sender, e);
+				if (MqttRReceivedEvent != null) MqttRReceivedEvent(sender, e);
 			}
 			catch { ;}
 		}
@@ -244,15 +244,15 @@ namespace SelreFen.MqttR.Client
 		#region IDisposable Members
 		/// <summary>
 		/// The subscriber events are cleared before detaching so no callbacks fire during teardown.
-		/// RPCReceviedEvent is left as it is.
+		/// RPCReceivedEvent is left as it is.
 		/// </summary>
 		public void Dispose()
 		{
 			MqttRConnectionClosedEvent = null;
-			MqttRReceviedEvent = null;
+			MqttRReceivedEvent = null;
 			MqttRReConnectedEvent = null;
 			MqttClient.ConnectionClosed -= MqttClient_ConnectionClosed;
-			MqttClient.MqttMsgPublishReceived -= Recevier;
+			MqttClient.MqttMsgPublishReceived -= Receiver;
 			if (mqttClient.IsConnected)
 			{
 				mqttClient.Disconnect();
@@ -321,11 +321,11 @@ namespace SelreFen.MqttR.Client
         /// <summary>
         /// 远程方法调用事件.
         /// </summary>
-        public delegate void OnRPCReceviedHandler(object sender, MqttMsgPublishEventArgs e);
+        public delegate void OnRPCReceivedHandler(object sender, MqttMsgPublishEventArgs e);
         /// <summary>
         /// 普通Mqtt消息事件
         /// </summary>
-        public delegate void MqttRReceviedHandler(object sender, MqttMsgPublishEventArgs e);
+        public delegate void MqttRReceivedHandler(object sender, MqttMsgPublishEventArgs e);
         /// <summary>
         /// MQTT失去Broker网络的连接后事件.
         /// </summary>

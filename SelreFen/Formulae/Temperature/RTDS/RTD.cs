@@ -39,7 +39,7 @@ namespace SelreFen.Formulae.Temperature.RTDS
         /// <summary>
         /// The official curve with this name, or null.
         /// </summary>
-        public static RTD GetRTDByOfficalName(string officialName, bool ignoreCase)
+        public static RTD GetRTDByOfficialName(string officialName, bool ignoreCase)
         {
             return Array.Find(officialRTDs, r => string.Equals(r.Name, officialName,
                 ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal));

@@ -5,9 +5,9 @@ namespace SelreFen.MqttR.Client
     /// <summary>
     /// Where and how MqttR connects to the broker.
     /// </summary>
-    public class MqttBorkerOptions
+    public class MqttBrokerOptions
     {
-        public MqttBorkerOptions()
+        public MqttBrokerOptions()
         {
             HostName = "127.0.0.1";
             Port = 1883;
