@@ -38,7 +38,7 @@ namespace SYLAVIO.BTLE
             // four "+" are sent.
             int i = 0;
             bool answered = false;
-            lock (atComandLockObject)
+            lock (atCommandLockObject)
             {
                 do
                 {
@@ -103,7 +103,7 @@ namespace SYLAVIO.BTLE
         {
             // While the module is open, the command is sent up to three times with up to 1 s wait
             // each, until a reply comes.
-            lock (atComandLockObject)
+            lock (atCommandLockObject)
             {
                 _atResponse = null;
                 _autoATCommandEvent.Reset();

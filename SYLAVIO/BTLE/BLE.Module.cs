@@ -10,7 +10,7 @@ namespace SYLAVIO.BTLE
 {
     public partial class BLE : IClient
     {
-        private static object atComandLockObject = new object();
+        private static object atCommandLockObject = new object();
 
         private static readonly Object _handshakeTimerLock = new Object();
 
@@ -100,9 +100,9 @@ namespace SYLAVIO.BTLE
             {
                 // The address is read only when the info has exactly 7 fields. The first four
                 // characters of field 0 are dropped; otherwise the last value is returned.
-                if (deviceInfomation.Length == API.ATResponse.DeviceInfoLines)
+                if (deviceInformation.Length == API.ATResponse.DeviceInfoLines)
                 {
-                    bluetoothAddress = deviceInfomation[0].Substring(4);
+                    bluetoothAddress = deviceInformation[0].Substring(4);
                 }
                 return bluetoothAddress;
             }
@@ -119,12 +119,12 @@ namespace SYLAVIO.BTLE
                 connectedAPP = value;
             }
         }
-        private string[] deviceInfomation = new string[0];
-        public string[] DeviceInfomation
+        private string[] deviceInformation = new string[0];
+        public string[] DeviceInformation
         {
             get
             {
-                return deviceInfomation;
+                return deviceInformation;
             }
         }
 

@@ -210,7 +210,7 @@ namespace SYLAVIO.BTLE
                     linePollTimer = new Timer(linePollTimer_Tick, null, Timeout.Infinite, Timeout.Infinite);
                     // Bound after the timers, which the handler and its tick use.
                     //绑定接收事件，通过监听SerialDataReceived事件得到数据
-                    bleSlave.OnSerialDataReceivedEvent += new SerialDataReceivedHanlder(OnSerialDataReceived);
+                    bleSlave.OnSerialDataReceivedEvent += new SerialDataReceivedHandler(OnSerialDataReceived);
 
                     // The module has to be marked open first, because SendAPICommand only sends
                     // anything while isModuleOpened is true.
@@ -223,11 +223,11 @@ namespace SYLAVIO.BTLE
                     Start();
                     MsgThreadStart();
                     SendToBLEThreadStart();
-                    // One retry. If both attempts fail, deviceInfomation stays the empty array
+                    // One retry. If both attempts fail, deviceInformation stays the empty array
                     // that GetDeviceInfo set.
-                    if (!GetDeviceInfo(out deviceInfomation))
+                    if (!GetDeviceInfo(out deviceInformation))
                     {
-                        GetDeviceInfo(out deviceInfomation);
+                        GetDeviceInfo(out deviceInformation);
                     }
                     // Runs in CMD mode, so every Send below is written straight to the port and
                     // not queued.
@@ -699,7 +699,7 @@ namespace SYLAVIO.BTLE
                     SwitchToCmdMode();
                     NFail_num = 0;
                     if (!isModuleOpened)
-                        deviceInfomation[2] = "Connected=no";
+                        deviceInformation[2] = "Connected=no";
                     Send(BLESettingProfile.SUW_1);
                     System.Threading.Thread.Sleep(50);
                     Send(BLESettingProfile.SUW_2);

@@ -32,7 +32,7 @@ namespace SYLAVIO.BTLE
         /// <summary>
         /// Bytes arrived; read them with Available and Read.
         /// </summary>
-        public event SerialDataReceivedHanlder OnSerialDataReceivedEvent;
+        public event SerialDataReceivedHandler OnSerialDataReceivedEvent;
 
         /// <summary>
         /// The port, for writing.

@@ -3,5 +3,5 @@ namespace SYLAVIO.BTLE
     /// <summary>
     /// Bytes arrived on the module's serial port; the handler reads them (BLESalve.Available, Read).
     /// </summary>
-    public delegate void SerialDataReceivedHanlder();
+    public delegate void SerialDataReceivedHandler();
 }
