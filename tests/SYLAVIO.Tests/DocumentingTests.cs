@@ -269,9 +269,9 @@ namespace SYLAVIO.Tests
         {
             TRange temperature = Range(0, 200, TemperatureUnit.C), ohm = Range(100, 175.86, ElectricUnit.Ohm);
 
-            Assert.Equal(138.5055, TXferFuncion.Create("Pt100(385)", temperature, ohm).GetNominalOutput(new TValue(100, 1)), 4);
-            Assert.Equal(4.096, TXferFuncion.Create("K", temperature, ohm).GetNominalOutput(new TValue(100, 1)), 3);
-            TXferFuncion root = TXferFuncion.Create("SquareRoot", Range(0, 100, TemperatureUnit.C), Range(4, 20, ElectricUnit.mA));
+            Assert.Equal(138.5055, TXferFunction.Create("Pt100(385)", temperature, ohm).GetNominalOutput(new TValue(100, 1)), 4);
+            Assert.Equal(4.096, TXferFunction.Create("K", temperature, ohm).GetNominalOutput(new TValue(100, 1)), 3);
+            TXferFunction root = TXferFunction.Create("SquareRoot", Range(0, 100, TemperatureUnit.C), Range(4, 20, ElectricUnit.mA));
             Assert.Equal(12, root.GetNominalOutput(new TValue(25, 1)), 9);
             Assert.Equal(25, root.GetNominalInput(new TValue(12, 1)), 9);
         }

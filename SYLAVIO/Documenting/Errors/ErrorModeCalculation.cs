@@ -27,8 +27,8 @@ namespace SYLAVIO.Documenting.Errors
             get { return Range != null ? Range.UnitText : String.Empty; }
         }
 
-        private TXferFuncion _xferFunction;
-        public TXferFuncion XferFunction
+        private TXferFunction _xferFunction;
+        public TXferFunction XferFunction
         {
             get { return _xferFunction; }
             private set { _xferFunction = value; }
@@ -41,7 +41,7 @@ namespace SYLAVIO.Documenting.Errors
             private set { _Mode = value; }
         }
 
-        public ErrorModeCalculation(ErrorMode mode, TRange inputRange, TRange outputRange, TXferFuncion xfer)
+        public ErrorModeCalculation(ErrorMode mode, TRange inputRange, TRange outputRange, TXferFunction xfer)
         {
             Range = mode == ErrorMode.Input ? inputRange : outputRange;
             Mode = mode;
@@ -74,7 +74,7 @@ namespace SYLAVIO.Documenting.Errors
         /// </summary>
         /// <param name="setValue"></param>
         /// <returns></returns>
-        public TValue GetIdealvalueForSetValue(TValue setValue)
+        public TValue GetIdealValueForSetValue(TValue setValue)
         {
             // In Input mode the set value is already on the error side, so it is returned
             // unchanged.

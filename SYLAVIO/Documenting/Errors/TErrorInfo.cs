@@ -22,7 +22,7 @@ namespace SYLAVIO.Documenting.Errors
         {
             ErrorDataInfo = errorDataInfo;
             calculation = new ErrorModeCalculation(errorDataInfo.Mode, inputRange, outputRange,
-                TXferFuncion.Create(errorDataInfo.XferFunctionName, inputRange, outputRange));
+                TXferFunction.Create(errorDataInfo.XferFunctionName, inputRange, outputRange));
         }
 
         #region Properties
@@ -86,7 +86,7 @@ namespace SYLAVIO.Documenting.Errors
         public ErrorResult CalculateError(TValue setValue, TValue inputValue, TValue outputValue)
         {
             TValue[] values = calculation.GetAbsErrorValues(inputValue, outputValue);
-            TError error = GetError(calculation.GetIdealvalueForSetValue(setValue));
+            TError error = GetError(calculation.GetIdealValueForSetValue(setValue));
             if (error == null)
                 return new ErrorResult(values[0], values[0], false, null);
             int decimals = Math.Max(values[0].Decimals, error.Decimals);
@@ -131,7 +131,7 @@ namespace SYLAVIO.Documenting.Errors
             foreach (List<ErrorResult> results in byPosition.Values.Where(r => r.Count > 1))
                 Spread(ref repeatability, ref repeatabilityOver, results);
             return new MultiErrorResults(
-                new ErrorResultItem(maxPoint != null ? GetError(calculation.GetIdealvalueForSetValue(maxPoint.SetValue)) : null, max != null ? max.ResultErrorValue : null, over),
+                new ErrorResultItem(maxPoint != null ? GetError(calculation.GetIdealValueForSetValue(maxPoint.SetValue)) : null, max != null ? max.ResultErrorValue : null, over),
                 new ErrorResultItem(null, hysteresis, hysteresisOver),
                 new ErrorResultItem(null, repeatability, repeatabilityOver));
         }
@@ -168,7 +168,7 @@ namespace SYLAVIO.Documenting.Errors
             TValue setpoint = TContactResultPointList.GetSetpointValue(list);
             SwitchStatus switching = switchType == SwitchType.NO ? SwitchStatus.Close : SwitchStatus.Open;
             SwitchStatus resetting = switching == SwitchStatus.Close ? SwitchStatus.Open : SwitchStatus.Close;
-            TError error = setpoint != null ? GetError(calculation.GetIdealvalueForSetValue(setpoint)) : null;
+            TError error = setpoint != null ? GetError(calculation.GetIdealValueForSetValue(setpoint)) : null;
             double limit = error != null ? error.GetLimit(setpoint) : double.MaxValue;
             List<double> actions = new List<double>();
             TValue maxError = null, deadband = null;

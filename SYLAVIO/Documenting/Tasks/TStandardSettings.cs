@@ -61,7 +61,7 @@ namespace SYLAVIO.Documenting.Tasks
             set { _ControllerSlewRateCelsius = value; }
         }
 
-        public float DUTStatbilityTolerance
+        public float DUTStabilityTolerance
         {
             get { return _DUTStabilityTolerance; }
             set { _DUTStabilityTolerance = value; }
@@ -95,7 +95,7 @@ namespace SYLAVIO.Documenting.Tasks
             ControllerTargetDeviation = controllerTargetDeviation;
             ControllerSlewRateCelsius = controllerSlewRateCelsius;
             IsDUTCh1 = isDutCH1;
-            DUTStatbilityTolerance = dutStabilityTolerance;
+            DUTStabilityTolerance = dutStabilityTolerance;
             DUTStabilityTimeSeconds = dutStabilityTimeSeconds;
         }
 
@@ -112,7 +112,7 @@ namespace SYLAVIO.Documenting.Tasks
             ControllerTargetDeviation = diStandardSettings.ControllerTargetDeviation;
             ControllerSlewRateCelsius = diStandardSettings.ControllerSlewRateCelsius;
             IsDUTCh1 = diStandardSettings.IsDUTCh1;
-            DUTStatbilityTolerance = diStandardSettings.DUTStatbilityTolerance;
+            DUTStabilityTolerance = diStandardSettings.DUTStabilityTolerance;
             DUTStabilityTimeSeconds = diStandardSettings.DUTStabilityTimeSeconds;
         }
 

@@ -6,7 +6,7 @@ namespace SYLAVIO.Documenting.TxFunctions
     /// <summary>
     /// The input range mapped straight onto the output range, e.g. 0~100 °C onto 4~20 mA.
     /// </summary>
-    public class LinearXferFunction : TXferFuncion
+    public class LinearXferFunction : TXferFunction
     {
         public const string NAME = "Linear";
 

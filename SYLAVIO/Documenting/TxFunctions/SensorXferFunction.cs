@@ -7,7 +7,7 @@ namespace SYLAVIO.Documenting.TxFunctions
     /// A temperature sensor's curve (RTD, thermocouple): the input is a temperature in the input
     /// range's unit, the output the sensor's resistance or emf.
     /// </summary>
-    public class SensorXferFunction : TXferFuncion
+    public class SensorXferFunction : TXferFunction
     {
         private readonly TemperatureSensor sensor;
         private readonly TemperatureUnit unit;

@@ -9,7 +9,7 @@ namespace SYLAVIO.Documenting.TxFunctions
     /// differential pressure): out = Lo + (Uo - Lo)·√((in - Li)/(Ui - Li)). Below the lower end
     /// the output stays at its lower end.
     /// </summary>
-    public class SquareRootXferFunction : TXferFuncion
+    public class SquareRootXferFunction : TXferFunction
     {
         public const string NAME = "SquareRoot";
 

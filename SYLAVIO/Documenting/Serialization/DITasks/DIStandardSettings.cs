@@ -28,7 +28,7 @@ namespace SYLAVIO.Documenting.Serialization.DITasks
         public bool IsDUTCh1 { get; set; }
 
         [ProtoMember(7)]
-        public float DUTStatbilityTolerance { get; set; }
+        public float DUTStabilityTolerance { get; set; }
 
         [ProtoMember(8)]
         public ushort DUTStabilityTimeSeconds { get; set; }
@@ -45,7 +45,7 @@ namespace SYLAVIO.Documenting.Serialization.DITasks
             ControllerTargetDeviation = standardSettings.ControllerTargetDeviation;
             ControllerSlewRateCelsius = standardSettings.ControllerSlewRateCelsius;
             IsDUTCh1 = standardSettings.IsDUTCh1;
-            DUTStatbilityTolerance = standardSettings.DUTStatbilityTolerance;
+            DUTStabilityTolerance = standardSettings.DUTStabilityTolerance;
             DUTStabilityTimeSeconds = standardSettings.DUTStabilityTimeSeconds;
         }
     }

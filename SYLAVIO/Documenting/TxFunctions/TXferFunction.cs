@@ -11,7 +11,7 @@ namespace SYLAVIO.Documenting.TxFunctions
     /// The transfer function of an instrument: the output it should give for an input, and the
     /// input that belongs to an output. It is stored by its Name and made again with Create.
     /// </summary>
-    public abstract class TXferFuncion
+    public abstract class TXferFunction
     {
         /// <summary>
         /// "Linear", "SquareRoot", or the name of a sensor curve such as "Pt100(385)" or "K".
@@ -26,7 +26,7 @@ namespace SYLAVIO.Documenting.TxFunctions
         /// The function with this name between the two ranges; an official RTD curve or
         /// thermocouple type by its name, otherwise (also for null) the linear function.
         /// </summary>
-        public static TXferFuncion Create(string name, TRange input, TRange output)
+        public static TXferFunction Create(string name, TRange input, TRange output)
         {
             if (name == SquareRootXferFunction.NAME)
                 return new SquareRootXferFunction(input, output);
