@@ -350,7 +350,7 @@ namespace SYLAVIO.Apps.Snapshot
             this.liStoragePath.Border = true;
             this.liStoragePath.HeadText = "Storage Path";
             this.liStoragePath.LocalizableHeadTextKeyword = "DRADETO_Apps_Snapshot_StoragePath";
-            this.liStoragePath.LocalizeableOptionsTextKeywords = new string[] {
+            this.liStoragePath.LocalizableOptionsTextKeywords = new string[] {
         "DRADETO_Apps_Snapshot_LocalStorage",
         "DRADETO_Apps_Snapshot_UDiskStorage"};
             this.liStoragePath.Location = new System.Drawing.Point(1, 110);
@@ -379,7 +379,7 @@ namespace SYLAVIO.Apps.Snapshot
             this.liFileName.Border = true;
             this.liFileName.HeadText = "File Name";
             this.liFileName.LocalizableHeadTextKeyword = "DRADETO_Apps_Snapshot_FileName";
-            this.liFileName.LocalizeableOptionsTextKeywords = new string[] {
+            this.liFileName.LocalizableOptionsTextKeywords = new string[] {
         "DRADETO_Apps_Snapshot_Time",
         "DRADETO_Apps_Snapshot_Digital"};
             this.liFileName.Location = new System.Drawing.Point(1, 275);
@@ -408,7 +408,7 @@ namespace SYLAVIO.Apps.Snapshot
             this.liEnabled.Border = true;
             this.liEnabled.HeadText = "Snapshot";
             this.liEnabled.LocalizableHeadTextKeyword = "DRADETO_Apps_Snapshot";
-            this.liEnabled.LocalizeableOptionsTextKeywords = new string[] {
+            this.liEnabled.LocalizableOptionsTextKeywords = new string[] {
         "DRADETO_On",
         "DRADETO_Off"};
             this.liEnabled.Location = new System.Drawing.Point(1, 55);

@@ -61,7 +61,7 @@ namespace SYLAVIO.Apps.Snapshot
             flipPanel.Size = new System.Drawing.Size(640, 480);
             flipPanel.Location = new System.Drawing.Point(0, 0);
             flipPanel.Tapped += new EventHandler(flipPanel_Click);
-            flipPanel.FilpOperateEvent += new ucFlipPanel.FlipOperateHandler(flipPanel_FilpOperateEvent);
+            flipPanel.FlipOperateEvent += new ucFlipPanel.FlipOperateHandler(flipPanel_FlipOperateEvent);
 
             pbImage.Size = new Size(640 - 4, 480 - 4);
             pbImage.Location = new Point(2, 2);
@@ -110,7 +110,7 @@ namespace SYLAVIO.Apps.Snapshot
         /// Paging stops at either end instead of wrapping; a swipe past the first or last image
         /// changes nothing.
         /// </summary>
-        void flipPanel_FilpOperateEvent(FlipDirection flipDirection)
+        void flipPanel_FlipOperateEvent(FlipDirection flipDirection)
         {
             if (imgs.Count != 0)
             {

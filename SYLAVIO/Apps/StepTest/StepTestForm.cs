@@ -266,7 +266,7 @@ namespace SYLAVIO.Apps.StepTest
             // liStroke
             // 
             this.liStroke.LocalizableHeadTextKeyword = "DRADETO_Apps_StepTest_Stroke";
-            this.liStroke.LocalizeableOptionsTextKeywords = new string[] { "DRADETO_Apps_StepTest_BothWay", "DRADETO_Apps_StepTest_OneWay" };
+            this.liStroke.LocalizableOptionsTextKeywords = new string[] { "DRADETO_Apps_StepTest_BothWay", "DRADETO_Apps_StepTest_OneWay" };
             this.liStroke.Location = new System.Drawing.Point(5, 115);
             this.liStroke.Name = "liStroke";
             this.liStroke.Size = new System.Drawing.Size(530, 55);

@@ -59,7 +59,7 @@ namespace SYLAVIO.Apps.SwitchTest {
 			this.liChannelOpen.Border = true;
 			this.liChannelOpen.HeadText = "Channel enable";
 			this.liChannelOpen.LocalizableHeadTextKeyword = "DRADETO_Applications_SwitchTest_ChannelEnable";
-			this.liChannelOpen.LocalizeableOptionsTextKeywords = new string[] {
+			this.liChannelOpen.LocalizableOptionsTextKeywords = new string[] {
         "DRADETO_On",
         "DRADETO_Off"};
 			this.liChannelOpen.Location = new System.Drawing.Point(5, 60);

@@ -59,7 +59,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
       this.liUseCurrentValue.Border = true;
       this.liUseCurrentValue.HeadText = "Start From Current Value";
       this.liUseCurrentValue.LocalizableHeadTextKeyword = "DRADETO_Apps_TemperatureControlDataLogging_UseCurrentValue";
-      this.liUseCurrentValue.LocalizeableOptionsTextKeywords = new string[] {
+      this.liUseCurrentValue.LocalizableOptionsTextKeywords = new string[] {
         "DRADETO_On",
         "DRADETO_Off"};
       this.liUseCurrentValue.Location = new System.Drawing.Point(1, 55);
@@ -116,7 +116,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
       this.liFluctuation.Border = true;
       this.liFluctuation.HeadText = "Fluctuation";
       this.liFluctuation.LocalizableHeadTextKeyword = "DRADETO_Apps_TemperatureControlDataLogging_Fluctuation";
-      this.liFluctuation.LocalizeableOptionsTextKeywords = new string[] {
+      this.liFluctuation.LocalizableOptionsTextKeywords = new string[] {
         "DRADETO_On",
         "DRADETO_Off"};
       this.liFluctuation.Location = new System.Drawing.Point(1, 330);

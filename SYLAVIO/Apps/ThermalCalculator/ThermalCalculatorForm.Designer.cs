@@ -275,7 +275,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
             this.liElecType.Border = true;
             this.liElecType.HeadText = "Conversion type";
             this.liElecType.LocalizableHeadTextKeyword = "DRADETO_ThermalCalculator_ConversionType";
-            this.liElecType.LocalizeableOptionsTextKeywords = new string[] {
+            this.liElecType.LocalizableOptionsTextKeywords = new string[] {
         "DRADETO_Sensor_TC",
         "DRADETO_Sensor_RTD"};
             this.liElecType.Location = new System.Drawing.Point(5, 60);

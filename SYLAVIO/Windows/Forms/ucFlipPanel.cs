@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace SYLAVIO.Windows.Forms
 {
     /// <summary>
-    /// A panel that pages by swiping: a drag to the right raises FilpOperateEvent with Previous, a
+    /// A panel that pages by swiping: a drag to the right raises FlipOperateEvent with Previous, a
     /// drag to the left with Next, also when it starts on a child (e.g. the picture shown); a tap
     /// without a drag raises Tapped.
     /// </summary>
@@ -22,7 +22,7 @@ namespace SYLAVIO.Windows.Forms
         private Point downPoint;
         private bool swiped;
 
-        public event FlipOperateHandler FilpOperateEvent;
+        public event FlipOperateHandler FlipOperateEvent;
 
         /// <summary>
         /// Raised on a tap, with the panel as sender.
@@ -84,8 +84,8 @@ namespace SYLAVIO.Windows.Forms
         {
             int dx = point.X - downPoint.X;
             swiped = Math.Abs(dx) >= SwipeDistance && Math.Abs(dx) > Math.Abs(point.Y - downPoint.Y);
-            if (swiped && FilpOperateEvent != null)
-                FilpOperateEvent(dx > 0 ? FlipDirection.Previous : FlipDirection.Next);
+            if (swiped && FlipOperateEvent != null)
+                FlipOperateEvent(dx > 0 ? FlipDirection.Previous : FlipDirection.Next);
         }
 
         protected override void OnClick(EventArgs e)

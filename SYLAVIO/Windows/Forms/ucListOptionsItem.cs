@@ -15,7 +15,7 @@ namespace SYLAVIO.Windows.Forms
         private const int OptionWidth = 100;
 
         private string[] optionsTexts = new string[0];
-        private string[] localizeableOptionsTextKeywords = new string[0];
+        private string[] localizableOptionsTextKeywords = new string[0];
         private int selectedIndex;
         private Point downPoint;
 
@@ -42,14 +42,14 @@ namespace SYLAVIO.Windows.Forms
         /// The keys of the option texts in the language file; setting them shows their texts at
         /// once, and a later OptionsTexts set replaces them.
         /// </summary>
-        public string[] LocalizeableOptionsTextKeywords
+        public string[] LocalizableOptionsTextKeywords
         {
-            get { return localizeableOptionsTextKeywords; }
+            get { return localizableOptionsTextKeywords; }
             set
             {
-                localizeableOptionsTextKeywords = value ?? new string[0];
-                if (localizeableOptionsTextKeywords.Length > 0)
-                    OptionsTexts = Array.ConvertAll(localizeableOptionsTextKeywords, StringsManager.GetString);
+                localizableOptionsTextKeywords = value ?? new string[0];
+                if (localizableOptionsTextKeywords.Length > 0)
+                    OptionsTexts = Array.ConvertAll(localizableOptionsTextKeywords, StringsManager.GetString);
             }
         }
 
@@ -70,8 +70,8 @@ namespace SYLAVIO.Windows.Forms
         private string GetOptionText(int i)
         {
             string text = optionsTexts[i];
-            if (string.IsNullOrEmpty(text) && i < localizeableOptionsTextKeywords.Length && !string.IsNullOrEmpty(localizeableOptionsTextKeywords[i]))
-                text = StringsManager.GetString(localizeableOptionsTextKeywords[i]);
+            if (string.IsNullOrEmpty(text) && i < localizableOptionsTextKeywords.Length && !string.IsNullOrEmpty(localizableOptionsTextKeywords[i]))
+                text = StringsManager.GetString(localizableOptionsTextKeywords[i]);
             return text;
         }
 

@@ -190,7 +190,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
             liFirstSwitchType.Border = true;
             liFirstSwitchType.HeadText = "Switch Type";
             liFirstSwitchType.LocalizableHeadTextKeyword = "DRADETO_Task_SwitchTypes";
-            liFirstSwitchType.LocalizeableOptionsTextKeywords = new string[2] { "DRADETO_SwitchTypes_NO", "DRADETO_SwitchTypes_NC" };
+            liFirstSwitchType.LocalizableOptionsTextKeywords = new string[2] { "DRADETO_SwitchTypes_NO", "DRADETO_SwitchTypes_NC" };
             liFirstSwitchType.Location = new Point(4, 530);
             liFirstSwitchType.Name = "liFirstSwitchType";
             liFirstSwitchType.OptionsTexts = new string[2] { "", "" };
@@ -282,7 +282,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
             liSecondSwitchType.Border = true;
             liSecondSwitchType.HeadText = "Switch Type";
             liSecondSwitchType.LocalizableHeadTextKeyword = "DRADETO_Task_SwitchTypes";
-            liSecondSwitchType.LocalizeableOptionsTextKeywords = new string[2] { "DRADETO_SwitchTypes_NO", "DRADETO_SwitchTypes_NC" };
+            liSecondSwitchType.LocalizableOptionsTextKeywords = new string[2] { "DRADETO_SwitchTypes_NO", "DRADETO_SwitchTypes_NC" };
             liSecondSwitchType.Location = new Point(4, 950);
             liSecondSwitchType.Name = "liSecondSwitchType";
             liSecondSwitchType.OptionsTexts = new string[2] { "", "" };

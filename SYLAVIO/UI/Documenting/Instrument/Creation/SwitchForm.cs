@@ -48,7 +48,7 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
                 EditPair(liDeadband.HeadText, ref deadbandMin, ref deadbandMax, -span, span);
             });
             liSwitchType.LocalizableHeadTextKeyword = "DRADETO_Task_SwitchTypes";
-            liSwitchType.LocalizeableOptionsTextKeywords = new string[] { "DRADETO_SwitchTypes_NO", "DRADETO_SwitchTypes_NC" };
+            liSwitchType.LocalizableOptionsTextKeywords = new string[] { "DRADETO_SwitchTypes_NO", "DRADETO_SwitchTypes_NC" };
             liSwitchType.Location = new System.Drawing.Point(4, NextTop());
             liSwitchType.Size = new System.Drawing.Size(530, 55);
             liSwitchType.SelectedIndex = inst != null ? (int)inst.SwitchType : 0;
