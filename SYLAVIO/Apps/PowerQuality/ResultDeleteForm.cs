@@ -30,7 +30,7 @@ namespace SYLAVIO.Apps.PowerQuality
 
             lbItems.GetData           = new ucListBox.GetDataHandler(GetData);
             lbItems.DrawItem          = new ucListBox.DrawItemHandler(DrawItem);
-            lbItems.OnItemClicked     = new ucListBox.OnItemClickedHanlder(OnItemClicked);
+            lbItems.OnItemClicked     = new ucListBox.OnItemClickedHandler(OnItemClicked);
             lbItems.GetTailImage      = new ucListBox.GetTailImageHandler(GetTailImage);
 
             lbItems.Location = new Point(0, 60);

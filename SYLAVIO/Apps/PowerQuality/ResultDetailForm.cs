@@ -186,13 +186,13 @@ namespace SYLAVIO.Apps.PowerQuality
             this.loggerChart.FeatureSample = 400;
             this.loggerChart.Font = new System.Drawing.Font("Lucida Sans Unicode", 12F, System.Drawing.FontStyle.Regular);
             this.loggerChart.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(150)))), ((int)(((byte)(150)))), ((int)(((byte)(150)))));
-            this.loggerChart.LeftAxisYForeColoer = System.Drawing.Color.FromArgb(((int)(((byte)(150)))), ((int)(((byte)(150)))), ((int)(((byte)(150)))));
+            this.loggerChart.LeftAxisYForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(150)))), ((int)(((byte)(150)))), ((int)(((byte)(150)))));
             this.loggerChart.Location = new System.Drawing.Point(-1, 3);
             this.loggerChart.Name = "loggerChart";
             this.loggerChart.RightAxisYForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(150)))), ((int)(((byte)(150)))), ((int)(((byte)(150)))));
             this.loggerChart.Size = new System.Drawing.Size(538, 300);
             this.loggerChart.TabIndex = 14;
-            this.loggerChart.YAxisRightVisiable = false;
+            this.loggerChart.YAxisRightVisible = false;
             // 
             // lblFreVariance
             // 
@@ -402,7 +402,7 @@ namespace SYLAVIO.Apps.PowerQuality
             // recorded data, so samples outside the configured draw range can fall off the chart.
             loggerChart.YAxisLeft = new DAxis("V", loggerChart.GridArea.Height, 7, dataInfo.TestConfig.VoltDrawLower, dataInfo.TestConfig.VoltDrawUpper,2);
             loggerChart.YAxisRight = new DAxis("Hz", loggerChart.GridArea.Height, 3, dataInfo.TestConfig.FrequencyDrawLower, dataInfo.TestConfig.FrequencyDrawUpper, 2);
-            loggerChart.LeftAxisYForeColoer = TestRunningForm.Y1_COLOR;
+            loggerChart.LeftAxisYForeColor = TestRunningForm.Y1_COLOR;
             loggerChart.RightAxisYForeColor = TestRunningForm.Y2_COLOR;
 
             // Two points at X 0 and 300 form the flat nominal voltage line. The true flag is also
@@ -455,7 +455,7 @@ namespace SYLAVIO.Apps.PowerQuality
             loggerChart.FeatureSample = 400;
             // The right axis is hidden in the designer and shown only here, once the frequency
             // axis has been set up.
-            loggerChart.YAxisRightVisiable = true;
+            loggerChart.YAxisRightVisible = true;
 
             for (int i = 0; i < minCount; i++)
             {

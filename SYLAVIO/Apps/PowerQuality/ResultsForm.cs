@@ -73,9 +73,9 @@ namespace SYLAVIO.Apps.PowerQuality
             _listBox.GetData = new ucListBox.GetDataHandler(GetData);
             _listBox.DrawItem = new ucListBox.DrawItemHandler(DrawItem);
             if (isViewData)
-                _listBox.OnItemClicked = new ucListBox.OnItemClickedHanlder(OnItemClicked);
+                _listBox.OnItemClicked = new ucListBox.OnItemClickedHandler(OnItemClicked);
             else
-                _listBox.OnItemClicked = new ucListBox.OnItemClickedHanlder(OnItemClicked_SelectItem);
+                _listBox.OnItemClicked = new ucListBox.OnItemClickedHandler(OnItemClicked_SelectItem);
             _listBox.GetTailImage = new ucListBox.GetTailImageHandler(GetTailImage);
 
             _listBox.Location = new Point(0, 60);

@@ -206,7 +206,7 @@ namespace SYLAVIO.Apps.PowerQuality
             liChart.AddLine(frequencyL);
 
             liChart.FeatureSample = 400;
-            liChart.LeftAxisYForeColoer = Y1_COLOR;
+            liChart.LeftAxisYForeColor = Y1_COLOR;
             liChart.RightAxisYForeColor = Y2_COLOR;
         }
         void refreshChartTimer_Tick(object sender, EventArgs e)
@@ -386,13 +386,13 @@ namespace SYLAVIO.Apps.PowerQuality
             this.liChart.FeatureSample = 400;
             this.liChart.Font = new System.Drawing.Font("Lucida Sans Unicode", 12F, System.Drawing.FontStyle.Regular);
             this.liChart.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(150)))), ((int)(((byte)(150)))), ((int)(((byte)(150)))));
-            this.liChart.LeftAxisYForeColoer = System.Drawing.Color.FromArgb(((int)(((byte)(150)))), ((int)(((byte)(150)))), ((int)(((byte)(150)))));
+            this.liChart.LeftAxisYForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(150)))), ((int)(((byte)(150)))), ((int)(((byte)(150)))));
             this.liChart.Location = new System.Drawing.Point(3, 65);
             this.liChart.Name = "liChart";
             this.liChart.RightAxisYForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(150)))), ((int)(((byte)(150)))), ((int)(((byte)(150)))));
             this.liChart.Size = new System.Drawing.Size(535, 300);
             this.liChart.TabIndex = 3;
-            this.liChart.YAxisRightVisiable = true;
+            this.liChart.YAxisRightVisible = true;
             // 
             // lblPrepare
             // 

@@ -91,12 +91,12 @@ namespace SYLAVIO.Apps.Snapshot
             flipPanel.TransParent = false;
             flipPanel.BackColor = ThemesManager.Theme.ActiveButtonColor;
             lblTitle.Transparent = false;
-            lblTitle.BackColor = ThemesManager.Theme.LableTitleBackColor;
-            lblTitle.ForeColor = ThemesManager.Theme.LableTitleForeColor;
+            lblTitle.BackColor = ThemesManager.Theme.LabelTitleBackColor;
+            lblTitle.ForeColor = ThemesManager.Theme.LabelTitleForeColor;
             btnBack.TransParent = false;
             lblNO.Transparent = false;
-            lblNO.BackColor = ThemesManager.Theme.LableTitleBackColor;
-            lblNO.ForeColor = ThemesManager.Theme.LableTitleForeColor;
+            lblNO.BackColor = ThemesManager.Theme.LabelTitleBackColor;
+            lblNO.ForeColor = ThemesManager.Theme.LabelTitleForeColor;
             // Overrides the label colors set just above; only these final assignments take effect.
             lblTitle.BackColor = lblNO.BackColor = btnBack.BackColor = ThemesManager.Theme.ActiveButtonColor;
             lblTitle.ForeColor = lblNO.ForeColor = btnBack.ForeColor = ThemesManager.Theme.ActivedTextClr;

@@ -36,7 +36,7 @@ namespace SYLAVIO.Apps.SwitchTest
             // through this handler.
             lbItems.GetData = new ucListBox.GetDataHandler(GetData);
             lbItems.DrawItem = new ucListBox.DrawItemHandler(this.DrawItem);
-            lbItems.OnItemClicked = new ucListBox.OnItemClickedHanlder(this.OnItemClicked);
+            lbItems.OnItemClicked = new ucListBox.OnItemClickedHandler(this.OnItemClicked);
             lbItems.GetTailImage = new ucListBox.GetTailImageHandler(this.GetTailImage);
             lbItems.Location = new Point(0, 60);
             lbItems.Size = new Size(540, 420);

@@ -25,7 +25,7 @@ namespace SYLAVIO.Apps.SwitchTest
             _listBox = new ucListBox(true);
             _listBox.GetData = new ucListBox.GetDataHandler(GetData);
             _listBox.DrawItem = new ucListBox.DrawItemHandler(DrawItem);
-            _listBox.OnItemClicked = new ucListBox.OnItemClickedHanlder(OnItemClicked);
+            _listBox.OnItemClicked = new ucListBox.OnItemClickedHandler(OnItemClicked);
             _listBox.GetTailImage = new ucListBox.GetTailImageHandler(GetTailImage);
             _listBox.Location = new Point(0, 60);
             _listBox.Size = new Size(540, 420);

@@ -139,8 +139,8 @@ namespace SYLAVIO.Apps.TPWRealization
             liChart.YAxisLeft = new DAxis(Controller.Entity.UnitName, liChart.GridArea.Height, 5,
                 Unit.Convert(-10, TemperatureUnit.C, Controller.Entity.TemperatureUnit),
                 Unit.Convert(30, TemperatureUnit.C, Controller.Entity.TemperatureUnit), 1);
-            liChart.YAxisRightVisiable = false;
-            liChart.LeftAxisYForeColoer = PV_COLOR;
+            liChart.YAxisRightVisible = false;
+            liChart.LeftAxisYForeColor = PV_COLOR;
         }
 
         private void refreshTimer_Tick(object sender, EventArgs e)

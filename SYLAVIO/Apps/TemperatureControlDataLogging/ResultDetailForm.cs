@@ -122,7 +122,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             }
 
             loggerChart.YAxisLeft = new DAxis(labels.Length > 1 ? labels[1] : string.Empty, loggerChart.GridArea.Height, 4, min, max, 2);
-            loggerChart.YAxisRightVisiable = false;
+            loggerChart.YAxisRightVisible = false;
             loggerChart.Refresh();
         }
 
@@ -223,7 +223,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             // 
             this.loggerChart.Font = new System.Drawing.Font("Lucida Sans Unicode", 12F, System.Drawing.FontStyle.Regular);
             this.loggerChart.ForeColor = System.Drawing.Color.FromArgb(150, 150, 150);
-            this.loggerChart.LeftAxisYForeColoer = System.Drawing.Color.FromArgb(150, 150, 150);
+            this.loggerChart.LeftAxisYForeColor = System.Drawing.Color.FromArgb(150, 150, 150);
             this.loggerChart.Location = new System.Drawing.Point(0, 3);
             this.loggerChart.Name = "loggerChart";
             this.loggerChart.Size = new System.Drawing.Size(538, 400);

@@ -284,7 +284,7 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             double startMinValue = _isRise ? _startTem : _endTem;
             double startMaxValue = _isRise ? _endTem : _startTem;
             liLogChart.YAxisLeft = new DAxis(Controller.Entity.UnitName, liLogChart.GridArea.Height, 4, startMinValue, startMaxValue, 2);
-            liLogChart.YAxisRightVisiable = false;
+            liLogChart.YAxisRightVisible = false;
             // Roughly the expected number of samples divided by 400, with 80 minutes added as an
             // allowance for reaching the target. All operands are integers, so the division
             // truncates. Example: dwell 10, fluctuation 5, interval 1 gives (10 + 5 + 80) * 60 / 1
@@ -1200,13 +1200,13 @@ namespace SYLAVIO.Apps.TemperatureControlDataLogging
             this.liLogChart.FeatureSample = 400;
             this.liLogChart.Font = new Font("Lucida Sans Unicode", 12F, FontStyle.Regular);
             this.liLogChart.ForeColor = Color.FromArgb(150, 150, 150);
-            this.liLogChart.LeftAxisYForeColoer = Color.FromArgb(150, 150, 150);
+            this.liLogChart.LeftAxisYForeColor = Color.FromArgb(150, 150, 150);
             this.liLogChart.Location = new Point(2, 0);
             this.liLogChart.Name = "liLogChart";
             this.liLogChart.RightAxisYForeColor = Color.FromArgb(150, 150, 150);
             this.liLogChart.Size = new Size(535, 300);
             this.liLogChart.TabIndex = 3;
-            this.liLogChart.YAxisRightVisiable = false;
+            this.liLogChart.YAxisRightVisible = false;
             // 
             // btnInt
             // 

@@ -32,9 +32,9 @@ namespace SYLAVIO.Resources.Themes
         /// </summary>
         public Color AlarmTextClr { get; set; } = Color.Red;
 
-        public Color LableTitleForeColor { get; set; } = Color.White;
+        public Color LabelTitleForeColor { get; set; } = Color.White;
 
-        public Color LableTitleBackColor { get; set; } = Color.FromArgb(64, 64, 64);
+        public Color LabelTitleBackColor { get; set; } = Color.FromArgb(64, 64, 64);
 
         /// <summary>
         /// Background of a pressed or selected button, of the title and tool bars.

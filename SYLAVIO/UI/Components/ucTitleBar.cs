@@ -20,8 +20,8 @@ namespace SYLAVIO.UI.Components
         {
             SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
             Size = new Size(540, 55);
-            BackColor = ThemesManager.Theme.LableTitleBackColor;
-            ForeColor = ThemesManager.Theme.LableTitleForeColor;
+            BackColor = ThemesManager.Theme.LabelTitleBackColor;
+            ForeColor = ThemesManager.Theme.LabelTitleForeColor;
             Font = new Font("Arial", 16F, FontStyle.Bold);
 
             homeButton.Size = new Size(55, 55);

@@ -19,7 +19,7 @@ namespace SYLAVIO.UI.Components
         public ucToolBar()
         {
             Size = new Size(100, 480);
-            BackColor = ThemesManager.Theme.LableTitleBackColor;
+            BackColor = ThemesManager.Theme.LabelTitleBackColor;
 
             topButton.Location = new Point(10, 0);
             topButton.Image = ImagesManager.Back;

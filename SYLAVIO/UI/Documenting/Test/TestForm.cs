@@ -23,7 +23,7 @@ namespace SYLAVIO.UI.Documenting.Test
             RunningInfo = runningInfo;
             Panel bar = new Panel();
             bar.Bounds = new Rectangle(540, 0, 100, 480);
-            bar.BackColor = ThemesManager.Theme.LableTitleBackColor;
+            bar.BackColor = ThemesManager.Theme.LabelTitleBackColor;
             ucToolButton[] buttons = new ucToolButton[6];
             for (int i = 0; i < buttons.Length; i++)
             {

@@ -348,8 +348,8 @@ namespace SYLAVIO.UI.Documenting.Instrument.Creation
             InitializeComponent();
 
             lblFirstSetpointItems.Transparent = lblSecondSetPointItems.Transparent = false;
-            lblFirstSetpointItems.BackColor = lblSecondSetPointItems.BackColor = SYLAVIO.Resources.ThemesManager.Theme.LableTitleBackColor;
-            lblFirstSetpointItems.ForeColor = lblSecondSetPointItems.ForeColor = SYLAVIO.Resources.ThemesManager.Theme.LableTitleForeColor;
+            lblFirstSetpointItems.BackColor = lblSecondSetPointItems.BackColor = SYLAVIO.Resources.ThemesManager.Theme.LabelTitleBackColor;
+            lblFirstSetpointItems.ForeColor = lblSecondSetPointItems.ForeColor = SYLAVIO.Resources.ThemesManager.Theme.LabelTitleForeColor;
 
             lblFirstSetpointItems.Text = StringsManager.GetString("DRADETO_Task_FirstContactPoint");
             lblSecondSetPointItems.Text = StringsManager.GetString("DRADETO_Task_SecondContactPoint");
