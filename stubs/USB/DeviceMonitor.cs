@@ -14,14 +14,14 @@ namespace SelreFen.OS
         public const string DiskPath = "\\Hard Disk";
 
         private static readonly object sync = new object();
-        private static OnUSBDetectNotificatonHandler handlers;
+        private static OnUSBDetectNotificationHandler handlers;
         private static Timer pollTimer;
         private static bool attached;
 
         /// <summary>
         /// Raised on the stand-in's timer thread, not on the UI thread.
         /// </summary>
-        public static event OnUSBDetectNotificatonHandler OnUSBDetectNotificaton
+        public static event OnUSBDetectNotificationHandler OnUSBDetectNotification
         {
             add
             {
@@ -51,7 +51,7 @@ namespace SelreFen.OS
 
         private static void Poll(object state)
         {
-            OnUSBDetectNotificatonHandler h;
+            OnUSBDetectNotificationHandler h;
             bool now = Directory.Exists(DiskPath);
             lock (sync)
             {

@@ -40,7 +40,7 @@ namespace SYLAVIO.Apps.PowerQuality
       timer.Tick += new EventHandler(timer_Tick);
       timer.Enabled = true;
 
-      DeviceMonitor.OnUSBDetectNotificaton += new OnUSBDetectNotificatonHandler(DeviceMonitor_OnUSBDetectNotificaton);
+      DeviceMonitor.OnUSBDetectNotification += new OnUSBDetectNotificationHandler(DeviceMonitor_OnUSBDetectNotification);
 
       // Checks once straight away, so an already-mounted disk is exported without waiting for the
       // first tick.
@@ -71,7 +71,7 @@ namespace SYLAVIO.Apps.PowerQuality
       }
     }
 
-    void DeviceMonitor_OnUSBDetectNotificaton(object sender, string diskName, bool bAttached)
+    void DeviceMonitor_OnUSBDetectNotification(object sender, string diskName, bool bAttached)
     {
       // The USB notification can arrive on another thread, so control and timer changes go through
       // the UI thread.
@@ -101,7 +101,7 @@ namespace SYLAVIO.Apps.PowerQuality
 
       // Unsubscribing from the static event stops it keeping this form alive and calling into it
       // after it closes.
-      DeviceMonitor.OnUSBDetectNotificaton -= new OnUSBDetectNotificatonHandler(DeviceMonitor_OnUSBDetectNotificaton);
+      DeviceMonitor.OnUSBDetectNotification -= new OnUSBDetectNotificationHandler(DeviceMonitor_OnUSBDetectNotification);
     }
 
     private void liExportFile_Click()

@@ -53,7 +53,7 @@ namespace SYLAVIO.Apps.PowerQuality
             this.toolBar = new SYLAVIO.UI.Components.ucToolBar();
             this.btnExport = new ucToolButton();
             this.tabControl = new ucTabControl();
-            this.genaralPage = new ucTabPage();
+            this.generalPage = new ucTabPage();
             this.liNotes = new SYLAVIO.Windows.Forms.ucListItem();
             this.liExecuteTime = new SYLAVIO.Windows.Forms.ucListItem();
             this.liOperator = new SYLAVIO.Windows.Forms.ucListItem();
@@ -71,7 +71,7 @@ namespace SYLAVIO.Apps.PowerQuality
             this.btnDelete = new ucToolButton();
             this.toolBar.SuspendLayout();
             this.tabControl.SuspendLayout(); 
-            this.genaralPage.SuspendLayout();
+            this.generalPage.SuspendLayout();
             this.dataPage.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -98,7 +98,7 @@ namespace SYLAVIO.Apps.PowerQuality
             // tabControl
             // 
             this.tabControl.AutoScroll = true;
-            this.tabControl.Controls.Add(genaralPage);
+            this.tabControl.Controls.Add(generalPage);
             this.tabControl.Controls.Add(dataPage);
             this.tabControl.HeadAlignment = System.Windows.Forms.HorizontalAlignment.Center;
             this.tabControl.Location = new System.Drawing.Point(0, 0);
@@ -106,18 +106,18 @@ namespace SYLAVIO.Apps.PowerQuality
             this.tabControl.SelectedIndex = 0;
             this.tabControl.Size = new System.Drawing.Size(540, 480);
             // 
-            // genaralPage
+            // generalPage
             // 
-            this.genaralPage.AutoScroll = true;
-            this.genaralPage.Controls.Add(this.liNotes);
-            this.genaralPage.Controls.Add(this.liExecuteTime);
-            this.genaralPage.Controls.Add(this.liOperator);
-            this.genaralPage.Controls.Add(this.liName);
-            this.genaralPage.LocalizableTitleKeyword = "DRADETO_Task_Result_General";
-            this.genaralPage.Location = new System.Drawing.Point(1, 55);
-            this.genaralPage.Name = "genaralPage";
-            this.genaralPage.Size = new System.Drawing.Size(538, 425);
-            this.genaralPage.TitleText = "General";
+            this.generalPage.AutoScroll = true;
+            this.generalPage.Controls.Add(this.liNotes);
+            this.generalPage.Controls.Add(this.liExecuteTime);
+            this.generalPage.Controls.Add(this.liOperator);
+            this.generalPage.Controls.Add(this.liName);
+            this.generalPage.LocalizableTitleKeyword = "DRADETO_Task_Result_General";
+            this.generalPage.Location = new System.Drawing.Point(1, 55);
+            this.generalPage.Name = "generalPage";
+            this.generalPage.Size = new System.Drawing.Size(538, 425);
+            this.generalPage.TitleText = "General";
             // 
             // liNotes
             // 
@@ -290,7 +290,7 @@ namespace SYLAVIO.Apps.PowerQuality
             this.Text = "LoggerInfoViewForm";
             this.toolBar.ResumeLayout(false);
             this.tabControl.ResumeLayout(false);
-            this.genaralPage.ResumeLayout(false);
+            this.generalPage.ResumeLayout(false);
             this.dataPage.ResumeLayout(false);
             this.ResumeLayout(false);
 
@@ -302,7 +302,7 @@ namespace SYLAVIO.Apps.PowerQuality
 
         private ucToolBar toolBar;
         private ucTabControl tabControl;
-        private ucTabPage genaralPage;
+        private ucTabPage generalPage;
         private ucTabPage dataPage;
 
         #region GeneralPage

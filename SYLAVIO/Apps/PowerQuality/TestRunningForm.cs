@@ -37,7 +37,7 @@ namespace SYLAVIO.Apps.PowerQuality
 
         #region Instance 
 
-        private PowerTestConfig configration;
+        private PowerTestConfig configuration;
         private PowerInfo info;
         private ucToolBar toolBar;
         private ucTitleBar titleBar;
@@ -72,7 +72,7 @@ namespace SYLAVIO.Apps.PowerQuality
             this.SuspendLayout();
             // 设置标题
             titleBar.Title = StringsManager.GetString("DRADETO_Applications_PowerQuality");
-            this.configration = config;
+            this.configuration = config;
             //toolBar按钮事件
             this.toolBar.TopButton.DialogResult = DialogResult.None;
             this.toolBar.TopButton.Tapped += new EventHandler(TopButton_Click);
@@ -123,7 +123,7 @@ namespace SYLAVIO.Apps.PowerQuality
                 lblVoltUnit.Visible = true;
                 lblPrepare.Visible = false;
                 // A new Guid per run identifies the record and names its screenshot.
-                info = new PowerInfo(Guid.NewGuid().ToString(), string.Empty, string.Empty, string.Empty, SelreFen.Application.Core.DateTimeEx.Now, configration);
+                info = new PowerInfo(Guid.NewGuid().ToString(), string.Empty, string.Empty, string.Empty, SelreFen.Application.Core.DateTimeEx.Now, configuration);
                 StartLogging();
             });
         }
@@ -181,27 +181,27 @@ namespace SYLAVIO.Apps.PowerQuality
         {
             liChart.Clear();
             liChart.XAxis = new DAxis("Time", liChart.GridArea.Width, 5, 0, 300, 1);
-            liChart.YAxisLeft = new DAxis("V", liChart.GridArea.Height, 7, configration.VoltDrawLower, configration.VoltDrawUpper, 2);
-            liChart.YAxisRight = new DAxis("Hz", liChart.GridArea.Height, 3, configration.FrequencyDrawLower, configration.FrequencyDrawUpper, 2);
+            liChart.YAxisLeft = new DAxis("V", liChart.GridArea.Height, 7, configuration.VoltDrawLower, configuration.VoltDrawUpper, 2);
+            liChart.YAxisRight = new DAxis("Hz", liChart.GridArea.Height, 3, configuration.FrequencyDrawLower, configuration.FrequencyDrawUpper, 2);
             // 设置标准线
-            liChart.AddPoint("VoltStandard", new DPoint(0, configration.ACVolt), Y1B_COLOR, 1, true);
-            liChart.AddPoint("VoltStandard", new DPoint(300, configration.ACVolt), Y1B_COLOR, 1, true);
+            liChart.AddPoint("VoltStandard", new DPoint(0, configuration.ACVolt), Y1B_COLOR, 1, true);
+            liChart.AddPoint("VoltStandard", new DPoint(300, configuration.ACVolt), Y1B_COLOR, 1, true);
             // Limit lines use the darker B colour and are dashed to set them apart from the solid
             // nominal line. The bright colour is kept for live data.
-            DLine voltU = new DLine("VoltUpper", Y1B_COLOR, 1.0f, true) { Data = new List<DPoint>() { new DPoint(0, configration.VoltUpperLimit), new DPoint(300, configration.VoltUpperLimit) } };
+            DLine voltU = new DLine("VoltUpper", Y1B_COLOR, 1.0f, true) { Data = new List<DPoint>() { new DPoint(0, configuration.VoltUpperLimit), new DPoint(300, configuration.VoltUpperLimit) } };
             voltU.LinePen.DashStyle = DashStyle.Dash;
             liChart.AddLine(voltU);
-            DLine voltL = new DLine("VoltLower", Y1B_COLOR, 1.0f, true) { Data = new List<DPoint>() { new DPoint(0, configration.VoltLowerLimit), new DPoint(300, configration.VoltLowerLimit) } };
+            DLine voltL = new DLine("VoltLower", Y1B_COLOR, 1.0f, true) { Data = new List<DPoint>() { new DPoint(0, configuration.VoltLowerLimit), new DPoint(300, configuration.VoltLowerLimit) } };
             voltL.LinePen.DashStyle = DashStyle.Dash;
             liChart.AddLine(voltL);
 
 
-            liChart.AddPoint("FrequencyStandard", new DPoint(0, configration.ACFrequency), Y2B_COLOR, 1, false);
-            liChart.AddPoint("FrequencyStandard", new DPoint(300, configration.ACFrequency), Y2B_COLOR, 1, false);
-            DLine frequencyU = new DLine("FrequencyUpper", Y2B_COLOR, 1.0f, false) { Data = new List<DPoint>() { new DPoint(0, configration.FrequencyUpperLimit), new DPoint(300, configration.FrequencyUpperLimit) } };
+            liChart.AddPoint("FrequencyStandard", new DPoint(0, configuration.ACFrequency), Y2B_COLOR, 1, false);
+            liChart.AddPoint("FrequencyStandard", new DPoint(300, configuration.ACFrequency), Y2B_COLOR, 1, false);
+            DLine frequencyU = new DLine("FrequencyUpper", Y2B_COLOR, 1.0f, false) { Data = new List<DPoint>() { new DPoint(0, configuration.FrequencyUpperLimit), new DPoint(300, configuration.FrequencyUpperLimit) } };
             frequencyU.LinePen.DashStyle = DashStyle.Dash;
             liChart.AddLine(frequencyU);
-            DLine frequencyL = new DLine("FrequencyLower", Y2B_COLOR, 1.0f, false) { Data = new List<DPoint>() { new DPoint(0, configration.FrequencyLowerLimit), new DPoint(300, configration.FrequencyLowerLimit) } };
+            DLine frequencyL = new DLine("FrequencyLower", Y2B_COLOR, 1.0f, false) { Data = new List<DPoint>() { new DPoint(0, configuration.FrequencyLowerLimit), new DPoint(300, configuration.FrequencyLowerLimit) } };
             frequencyL.LinePen.DashStyle = DashStyle.Dash;
             liChart.AddLine(frequencyL);
 

@@ -69,7 +69,7 @@ namespace SYLAVIO.Apps.SwitchTest
         {
             this.toolBar = new SYLAVIO.UI.Components.ucToolBar();
             this.tabControl = new ucTabControl();
-            this.genaralPage = new ucTabPage();
+            this.generalPage = new ucTabPage();
             this.liNotes = new SYLAVIO.Windows.Forms.ucListItem();
             this.liExecuteTime = new SYLAVIO.Windows.Forms.ucListItem();
             this.liOperator = new SYLAVIO.Windows.Forms.ucListItem();
@@ -77,7 +77,7 @@ namespace SYLAVIO.Apps.SwitchTest
             this.dataPage = new ucTabPage();
             this.lblData = new ucLabel();
             this.tabControl.SuspendLayout();
-            this.genaralPage.SuspendLayout();
+            this.generalPage.SuspendLayout();
             this.dataPage.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -89,24 +89,24 @@ namespace SYLAVIO.Apps.SwitchTest
             // 
             // tabControl
             // 
-            this.tabControl.Controls.Add(genaralPage);
+            this.tabControl.Controls.Add(generalPage);
             this.tabControl.Controls.Add(dataPage);
             this.tabControl.HeadAlignment = System.Windows.Forms.HorizontalAlignment.Center;
             this.tabControl.Location = new System.Drawing.Point(0, 0);
             this.tabControl.Name = "tabControl";
             this.tabControl.Size = new System.Drawing.Size(540, 480);
             // 
-            // genaralPage
+            // generalPage
             // 
-            this.genaralPage.Controls.Add(this.liNotes);
-            this.genaralPage.Controls.Add(this.liExecuteTime);
-            this.genaralPage.Controls.Add(this.liOperator);
-            this.genaralPage.Controls.Add(this.liName);
-            this.genaralPage.LocalizableTitleKeyword = "DRADETO_Task_Result_General";
-            this.genaralPage.Location = new System.Drawing.Point(1, 55);
-            this.genaralPage.Name = "genaralPage";
-            this.genaralPage.Size = new System.Drawing.Size(538, 425);
-            this.genaralPage.TitleText = "General";
+            this.generalPage.Controls.Add(this.liNotes);
+            this.generalPage.Controls.Add(this.liExecuteTime);
+            this.generalPage.Controls.Add(this.liOperator);
+            this.generalPage.Controls.Add(this.liName);
+            this.generalPage.LocalizableTitleKeyword = "DRADETO_Task_Result_General";
+            this.generalPage.Location = new System.Drawing.Point(1, 55);
+            this.generalPage.Name = "generalPage";
+            this.generalPage.Size = new System.Drawing.Size(538, 425);
+            this.generalPage.TitleText = "General";
             // 
             // liName
             // 
@@ -173,7 +173,7 @@ namespace SYLAVIO.Apps.SwitchTest
             this.Name = "ResultDetailForm";
             this.Text = "ResultDetailForm";
             this.tabControl.ResumeLayout(false);
-            this.genaralPage.ResumeLayout(false);
+            this.generalPage.ResumeLayout(false);
             this.dataPage.ResumeLayout(false);
             this.ResumeLayout(false);
         }
@@ -184,7 +184,7 @@ namespace SYLAVIO.Apps.SwitchTest
 
         private ucToolBar toolBar;
         private ucTabControl tabControl;
-        private ucTabPage genaralPage;
+        private ucTabPage generalPage;
         private ucTabPage dataPage;
         private ucListItem liName;
         private ucListItem liOperator;

@@ -4,5 +4,5 @@ namespace SelreFen.OS
     /// <summary>
     /// A USB disk was attached (bAttached true) or removed; diskName is the disk's folder name.
     /// </summary>
-    public delegate void OnUSBDetectNotificatonHandler(object sender, string diskName, bool bAttached);
+    public delegate void OnUSBDetectNotificationHandler(object sender, string diskName, bool bAttached);
 }
