@@ -34,7 +34,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
     {
         private TemperatureSensor _sensor = null;
         private static readonly Color HeadTextCustomColor  = Color.FromArgb(85, 111, 181);
-        private static readonly Color HeadTextIndustyColor = Color.FromArgb(90, 90, 90);
+        private static readonly Color HeadTextIndustryColor = Color.FromArgb(90, 90, 90);
         private SYLAVIO.UI.Components.ucToolBar toolBar;
         private ucListBox lbTC = new ucListBox();
         private ucListBox lbRTD = new ucListBox();
@@ -370,11 +370,11 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 if (string.IsNullOrEmpty(strType))
                 {
                     strType = SensorInfosMgr.RTDHead;
-					brush = new SolidBrush(HeadTextIndustyColor);
+					brush = new SolidBrush(HeadTextIndustryColor);
                 }
 				else if (strType == "TC")
 				{
-					brush = new SolidBrush(HeadTextIndustyColor);
+					brush = new SolidBrush(HeadTextIndustryColor);
 				}
 				else
 				{

@@ -35,7 +35,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
         private ElectricUnit _elecUnit = null;
         #endregion
 
-        #region Properites
+        #region Properties
         private TemperatureSensor Sensor
         {
             get

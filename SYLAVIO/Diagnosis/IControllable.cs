@@ -1,10 +1,10 @@
 namespace SYLAVIO.Diagnosis
 {
-    public interface IControlable
+    public interface IControllable
     {
         /// <summary>
         /// Both get and set are required, so implementers must allow writing.
         /// </summary>
-        bool CanTemperatureControlable { get; set; }
+        bool CanTemperatureControllable { get; set; }
     }
 }
