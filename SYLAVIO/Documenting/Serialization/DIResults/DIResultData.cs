@@ -14,12 +14,12 @@ namespace SYLAVIO.Documenting.Serialization.DIResults
     [ProtoContract()]
     public class DIResultData
     {
-        private List<DIProcessResultPointList> _ResultPointLists;
+        private List<DIProcessResultPointList> _ProcessResultPointLists;
         [ProtoMember(1)]
         public List<DIProcessResultPointList> ProcessResultPointLists
         {
-            get { return _ResultPointLists; }
-            set { _ResultPointLists = value; }
+            get { return _ProcessResultPointLists; }
+            set { _ProcessResultPointLists = value; }
         }
 
         private List<DIContactResultPointList> _ContactResultPointLists;
