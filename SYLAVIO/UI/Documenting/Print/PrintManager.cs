@@ -390,22 +390,22 @@ namespace SYLAVIO.UI.Documenting.Print
             {
                 // Transmitters show both absolute and result error: four 135-wide columns plus one
                 // 120-wide column, since 135 * 4 + 120 = 660.
-                column5Width = 135 * scaleX;
-                column1Width = column5Width;
-                column2Width = column5Width;
-                column3Width = column5Width;
-                column4Width = 120 * scaleX;
+                column4Width = 135 * scaleX;
+                column1Width = column4Width;
+                column2Width = column4Width;
+                column3Width = column4Width;
+                column5Width = 120 * scaleX;
 
                 // These casts require ierror to be a TErrorInfo; any other IError implementation
                 // throws InvalidCastException.
                 lineInfos.Add(new LineInfo(new TxtInfo(StringsManager.GetString("DRADETO_Task_Result_DetailData") + string.Format(" {0}", ((TErrorInfo)ierror).ResultErrorUnitText), textClr,
-                                                       column1Width + column2Width + column3Width + column5Width + column4Width)));
+                                                       column1Width + column2Width + column3Width + column4Width + column5Width)));
 
                 lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), inputUnit), textClr, column1Width),
                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Calibration_Corrected"), inputUnit), textClr, column2Width),
                                              new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Output_Indication"), outputUnit), textClr, column3Width),
-                                             new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Error"), ((TErrorInfo)ierror).AbsoluteErrorUnitText), textClr, column5Width),
-                                             new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Error"), ((TErrorInfo)ierror).ResultErrorUnitText), textClr, column4Width)));
+                                             new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Error"), ((TErrorInfo)ierror).AbsoluteErrorUnitText), textClr, column4Width),
+                                             new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Error"), ((TErrorInfo)ierror).ResultErrorUnitText), textClr, column5Width)));
 
             }
             else
@@ -414,40 +414,40 @@ namespace SYLAVIO.UI.Documenting.Print
                 {
                     // The same 135/135/135/135/120 split is used here, with the last column
                     // holding the tolerance instead of a second error.
-                    column5Width = 135 * scaleX;
-                    column1Width = column5Width;
-                    column2Width = column5Width;
-                    column3Width = column5Width;
-                    column4Width = 120 * scaleX;
+                    column4Width = 135 * scaleX;
+                    column1Width = column4Width;
+                    column2Width = column4Width;
+                    column3Width = column4Width;
+                    column5Width = 120 * scaleX;
 
                     lineInfos.Add(new LineInfo(new TxtInfo(StringsManager.GetString("DRADETO_Task_Result_DetailData") + string.Format(" {0}", ((TErrorInfo)ierror).ResultErrorUnitText), textClr,
-                                                          column1Width + column2Width + column3Width + column5Width + column4Width)));
+                                                          column1Width + column2Width + column3Width + column4Width + column5Width)));
 
                     lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), inputUnit), textClr, column1Width),
                                                  new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Calibration_Corrected"), inputUnit), textClr, column2Width),
                                                  new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Output_Indication"), outputUnit), textClr, column3Width),
-                                                 new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Error"), ((TErrorInfo)ierror).ResultErrorUnitText), textClr, column5Width),
-                                                 new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Tolerance"), ((TErrorInfo)ierror).ResultErrorUnitText), textClr, column4Width)));
+                                                 new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Error"), ((TErrorInfo)ierror).ResultErrorUnitText), textClr, column4Width),
+                                                 new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Tolerance"), ((TErrorInfo)ierror).ResultErrorUnitText), textClr, column5Width)));
                 }
                 else
                 {
 
                     // Without a tolerance column, four 165-wide columns fill the 660 width.
-                    // column4Width = 0 also marks this layout for the row builders below.
-                    column5Width = 165 * scaleX;
-                    column1Width = column5Width;
-                    column2Width = column5Width;
-                    column3Width = column5Width;
-                    column4Width = 0;
+                    // column5Width = 0 also marks this layout for the row builders below.
+                    column4Width = 165 * scaleX;
+                    column1Width = column4Width;
+                    column2Width = column4Width;
+                    column3Width = column4Width;
+                    column5Width = 0;
                     string resultErrorUnit = ((TErrorInfo)ierror).ResultErrorUnitText;
 
                     lineInfos.Add(new LineInfo(new TxtInfo(StringsManager.GetString("DRADETO_Task_Result_DetailData") + string.Format(" {0}", ((TErrorInfo)ierror).ResultErrorUnitText), textClr,
-                                                          column1Width + column2Width + column3Width + column5Width)));
+                                                          column1Width + column2Width + column3Width + column4Width)));
 
                     lineInfos.Add(new LineInfo(new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), inputUnit), textClr, column1Width),
                                                  new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Calibration_Corrected"), inputUnit), textClr, column2Width),
                                                  new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Output_Indication"), outputUnit), textClr, column3Width),
-                                                 new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Error"), resultErrorUnit), textClr, column5Width)));
+                                                 new TxtInfo(String.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Error"), resultErrorUnit), textClr, column4Width)));
                 }
             }
 
@@ -456,7 +456,7 @@ namespace SYLAVIO.UI.Documenting.Print
             {
                 List<TProcessResultPoint> resultDataList = processResultPointList[i];
 
-                lineInfos.Add(new LineInfo(new TxtInfo(string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Repeats"), i + 1), textClr, column1Width + column2Width + column3Width + column5Width + column4Width)));
+                lineInfos.Add(new LineInfo(new TxtInfo(string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Repeats"), i + 1), textClr, column1Width + column2Width + column3Width + column4Width + column5Width)));
                 foreach (TProcessResultPoint resultData in resultDataList)
                 {
                     // The error is computed once per point from its set, input and output values.
@@ -467,26 +467,26 @@ namespace SYLAVIO.UI.Documenting.Print
                     // reading arrays must hold at least ReadingCount entries.
                     if (resultData.ReadingCount > 0 && resultData.InputProcessValues != null && resultData.OutputProcessValues != null)
                     {
-                        // column4Width is zero only in the four-column layout. So a non-zero width
+                        // column5Width is zero only in the four-column layout. So a non-zero width
                         // without a tolerance means the transmitter layout, with absolute error
                         // and result error.
-                        if (!hasTolerance && column4Width != 0)
+                        if (!hasTolerance && column5Width != 0)
                         {
                             for (int j = 0; j < resultData.ReadingCount; j++)
                                 lineInfos.Add(new LineInfo(new TxtInfo(resultData.SetValue.ToString(), textClr, column1Width),
                                                          new TxtInfo(resultData.InputProcessValues[j].ToString(), textClr, column2Width),
                                                          new TxtInfo(resultData.OutputProcessValues[j].ToString(), textClr, column3Width),
-                                                         new TxtInfo(resultError.AbsErrorValue.ToString(), resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column5Width),
-                                                         new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column4Width)));
+                                                         new TxtInfo(resultError.AbsErrorValue.ToString(), resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column4Width),
+                                                         new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column5Width)));
                         }
-                        else if (hasTolerance && column4Width != 0)
+                        else if (hasTolerance && column5Width != 0)
                         {
                             for (int j = 0; j < resultData.ReadingCount; j++)
                                 lineInfos.Add(new LineInfo(new TxtInfo(resultData.SetValue.ToString(), textClr, column1Width),
                                                          new TxtInfo(resultData.InputProcessValues[j].ToString(), textClr, column2Width),
                                                          new TxtInfo(resultData.OutputProcessValues[j].ToString(), textClr, column3Width),
-                                                         new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column5Width),
-                                                         new TxtInfo(resultError.Tolerance.ToString(), textClr, column4Width)));
+                                                         new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column4Width),
+                                                         new TxtInfo(resultError.Tolerance.ToString(), textClr, column5Width)));
                         }
                         else
                         {
@@ -494,28 +494,28 @@ namespace SYLAVIO.UI.Documenting.Print
                                 lineInfos.Add(new LineInfo(new TxtInfo(resultData.SetValue.ToString(), textClr, column1Width),
                                                          new TxtInfo(resultData.InputProcessValues[j].ToString(), textClr, column2Width),
                                                          new TxtInfo(resultData.OutputProcessValues[j].ToString(), textClr, column3Width),
-                                                         new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column5Width)));
+                                                         new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column4Width)));
                         }
                     }
                     else
                     {
-                        if (!hasTolerance && column4Width != 0)
+                        if (!hasTolerance && column5Width != 0)
                             lineInfos.Add(new LineInfo(new TxtInfo(resultData.SetValue.ToString(), textClr, column1Width),
                                                      new TxtInfo(resultData.InputValue.ToString(), textClr, column2Width),
                                                      new TxtInfo(resultData.OutputValue.ToString(), textClr, column3Width),
-                                                     new TxtInfo(resultError.AbsErrorValue.ToString(), resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column5Width),
-                                                     new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column4Width)));
-                        else if (hasTolerance && column4Width != 0)
+                                                     new TxtInfo(resultError.AbsErrorValue.ToString(), resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column4Width),
+                                                     new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column5Width)));
+                        else if (hasTolerance && column5Width != 0)
                             lineInfos.Add(new LineInfo(new TxtInfo(resultData.SetValue.ToString(), textClr, column1Width),
                                                      new TxtInfo(resultData.InputValue.ToString(), textClr, column2Width),
                                                      new TxtInfo(resultData.OutputValue.ToString(), textClr, column3Width),
-                                                     new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column5Width),
-                                                     new TxtInfo(resultError.Tolerance.ToString(), textClr, column4Width)));
+                                                     new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column4Width),
+                                                     new TxtInfo(resultError.Tolerance.ToString(), textClr, column5Width)));
                         else
                             lineInfos.Add(new LineInfo(new TxtInfo(resultData.SetValue.ToString(), textClr, column1Width),
                                                      new TxtInfo(resultData.InputValue.ToString(), textClr, column2Width),
                                                      new TxtInfo(resultData.OutputValue.ToString(), textClr, column3Width),
-                                                     new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column5Width)));
+                                                     new TxtInfo(resultError.ResultErrorValueText, resultError.IsOver ? ThemesManager.Theme.AlarmTextClr : textClr, column4Width)));
                     }
                 }
             }

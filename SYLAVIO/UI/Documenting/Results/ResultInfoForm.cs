@@ -277,8 +277,8 @@ namespace SYLAVIO.UI.Documenting.Results
                     // The instrument's main error settings only choose the columns and header
                     // units of this table. The per-row errors inside it are evaluated with the
                     // dial error settings.
-                    var datas = CreateResultRTDDialPartDataTableControls(result, 0, top - 1, pnl, result.DUTInstrument.ErrorInfo, result.ResultData.ProcessResultPointLists[0], result.DUTInstrument.InputInfo.UnitText, result.DUTInstrument.OutputInfo.UnitText);
-                    if (datas.Count > 0) controls.AddRange(datas);
+                    var dataTables = CreateResultRTDDialPartDataTableControls(result, 0, top - 1, pnl, result.DUTInstrument.ErrorInfo, result.ResultData.ProcessResultPointLists[0], result.DUTInstrument.InputInfo.UnitText, result.DUTInstrument.OutputInfo.UnitText);
+                    if (dataTables.Count > 0) controls.AddRange(dataTables);
                     top = controls.Count > 0 ? controls[controls.Count - 1].Bottom : 0;
 
                     // 创建第二部分的结果数据表格
@@ -288,8 +288,8 @@ namespace SYLAVIO.UI.Documenting.Results
                         // DigitGaugeInstrument. For any other instrument type, the as-cast yields
                         // null and reading AnalogErrorInfo throws. A second list is therefore
                         // expected only from that instrument type.
-                        var datas2 = CreateResultRTDDialPartDataTableControls(result, 0, top - 1, pnl, (result.DUTInstrument as DigitGaugeInstrument).AnalogErrorInfo, result.ResultData.ProcessResultPointLists[1], result.DUTInstrument.InputInfo.UnitText, (result.DUTInstrument as DigitGaugeInstrument).AnalogOutputInfo.UnitText);
-                        if (datas.Count > 0) controls.AddRange(datas2);
+                        var analogDataTables = CreateResultRTDDialPartDataTableControls(result, 0, top - 1, pnl, (result.DUTInstrument as DigitGaugeInstrument).AnalogErrorInfo, result.ResultData.ProcessResultPointLists[1], result.DUTInstrument.InputInfo.UnitText, (result.DUTInstrument as DigitGaugeInstrument).AnalogOutputInfo.UnitText);
+                        if (dataTables.Count > 0) controls.AddRange(analogDataTables);
                         top = controls.Count > 0 ? controls[controls.Count - 1].Bottom : 0;
                     }
                 }
@@ -357,15 +357,15 @@ namespace SYLAVIO.UI.Documenting.Results
                     // 创建第一部分的结果数据表格
                     if (result.ResultData.ProcessResultPointLists.Count > 0 && result.ResultData.ProcessResultPointLists[0] != null)
                     {
-                        var datas = CreateResultDataTableControls(result, 0, top - 1, pnl, result.DUTInstrument.ErrorInfo, result.ResultData.ProcessResultPointLists[0], result.DUTInstrument.InputInfo.UnitText, result.DUTInstrument.OutputInfo.UnitText);
-                        if (datas.Count > 0) controls.AddRange(datas);
+                        var dataTables = CreateResultDataTableControls(result, 0, top - 1, pnl, result.DUTInstrument.ErrorInfo, result.ResultData.ProcessResultPointLists[0], result.DUTInstrument.InputInfo.UnitText, result.DUTInstrument.OutputInfo.UnitText);
+                        if (dataTables.Count > 0) controls.AddRange(dataTables);
                         top = controls.Count > 0 ? controls[controls.Count - 1].Bottom : 0;
 
                         // 创建第二部分的结果数据表格
                         if (result.ResultData.ProcessResultPointLists.Count > 1 && result.ResultData.ProcessResultPointLists[1] != null)
                         {
-                            var datas2 = CreateResultDataTableControls(result, 0, top - 1, pnl, (result.DUTInstrument as DigitGaugeInstrument).AnalogErrorInfo, result.ResultData.ProcessResultPointLists[1], result.DUTInstrument.InputInfo.UnitText, (result.DUTInstrument as DigitGaugeInstrument).AnalogOutputInfo.UnitText);
-                            if (datas.Count > 0) controls.AddRange(datas2);
+                            var analogDataTables = CreateResultDataTableControls(result, 0, top - 1, pnl, (result.DUTInstrument as DigitGaugeInstrument).AnalogErrorInfo, result.ResultData.ProcessResultPointLists[1], result.DUTInstrument.InputInfo.UnitText, (result.DUTInstrument as DigitGaugeInstrument).AnalogOutputInfo.UnitText);
+                            if (dataTables.Count > 0) controls.AddRange(analogDataTables);
                             top = controls.Count > 0 ? controls[controls.Count - 1].Bottom : 0;
                         }
                     }
@@ -441,7 +441,7 @@ namespace SYLAVIO.UI.Documenting.Results
 
             if (result.ResultData.ContactResultPointLists.Count > 0 && switchInstrument != null)
             {
-                foreach (TContactResultPointList cresultPointList in result.ResultData.ContactResultPointLists)
+                foreach (TContactResultPointList contactList in result.ResultData.ContactResultPointLists)
                 {
                     IError error = result.DUTInstrument.ErrorInfo;
                     SwitchType switchType = switchInstrument.SwitchType;
@@ -450,14 +450,14 @@ namespace SYLAVIO.UI.Documenting.Results
                     // second error settings and the second switch type. Indexing [1] needs at
                     // least two contact lists for such an instrument, otherwise it throws. The
                     // list is matched with Equals, not by its position in the loop.
-                    if (result.DUTInstrument is DoubleContactSwitchInstrument && cresultPointList.Equals(result.ResultData.ContactResultPointLists[1]))
+                    if (result.DUTInstrument is DoubleContactSwitchInstrument && contactList.Equals(result.ResultData.ContactResultPointLists[1]))
                     {
                         error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                         switchType = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondSwitchType;
                     }
 
-                    TValue setpoint = TContactResultPointList.GetSetpointValue(cresultPointList.List);
-                    SwitchErrorResults sresults = error.CalculateSwitchErrors(cresultPointList.List, switchType);
+                    TValue setpoint = TContactResultPointList.GetSetpointValue(contactList.List);
+                    SwitchErrorResults errorResults = error.CalculateSwitchErrors(contactList.List, switchType);
 
                     // Produces a title such as "(1.5bar)" followed by the label. The setpoint is
                     // formatted with its own decimals and always shown in the input unit, also for
@@ -465,15 +465,15 @@ namespace SYLAVIO.UI.Documenting.Results
                     row = table.AddRow(rowHeight, string.Format("({0}{1}){2}", TextConverter.Format(setpoint, setpoint.Decimals), result.DUTInstrument.InputInfo.UnitText, StringsManager.GetString("DRADETO_Task_Result_SetpointTestResults")));
                     table.MergeCells(row[0], 1, 4);
 
-                    TableRow r1 = table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_Tolerance"), sresults.SetpointError.ToleranceText, StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), sresults.SetpointError.ResultErrorText);
-                    TableRow r2 = table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), sresults.Deadband.ResultErrorText, StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), sresults.RepeatabilityError.ResultErrorText);
+                    TableRow r1 = table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_Tolerance"), errorResults.SetpointError.ToleranceText, StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), errorResults.SetpointError.ResultErrorText);
+                    TableRow r2 = table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), errorResults.Deadband.ResultErrorText, StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), errorResults.RepeatabilityError.ResultErrorText);
                     // Cells are addressed by row number and column. Column 3 of the first row
                     // holds the setpoint error; columns 1 and 3 of the second row hold the
                     // deadband and the repeatability. Color.Empty is passed for values within
                     // limits.
-                    table.SetTableCellColor(r1.Number, 3, sresults.SetpointError.IsOver ? Color.Red : Color.Empty);
-                    table.SetTableCellColor(r2.Number, 1, sresults.Deadband.IsOver ? Color.Red : Color.Empty);
-                    table.SetTableCellColor(r2.Number, 3, sresults.RepeatabilityError.IsOver ? Color.Red : Color.Empty);
+                    table.SetTableCellColor(r1.Number, 3, errorResults.SetpointError.IsOver ? Color.Red : Color.Empty);
+                    table.SetTableCellColor(r2.Number, 1, errorResults.Deadband.IsOver ? Color.Red : Color.Empty);
+                    table.SetTableCellColor(r2.Number, 3, errorResults.RepeatabilityError.IsOver ? Color.Red : Color.Empty);
                 }
             }
 
@@ -508,8 +508,7 @@ namespace SYLAVIO.UI.Documenting.Results
         {
             List<Control> controls = new List<Control>();
 
-            // This counts contact lists, not table columns.
-            int columns = result.ResultData.ContactResultPointLists.Count;
+            int listCount = result.ResultData.ContactResultPointLists.Count;
 
             ucTable table = new ucTable();
             table.Location = new Point(left, top);
@@ -518,7 +517,7 @@ namespace SYLAVIO.UI.Documenting.Results
 
             TableRow row;
 
-            if (columns == 1)
+            if (listCount == 1)
             {
                 table.AddColumn(string.Empty, 220);
                 table.AddColumn(string.Empty, 160);
@@ -546,9 +545,9 @@ namespace SYLAVIO.UI.Documenting.Results
             // open/close pair.
             row = table.AddRow(rowHeight,
                 string.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit),
-                columns >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty,
+                listCount >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty,
                 string.Empty,
-                columns >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty);
+                listCount >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty);
             table.MergeCells(row[1], 1, 2);
             table.MergeCells(row[3], 1, 2);
             table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_Repeats"),
@@ -641,17 +640,17 @@ namespace SYLAVIO.UI.Documenting.Results
                 IError error = rtdInstrument.DialErrorInfo;
                 if (processPointList.Count > 0)
                 {
-                    TProcessResultPointList tProcessPointList = new TProcessResultPointList(processPointList);
+                    TProcessResultPointList dialPointList = new TProcessResultPointList(processPointList);
                     for (int i = 0; i < processPointList.Lists.Count; i++)
                     {
                         for (int j = 0; j < processPointList.Lists[i].Count; j++ )
                         {
                             // Only the copy is written; the source list still provides the primary
                             // points used elsewhere.
-                            tProcessPointList.Lists[i][j] = processPointList[i][j].SecondlyResultPoint;
+                            dialPointList.Lists[i][j] = processPointList[i][j].SecondlyResultPoint;
                         }
                     }
-                    MultiErrorResults results = error.CalculateErrors(tProcessPointList);
+                    MultiErrorResults results = error.CalculateErrors(dialPointList);
 
                     row = table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_Result_IndicationTestResults"));
                     table.MergeCells(row[0], 1, 4);
@@ -1002,28 +1001,28 @@ namespace SYLAVIO.UI.Documenting.Results
 
             if (result.ResultData.ContactResultPointLists.Count > 0)
             {
-                foreach (TContactResultPointList cresultPointList in result.ResultData.ContactResultPointLists)
+                foreach (TContactResultPointList contactList in result.ResultData.ContactResultPointLists)
                 {
                     IError error = result.DUTInstrument.ErrorInfo;
 
                     // Contact summaries here use CalculateContactErrors without a switch type,
                     // whatever the instrument.
-                    if (result.DUTInstrument is DoubleContactSwitchInstrument && cresultPointList.Equals(result.ResultData.ContactResultPointLists[1]))
+                    if (result.DUTInstrument is DoubleContactSwitchInstrument && contactList.Equals(result.ResultData.ContactResultPointLists[1]))
                     {
                         error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                     }
 
-                    TValue setpoint = TContactResultPointList.GetSetpointValue(cresultPointList.List);
-                    SwitchErrorResults sresults = error.CalculateContactErrors(cresultPointList.List);
+                    TValue setpoint = TContactResultPointList.GetSetpointValue(contactList.List);
+                    SwitchErrorResults errorResults = error.CalculateContactErrors(contactList.List);
 
                     row = table.AddRow(rowHeight, string.Format("({0}{1}){2}", TextConverter.Format(setpoint, setpoint.Decimals), result.DUTInstrument.InputInfo.UnitText, StringsManager.GetString("DRADETO_Task_Result_SetpointTestResults")));
                     table.MergeCells(row[0], 1, 4);
 
-                    TableRow r1 = table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_Tolerance"), sresults.SetpointError.ToleranceText, StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), sresults.SetpointError.ResultErrorText);
-                    TableRow r2 = table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), sresults.Deadband.ResultErrorText, StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), sresults.RepeatabilityError.ResultErrorText);
-                    table.SetTableCellColor(r1.Number, 3, sresults.SetpointError.IsOver ? Color.Red : Color.Empty);
-                    table.SetTableCellColor(r2.Number, 1, sresults.Deadband.IsOver ? Color.Red : Color.Empty);
-                    table.SetTableCellColor(r2.Number, 3, sresults.RepeatabilityError.IsOver ? Color.Red : Color.Empty);
+                    TableRow r1 = table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_Tolerance"), errorResults.SetpointError.ToleranceText, StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError"), errorResults.SetpointError.ResultErrorText);
+                    TableRow r2 = table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand"), errorResults.Deadband.ResultErrorText, StringsManager.GetString("DRADETO_Task_Result_Repeatbility"), errorResults.RepeatabilityError.ResultErrorText);
+                    table.SetTableCellColor(r1.Number, 3, errorResults.SetpointError.IsOver ? Color.Red : Color.Empty);
+                    table.SetTableCellColor(r2.Number, 1, errorResults.Deadband.IsOver ? Color.Red : Color.Empty);
+                    table.SetTableCellColor(r2.Number, 3, errorResults.RepeatabilityError.IsOver ? Color.Red : Color.Empty);
                 }
             }
 
@@ -1194,8 +1193,8 @@ namespace SYLAVIO.UI.Documenting.Results
         {
             List<Control> controls = new List<Control>();
 
-            int columns = result.ResultData.ContactResultPointLists.Count;
-            if (columns <= 0) return controls;
+            int listCount = result.ResultData.ContactResultPointLists.Count;
+            if (listCount <= 0) return controls;
 
             ucTable table = new ucTable();
             table.PaddingTop = 0;
@@ -1204,7 +1203,7 @@ namespace SYLAVIO.UI.Documenting.Results
 
             TableRow row;
 
-            if (columns == 1)
+            if (listCount == 1)
             {
                 table.AddColumn(string.Empty, 220);
                 table.AddColumn(string.Empty, 160);
@@ -1229,12 +1228,12 @@ namespace SYLAVIO.UI.Documenting.Results
 
             row = table.AddRow(rowHeight,
                 string.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit),
-                columns >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty,
+                listCount >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty,
                 string.Empty,
-                columns >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty);
+                listCount >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty);
             table.MergeCells(row[1], 1, 2);
             table.MergeCells(row[3], 1, 2);
-            if (columns == 1)
+            if (listCount == 1)
             {
                 table.AddRow(rowHeight, StringsManager.GetString("DRADETO_Task_Repeats"),
                     string.Format("{0}\n{1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit),
@@ -1313,13 +1312,13 @@ namespace SYLAVIO.UI.Documenting.Results
             controls.Add(table);
 
             // The summary values are addressed from the bottom of the table, so the summary rows
-            // must stay the last rows added. With a repeatability row (goOnNumber 2), the setpoint
-            // error goes to RowCount − 3, the deadband to RowCount − 2 and the repeatability to
-            // RowCount − 1. Without that row (goOnNumber 1), the setpoint error goes to RowCount −
-            // 2 and the deadband to RowCount − 1. rowIndex steps 1, 3, … so that each value lands
-            // in the first cell of a contact's merged column pair.
-            int rowIndex = 1;
-            int goOnNumber = 1;
+            // must stay the last rows added. With a repeatability row (deadbandRowFromEnd 2), the
+            // setpoint error goes to RowCount − 3, the deadband to RowCount − 2 and the
+            // repeatability to RowCount − 1. Without that row (deadbandRowFromEnd 1), the setpoint
+            // error goes to RowCount − 2 and the deadband to RowCount − 1. summaryColumn steps 1,
+            // 3, … so that each value lands in the first cell of a contact's merged column pair.
+            int summaryColumn = 1;
+            int deadbandRowFromEnd = 1;
             foreach (TContactResultPointList resultPointlist in result.ResultData.ContactResultPointLists)
             {
                 IError error = result.DUTInstrument.ErrorInfo;
@@ -1328,36 +1327,36 @@ namespace SYLAVIO.UI.Documenting.Results
                     error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                 }
 
-                SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
+                SwitchErrorResults errorResults = error.CalculateContactErrors(resultPointlist.List);
 
                 if (maxRepeats > 1)
                 {
-                    goOnNumber = 2;
-                    table.SetCellText(table.RowCount - 1, rowIndex, sresults.RepeatabilityError.ToString(), sresults.RepeatabilityError.IsOver ? Color.Red : TableCell.DefaultForeColor);
+                    deadbandRowFromEnd = 2;
+                    table.SetCellText(table.RowCount - 1, summaryColumn, errorResults.RepeatabilityError.ToString(), errorResults.RepeatabilityError.IsOver ? Color.Red : TableCell.DefaultForeColor);
                 }
-                table.SetCellText(table.RowCount - goOnNumber - 1, rowIndex, sresults.SetpointError.ToString(), sresults.SetpointError.IsOver ? Color.Red : TableCell.DefaultForeColor);
-                table.SetCellText(table.RowCount - goOnNumber, rowIndex, sresults.Deadband.ToString(), sresults.Deadband.IsOver ? Color.Red : TableCell.DefaultForeColor);
-                rowIndex += 2;
+                table.SetCellText(table.RowCount - deadbandRowFromEnd - 1, summaryColumn, errorResults.SetpointError.ToString(), errorResults.SetpointError.IsOver ? Color.Red : TableCell.DefaultForeColor);
+                table.SetCellText(table.RowCount - deadbandRowFromEnd, summaryColumn, errorResults.Deadband.ToString(), errorResults.Deadband.IsOver ? Color.Red : TableCell.DefaultForeColor);
+                summaryColumn += 2;
             }
 
             return controls;
         }
 
         /// <summary>
-        /// Attaches the controls to parent and shows them. With bShow false, it detaches them
+        /// Attaches the controls to parent and shows them. With show false, it detaches them
         /// (parent null) and hides them. A null list is ignored.
         /// </summary>
-        public void ShowControls(List<Control> controls, bool bShow, Control parent)
+        public void ShowControls(List<Control> controls, bool show, Control parent)
         {
             if (controls != null)
             {
-                Control pcontrol = null;
-                if (bShow)
-                    pcontrol = parent;
+                Control newParent = null;
+                if (show)
+                    newParent = parent;
                 foreach (Control control in controls)
                 {
-                    control.Parent = pcontrol;
-                    control.Visible = bShow;
+                    control.Parent = newParent;
+                    control.Visible = show;
                 }
             }
         }
@@ -1661,23 +1660,23 @@ namespace SYLAVIO.UI.Documenting.Results
 
                 if (result.ResultData.ContactResultPointLists.Count > 0 && switchInstrument != null)
                 {
-                    foreach (TContactResultPointList cresultPointList in result.ResultData.ContactResultPointLists)
+                    foreach (TContactResultPointList contactList in result.ResultData.ContactResultPointLists)
                     {
                         IError error = result.DUTInstrument.ErrorInfo;
                         SwitchType switchType = switchInstrument.SwitchType;
 
-                        if (result.DUTInstrument is DoubleContactSwitchInstrument && cresultPointList.Equals(result.ResultData.ContactResultPointLists[1]))
+                        if (result.DUTInstrument is DoubleContactSwitchInstrument && contactList.Equals(result.ResultData.ContactResultPointLists[1]))
                         {
                             error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                             switchType = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondSwitchType;
                         }
 
-                        TValue setpoint = TContactResultPointList.GetSetpointValue(cresultPointList.List);
-                        SwitchErrorResults sresults = error.CalculateSwitchErrors(cresultPointList.List, switchType);
+                        TValue setpoint = TContactResultPointList.GetSetpointValue(contactList.List);
+                        SwitchErrorResults errorResults = error.CalculateSwitchErrors(contactList.List, switchType);
 
                         sb.Append(string.Format("({0}{1}){2}", TextConverter.Format(setpoint, setpoint.Decimals), result.DUTInstrument.InputInfo.UnitText, StringsManager.GetString("DRADETO_Task_Result_SetpointTestResults")) + "\n");
-                        sb.Append(StringsManager.GetString("DRADETO_Task_Tolerance") + "," + sresults.SetpointError.ToleranceText + "," + StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError") + "," + sresults.SetpointError.ResultErrorText + "\n");
-                        sb.Append(StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand") + "," + sresults.Deadband.ResultErrorText + "," + StringsManager.GetString("DRADETO_Task_Result_Repeatbility") + "," + sresults.RepeatabilityError.ResultErrorText + "\n");
+                        sb.Append(StringsManager.GetString("DRADETO_Task_Tolerance") + "," + errorResults.SetpointError.ToleranceText + "," + StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError") + "," + errorResults.SetpointError.ResultErrorText + "\n");
+                        sb.Append(StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand") + "," + errorResults.Deadband.ResultErrorText + "," + StringsManager.GetString("DRADETO_Task_Result_Repeatbility") + "," + errorResults.RepeatabilityError.ResultErrorText + "\n");
                     }
                 }
 
@@ -1695,9 +1694,9 @@ namespace SYLAVIO.UI.Documenting.Results
 
                 if (result.ResultData.ContactResultPointLists.Count > 0)
                 {
-                    int columns = result.ResultData.ContactResultPointLists.Count;
+                    int listCount = result.ResultData.ContactResultPointLists.Count;
 
-                    if (columns == 1)
+                    if (listCount == 1)
                     {
                         sb.Append(StringsManager.GetString("DRADETO_Task_Result_DetailData") + "\n");
                     }
@@ -1712,9 +1711,9 @@ namespace SYLAVIO.UI.Documenting.Results
                     // setpoint. Each setpoint therefore sits in the first column of its contact's
                     // open/close pair, as on screen. With one list, the last field is empty.
                     sb.Append(string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit) + ","
-                        + (columns >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty) + ", ,"
-                        + (columns >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty) + "\n");
-                    if (columns == 1)
+                        + (listCount >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty) + ", ,"
+                        + (listCount >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty) + "\n");
+                    if (listCount == 1)
                     {
                         sb.Append(StringsManager.GetString("DRADETO_Task_Repeats") + ","
                     + string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit) + ","
@@ -1773,11 +1772,11 @@ namespace SYLAVIO.UI.Documenting.Results
                                 error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                             }
 
-                            SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
+                            SwitchErrorResults errorResults = error.CalculateContactErrors(resultPointlist.List);
 
-                            repeatabilityLine = repeatabilityLine + (sresults.RepeatabilityError.ToString() + ",");
-                            setpointErrorLine =  setpointErrorLine +(sresults.SetpointError.ToString() + ",");
-                            deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
+                            repeatabilityLine = repeatabilityLine + (errorResults.RepeatabilityError.ToString() + ",");
+                            setpointErrorLine =  setpointErrorLine +(errorResults.SetpointError.ToString() + ",");
+                            deadbandLine = deadbandLine + (errorResults.Deadband.ToString() + ",");
                         }
                         sb.Append(setpointErrorLine + "\n");
                         sb.Append(deadbandLine + "\n");
@@ -1795,9 +1794,9 @@ namespace SYLAVIO.UI.Documenting.Results
                                 error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                             }
 
-                            SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
-                            setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
-                            deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
+                            SwitchErrorResults errorResults = error.CalculateContactErrors(resultPointlist.List);
+                            setpointErrorLine = setpointErrorLine + (errorResults.SetpointError.ToString() + ",");
+                            deadbandLine = deadbandLine + (errorResults.Deadband.ToString() + ",");
                         }
 
                         sb.Append(setpointErrorLine + "\n");
@@ -1887,24 +1886,24 @@ namespace SYLAVIO.UI.Documenting.Results
 
                 if (result.ResultData.ContactResultPointLists.Count > 0)
                 {
-                    foreach (TContactResultPointList cresultPointList in result.ResultData.ContactResultPointLists)
+                    foreach (TContactResultPointList contactList in result.ResultData.ContactResultPointLists)
                     {
                         IError error = result.DUTInstrument.ErrorInfo;
 
-                        if (result.DUTInstrument is DoubleContactSwitchInstrument && cresultPointList.Equals(result.ResultData.ContactResultPointLists[1]))
+                        if (result.DUTInstrument is DoubleContactSwitchInstrument && contactList.Equals(result.ResultData.ContactResultPointLists[1]))
                         {
                             error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                         }
 
-                        TValue setpoint = TContactResultPointList.GetSetpointValue(cresultPointList.List);
-                        SwitchErrorResults sresults = error.CalculateContactErrors(cresultPointList.List);
+                        TValue setpoint = TContactResultPointList.GetSetpointValue(contactList.List);
+                        SwitchErrorResults errorResults = error.CalculateContactErrors(contactList.List);
 
                         sb.Append(string.Format("({0}{1}){2}", TextConverter.Format(setpoint, setpoint.Decimals), result.DUTInstrument.InputInfo.UnitText, StringsManager.GetString("DRADETO_Task_Result_SetpointTestResults")) + "\n");
 
-                        sb.Append(StringsManager.GetString("DRADETO_Task_Tolerance") + "," + sresults.SetpointError.ToleranceText + ","
-                            + StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError") + "," + sresults.SetpointError.ResultErrorText + "\n");
-                        sb.Append(StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand") + "," + sresults.Deadband.ResultErrorText + ","
-                            + StringsManager.GetString("DRADETO_Task_Result_Repeatbility") + "," + sresults.RepeatabilityError.ResultErrorText + "\n");
+                        sb.Append(StringsManager.GetString("DRADETO_Task_Tolerance") + "," + errorResults.SetpointError.ToleranceText + ","
+                            + StringsManager.GetString("DRADETO_Task_SwitchTest_SetpointError") + "," + errorResults.SetpointError.ResultErrorText + "\n");
+                        sb.Append(StringsManager.GetString("DRADETO_Task_SwitchTest_DeadBand") + "," + errorResults.Deadband.ResultErrorText + ","
+                            + StringsManager.GetString("DRADETO_Task_Result_Repeatbility") + "," + errorResults.RepeatabilityError.ResultErrorText + "\n");
                     }
                 }
 
@@ -1932,11 +1931,11 @@ namespace SYLAVIO.UI.Documenting.Results
 
                 if (result.ResultData.ContactResultPointLists.Count > 0)
                 {
-                    int columns = result.ResultData.ContactResultPointLists.Count;
+                    int listCount = result.ResultData.ContactResultPointLists.Count;
 
-                    if (columns <= 0) return sb.ToString();
+                    if (listCount <= 0) return sb.ToString();
 
-                    if (columns == 1)
+                    if (listCount == 1)
                     {
                         sb.Append(StringsManager.GetString("DRADETO_Task_Result_DetailData") + "\n");
                     }
@@ -1948,9 +1947,9 @@ namespace SYLAVIO.UI.Documenting.Results
                     string outputUnit = result.DUTInstrument.OutputInfo.UnitText;
 
                     sb.Append(string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit) + ","
-                        + (columns >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty) + ", ,"
-                        + (columns >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty) + "\n");
-                    if (columns == 1)
+                        + (listCount >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty) + ", ,"
+                        + (listCount >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty) + "\n");
+                    if (listCount == 1)
                     {
                         sb.Append(StringsManager.GetString("DRADETO_Task_Repeats") + ","
                     + string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit) + ","
@@ -2002,11 +2001,11 @@ namespace SYLAVIO.UI.Documenting.Results
                                 error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                             }
 
-                            SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
+                            SwitchErrorResults errorResults = error.CalculateContactErrors(resultPointlist.List);
 
-                            repeatabilityLine = repeatabilityLine + (sresults.RepeatabilityError.ToString() + ",");
-                            setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
-                            deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
+                            repeatabilityLine = repeatabilityLine + (errorResults.RepeatabilityError.ToString() + ",");
+                            setpointErrorLine = setpointErrorLine + (errorResults.SetpointError.ToString() + ",");
+                            deadbandLine = deadbandLine + (errorResults.Deadband.ToString() + ",");
                         }
                         sb.Append(setpointErrorLine + "\n");
                         sb.Append(deadbandLine + "\n");
@@ -2024,9 +2023,9 @@ namespace SYLAVIO.UI.Documenting.Results
                                 error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                             }
 
-                            SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
-                            setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
-                            deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
+                            SwitchErrorResults errorResults = error.CalculateContactErrors(resultPointlist.List);
+                            setpointErrorLine = setpointErrorLine + (errorResults.SetpointError.ToString() + ",");
+                            deadbandLine = deadbandLine + (errorResults.Deadband.ToString() + ",");
                         }
 
                         sb.Append(setpointErrorLine + "\n");
@@ -2088,11 +2087,11 @@ namespace SYLAVIO.UI.Documenting.Results
 
             if (result.ResultData.ContactResultPointLists.Count > 0)
             {
-                int columns = result.ResultData.ContactResultPointLists.Count;
+                int listCount = result.ResultData.ContactResultPointLists.Count;
 
-                if (columns <= 0) return sb.ToString();
+                if (listCount <= 0) return sb.ToString();
 
-                if (columns == 1)
+                if (listCount == 1)
                 {
                     sb.Append(StringsManager.GetString("DRADETO_Task_Result_DetailData") + "\n");
                 }
@@ -2104,8 +2103,8 @@ namespace SYLAVIO.UI.Documenting.Results
                 string outputUnit = result.DUTInstrument.OutputInfo.UnitText;
 
                 sb.Append(string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_Setpoint"), outputUnit) + ","
-                    + (columns >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty) + ", ,"
-                    + (columns >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty) + "\n");
+                    + (listCount >= 1 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[0].List).ToString() : string.Empty) + ", ,"
+                    + (listCount >= 2 ? TContactResultPointList.GetSetpointValue(result.ResultData.ContactResultPointLists[1].List).ToString() : string.Empty) + "\n");
                 
                     sb.Append(StringsManager.GetString("DRADETO_Task_Repeats") + ","
                 + string.Format("{0} {1}", StringsManager.GetString("DRADETO_Task_SwitchTest_Open"), outputUnit) + ","
@@ -2151,11 +2150,11 @@ namespace SYLAVIO.UI.Documenting.Results
                             error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                         }
 
-                        SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
+                        SwitchErrorResults errorResults = error.CalculateContactErrors(resultPointlist.List);
 
-                        repeatabilityLine = repeatabilityLine + (sresults.RepeatabilityError.ToString() + ",");
-                        setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
-                        deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
+                        repeatabilityLine = repeatabilityLine + (errorResults.RepeatabilityError.ToString() + ",");
+                        setpointErrorLine = setpointErrorLine + (errorResults.SetpointError.ToString() + ",");
+                        deadbandLine = deadbandLine + (errorResults.Deadband.ToString() + ",");
                     }
                     sb.Append(setpointErrorLine + "\n");
                     sb.Append(deadbandLine + "\n");
@@ -2173,9 +2172,9 @@ namespace SYLAVIO.UI.Documenting.Results
                             error = (result.DUTInstrument as DoubleContactSwitchInstrument).SecondErrorInfo;
                         }
 
-                        SwitchErrorResults sresults = error.CalculateContactErrors(resultPointlist.List);
-                        setpointErrorLine = setpointErrorLine + (sresults.SetpointError.ToString() + ",");
-                        deadbandLine = deadbandLine + (sresults.Deadband.ToString() + ",");
+                        SwitchErrorResults errorResults = error.CalculateContactErrors(resultPointlist.List);
+                        setpointErrorLine = setpointErrorLine + (errorResults.SetpointError.ToString() + ",");
+                        deadbandLine = deadbandLine + (errorResults.Deadband.ToString() + ",");
                     }
 
                     sb.Append(setpointErrorLine + "\n");
@@ -2329,15 +2328,15 @@ namespace SYLAVIO.UI.Documenting.Results
                 {
                     // Same substitution as on screen: the new list must mirror the repeats and
                     // points of the source.
-                    TProcessResultPointList tProcessPointList = new TProcessResultPointList(processPointList);
+                    TProcessResultPointList dialPointList = new TProcessResultPointList(processPointList);
                     for (int i = 0; i < processPointList.Lists.Count; i++)
                     {
                         for (int j = 0; j < processPointList.Lists[i].Count; j++)
                         {
-                            tProcessPointList.Lists[i][j] = processPointList[i][j].SecondlyResultPoint;
+                            dialPointList.Lists[i][j] = processPointList[i][j].SecondlyResultPoint;
                         }
                     }
-                    MultiErrorResults results = error.CalculateErrors(tProcessPointList);
+                    MultiErrorResults results = error.CalculateErrors(dialPointList);
 
                     sb.Append(StringsManager.GetString("DRADETO_Task_Result_IndicationTestResults") + "\n");
                     if (results.MaxError.Error != null)

@@ -66,10 +66,10 @@ namespace SYLAVIO.UI.Documenting.Test
             InitializeComponent();
 
             _instrument = RunningInfo.Task.Instruments[0] as DoubleContactSwitchInstrument;
-            _runningPoint = RunningInfo.RunningPoints[0][0] as TContactRunningPoint;
+            _runningPoint = RunningInfo.RunningPoints[0][0];
             _runningCH = _runningPoint.SWChannel as ElectricalChannel;
-            _firstPoint = RunningInfo.RunningPoints[0][0] as TContactRunningPoint;
-            _secondPoint = RunningInfo.RunningPoints[0][1] as TContactRunningPoint;
+            _firstPoint = RunningInfo.RunningPoints[0][0];
+            _secondPoint = RunningInfo.RunningPoints[0][1];
             int decimals = RunningInfo.Task.Instruments[0].InputInfo.Decimals;
             // Set values are rebuilt with each contact's input decimals. _runningPoint and
             // _firstPoint refer to the same running point.
