@@ -172,7 +172,7 @@ namespace SYLAVIO.Documenting.Tasks
                  * */
                 if (uut == null)
                     uut = new EmptyInstrument(
-                                            InstrumentCategory.Unknown,
+                                            InstrumentCategory.Unkown,
                                             Names.Length <= i ? "" : Names[i],
                                             SNs.Length <= i ? "" : SNs[i],
                                             "","","");

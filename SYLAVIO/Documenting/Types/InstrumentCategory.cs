@@ -1,12 +1,12 @@
 namespace SYLAVIO.Documenting.Types
 {
     /// <summary>
-    /// The kind of an instrument under test. Unknown is the zero value, kept for a placeholder
+    /// The kind of an instrument under test. Unkown is the zero value, kept for a placeholder
     /// whose instrument could not be loaded.
     /// </summary>
     public enum InstrumentCategory
     {
-        Unknown = 0,
+        Unkown = 0,
         CATEGORY_RTD = 1,
         CATEGORY_TC = 2,
         CATEGORY_THERMISTOR = 3,
