@@ -91,10 +91,10 @@ namespace SYLAVIO.SCPI
             {
                 if (info is DirectoryInfo)
                 {
-                    FileInfo fileInfos = SearchFile(searchPattern, info.FullName);
-                    if (fileInfos != null)
+                    FileInfo found = SearchFile(searchPattern, info.FullName);
+                    if (found != null)
                     {
-                        return fileInfos;
+                        return found;
                     }
                 }
                 else if (info is FileInfo)

@@ -286,7 +286,7 @@ namespace SYLAVIO.SCPI
             return true;
         }
 
-        private static bool RestoreToFactorCalibration(CommandInfo commandInfo)
+        private static bool RestoreToFactoryCalibration(CommandInfo commandInfo)
         {
             byte code;
             if (!TryGetChannelCode(commandInfo, 0, out code))

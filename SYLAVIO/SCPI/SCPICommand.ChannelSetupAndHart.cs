@@ -417,19 +417,19 @@ namespace SYLAVIO.SCPI
                 return false;
             }
             List<HartUniversalDevice> list = hartChannel.HART.Devices;
-            StringBuilder retstr = new StringBuilder();
-            retstr.Append(list.Count);
+            StringBuilder reply = new StringBuilder();
+            reply.Append(list.Count);
             if (list != null && list.Count > 0)
             {
                 foreach (HartUniversalDevice dev in list)
                 {
-                    retstr.Append(';');
-                    retstr.Append(dev.IdentifierInfo.Polling_Address);
-                    retstr.Append(',');
-                    retstr.Append(dev.DeviceType);
+                    reply.Append(';');
+                    reply.Append(dev.IdentifierInfo.Polling_Address);
+                    reply.Append(',');
+                    reply.Append(dev.DeviceType);
                 }
             }
-            ScpiListener.Entity.WriteToOutBuffer(retstr.ToString());
+            ScpiListener.Entity.WriteToOutBuffer(reply.ToString());
             return true;
         }
 
@@ -540,7 +540,7 @@ namespace SYLAVIO.SCPI
                 AddMessageToErrorQueue(CustomError.HART_NotFoundParam, commandInfo);
                 return false;
             }
-            Param readparam = param.Clone();
+            Param writeParam = param.Clone();
             string paramValue = string.Empty;
             if (commandInfo.ParamInfo[1].Type == ParameterType.String)
             {
@@ -550,12 +550,12 @@ namespace SYLAVIO.SCPI
             {
                 paramValue = commandInfo.ParamInfo[1].Value;
             }
-            if (readparam.SetValue(paramValue) == 0)
+            if (writeParam.SetValue(paramValue) == 0)
             {
                 AddMessageToErrorQueue(ExecutionError.Execution_Error, commandInfo);
                 return false;
             }
-            HartError hartError = hartChannel.HART.OnlineHartDDDevice.SendCommand(readparam.WriteCommand, readparam.WriteCommand.GetRequestData());
+            HartError hartError = hartChannel.HART.OnlineHartDDDevice.SendCommand(writeParam.WriteCommand, writeParam.WriteCommand.GetRequestData());
             if (!hartError.IsNoError)
             {
                 AddMessageToErrorQueue(ExecutionError.Execution_Error, commandInfo);

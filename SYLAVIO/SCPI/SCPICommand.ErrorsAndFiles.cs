@@ -57,8 +57,7 @@ namespace SYLAVIO.SCPI
                 byte channel = byte.Parse(fullCommandText.Substring(0, index));
                 string command = fullCommandText.Substring(index + 1);
                 FwTemperatureModuleCommand(channel, command);
-                string result = ScpiListener.Entity.ReadStringFromOutBuffer();
-                client.Send(result);
+                client.Send(ScpiListener.Entity.ReadStringFromOutBuffer());
                 return true;
             }
 
@@ -68,8 +67,8 @@ namespace SYLAVIO.SCPI
         {
             BeepError();
 
-            string tempCommand = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
-            string errorMessage = string.Format("{0},\"{1};{2}\"", (int)error, error.ToString().Replace("_", " "), tempCommand.Trim());
+            string command = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
+            string errorMessage = string.Format("{0},\"{1};{2}\"", (int)error, error.ToString().Replace("_", " "), command.Trim());
 
             LogHelper.WriteError(typeof(SCPICommand), errorMessage);
 
@@ -86,8 +85,8 @@ namespace SYLAVIO.SCPI
         {
             BeepError();
 
-            string tempCommand = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
-            string errorMessage = string.Format("{0},\"{1};{2}\"", (int)error, error.ToString().Replace("_", " "), tempCommand.Trim());
+            string command = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
+            string errorMessage = string.Format("{0},\"{1};{2}\"", (int)error, error.ToString().Replace("_", " "), command.Trim());
 
             LogHelper.WriteError(typeof(SCPICommand), errorMessage);
             ScpiListener.Entity.AddItemToErrorQueue(errorMessage, ErrorType.ExecutionError);
@@ -96,8 +95,8 @@ namespace SYLAVIO.SCPI
         {
             BeepError();
 
-            string tempCommand = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
-            string errorMessage = string.Format("{0},\"{1};{2}\"", (int)error, error.ToString().Replace("_", " "), tempCommand.Trim());
+            string command = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
+            string errorMessage = string.Format("{0},\"{1};{2}\"", (int)error, error.ToString().Replace("_", " "), command.Trim());
 
             LogHelper.WriteError(typeof(SCPICommand), errorMessage);
             ScpiListener.Entity.AddItemToErrorQueue(errorMessage, ErrorType.DeviceOperationError);
@@ -106,8 +105,8 @@ namespace SYLAVIO.SCPI
         {
             BeepError();
 
-            string tempCommand = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
-            string errorMessage = string.Format("{0},\"{1};{2}\"", (int)error, error.ToString().Replace("_", " "), tempCommand.Trim());
+            string command = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
+            string errorMessage = string.Format("{0},\"{1};{2}\"", (int)error, error.ToString().Replace("_", " "), command.Trim());
 
             LogHelper.WriteError(typeof(SCPICommand), errorMessage);
             ScpiListener.Entity.AddItemToErrorQueue(errorMessage, ErrorType.CommandError);
@@ -116,8 +115,8 @@ namespace SYLAVIO.SCPI
         {
             BeepError();
 
-            string tempCommand = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
-            string errorMessage = string.Format("{0},\"{1};{2}", (int)error, error.ToString().Replace("_", " "), tempCommand.Trim());
+            string command = string.Format("{0} {1}", commandInfo.HeaderPart, commandInfo.ParamPart);
+            string errorMessage = string.Format("{0},\"{1};{2}", (int)error, error.ToString().Replace("_", " "), command.Trim());
 
             if (detailMessage != null)
             {
@@ -384,9 +383,9 @@ namespace SYLAVIO.SCPI
             {
                 if (fsInfo is DirectoryInfo)
                 {
-                    long tmpSize = DirSize((DirectoryInfo)fsInfo);
-                    resultValue += string.Format(",\"{0}\",\"DIRECTORY\",{1}", fsInfo.Name, tmpSize);
-                    size += tmpSize;
+                    long dirSize = DirSize((DirectoryInfo)fsInfo);
+                    resultValue += string.Format(",\"{0}\",\"DIRECTORY\",{1}", fsInfo.Name, dirSize);
+                    size += dirSize;
                 }
                 else
                 {
@@ -471,8 +470,8 @@ namespace SYLAVIO.SCPI
             }
             try
             {
-                byte[] bytBase64Content = Convert.FromBase64String(commandInfo.ParamInfo[1].Value);
-                fs.Write(bytBase64Content, 0, bytBase64Content.Length);
+                byte[] content = Convert.FromBase64String(commandInfo.ParamInfo[1].Value);
+                fs.Write(content, 0, content.Length);
             }
             catch
             {
@@ -488,7 +487,7 @@ namespace SYLAVIO.SCPI
             return true;
         }
 
-        private static bool WriteFileWiCheck(CommandInfo commandInfo)
+        private static bool WriteFileWithCheck(CommandInfo commandInfo)
         {
             string fileFullName = string.Empty;
             if (commandInfo.ParamInfo[0].Value.Length > 2)
@@ -503,12 +502,12 @@ namespace SYLAVIO.SCPI
             FileStream fs = null;
             try
             {
-                byte[] bytBase64Content = Convert.FromBase64String(commandInfo.ParamInfo[1].Value);
+                byte[] content = Convert.FromBase64String(commandInfo.ParamInfo[1].Value);
                 ushort crcValue = ushort.Parse(commandInfo.ParamInfo[2].Value);
                 CRCEntity entity = new CRCEntity(CRCCoding.CRC232);
-                ushort crcValue1 = (ushort)entity.Sum(bytBase64Content);
+                ushort contentCrc = (ushort)entity.Sum(content);
 
-                if (crcValue != crcValue1)
+                if (crcValue != contentCrc)
                 {
                     AddMessageToErrorQueue(CustomError.Data_CRC_Error, commandInfo);
                     return false;
@@ -526,7 +525,7 @@ namespace SYLAVIO.SCPI
                     fs = new FileStream(fileFullName, md);
                 }
 
-                fs.Write(bytBase64Content, 0, bytBase64Content.Length);
+                fs.Write(content, 0, content.Length);
                 return true;
             }
             catch
@@ -753,8 +752,7 @@ namespace SYLAVIO.SCPI
             }
 
             iProfile progFile = new iProfile(fileFullName);
-            bool ret = progFile.SetValue(section, key, value);
-            if (!ret)
+            if (!progFile.SetValue(section, key, value))
             {
                 AddMessageToErrorQueue(CustomError.Execution_Error, commandInfo);
                 return false;
@@ -825,22 +823,22 @@ namespace SYLAVIO.SCPI
             {
                 for (int i = 0; i < splitLine.Length; i++)
                 {
-                    string temp = splitLine[i].Replace("\t", string.Empty);
-                    if (temp.Equals(string.Format("[{0}]", section), StringComparison.InvariantCultureIgnoreCase))
+                    string line = splitLine[i].Replace("\t", string.Empty);
+                    if (line.Equals(string.Format("[{0}]", section), StringComparison.InvariantCultureIgnoreCase))
                     {
                         for (int j = i + 1; j < splitLine.Length; j++)
                         {
-                            temp = splitLine[j].Replace("\t", string.Empty);
-                            if (temp.StartsWith("[") && temp.EndsWith("]"))
+                            line = splitLine[j].Replace("\t", string.Empty);
+                            if (line.StartsWith("[") && line.EndsWith("]"))
                             {
                                 return 2;
                             }
-                            string[] tempArray = temp.Split(new char[] { '=' });
+                            string[] parts = line.Split(new char[] { '=' });
 
-                            if (tempArray != null)
+                            if (parts != null)
                             {
-                                tempArray[0] = tempArray[0].Trim();
-                                if (tempArray[0].Equals(key, StringComparison.InvariantCultureIgnoreCase))
+                                parts[0] = parts[0].Trim();
+                                if (parts[0].Equals(key, StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     return 0;
                                 }

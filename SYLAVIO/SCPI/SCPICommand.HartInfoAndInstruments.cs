@@ -66,7 +66,7 @@ namespace SYLAVIO.SCPI
             var resultStringBld = new StringBuilder();///存储查询结果的字符串
             string result = null;
             const string separator = "|";
-            bool isALl = false;
+            bool isAll = false;
             HartError hartError = null;
             try
             {
@@ -79,7 +79,7 @@ namespace SYLAVIO.SCPI
                     // changing a goto target changes the field order the host parses.
                     case "all":
                     case "":
-                        isALl = true;
+                        isAll = true;
                         goto case "tag";
                     case "tag":
                         DRADETO.FieldBus.HARTDD.Parser.Common.Param paTag = hartChannel.HART.OnlineHartDDDevice.FindParam("Tag");
@@ -100,7 +100,7 @@ namespace SYLAVIO.SCPI
                         // read, so every field keeps its position. An unreadable tag gives a reply
                         // starting with "|", and the host can still split on "|" and take fields
                         // by index.
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "manufacturer";
@@ -116,7 +116,7 @@ namespace SYLAVIO.SCPI
                             result = paManufactureID.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "devicetype";
@@ -131,7 +131,7 @@ namespace SYLAVIO.SCPI
                             result = paDeviceType.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "deviceid";
@@ -146,7 +146,7 @@ namespace SYLAVIO.SCPI
                             result = paDeviceID.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "date";
@@ -161,7 +161,7 @@ namespace SYLAVIO.SCPI
                             result = paDate.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "writeprotect";
@@ -176,7 +176,7 @@ namespace SYLAVIO.SCPI
                             result = paWriteProtect.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "message";
@@ -194,7 +194,7 @@ namespace SYLAVIO.SCPI
                             // them.
                             resultStringBld.Append(result.Trim());
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "descriptor";
@@ -209,7 +209,7 @@ namespace SYLAVIO.SCPI
                             result = paDescriptor.ToString();
                             resultStringBld.Append(result.Trim());
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "finalassemble";
@@ -225,7 +225,7 @@ namespace SYLAVIO.SCPI
                             result = paFinalAssemblyNumber.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "preambles";
@@ -240,7 +240,7 @@ namespace SYLAVIO.SCPI
                             result = paPreambles.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "universalrev";
@@ -255,7 +255,7 @@ namespace SYLAVIO.SCPI
                             result = paUniversalRevision.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "hardwarerev";
@@ -270,7 +270,7 @@ namespace SYLAVIO.SCPI
                             result = paHardwareRevision.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "softwarerev";
@@ -285,7 +285,7 @@ namespace SYLAVIO.SCPI
                             result = paSoftwareRevision.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "devicerev";
@@ -300,7 +300,7 @@ namespace SYLAVIO.SCPI
                             result = paDeviceRevision.ToString();
                             resultStringBld.Append(result);
                         }
-                        // Unlike every other case, this separator is appended whether or not isALl
+                        // Unlike every other case, this separator is appended whether or not isAll
                         // is set. A lone "devicerev" query therefore returns the revision followed
                         // by "|", and an "all" reply has 14 separators for its 14 fields, one
                         // after each field including the last.
@@ -355,7 +355,7 @@ namespace SYLAVIO.SCPI
             var resultStringBld = new StringBuilder();///存储查询结果的字符串
             string result = null;
             const string separator = "|";
-            bool isALl = false;
+            bool isAll = false;
             HartError hartError = null;
             if (!hartChannel.IsHartConnected)//判断HART通道是否打开，HART已连接？
             {
@@ -372,7 +372,7 @@ namespace SYLAVIO.SCPI
                     // appends no separator, so the reply has five fields and four separators, e.g.
                     // "sn|unit|lower|upper|span".
                     case "":
-                        isALl = true;
+                        isAll = true;
                         goto case "serialnumber";
                     case "serialnumber":
                     case "sn":
@@ -384,7 +384,7 @@ namespace SYLAVIO.SCPI
                             result = paSensorSN.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "unit";
@@ -399,7 +399,7 @@ namespace SYLAVIO.SCPI
                             result = paPVUnit.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "lrl";
@@ -414,7 +414,7 @@ namespace SYLAVIO.SCPI
                             result = paSensorLowerLimit.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "url";
@@ -429,7 +429,7 @@ namespace SYLAVIO.SCPI
                             result = paSensorUpperLimit.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "minspan";
@@ -486,7 +486,7 @@ namespace SYLAVIO.SCPI
             var resultStringBld = new StringBuilder();///存储查询结果的字符串
             string result = null;
             const string separator = "|";
-            bool isALl = false;
+            bool isAll = false;
             HartError hartError = null;
             if (!hartChannel.IsHartConnected)//判断HART通道是否打开，HART已连接？
             {
@@ -502,7 +502,7 @@ namespace SYLAVIO.SCPI
                     // burstmode and burstcommand. The last one appends no separator, which gives
                     // eight fields and seven separators.
                     case "":
-                        isALl = true;
+                        isAll = true;
                         goto case "unit";
                     case "unit":
                         DRADETO.FieldBus.HARTDD.Parser.Common.Param paPVUnit = hartChannel.HART.OnlineHartDDDevice.FindParam("PVUnit");
@@ -513,7 +513,7 @@ namespace SYLAVIO.SCPI
                             result = paPVUnit.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "lrv";
@@ -533,7 +533,7 @@ namespace SYLAVIO.SCPI
                             result = paLRV.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "urv";
@@ -549,7 +549,7 @@ namespace SYLAVIO.SCPI
                             result = paURV.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "damping";
@@ -565,7 +565,7 @@ namespace SYLAVIO.SCPI
                             result = paDamping.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "transferfunction";
@@ -582,7 +582,7 @@ namespace SYLAVIO.SCPI
                             result = paTransferFunction.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "alarm";
@@ -598,7 +598,7 @@ namespace SYLAVIO.SCPI
                             result = paAlarmState.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "burstmode";
@@ -614,7 +614,7 @@ namespace SYLAVIO.SCPI
                             result = paBurstModeCode.ToString();
                             resultStringBld.Append(result);
                         }
-                        if (isALl)
+                        if (isAll)
                         {
                             resultStringBld.Append(separator);
                             goto case "burstcommand";
@@ -689,10 +689,10 @@ namespace SYLAVIO.SCPI
             String version = _liveData.Version;
             var serializer = new ProtobufSerializer();
             var result = serializer.Serialize(_liveData);
-            String command = Convert.ToBase64String(result);
-            LogHelper.WriteInfo(typeof(SCPICommand), string.Format("DATA:Live?: {0},version: {1}",command,version));
+            String payload = Convert.ToBase64String(result);
+            LogHelper.WriteInfo(typeof(SCPICommand), string.Format("DATA:Live?: {0},version: {1}",payload,version));
             // The reply is the version, a comma, then the Base64 of the protobuf bytes.
-            ScpiListener.Entity.WriteToOutBuffer(string.Format("{0},{1}",version,command));
+            ScpiListener.Entity.WriteToOutBuffer(string.Format("{0},{1}",version,payload));
             return true;
         }
         /// <summary>
@@ -743,9 +743,9 @@ namespace SYLAVIO.SCPI
             _deviceInfo.InitialData();
             var serializer = new ProtobufSerializer();
             var result = serializer.Serialize(_deviceInfo);
-            String command = Convert.ToBase64String(result);
-            LogHelper.WriteInfo(typeof(SCPICommand), "DATA:DEViceinfo?: "+command);
-            ScpiListener.Entity.WriteToOutBuffer(command);
+            String payload = Convert.ToBase64String(result);
+            LogHelper.WriteInfo(typeof(SCPICommand), "DATA:DEViceinfo?: "+payload);
+            ScpiListener.Entity.WriteToOutBuffer(payload);
             return true;
         }
         private static bool SetExceptionTestEnable(CommandInfo commandInfo){
@@ -753,8 +753,8 @@ namespace SYLAVIO.SCPI
             // ends in the catch as an invalid parameter; otherwise true is returned.
             try
             {
-                ushort confingID = ushort.Parse(commandInfo.ParamInfo[0].Value);
-                bool EnableSetStatus = commandInfo.ParamInfo[1].Value.Equals("1",StringComparison.OrdinalIgnoreCase);
+                ushort configId = ushort.Parse(commandInfo.ParamInfo[0].Value);
+                bool enabled = commandInfo.ParamInfo[1].Value.Equals("1",StringComparison.OrdinalIgnoreCase);
                 return true;
                 
             }
@@ -790,12 +790,12 @@ namespace SYLAVIO.SCPI
         /// Serializes with protobuf-net and returns the Base64 text, with a checksum of the same
         /// serialized bytes in sumBody.
         /// </summary>
-        private static string ConvertToBase64(object ob,out ushort sumBody)
+        private static string ConvertToBase64(object instance,out ushort sumBody)
         {
             using (MemoryStream memoryStream = new MemoryStream())
             {
                 //序列化实例。
-                Serializer.Serialize(memoryStream, ob);
+                Serializer.Serialize(memoryStream, instance);
 
                 // Serialize leaves the position at the end of the stream, so it must be rewound or
                 // Read returns nothing. One Read fills the buffer because a MemoryStream returns
@@ -816,24 +816,24 @@ namespace SYLAVIO.SCPI
                     base64String;
             }
         }
-        private static string ConvertToHEX(object ob, out ushort sumBody)
+        private static string ConvertToHEX(object instance, out ushort sumBody)
         {
             using (MemoryStream memoryStream = new MemoryStream())
             {
                 //序列化实例。
-                Serializer.Serialize(memoryStream, ob);
+                Serializer.Serialize(memoryStream, instance);
 
                 memoryStream.Position = 0;
                 Byte[] bytes = new byte[memoryStream.Length];
                 memoryStream.Read(bytes, 0, bytes.Length);
 
                 //转换成16进制的字符串显示
-                string str = string.Empty;
+                string hex = string.Empty;
                 for (int i = 0; i < bytes.Length; i++)
                 {
                     // Bytes are written as two lowercase hex digits each: {0x0A, 0x1F, 0x00}
                     // becomes "0a1f00".
-                    str += bytes[i].ToString("x2");
+                    hex += bytes[i].ToString("x2");
                 }
 
                 var checksum = new SelreFen.CRC.CRCEntity(SelreFen.CRC.CRCCoding.Sum);
@@ -841,7 +841,7 @@ namespace SYLAVIO.SCPI
                 memoryStream.Close();
                 memoryStream.Dispose();
                 return
-                    str;
+                    hex;
             }
         }
         #endregion

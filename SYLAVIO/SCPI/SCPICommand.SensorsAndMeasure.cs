@@ -169,16 +169,16 @@ namespace SYLAVIO.SCPI
             // default(SensorType). The payload is then deserialized as that type.
             string sensorType = GetSensorType(commandInfo.ParamInfo[0].Value);
             byte[] buff = Convert.FromBase64String(TrimQuoteStr(commandInfo.ParamInfo[1].Value));
-            TemperatureSensorInfo tmpInfo = TemperatureSensorInfo.DeserializeTemperatureSensorInfo(sensorType, buff);
+            TemperatureSensorInfo sensorInfo = TemperatureSensorInfo.DeserializeTemperatureSensorInfo(sensorType, buff);
             // This is an upsert keyed on the Id carried in the payload. Sending the same sensor
             // twice updates it instead of adding a duplicate.
-            if (TableUUTSensor.GetSensor(tmpInfo.Id) != null)//数据库里面存在该sensor
+            if (TableUUTSensor.GetSensor(sensorInfo.Id) != null)//数据库里面存在该sensor
             {
-                TableUUTSensor.UpdateSensor(tmpInfo);  //更新数据库里面的sensor
+                TableUUTSensor.UpdateSensor(sensorInfo);  //更新数据库里面的sensor
             }
             else
             {
-                TableUUTSensor.AddSensor(tmpInfo);//写入数据库
+                TableUUTSensor.AddSensor(sensorInfo);//写入数据库
             }
             return true;
 
@@ -192,14 +192,14 @@ namespace SYLAVIO.SCPI
             // sensor.
             string sensorType = GetSensorType(commandInfo.ParamInfo[0].Value);
             byte[] buff = Convert.FromBase64String(TrimQuoteStr(commandInfo.ParamInfo[1].Value));
-            TemperatureSensorInfo tmpInfo = TemperatureSensorInfo.DeserializeTemperatureSensorInfo(sensorType, buff);
-            if (TableUUTSensor.GetSensor(tmpInfo.Id) != null)//数据库里面存在该sensor
+            TemperatureSensorInfo sensorInfo = TemperatureSensorInfo.DeserializeTemperatureSensorInfo(sensorType, buff);
+            if (TableUUTSensor.GetSensor(sensorInfo.Id) != null)//数据库里面存在该sensor
             {
-                TableUUTSensor.UpdateSensor(tmpInfo);  //更新数据库里面的sensor
+                TableUUTSensor.UpdateSensor(sensorInfo);  //更新数据库里面的sensor
             }
             else
             {
-                TableUUTSensor.AddSensor(tmpInfo);//写入数据库
+                TableUUTSensor.AddSensor(sensorInfo);//写入数据库
             }
             return true;
         }
@@ -332,15 +332,15 @@ namespace SYLAVIO.SCPI
                             // With no bound info, a SmartReferenceSensorInfo is assembled from the
                             // sensor so that SensorInfosMgr can build a TemperatureSensorInfo. It
                             // uses the same 1 = CVD, 2 = SPRT coding as the smart path.
-                            SmartReferenceSensorInfo tmpSmartInfo = new SmartReferenceSensorInfo();		
-                            tmpSmartInfo.SN =  ExternalReferenceChannel.Entity.TemperatureParams.Sensor.Sn;
+                            SmartReferenceSensorInfo smartInfo = new SmartReferenceSensorInfo();		
+                            smartInfo.SN =  ExternalReferenceChannel.Entity.TemperatureParams.Sensor.Sn;
                             // Any sensor that is not an SPRT is coded 1 and is then read as a
                             // CVDEquation below; one that is neither ends in the execution error.
-                            tmpSmartInfo.SensorType = sensor is SPRT ? (byte)2 : (byte)1;
-                            tmpSmartInfo.Name = sensor.Name;
-                            tmpSmartInfo.TMin = (float)sensor.TMin;
-                            tmpSmartInfo.TMax = (float)sensor.TMax;
-                            switch (tmpSmartInfo.SensorType)
+                            smartInfo.SensorType = sensor is SPRT ? (byte)2 : (byte)1;
+                            smartInfo.Name = sensor.Name;
+                            smartInfo.TMin = (float)sensor.TMin;
+                            smartInfo.TMax = (float)sensor.TMax;
+                            switch (smartInfo.SensorType)
                             {
                                 case 1:
                                     CVDEquation cvd = sensor as CVDEquation;
@@ -349,29 +349,29 @@ namespace SYLAVIO.SCPI
                                         AddMessageToErrorQueue(CustomError.Execution_Error, commandInfo);
                                         return false;
                                     }
-                                    tmpSmartInfo.R0_Rtp = cvd.R0;
-                                    tmpSmartInfo.A = cvd.A;
-                                    tmpSmartInfo.B = cvd.B;
-                                    tmpSmartInfo.C = cvd.C;
+                                    smartInfo.R0_Rtp = cvd.R0;
+                                    smartInfo.A = cvd.A;
+                                    smartInfo.B = cvd.B;
+                                    smartInfo.C = cvd.C;
                                     break;
                                 case 2:
                                     SPRT sprts = sensor as SPRT;
                                     // For SPRTs, the R0_Rtp field carries Rtp. For CVD it carries
                                     // R0.
-                                    tmpSmartInfo.R0_Rtp = sprts.Rtp;
-                                    tmpSmartInfo.W660_323 = sprts.W660_323;
-                                    tmpSmartInfo.A = sprts.a;
-                                    tmpSmartInfo.B = sprts.b;
-                                    tmpSmartInfo.C = sprts.c;
-                                    tmpSmartInfo.D = sprts.d;
-                                    tmpSmartInfo.A4 = sprts.a4;
-                                    tmpSmartInfo.B4 = sprts.b4;
-                                    tmpSmartInfo.HRType = (byte)sprts.HRType;
-                                    tmpSmartInfo.LRType = (byte)sprts.LRType;
+                                    smartInfo.R0_Rtp = sprts.Rtp;
+                                    smartInfo.W660_323 = sprts.W660_323;
+                                    smartInfo.A = sprts.a;
+                                    smartInfo.B = sprts.b;
+                                    smartInfo.C = sprts.c;
+                                    smartInfo.D = sprts.d;
+                                    smartInfo.A4 = sprts.a4;
+                                    smartInfo.B4 = sprts.b4;
+                                    smartInfo.HRType = (byte)sprts.HRType;
+                                    smartInfo.LRType = (byte)sprts.LRType;
                                     break;
                             }
                             //填充
-                            info = SensorInfosMgr.GetSensorInfo(tmpSmartInfo);
+                            info = SensorInfosMgr.GetSensorInfo(smartInfo);
                             // The generated info is stored in the database before it is reported.
                             TableUUTSensor.AddSensor(info);
                         }
@@ -405,20 +405,20 @@ namespace SYLAVIO.SCPI
                 }
                 string sensorType = GetSensorType(commandInfo.ParamInfo[0].Value);
                 byte[] buff = Convert.FromBase64String(TrimQuoteStr(commandInfo.ParamInfo[1].Value));
-                TemperatureSensorInfo tmpInfo = TemperatureSensorInfo.DeserializeTemperatureSensorInfo(sensorType, buff);
+                TemperatureSensorInfo sensorInfo = TemperatureSensorInfo.DeserializeTemperatureSensorInfo(sensorType, buff);
                 // Smart probes are stored read-only.
-                tmpInfo.IsReadOnly = true;  //agilent探头，keithley探头不会在数据库中存储(此处模仿界面逻辑)
+                sensorInfo.IsReadOnly = true;  //agilent探头，keithley探头不会在数据库中存储(此处模仿界面逻辑)
                 // Upsert by Id, as in AddSensorInfo. The database is written before the module is
                 // programmed, so a failed SetPRTInfo still leaves the stored record.
-                if (TableUUTSensor.GetSensor(tmpInfo.Id) != null)//数据库里面存在该sensor
+                if (TableUUTSensor.GetSensor(sensorInfo.Id) != null)//数据库里面存在该sensor
                 {
-                    TableUUTSensor.UpdateSensor(tmpInfo);  //更新数据库里面的sensor
+                    TableUUTSensor.UpdateSensor(sensorInfo);  //更新数据库里面的sensor
                 }
                 else
                 {
-                    TableUUTSensor.AddSensor(tmpInfo);//写入数据库
+                    TableUUTSensor.AddSensor(sensorInfo);//写入数据库
                 }
-                SmartReferenceSensorInfo info = SensorInfosMgr.GetSmartSensorInfo(tmpInfo);
+                SmartReferenceSensorInfo info = SensorInfosMgr.GetSmartSensorInfo(sensorInfo);
                 // Both online states are restarted only after the module accepts the probe data.
                 if (Electricity.Commands.SetPRTInfo(info))
                 {
@@ -452,18 +452,18 @@ namespace SYLAVIO.SCPI
                 }
                 string sensorType = GetSensorType(commandInfo.ParamInfo[0].Value);
                 byte[] buff = Convert.FromBase64String(TrimQuoteStr(commandInfo.ParamInfo[1].Value));
-                TemperatureSensorInfo tmpInfo = TemperatureSensorInfo.DeserializeTemperatureSensorInfo(sensorType, buff);
+                TemperatureSensorInfo sensorInfo = TemperatureSensorInfo.DeserializeTemperatureSensorInfo(sensorType, buff);
                 // Ordinary probes stay editable, unlike smart probes.
-                tmpInfo.IsReadOnly = false;
-                if (TableUUTSensor.GetSensor(tmpInfo.Id) != null)//数据库里面存在该sensor
+                sensorInfo.IsReadOnly = false;
+                if (TableUUTSensor.GetSensor(sensorInfo.Id) != null)//数据库里面存在该sensor
                 {
-                    TableUUTSensor.UpdateSensor(tmpInfo);  //更新数据库里面的sensor
+                    TableUUTSensor.UpdateSensor(sensorInfo);  //更新数据库里面的sensor
                 }
                 else
                 {
-                    TableUUTSensor.AddSensor(tmpInfo);//写入数据库
+                    TableUUTSensor.AddSensor(sensorInfo);//写入数据库
                 }
-                TemperatureSensor sensor = SensorInfosMgr.GetSensor(tmpInfo);
+                TemperatureSensor sensor = SensorInfosMgr.GetSensor(sensorInfo);
                 // A new parameter object replaces the channel's current one, so the sensor takes
                 // effect on the channel directly, with no module call.
                 ExternalReferenceChannel.Entity.TemperatureParams = new ExternalRefTemperatureParams(sensor);

@@ -115,7 +115,7 @@ namespace SYLAVIO.SCPI
         /// <summary>
         /// The quoted program (a path, absolute or in the program's folder) becomes the one started at boot.
         /// </summary>
-        private static bool RestStartupProgram(CommandInfo commandInfo)
+        private static bool ResetStartupProgram(CommandInfo commandInfo)
         {
             string program = TrimQuoteStr(commandInfo.ParamInfo[0].Value);
             if (!File.Exists(Path.Combine(ProgramFolder, program)))

@@ -201,7 +201,7 @@ namespace SYLAVIO.SCPI
 
                 new SCommand("CALibration:ELECtricity:DATA Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>",new OnCommandEventHandler(SetCalibrateData)),
                 new SCommand("CALibration:ELECtricity:DATA? Manufactor|User,<UnquoStr>,<Numeric>",new OnCommandEventHandler(GetCalibrationData)),
-                new SCommand("CALibration:ELECtricity:PRESet <Numeric>",new OnCommandEventHandler(RestoreToFactorCalibration)),
+                new SCommand("CALibration:ELECtricity:PRESet <Numeric>",new OnCommandEventHandler(RestoreToFactoryCalibration)),
 
                  new SCommand("CALibration:CONTroller:DATA:INDication? Manufactor|User,<UnquoStr>",new OnCommandEventHandler(GetControllerIndicationCalData)),
                  new SCommand("CALibration:CONTroller:DATA:INDication:INCRement Manufactor|User,<UnquoStr>,<Numeric>,<Numeric>,<QuoteStr>,<QuoteStr>,<Numeric>,<Numeric>,<Numeric>",new OnCommandEventHandler(SetControllerIndicationCalDataIncrement)),
@@ -444,7 +444,7 @@ new SCommand("SENSor:REF:AVAilable?",new OnCommandEventHandler(GetExtRefAvailabl
                 new SCommand("MMEMory:DELete:DIRectory <QuoteStr>[,<Boolean>]",new OnCommandEventHandler(DeleteDirectory)),
                 new SCommand("MMEMory:VALue <QuoteStr>,<QuoteStr>",new OnCommandEventHandler(WriteToConfigFile)),
                 new SCommand("MMEMory:VALue? <QuoteStr>,<QuoteStr>",new OnCommandEventHandler(ReadFromConfigFile)),
-                 new SCommand("MMEMory:FILE <QuoteStr>,<UnquoStr>,<Numeric>",new OnCommandEventHandler(WriteFileWiCheck)),
+                 new SCommand("MMEMory:FILE <QuoteStr>,<UnquoStr>,<Numeric>",new OnCommandEventHandler(WriteFileWithCheck)),
                  new SCommand("MMEMory:CHECk? <QuoteStr>,MD5|CRC16",new OnCommandEventHandler(QueryFileMD5)),
                  new SCommand("MMEMory:USBDirectory?",new OnCommandEventHandler(QueryUsbDirectory)),
 
@@ -528,7 +528,7 @@ new SCommand("SENSor:REF:AVAilable?",new OnCommandEventHandler(GetExtRefAvailabl
                 #endregion
 
                   #region 开机启动命令
-                  new SCommand("DIAGnostic:SYSTem:LNKRun <QuoteStr>",new OnCommandEventHandler(RestStartupProgram)),
+                  new SCommand("DIAGnostic:SYSTem:LNKRun <QuoteStr>",new OnCommandEventHandler(ResetStartupProgram)),
                   #endregion
                 #endregion
 

@@ -93,12 +93,12 @@ namespace SYLAVIO.SCPI
                     ControllerCalibrationData calPointsData = null;
                     Controller.Commands.GetSelfCalibrationFinally(ref calPointsData, CalibrationRole.Manufactor);
                     float[] points = new float[2] { Controller.Entity.InnerLRV, Controller.Entity.InnerURV };
-                    ControllerCalibrationData calData2 = new
+                    ControllerCalibrationData rangeData = new
                         ControllerCalibrationData((ushort)TemperatureUnit.C.Id, points, points, DateTimeEx.Now.Date);
 
                     dataInfo.IndicationShowData = (calPointsData != null && calPointsData.CalPointCount != 0) ?
-                        calPointsData.Datagram : calData2.Datagram;
-                    dataInfo.IndicationData = calData2.Datagram;
+                        calPointsData.Datagram : rangeData.Datagram;
+                    dataInfo.IndicationData = rangeData.Datagram;
 
                     TempCalibrationDataMgr.UpdateOtherCalDataInfo(dataInfo, CalibrationDataInfo.FactoryGuid);
                 }
@@ -113,8 +113,7 @@ namespace SYLAVIO.SCPI
 
         private static bool GetPeriodCount(CommandInfo commandInfo)
         {
-            int testPeriodCount = TempCalibrationDataMgr.GetTotalCount();
-            ScpiListener.Entity.WriteToOutBuffer(string.Format("{0}", testPeriodCount));
+            ScpiListener.Entity.WriteToOutBuffer(string.Format("{0}", TempCalibrationDataMgr.GetTotalCount()));
             return true;
         }
 
