@@ -342,8 +342,8 @@ namespace SYLAVIO.SCPI
 
             // Results are always added, never checked for an existing Id the way AddTask does.
             byte[] pData = Convert.FromBase64String(commandInfo.ParamInfo[0].Value);
-            DIResult operateInfo = SYLAVIO.Documenting.SCPIManager.LoadDIResult(pData);
-            SYLAVIO.Documenting.SCPIManager.AddResult(operateInfo);
+            DIResult resultInfo = SYLAVIO.Documenting.SCPIManager.LoadDIResult(pData);
+            SYLAVIO.Documenting.SCPIManager.AddResult(resultInfo);
             return true;
         }
         #endregion

@@ -123,9 +123,9 @@ namespace SYLAVIO.SCPI
             List<string> lists = new List<string>();
             foreach (CalibrationHeader header in headers)
             {
-                string oneHeaders = string.Format("{0},{1},{2},{3},{4},{5}", header.Id, header.Name, header.CalibrateDate.ToShortDateString(),
+                string headerLine = string.Format("{0},{1},{2},{3},{4},{5}", header.Id, header.Name, header.CalibrateDate.ToShortDateString(),
                                         header.Operator, header.Note, (byte)header.DataType);
-                lists.Add(oneHeaders);
+                lists.Add(headerLine);
             }
 
             StringBuilder strBuilder = new StringBuilder();
@@ -358,10 +358,10 @@ namespace SYLAVIO.SCPI
 
                 for (int i = 0; i < strSetpoints.Length; i++)
                 {
-                    float fTemp = float.Parse(strSetpoints[i]);
-                    if (fTemp >= Controller.Entity.InnerLRV &&
-                        fTemp <= Controller.Entity.InnerURV)
-                        actuals[i] = fTemp;
+                    float setpoint = float.Parse(strSetpoints[i]);
+                    if (setpoint >= Controller.Entity.InnerLRV &&
+                        setpoint <= Controller.Entity.InnerURV)
+                        actuals[i] = setpoint;
                     else
                         throw new Exception();
                 }
