@@ -93,12 +93,12 @@ namespace SYLAVIO.SCPI
                     ControllerCalibrationData calPointsData = null;
                     Controller.Commands.GetSelfCalibrationFinally(ref calPointsData, CalibrationRole.Manufactor);
                     float[] points = new float[2] { Controller.Entity.InnerLRV, Controller.Entity.InnerURV };
-                    ControllerCalibrationData calData2 = new
+                    ControllerCalibrationData rangeData = new
                         ControllerCalibrationData((ushort)TemperatureUnit.C.Id, points, points, DateTimeEx.Now.Date);
 
                     dataInfo.IndicationShowData = (calPointsData != null && calPointsData.CalPointCount != 0) ?
-                        calPointsData.Datagram : calData2.Datagram;
-                    dataInfo.IndicationData = calData2.Datagram;
+                        calPointsData.Datagram : rangeData.Datagram;
+                    dataInfo.IndicationData = rangeData.Datagram;
 
                     TempCalibrationDataMgr.UpdateOtherCalDataInfo(dataInfo, CalibrationDataInfo.FactoryGuid);
                 }
@@ -113,8 +113,7 @@ namespace SYLAVIO.SCPI
 
         private static bool GetPeriodCount(CommandInfo commandInfo)
         {
-            int testPeriodCount = TempCalibrationDataMgr.GetTotalCount();
-            ScpiListener.Entity.WriteToOutBuffer(string.Format("{0}", testPeriodCount));
+            ScpiListener.Entity.WriteToOutBuffer(string.Format("{0}", TempCalibrationDataMgr.GetTotalCount()));
             return true;
         }
 
@@ -124,9 +123,9 @@ namespace SYLAVIO.SCPI
             List<string> lists = new List<string>();
             foreach (CalibrationHeader header in headers)
             {
-                string oneHeaders = string.Format("{0},{1},{2},{3},{4},{5}", header.Id, header.Name, header.CalibrateDate.ToShortDateString(),
+                string headerLine = string.Format("{0},{1},{2},{3},{4},{5}", header.Id, header.Name, header.CalibrateDate.ToShortDateString(),
                                         header.Operator, header.Note, (byte)header.DataType);
-                lists.Add(oneHeaders);
+                lists.Add(headerLine);
             }
 
             StringBuilder strBuilder = new StringBuilder();
@@ -359,10 +358,10 @@ namespace SYLAVIO.SCPI
 
                 for (int i = 0; i < strSetpoints.Length; i++)
                 {
-                    float fTemp = float.Parse(strSetpoints[i]);
-                    if (fTemp >= Controller.Entity.InnerLRV &&
-                        fTemp <= Controller.Entity.InnerURV)
-                        actuals[i] = fTemp;
+                    float setpoint = float.Parse(strSetpoints[i]);
+                    if (setpoint >= Controller.Entity.InnerLRV &&
+                        setpoint <= Controller.Entity.InnerURV)
+                        actuals[i] = setpoint;
                     else
                         throw new Exception();
                 }
