@@ -155,7 +155,7 @@ namespace SYLAVIO.UI.Documenting.Test.TestingViews
                 table.AddColumn(head, 108);
             int rows = Math.Max(Math.Max(firstOpen.Count, firstClose.Count), Math.Max(secondOpen.Count, secondClose.Count));
             for (int i = 0; i < rows; i++)
-                table.AddRow((i + 1).ToString(), Text(firstOpen, i), Text(firstClose, i), Text(secondOpen, i), Text(secondClose, i));
+                table.AddRow((i + 1).ToString(), ActionValueText(firstOpen, i), ActionValueText(firstClose, i), ActionValueText(secondOpen, i), ActionValueText(secondClose, i));
             isPassed = rows > 0 && first != null && second != null && IsPassed(Instrument.ErrorInfo, first, Instrument.SwitchType)
                 && IsPassed(Instrument.SecondErrorInfo, second, Instrument.SecondSwitchType);
             if (rows > 0)
@@ -165,7 +165,7 @@ namespace SYLAVIO.UI.Documenting.Test.TestingViews
             table.BringToFront();
         }
 
-        private static string Text(List<ActionPoint> points, int index)
+        private static string ActionValueText(List<ActionPoint> points, int index)
         {
             return index < points.Count ? points[index].ActionValue.ToString() : string.Empty;
         }
