@@ -635,7 +635,7 @@ new SCommand("SENSor:REF:AVAilable?",new OnCommandEventHandler(GetExtRefAvailabl
                 
                 #endregion
             });
-            applicationCommandsInitialed = true;
+            applicationCommandsInitialized = true;
 
             #region 增加单位
             ScpiListener.Entity.AddUnits(new UnitInfo[]

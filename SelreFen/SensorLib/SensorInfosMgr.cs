@@ -100,7 +100,7 @@ namespace SelreFen.SensorLib
                 sensor = new RTD(RTD.GetRTDByOfficialName(rtd.BaseSensorName, true), rtd.R0, info.Name, id, info.SN, true);
             else if (sprt != null)
                 sensor = new SPRT(id, info.SN, info.Name, info.Name, unitId, info.TMin, info.TMax, sprt.Rtp, sprt.W660_323,
-                    sprt.a, sprt.b, sprt.c, sprt.d, sprt.a4, sprt.b4, (SPRT_LR_Type)sprt.LRType, (SRPT_HR_Type)sprt.HRType);
+                    sprt.a, sprt.b, sprt.c, sprt.d, sprt.a4, sprt.b4, (SPRT_LR_Type)sprt.LRType, (SPRT_HR_Type)sprt.HRType);
             if (sensor != null)
             {
                 sensor.Sn = info.SN;

@@ -23,13 +23,13 @@ namespace SelreFen.SensorLib
         public bool IsReadOnly { get; set; }
     
         /// <summary>
-        /// The record as sent over the remote interface (JSON in UTF-8); rType gets the kind's name,
+        /// The record as sent over the remote interface (JSON in UTF-8); typeName gets the kind's name,
         /// size the number of bytes.
         /// </summary>
-        public static byte[] SerializeTemperatureSensorInfo(TemperatureSensorInfo info, ref string rType, ref ushort size)
+        public static byte[] SerializeTemperatureSensorInfo(TemperatureSensorInfo info, ref string typeName, ref ushort size)
         {
             byte[] buff = System.Text.Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(info));
-            rType = info.Type.ToString();
+            typeName = info.Type.ToString();
             size = (ushort)buff.Length;
             return buff;
         }

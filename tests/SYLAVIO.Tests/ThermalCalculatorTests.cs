@@ -315,7 +315,7 @@ namespace SYLAVIO.Tests
         public void SprtWithoutDeviationFollowsTheReferenceFunction(double tC, double wr)
         {
             SPRT sprt = new SPRT("id", "sn", "SPRT", "SPRT", TemperatureUnit.C.Id, -259.3467, 961.78, 25, 3.376,
-                                 0, 0, 0, 0, 0, 0, SPRT_LR_Type.None, SRPT_HR_Type.None);
+                                 0, 0, 0, 0, 0, 0, SPRT_LR_Type.None, SPRT_HR_Type.None);
 
             Assert.Equal(wr, sprt.ConvertToElectrical(tC) / 25, 8);
             Assert.Equal(tC, sprt.ConvertToTemperature(wr * 25), 3);
@@ -324,9 +324,9 @@ namespace SYLAVIO.Tests
         [Fact]
         public void SprtDeviationFunctionsApplyTheirSubRangeTerms()
         {
-            SPRT reference = new SPRT("", "", "r", "r", TemperatureUnit.C.Id, -189.3442, 961.78, 25, 3.376, 0, 0, 0, 0, 0, 0, SPRT_LR_Type.None, SRPT_HR_Type.None);
-            SPRT range6 = new SPRT("", "", "6", "6", TemperatureUnit.C.Id, -189.3442, 961.78, 25, 3.376, -2e-4, 3e-6, 1e-7, 5e-6, -1e-4, 2e-5, SPRT_LR_Type.Range4, SRPT_HR_Type.Range6);
-            SPRT range7 = new SPRT("", "", "7", "7", TemperatureUnit.C.Id, -189.3442, 660.323, 25, 3.376, -2e-4, 3e-6, 1e-7, 5e-6, -1e-4, 2e-5, SPRT_LR_Type.Range4, SRPT_HR_Type.Range7);
+            SPRT reference = new SPRT("", "", "r", "r", TemperatureUnit.C.Id, -189.3442, 961.78, 25, 3.376, 0, 0, 0, 0, 0, 0, SPRT_LR_Type.None, SPRT_HR_Type.None);
+            SPRT range6 = new SPRT("", "", "6", "6", TemperatureUnit.C.Id, -189.3442, 961.78, 25, 3.376, -2e-4, 3e-6, 1e-7, 5e-6, -1e-4, 2e-5, SPRT_LR_Type.Range4, SPRT_HR_Type.Range6);
+            SPRT range7 = new SPRT("", "", "7", "7", TemperatureUnit.C.Id, -189.3442, 660.323, 25, 3.376, -2e-4, 3e-6, 1e-7, 5e-6, -1e-4, 2e-5, SPRT_LR_Type.Range4, SPRT_HR_Type.Range7);
 
             double w = range7.ConvertToElectrical(300) / 25, wr = reference.ConvertToElectrical(300) / 25;
             Assert.Equal(-2e-4 * (w - 1) + 3e-6 * Math.Pow(w - 1, 2) + 1e-7 * Math.Pow(w - 1, 3), w - wr, 12);

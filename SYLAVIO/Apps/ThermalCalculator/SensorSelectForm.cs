@@ -266,7 +266,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                         SPRT sprt =new SPRT(sprtSensor.Id.ToString(), sprtSensor.SN, sprtSensor.Name, sprtSensor.Name,
                                             sprtSensor.TemperatureUnitId, sprtSensor.TMin, sprtSensor.TMax,
                                             sprtSensor.Rtp, sprtSensor.W660_323, sprtSensor.a, sprtSensor.b, sprtSensor.c, sprtSensor.d,
-                                            sprtSensor.a4, sprtSensor.b4, (SPRT_LR_Type)sprtSensor.LRType, (SRPT_HR_Type)sprtSensor.HRType);
+                                            sprtSensor.a4, sprtSensor.b4, (SPRT_LR_Type)sprtSensor.LRType, (SPRT_HR_Type)sprtSensor.HRType);
 
                         this.sensorSPRTs.Insert(0, sprt);
                         this.sensorsType.Add(sprt, sprtSensor.IsReadOnly ? SensorInfosMgr.SmartSPRTHead : SensorInfosMgr.SPRTHead);

@@ -126,7 +126,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 case SensorType.WZPRTS:
                     SPRTSensor sprt = (SPRTSensor)info;
                     return new SPRT(id, sprt.SN, sprt.Name, sprt.Name, sprt.TemperatureUnitId, sprt.TMin, sprt.TMax, sprt.Rtp, sprt.W660_323,
-                                    sprt.a, sprt.b, sprt.c, sprt.d, sprt.a4, sprt.b4, (SPRT_LR_Type)sprt.LRType, (SRPT_HR_Type)sprt.HRType);
+                                    sprt.a, sprt.b, sprt.c, sprt.d, sprt.a4, sprt.b4, (SPRT_LR_Type)sprt.LRType, (SPRT_HR_Type)sprt.HRType);
                 default:
                     return null;
             }

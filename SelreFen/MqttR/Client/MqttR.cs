@@ -99,12 +99,12 @@ namespace SelreFen.MqttR.Client
 				string replyTopic = String.Format("@@/{0}/{1}/#", _deviceType, ClientId);
 
 				// The fourth argument passes true to the library's Connect for every session.
-				byte ret = MqttClient.Connect(ClientId, mqttBrokerOptions.Username, mqttBrokerOptions.Password, true, mqttBrokerOptions.Will.QosLevel, mqttBrokerOptions.Will.Flag, mqttBrokerOptions.Will.Topic, mqttBrokerOptions.Will.Message, mqttBrokerOptions.CleanSession, mqttBrokerOptions.KeepAlivePeriod);
+				byte returnCode = MqttClient.Connect(ClientId, mqttBrokerOptions.Username, mqttBrokerOptions.Password, true, mqttBrokerOptions.Will.QosLevel, mqttBrokerOptions.Will.Flag, mqttBrokerOptions.Will.Topic, mqttBrokerOptions.Will.Message, mqttBrokerOptions.CleanSession, mqttBrokerOptions.KeepAlivePeriod);
 
 				// Subscribe is issued once the broker has accepted the link, using QoS 0.
-				if (ret == MqttMsgConnack.CONN_ACCEPTED)
+				if (returnCode == MqttMsgConnack.CONN_ACCEPTED)
 					MqttClient.Subscribe(new string[] { replyTopic }, new byte[] { MqttMsgBase.QOS_LEVEL_AT_MOST_ONCE });
-				return ret;
+				return returnCode;
 			}
 			catch(Exception ex)
 			{
@@ -128,12 +128,12 @@ namespace SelreFen.MqttR.Client
 			string requestUID = vGuid.New();
 			string topicToPublish = "@/" + target;
             //预统一程序发送端消息配置
-            List<object> args; byte[] byteMessage;
+            List<object> args;
             //配置接收方参数
             bool exceptionOnMessageHandling = false;
-            TopicParser topicReceived = null; T ret = default(T);
-            OnRPCReceivedHandler h = null;
-            using (var slim = new AutoResetEvent(false))
+            TopicParser topicReceived = null; T reply = default(T);
+            OnRPCReceivedHandler replyHandler = null;
+            using (var replyArrived = new AutoResetEvent(false))
             {
                 try
                 {
@@ -141,7 +141,7 @@ namespace SelreFen.MqttR.Client
                     // NoContent is ignored, so the wait runs on to timeout. Any other status sets
                     // the error flag. A reply that does not parse as [string, T] (e.g. one to
                     // another call) is ignored.
-                    h = (s, e) =>
+                    replyHandler = (s, e) =>
                     {
                         Type[] types = new Type[] { typeof(string), typeof(T) };
                         try
@@ -155,22 +155,22 @@ namespace SelreFen.MqttR.Client
                                 {
                                     if (topicReceived.Status == StatusCode.OK)
                                     {
-                                        ret = (T)msgPackage[1];
-                                        slim.Set();
+                                        reply = (T)msgPackage[1];
+                                        replyArrived.Set();
                                         return;
                                     }
                                     if (topicReceived.Status == StatusCode.NoContent) return;
                                     exceptionOnMessageHandling = true;
 
                                 }
-                                catch { exceptionOnMessageHandling = true; slim.Set(); }
+                                catch { exceptionOnMessageHandling = true; replyArrived.Set(); }
                             }
                         }
                         catch { }
                     };
                     // The handler is attached before publishing so a fast reply is not missed. The
                     // finally block always detaches it.
-                    RPCReceivedEvent += h;
+                    RPCReceivedEvent += replyHandler;
                     //并联到回调方法
                     if (arguments == null) arguments = new object[] { };
 
@@ -178,15 +178,14 @@ namespace SelreFen.MqttR.Client
                     args = new List<object>() { _deviceType,ClientId, requestUID, hubName, functionName };
                     args.AddRange(arguments);
                     //发布
-                    byteMessage = Serializer.Serialize(args.ToArray());
                     // QoS 0 is used, so a lost request is only noticed through the timeout.
-                    MqttClient.Publish(topicToPublish, byteMessage, MqttMsgBase.QOS_LEVEL_AT_MOST_ONCE, false);
+                    MqttClient.Publish(topicToPublish, Serializer.Serialize(args.ToArray()), MqttMsgBase.QOS_LEVEL_AT_MOST_ONCE, false);
                     //当等待超时,值将保持初始默认值.
-                    if (slim.WaitOne(TimeoutOnRequesting, false))
+                    if (replyArrived.WaitOne(TimeoutOnRequesting, false))
                     {
                         if (!exceptionOnMessageHandling)
                         {
-                            value = ret;
+                            value = reply;
                             return true;
                         }
                         // Both throws are caught just below and turn into a false return.
@@ -198,7 +197,7 @@ namespace SelreFen.MqttR.Client
                 {
                     return false;
                 }
-                finally { RPCReceivedEvent -= h; }
+                finally { RPCReceivedEvent -= replyHandler; }
             }
 		}
 		#endregion
@@ -226,10 +225,10 @@ namespace SelreFen.MqttR.Client
 		{
 			try
 			{
-				TopicParser tp = new TopicParser(e.Topic);
+				TopicParser topic = new TopicParser(e.Topic);
 				// "@@" topics go to the RPC handlers only when at least one is attached. Otherwise
 				// they fall through to the plain message event.
-				if (tp.Root == "@@" && RPCReceivedEvent != null)
+				if (topic.Root == "@@" && RPCReceivedEvent != null)
 				{
 					RPCReceivedEvent(sender, e); return;
 				}

@@ -8,6 +8,6 @@ namespace SelreFen.Protocols.SCPI
         /// <summary>
         /// Whether the program's commands have been registered.
         /// </summary>
-        protected static bool applicationCommandsInitialed = false;
+        protected static bool applicationCommandsInitialized = false;
     }
 }

@@ -16,8 +16,7 @@ namespace SelreFen.Resources.Strings
         /// </summary>
         public StringResourceManager(string langRootPath)
         {
-            string path = langRootPath ?? string.Empty;
-            this.langRootPath = path.Replace('\\', Path.DirectorySeparatorChar).Replace('/', Path.DirectorySeparatorChar);
+            this.langRootPath = (langRootPath ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar).Replace('/', Path.DirectorySeparatorChar);
         }
 
         /// <summary>

@@ -41,12 +41,12 @@ namespace SelreFen.Formulae.Temperature.SPRTS
         public double a4 { get; private set; }
         public double b4 { get; private set; }
         private readonly SPRT_LR_Type lrType;
-        private readonly SRPT_HR_Type hrType;
+        private readonly SPRT_HR_Type hrType;
 
         public double Rtp { get { return rtp; } }
         public double W660_323 { get { return w660; } }
         public SPRT_LR_Type LRType { get { return lrType; } }
-        public SRPT_HR_Type HRType { get { return hrType; } }
+        public SPRT_HR_Type HRType { get { return hrType; } }
         #endregion
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace SelreFen.Formulae.Temperature.SPRTS
         public SPRT(string id, string sn, string name, string displayName, int unitId,
                     double tMin, double tMax, double Rtp, double W660_323,
                     double a, double b, double c, double d, double a4, double b4,
-                    SPRT_LR_Type lrType, SRPT_HR_Type hrType)
+                    SPRT_LR_Type lrType, SPRT_HR_Type hrType)
             : base(name)
         {
             this.rtp = Rtp;
@@ -110,15 +110,15 @@ namespace SelreFen.Formulae.Temperature.SPRTS
                 return lrType == SPRT_LR_Type.Range4 ? a4 * x + b4 * x * Math.Log(w) : 0;
             switch (hrType)
             {
-                case SRPT_HR_Type.Range6:
+                case SPRT_HR_Type.Range6:
                     return a * x + b * x * x + c * x * x * x + (w > w660 ? d * (w - w660) * (w - w660) : 0);
-                case SRPT_HR_Type.Range7:
+                case SPRT_HR_Type.Range7:
                     return a * x + b * x * x + c * x * x * x;
-                case SRPT_HR_Type.Range8:
-                case SRPT_HR_Type.Range9:
+                case SPRT_HR_Type.Range8:
+                case SPRT_HR_Type.Range9:
                     return a * x + b * x * x;
-                case SRPT_HR_Type.Range10:
-                case SRPT_HR_Type.Range11:
+                case SPRT_HR_Type.Range10:
+                case SPRT_HR_Type.Range11:
                     return a * x;
                 default:
                     return 0;

@@ -5,7 +5,7 @@ namespace SelreFen.Formulae.Temperature.SPRTS
     /// W − Wr = a(W − 1) + b(W − 1)² + c(W − 1)³ + d(W − W(660.323 °C))², with the terms each
     /// sub-range has.
     /// </summary>
-    public enum SRPT_HR_Type
+    public enum SPRT_HR_Type
     {
         /// <summary>No deviation: W follows the reference function.</summary>
         None = 0,
