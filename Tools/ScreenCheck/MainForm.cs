@@ -44,8 +44,6 @@ namespace Tools.ScreenCheck
                 // stay in the string and match no id.
                 string testId = Encoding.Default.GetString(msgBytes, 0, msgBytes.Length);
 
-                bool isChecking = (cds.dwData == IntPtr.Zero) ? false : true;
-
                 // Only one test form is visible at a time. Starting a test resets the shared state
                 // to {id, 0, 0}, where id is 0 for dead pixels, 1 for drawer and 2 for audio.
                 if (!string.IsNullOrEmpty(testId) && testId.Equals("DEAD_PIXEL_TEST"))

@@ -11,7 +11,7 @@ namespace Tools.ScreenCheck
         [MTAThread]
         static void Main(string[] args)
         {
-            // Stand-in for another process's WM_COPYDATA: "--send <test id>" sends the id to the running tool.
+            // "--send <test id>" sends the id to the running tool, as another process does with WM_COPYDATA.
             if (args.Length == 2 && args[0] == "--send")
             {
                 SelreFen.OS.CopyDataSender.Send("ScreenAndAudioChecker", IntPtr.Zero, System.Text.Encoding.Default.GetBytes(args[1]));
