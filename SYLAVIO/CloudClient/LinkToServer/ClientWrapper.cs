@@ -63,7 +63,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
 
         public event OnClientStateChangedEventHandler OnClientStateChanged;
         public event UpdateIntervalChangedHandler OnUpdateIntervalChanged;
-        public event OnDevRelationRefreshHandle OnDevRelationReflesh;
+        public event OnDevRelationRefreshHandle OnDevRelationRefresh;
         public event OnQRcodeRequestInfoChangedEventHandler OnQRcodeRequestInfoChanged;
         public event LinkedToServerChangedHandler OnLinkedToServerChanged;
 
@@ -228,7 +228,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
                         break;
                     case MessageType.Relation:
                         Relation = client.Serializer.Deserialize<RelationChangeModel>(body);
-                        if (OnDevRelationReflesh != null) OnDevRelationReflesh();
+                        if (OnDevRelationRefresh != null) OnDevRelationRefresh();
                         break;
                     case MessageType.QRCode:
                         QRCodeRequestInfo = client.Serializer.Deserialize<QRCodeAddDeviceResponseModel>(body);

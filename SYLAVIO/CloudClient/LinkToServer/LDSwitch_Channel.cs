@@ -28,32 +28,32 @@ namespace SYLAVIO.CloudClient.LinkToServer
 
             // The cast yields null for any channel that is not a SwitchChannel, and the next line
             // then throws.
-            SwitchChannel swch = channel as SwitchChannel;
-            this.Current_Status = swch.SwitchStatus;
+            SwitchChannel switchChannel = channel as SwitchChannel;
+            this.Current_Status = switchChannel.SwitchStatus;
             // Only counts 1 and 2 fill values; any other count leaves both values null even though
             // they are marked required.
-            switch (swch.GetSwitchValueCount())
+            switch (switchChannel.GetSwitchValueCount())
             {
                 case 1:
                     this.SwitchValue1 = new LDSwitch_Value();
-                    this.SwitchValue1.Status = swch.GetSwitchActionFirst().Status;
-                    this.SwitchValue1.Value = swch.GetSwitchActionFirst().Value;
-                    this.SwitchValue1.UnitId = swch.GetSwitchActionFirst().Unit.Id;
+                    this.SwitchValue1.Status = switchChannel.GetSwitchActionFirst().Status;
+                    this.SwitchValue1.Value = switchChannel.GetSwitchActionFirst().Value;
+                    this.SwitchValue1.UnitId = switchChannel.GetSwitchActionFirst().Unit.Id;
                     // Decimals come from the controller entity, not the switch action, so every
                     // value shares one precision.
                     this.SwitchValue1.Decimal = Controller.Entity.Decimals;
                     break;
                 case 2:
                     this.SwitchValue1 = new LDSwitch_Value();
-                    this.SwitchValue1.Status = swch.GetSwitchActionFirst().Status;
-                    this.SwitchValue1.Value = swch.GetSwitchActionFirst().Value;
-                    this.SwitchValue1.UnitId = swch.GetSwitchActionFirst().Unit.Id;
+                    this.SwitchValue1.Status = switchChannel.GetSwitchActionFirst().Status;
+                    this.SwitchValue1.Value = switchChannel.GetSwitchActionFirst().Value;
+                    this.SwitchValue1.UnitId = switchChannel.GetSwitchActionFirst().Unit.Id;
                     this.SwitchValue1.Decimal = Controller.Entity.Decimals;
 
                     this.SwitchValue2 = new LDSwitch_Value();
-                    this.SwitchValue2.Status = swch.GetSwitchActionSecond().Status;
-                    this.SwitchValue2.Value = swch.GetSwitchActionSecond().Value;
-                    this.SwitchValue2.UnitId = swch.GetSwitchActionSecond().Unit.Id;
+                    this.SwitchValue2.Status = switchChannel.GetSwitchActionSecond().Status;
+                    this.SwitchValue2.Value = switchChannel.GetSwitchActionSecond().Value;
+                    this.SwitchValue2.UnitId = switchChannel.GetSwitchActionSecond().Unit.Id;
                     this.SwitchValue2.Decimal = Controller.Entity.Decimals;
                     break;
             }

@@ -303,7 +303,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
         [ProtoMember(1, IsRequired = true)]
         public bool IsConnected { get; set; }
         [ProtoMember(2,IsRequired=true)]
-        public string PVUintName { get; set; }
+        public string PVUnitName { get; set; }
       
 
 
@@ -324,7 +324,7 @@ namespace SYLAVIO.CloudClient.LinkToServer
                 PV = new LDValue();
                 PV.Value = ch.PV;
                 PV.UnitId = ch.Unit.Id;
-                PVUintName = ch.Unit.Name;
+                PVUnitName = ch.Unit.Name;
                 PV.Value_Decimal = ch.Decimals;
                 if (ch.PVText.Contains("---"))
                 {
