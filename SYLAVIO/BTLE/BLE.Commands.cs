@@ -14,8 +14,8 @@ namespace SYLAVIO.BTLE
         public bool RebootModule()
         {
             //发送R,1命令
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand("R,1"));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand("R,1"));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }
@@ -47,8 +47,8 @@ namespace SYLAVIO.BTLE
             if (!Echo)
             {
                 Echo = true;
-                API.ATResponse ATResponse = SendAPICommand(new API.ATCommand("+"));
-                if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+                API.ATResponse response = SendAPICommand(new API.ATCommand("+"));
+                if (response.Status == API.ATResponse.FrameStatus.OK)
                 {
                     return true;
                 }
@@ -64,10 +64,10 @@ namespace SYLAVIO.BTLE
         public bool GetDeviceInfo(out string[] deviceInfo)
         {
             deviceInfo = new string[0]; ;
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand("D"));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand("D"));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
-                deviceInfo = ATResponse.Data;
+                deviceInfo = response.Data;
                 return true;
             }
             return false;
@@ -81,11 +81,11 @@ namespace SYLAVIO.BTLE
         public bool GetFwVersion(out string fw)
         {
             fw = string.Empty;
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand("GDF"));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand("GDF"));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 // The first data field is taken as the version.
-                fw = ATResponse.Data[0];
+                fw = response.Data[0];
                 return true;
             }
             return false;
@@ -99,10 +99,10 @@ namespace SYLAVIO.BTLE
         public bool GetHwVersion(out string hw)
         {
             hw = string.Empty;
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand("GDH"));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand("GDH"));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
-                hw = ATResponse.Data[0];
+                hw = response.Data[0];
                 return true;
             }
             return false;
@@ -116,10 +116,10 @@ namespace SYLAVIO.BTLE
         public bool GetSwVersion(out string sw)
         {
             sw = string.Empty;
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand("GDR"));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand("GDR"));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
-                sw = ATResponse.Data[0];
+                sw = response.Data[0];
                 return true;
             }
             return false;
@@ -131,8 +131,8 @@ namespace SYLAVIO.BTLE
         /// <returns></returns>
         public bool StopConnection()
         {
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand("K"));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand("K"));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }
@@ -150,10 +150,10 @@ namespace SYLAVIO.BTLE
         public bool GetRSSI(out string rssi)
         {
             rssi = string.Empty;
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand("M"));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand("M"));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
-                rssi = ATResponse.Data[0];
+                rssi = response.Data[0];
                 return true;
             }
             else
@@ -172,8 +172,8 @@ namespace SYLAVIO.BTLE
             // Values outside 0 to 7 are rejected without sending anything.
             if (value >= 0 && value <= 7)
             {
-                API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SP,{0}", value)));
-                if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+                API.ATResponse response = SendAPICommand(new API.ATCommand(string.Format("SP,{0}", value)));
+                if (response.Status == API.ATResponse.FrameStatus.OK)
                 {
                     return true;
                 }
@@ -188,8 +188,8 @@ namespace SYLAVIO.BTLE
         /// <returns></returns>
         public bool SetName(string name)
         {
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SN,{0}", name)));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand(string.Format("SN,{0}", name)));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }
@@ -203,8 +203,8 @@ namespace SYLAVIO.BTLE
         /// <returns></returns>
         public bool SetModelName(string modelName)
         {
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SDM,{0}", modelName)));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand(string.Format("SDM,{0}", modelName)));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }
@@ -218,8 +218,8 @@ namespace SYLAVIO.BTLE
         /// <returns></returns>
         public bool SetHardwareRevision(string version)
         {
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SDH,{0}", version)));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand(string.Format("SDH,{0}", version)));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }
@@ -233,8 +233,8 @@ namespace SYLAVIO.BTLE
         /// <returns></returns>
         public bool SetFirmwareRevision(string version)
         {
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SDF,{0}", version)));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand(string.Format("SDF,{0}", version)));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }
@@ -248,8 +248,8 @@ namespace SYLAVIO.BTLE
         /// <returns></returns>
         public bool SetSerializedName(string name)
         {
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("S-,{0}", name)));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand(string.Format("S-,{0}", name)));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }
@@ -277,8 +277,8 @@ namespace SYLAVIO.BTLE
                 hex += ((uint)(features_value / Math.Pow(16, i))).ToString("X");
                 features_value = (uint)(features_value % Math.Pow(16, i));
             }
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SR,{0}", hex)));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand(string.Format("SR,{0}", hex)));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }
@@ -305,8 +305,8 @@ namespace SYLAVIO.BTLE
                 hex += ((uint)(services_value / Math.Pow(16, i))).ToString("X");
                 services_value = (uint)(services_value % Math.Pow(16, i));
             }
-            API.ATResponse ATResponse = SendAPICommand(new API.ATCommand(string.Format("SS,{0}", hex)));
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            API.ATResponse response = SendAPICommand(new API.ATCommand(string.Format("SS,{0}", hex)));
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }
@@ -320,18 +320,18 @@ namespace SYLAVIO.BTLE
         /// <returns></returns>
         public bool FactoryReset(FactoryResetLevel level)
         {
-            API.ATResponse ATResponse;
+            API.ATResponse response;
             // Any level other than Part sends the full reset "SF,2".
             if (level == FactoryResetLevel.Part)
             {
-                ATResponse = SendAPICommand(new API.ATCommand("SF,1"));
+                response = SendAPICommand(new API.ATCommand("SF,1"));
             }
             else
             {
-                ATResponse = SendAPICommand(new API.ATCommand("SF,2"));
+                response = SendAPICommand(new API.ATCommand("SF,2"));
             }
 
-            if (ATResponse.Status == API.ATResponse.FrameStatus.OK)
+            if (response.Status == API.ATResponse.FrameStatus.OK)
             {
                 return true;
             }

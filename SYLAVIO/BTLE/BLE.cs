@@ -18,8 +18,8 @@ namespace SYLAVIO.BTLE
     /// </summary>
     public partial class BLE : IClient
     {
-        // [支持蓝牙下载升级程序需要]重定义了XmasCE.Comm.SerialPortClient类，涉及到SerialDataReceived事件的暴露，后续系统蓝牙下载升级程序默认使用该自定义类型，类名BLESalve 
-        BLESalve bleSlave = new BLESalve("COM2", 115200, Parity.None, 8, StopBits.One);
+        // [支持蓝牙下载升级程序需要]重定义了XmasCE.Comm.SerialPortClient类，涉及到SerialDataReceived事件的暴露，后续系统蓝牙下载升级程序默认使用该自定义类型，类名BLESlave 
+        BLESlave bleSlave = new BLESlave("COM2", 115200, Parity.None, 8, StopBits.One);
 
         /// <summary>
         /// One-shot timer, rearmed 50 ms after the latest serial chunk, so a burst of chunks is
@@ -377,14 +377,14 @@ namespace SYLAVIO.BTLE
         private void OnSerialDataReceived()
         {
             byte[] buffer = null;
-            int readlen = bleSlave.Available;
-            if (readlen > 0)
+            int byteCount = bleSlave.Available;
+            if (byteCount > 0)
             {
                 // Cancels any pending tick, so the tick fires only after a 50 ms gap with no new
                 // data.
                 triggerTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                buffer = new byte[readlen];
-                bleSlave.Read(buffer, 0, readlen);
+                buffer = new byte[byteCount];
+                bleSlave.Read(buffer, 0, byteCount);
 
                 try
                 {
