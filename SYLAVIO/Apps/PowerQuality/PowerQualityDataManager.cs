@@ -113,9 +113,9 @@ namespace SYLAVIO.Apps.PowerQuality
         /// </summary>
         public static void AddPowerInfo(PowerInfo info)
         {
-            using (SQLiteCommand cMD = new SQLiteCommand(SqlConn))
+            using (SQLiteCommand cmd = new SQLiteCommand(SqlConn))
             {
-                SQLiteHelper.Insert(cMD, TableName, GetPowerInfoKeyValues(info, false));
+                SQLiteHelper.Insert(cmd, TableName, GetPowerInfoKeyValues(info, false));
             }
         }
 
@@ -127,9 +127,9 @@ namespace SYLAVIO.Apps.PowerQuality
         {
             Dictionary<string, object> where = new Dictionary<string, object>();
             where.Add("Guid", info.Guid);
-            using (SQLiteCommand cMD = new SQLiteCommand(SqlConn))
+            using (SQLiteCommand cmd = new SQLiteCommand(SqlConn))
             {
-                SQLiteHelper.Update(cMD, TableName, GetPowerInfoKeyValues(info, true), where);
+                SQLiteHelper.Update(cmd, TableName, GetPowerInfoKeyValues(info, true), where);
             }
         }
 

@@ -109,10 +109,7 @@ namespace SYLAVIO.Apps.PowerQuality
         /// </summary>
         List<object> GetData(int index, int count)
         {
-            List<object> list = null;
-            List<PowerInfo> list1 = PowerQualityDataManager.LoadHeadPage(index, count);
-            list = list1.ConvertAll(info => (object)info);
-            return list;
+            return PowerQualityDataManager.LoadHeadPage(index, count).ConvertAll(info => (object)info);
         }
 
         void OnItemClicked(LBItem item)

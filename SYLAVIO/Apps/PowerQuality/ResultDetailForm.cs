@@ -60,8 +60,8 @@ namespace SYLAVIO.Apps.PowerQuality
             this.liName = new SYLAVIO.Windows.Forms.ucListItem();
             this.dataPage = new ucTabPage();
             this.loggerChart = new ucLogChart();
-            this.lblFreVariance = new ucLabel();
-            this.lblVoltVariance = new ucLabel();
+            this.lblFrePeakToPeak = new ucLabel();
+            this.lblVoltPeakToPeak = new ucLabel();
             this.lblFreAvg = new ucLabel();
             this.lblFreMin = new ucLabel();
             this.lblVoltAvg = new ucLabel();
@@ -167,8 +167,8 @@ namespace SYLAVIO.Apps.PowerQuality
             // 
             this.dataPage.AutoScroll = true;
             this.dataPage.Controls.Add(this.loggerChart);
-            this.dataPage.Controls.Add(this.lblFreVariance);
-            this.dataPage.Controls.Add(this.lblVoltVariance);
+            this.dataPage.Controls.Add(this.lblFrePeakToPeak);
+            this.dataPage.Controls.Add(this.lblVoltPeakToPeak);
             this.dataPage.Controls.Add(this.lblFreAvg);
             this.dataPage.Controls.Add(this.lblFreMin);
             this.dataPage.Controls.Add(this.lblVoltAvg);
@@ -194,23 +194,23 @@ namespace SYLAVIO.Apps.PowerQuality
             this.loggerChart.TabIndex = 14;
             this.loggerChart.YAxisRightVisible = false;
             // 
-            // lblFreVariance
+            // lblFrePeakToPeak
             // 
-            this.lblFreVariance.Alignment = SYLAVIO.Windows.Forms.Alignment.MiddleCenter;
-            this.lblFreVariance.Location = new System.Drawing.Point(407, 345);
-            this.lblFreVariance.Name = "lblFreVariance";
-            this.lblFreVariance.Size = new System.Drawing.Size(120, 30);
-            this.lblFreVariance.TabIndex = 20;
-            this.lblFreVariance.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.TextBesideImage;
+            this.lblFrePeakToPeak.Alignment = SYLAVIO.Windows.Forms.Alignment.MiddleCenter;
+            this.lblFrePeakToPeak.Location = new System.Drawing.Point(407, 345);
+            this.lblFrePeakToPeak.Name = "lblFrePeakToPeak";
+            this.lblFrePeakToPeak.Size = new System.Drawing.Size(120, 30);
+            this.lblFrePeakToPeak.TabIndex = 20;
+            this.lblFrePeakToPeak.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.TextBesideImage;
             // 
-            // lblVoltVariance
+            // lblVoltPeakToPeak
             // 
-            this.lblVoltVariance.Alignment = SYLAVIO.Windows.Forms.Alignment.MiddleCenter;
-            this.lblVoltVariance.Location = new System.Drawing.Point(407, 309);
-            this.lblVoltVariance.Name = "lblVoltVariance";
-            this.lblVoltVariance.Size = new System.Drawing.Size(120, 30);
-            this.lblVoltVariance.TabIndex = 19;
-            this.lblVoltVariance.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.TextBesideImage;
+            this.lblVoltPeakToPeak.Alignment = SYLAVIO.Windows.Forms.Alignment.MiddleCenter;
+            this.lblVoltPeakToPeak.Location = new System.Drawing.Point(407, 309);
+            this.lblVoltPeakToPeak.Name = "lblVoltPeakToPeak";
+            this.lblVoltPeakToPeak.Size = new System.Drawing.Size(120, 30);
+            this.lblVoltPeakToPeak.TabIndex = 19;
+            this.lblVoltPeakToPeak.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.TextBesideImage;
             // 
             // lblFreAvg
             // 
@@ -317,8 +317,8 @@ namespace SYLAVIO.Apps.PowerQuality
         #region DataPage
 
         private ucLogChart loggerChart;
-        private ucLabel lblFreVariance;
-        private ucLabel lblVoltVariance;
+        private ucLabel lblFrePeakToPeak;
+        private ucLabel lblVoltPeakToPeak;
         private ucLabel lblFreAvg;
         private ucLabel lblFreMin;
         private ucLabel lblVoltAvg;
@@ -352,10 +352,10 @@ namespace SYLAVIO.Apps.PowerQuality
             InitialGeneralPage();
             InitialDataPage();
 
-            lblVoltMax.ForeColor = lblVoltMin.ForeColor = lblVoltAvg.ForeColor = lblVoltVariance.ForeColor = TestRunningForm.Y1_COLOR;
+            lblVoltMax.ForeColor = lblVoltMin.ForeColor = lblVoltAvg.ForeColor = lblVoltPeakToPeak.ForeColor = TestRunningForm.Y1_COLOR;
             // Labels share their axis colours, so each row of figures matches the axis it belongs
             // to.
-            lblFreMax.ForeColor = lblFreMin.ForeColor = lblFreAvg.ForeColor = lblFreVariance.ForeColor = TestRunningForm.Y2_COLOR;
+            lblFreMax.ForeColor = lblFreMin.ForeColor = lblFreAvg.ForeColor = lblFrePeakToPeak.ForeColor = TestRunningForm.Y2_COLOR;
 
             btnExport.Image = ImagesManager.Export;
             btnDelete.Image = ImagesManager.File_Delete;
@@ -480,11 +480,11 @@ namespace SYLAVIO.Apps.PowerQuality
                 lblVoltMin.Text = string.Format("Min:{0}", Math.Round(dataInfo.VoltMin, 3));
                 lblVoltAvg.Text = string.Format("Avg:{0}", Math.Round(dataInfo.VoltAvg, 3));
                 // Peak-to-peak is rounded to 4 decimal places, while max, min and average use 3.
-                lblVoltVariance.Text = string.Format("pk-pk :{0}", Math.Round(dataInfo.VoltPeakToPeak, 4));
+                lblVoltPeakToPeak.Text = string.Format("pk-pk :{0}", Math.Round(dataInfo.VoltPeakToPeak, 4));
                 lblFreMax.Text = string.Format("Max:{0}", Math.Round(dataInfo.FrequencyMax, 3));
                 lblFreMin.Text = string.Format("Min:{0}", Math.Round(dataInfo.FrequencyMin, 3));
                 lblFreAvg.Text = string.Format("Avg:{0}", Math.Round(dataInfo.FrequencyAvg, 3));
-                lblFreVariance.Text = string.Format("pk-pk :{0}", Math.Round(dataInfo.FrequencyPeakToPeak, 4));
+                lblFrePeakToPeak.Text = string.Format("pk-pk :{0}", Math.Round(dataInfo.FrequencyPeakToPeak, 4));
             });
         }
         #endregion

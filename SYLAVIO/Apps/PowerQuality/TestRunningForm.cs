@@ -49,11 +49,11 @@ namespace SYLAVIO.Apps.PowerQuality
         private ucLabel lblVoltMax;
         private ucLabel lblVoltMin;
         private ucLabel lblVoltAvg;
-        private ucLabel lblVoltVariance;
+        private ucLabel lblVoltPeakToPeak;
         private ucLabel lblFreMax;
         private ucLabel lblFreMin;
         private ucLabel lblFreAvg;
-        private ucLabel lblFreVariance;
+        private ucLabel lblFrePeakToPeak;
         private ucNumericLabel lblACVolt;
         private ucNumericLabel lblACFre;
         private ucLabel lblVoltUnit;
@@ -90,8 +90,8 @@ namespace SYLAVIO.Apps.PowerQuality
             this.lblPrepare.Visible = true;
             this.lblACVolt.Font = this.lblACFre.Font = ThemesManager.Theme.PVSmallFont;
             this.lblVoltUnit.Font = this.lblACFreUnit.Font = ThemesManager.Theme.PVUnitMediumFont;
-            this.lblVoltAvg.ForeColor = this.lblVoltMax.ForeColor = this.lblVoltMin.ForeColor = this.lblVoltVariance.ForeColor = Y1_COLOR;
-            this.lblFreAvg.ForeColor = this.lblFreMax.ForeColor = this.lblFreMin.ForeColor = this.lblFreVariance.ForeColor = Y2_COLOR;
+            this.lblVoltAvg.ForeColor = this.lblVoltMax.ForeColor = this.lblVoltMin.ForeColor = this.lblVoltPeakToPeak.ForeColor = Y1_COLOR;
+            this.lblFreAvg.ForeColor = this.lblFreMax.ForeColor = this.lblFreMin.ForeColor = this.lblFrePeakToPeak.ForeColor = Y2_COLOR;
             StartTest();
             this.ResumeLayout(false);
         }
@@ -311,11 +311,11 @@ namespace SYLAVIO.Apps.PowerQuality
                 lblVoltMax.Text = String.Format("Max:{0}", TextConverter.Format(info.VoltMax, 2));
                 lblVoltMin.Text = String.Format("Min:{0}", TextConverter.Format(info.VoltMin, 2));
                 lblVoltAvg.Text = String.Format("Avg:{0}", TextConverter.Format(info.VoltAvg, 2));
-                lblVoltVariance.Text = String.Format("pk-pk:{0}", TextConverter.Format(info.VoltPeakToPeak, 4));
+                lblVoltPeakToPeak.Text = String.Format("pk-pk:{0}", TextConverter.Format(info.VoltPeakToPeak, 4));
                 lblFreMax.Text = String.Format("Max:{0}", TextConverter.Format(info.FrequencyMax, 2));
                 lblFreMin.Text = String.Format("Min:{0}", TextConverter.Format(info.FrequencyMin, 2));
                 lblFreAvg.Text = String.Format("Avg:{0}", TextConverter.Format(info.FrequencyAvg, 2));
-                lblFreVariance.Text = String.Format("pk-pk:{0}", TextConverter.Format(info.FrequencyPeakToPeak, 4));
+                lblFrePeakToPeak.Text = String.Format("pk-pk:{0}", TextConverter.Format(info.FrequencyPeakToPeak, 4));
             });
         }
 
@@ -355,11 +355,11 @@ namespace SYLAVIO.Apps.PowerQuality
             this.lblVoltMax = new SYLAVIO.Windows.Forms.ucLabel();
             this.lblVoltMin = new SYLAVIO.Windows.Forms.ucLabel();
             this.lblVoltAvg = new SYLAVIO.Windows.Forms.ucLabel();
-            this.lblVoltVariance = new SYLAVIO.Windows.Forms.ucLabel();
+            this.lblVoltPeakToPeak = new SYLAVIO.Windows.Forms.ucLabel();
             this.lblFreMax = new SYLAVIO.Windows.Forms.ucLabel();
             this.lblFreMin = new SYLAVIO.Windows.Forms.ucLabel();
             this.lblFreAvg = new SYLAVIO.Windows.Forms.ucLabel();
-            this.lblFreVariance = new SYLAVIO.Windows.Forms.ucLabel();
+            this.lblFrePeakToPeak = new SYLAVIO.Windows.Forms.ucLabel();
             this.lblACVolt = new SYLAVIO.Windows.Forms.ucNumericLabel();
             this.lblACFre = new SYLAVIO.Windows.Forms.ucNumericLabel();
             this.lblVoltUnit = new SYLAVIO.Windows.Forms.ucLabel();
@@ -429,14 +429,14 @@ namespace SYLAVIO.Apps.PowerQuality
             this.lblVoltAvg.TabIndex = 11;
             this.lblVoltAvg.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.VerticalTextImage;
             // 
-            // lblVoltVariance
+            // lblVoltPeakToPeak
             // 
-            this.lblVoltVariance.Alignment = SYLAVIO.Windows.Forms.Alignment.MiddleLeft;
-            this.lblVoltVariance.Location = new System.Drawing.Point(418, 410);
-            this.lblVoltVariance.Name = "lblVoltVariance";
-            this.lblVoltVariance.Size = new System.Drawing.Size(120, 30);
-            this.lblVoltVariance.TabIndex = 11;
-            this.lblVoltVariance.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.VerticalTextImage;
+            this.lblVoltPeakToPeak.Alignment = SYLAVIO.Windows.Forms.Alignment.MiddleLeft;
+            this.lblVoltPeakToPeak.Location = new System.Drawing.Point(418, 410);
+            this.lblVoltPeakToPeak.Name = "lblVoltPeakToPeak";
+            this.lblVoltPeakToPeak.Size = new System.Drawing.Size(120, 30);
+            this.lblVoltPeakToPeak.TabIndex = 11;
+            this.lblVoltPeakToPeak.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.VerticalTextImage;
             // 
             // lblFreMax
             // 
@@ -465,14 +465,14 @@ namespace SYLAVIO.Apps.PowerQuality
             this.lblFreAvg.TabIndex = 11;
             this.lblFreAvg.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.VerticalTextImage;
             // 
-            // lblFreVariance
+            // lblFrePeakToPeak
             // 
-            this.lblFreVariance.Alignment = SYLAVIO.Windows.Forms.Alignment.MiddleLeft;
-            this.lblFreVariance.Location = new System.Drawing.Point(418, 445);
-            this.lblFreVariance.Name = "lblFreVariance";
-            this.lblFreVariance.Size = new System.Drawing.Size(120, 30);
-            this.lblFreVariance.TabIndex = 11;
-            this.lblFreVariance.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.VerticalTextImage;
+            this.lblFrePeakToPeak.Alignment = SYLAVIO.Windows.Forms.Alignment.MiddleLeft;
+            this.lblFrePeakToPeak.Location = new System.Drawing.Point(418, 445);
+            this.lblFrePeakToPeak.Name = "lblFrePeakToPeak";
+            this.lblFrePeakToPeak.Size = new System.Drawing.Size(120, 30);
+            this.lblFrePeakToPeak.TabIndex = 11;
+            this.lblFrePeakToPeak.TextImageRelationStyle = SYLAVIO.Windows.Forms.TextImageRelationStyle.VerticalTextImage;
             // 
             // lblACVolt
             // 
@@ -522,8 +522,8 @@ namespace SYLAVIO.Apps.PowerQuality
             this.Controls.Add(this.lblVoltUnit);
             this.Controls.Add(this.lblACFre);
             this.Controls.Add(this.lblACVolt);
-            this.Controls.Add(this.lblFreVariance);
-            this.Controls.Add(this.lblVoltVariance);
+            this.Controls.Add(this.lblFrePeakToPeak);
+            this.Controls.Add(this.lblVoltPeakToPeak);
             this.Controls.Add(this.lblFreAvg);
             this.Controls.Add(this.lblFreMin);
             this.Controls.Add(this.lblVoltAvg);
