@@ -300,48 +300,33 @@ namespace SYLAVIO.Apps.ThermalCalculator
         {
             int len = sensorTCs.Count;
             var retLen = (index + count > len) ? (len - index) : count;
-            var temp = sensorTCs.GetRange(index, retLen);
-
-            List<object> objList = temp.ConvertAll(x => (object)x);
-            return objList;
+            return sensorTCs.GetRange(index, retLen).ConvertAll(x => (object)x);
         }
 
         List<object> PageListRTD_GetPageData(int index, int count)
         {
             int len = sensorRTDs.Count;
             var retLen = (index + count > len) ? (len - index) : count;
-            var temp = sensorRTDs.GetRange(index, retLen);
-
-            List<object> objList = temp.ConvertAll(x => (object)x);
-            return objList;
+            return sensorRTDs.GetRange(index, retLen).ConvertAll(x => (object)x);
         }
         List<object> PageListSPRT_GetPageData(int index, int count)
         {
             int len = sensorSPRTs.Count;
             var retLen = (index + count > len) ? (len - index) : count;
-            var temp = sensorSPRTs.GetRange(index, retLen);
-
-            List<object> objList = temp.ConvertAll(x => (object)x);
-            return objList;
+            return sensorSPRTs.GetRange(index, retLen).ConvertAll(x => (object)x);
         }
         List<object> PageListCVD_GetPageData(int index, int count)
         {
             int len = sensorCVDs.Count;
             var retLen = (index + count > len) ? (len - index) : count;
-            var temp = sensorCVDs.GetRange(index, retLen);
-
-            List<object> objList = temp.ConvertAll(x => (object)x);
-            return objList;
+            return sensorCVDs.GetRange(index, retLen).ConvertAll(x => (object)x);
         }
 
         List<object> PageListThermistor_GetPageData(int index, int count)
         {
             int len = sensorThermistors.Count;
             var retLen = (index + count > len) ? (len - index) : count;
-            var temp = sensorThermistors.GetRange(index, retLen);
-
-            List<object> objList = temp.ConvertAll(x => (object)x);
-            return objList;
+            return sensorThermistors.GetRange(index, retLen).ConvertAll(x => (object)x);
         }
 
         /// <summary>
