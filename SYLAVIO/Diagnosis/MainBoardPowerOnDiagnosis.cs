@@ -374,14 +374,14 @@ namespace SYLAVIO.Diagnosis
         private static bool Wifi_ItemCallback(DiagnosisItem item)
         {
             // true means a fault. An empty framework version is taken as no driver running.
-            bool w_rst = !IsWifiNormal(WLAN.Entity.GetFrameworkVersion());
+            bool isError = !IsWifiNormal(WLAN.Entity.GetFrameworkVersion());
             ushort err_code = 106;
 
             // Virtual mode replaces the real result, but the real check above has still run.
             if (VirtualDiagnosisManager.IsVirtualStateOn)
-                w_rst = VirtualDiagnosisManager.IsVirtualError(err_code);
+                isError = VirtualDiagnosisManager.IsVirtualError(err_code);
 
-            if (w_rst)
+            if (isError)
             {
                 var option = SelfTestManager.LogOption;
                 //发生了异常，查询异常表，获取异常原因和异常处理方案
@@ -413,13 +413,13 @@ namespace SYLAVIO.Diagnosis
             string sdkVersion = string.Empty;
             BT.Entity.GetStackVersions(ref stackVersion, ref sdkVersion);
             // Only the second version string returned by the stack is checked.
-            bool b_rst = !IsBluetoothNormal(sdkVersion);
+            bool isError = !IsBluetoothNormal(sdkVersion);
             ushort err_code = 107;
 
             if (VirtualDiagnosisManager.IsVirtualStateOn)
-                b_rst = VirtualDiagnosisManager.IsVirtualError(err_code);
+                isError = VirtualDiagnosisManager.IsVirtualError(err_code);
 
-            if (b_rst)
+            if (isError)
             {
                 var option = SelfTestManager.LogOption;
                 //发生了异常，查询异常表，获取异常原因和异常处理方案
@@ -439,16 +439,16 @@ namespace SYLAVIO.Diagnosis
         {
             //检查SD卡挂载及读写是否正常
             // A check that throws part-way (e.g. no Temp folder) counts as a failed check.
-            bool sdmount_rst = true;
-            try { sdmount_rst = !IsSDCardNormal(); } catch { }
+            bool isError = true;
+            try { isError = !IsSDCardNormal(); } catch { }
             ushort err_code = 108;
 
             // The override comes after the file round trip, so virtual mode still writes to the
             // card.
             if (VirtualDiagnosisManager.IsVirtualStateOn)
-                sdmount_rst = VirtualDiagnosisManager.IsVirtualError(err_code);
+                isError = VirtualDiagnosisManager.IsVirtualError(err_code);
 
-            if (sdmount_rst)
+            if (isError)
             {
                 var option = SelfTestManager.LogOption;
                 //发生了异常，查询异常表，获取异常原因和异常处理方案
@@ -467,14 +467,14 @@ namespace SYLAVIO.Diagnosis
         private static bool SD_NormalItemCallback(DiagnosisItem item)
         {
             //检查SD卡是否挂载
-            bool b_rst = !Directory.Exists("Storage_Card");
+            bool isError = !Directory.Exists("Storage_Card");
             // Only checks that the card folder exists; read and write are covered by item 108.
             ushort err_code = 109;
 
             if (VirtualDiagnosisManager.IsVirtualStateOn)
-                b_rst = VirtualDiagnosisManager.IsVirtualError(err_code);
+                isError = VirtualDiagnosisManager.IsVirtualError(err_code);
 
-            if (b_rst)
+            if (isError)
             {
                 var option = SelfTestManager.LogOption;
                 //发生了异常，查询异常表，获取异常原因和异常处理方案

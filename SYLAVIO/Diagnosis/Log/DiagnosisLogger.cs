@@ -146,8 +146,7 @@ namespace SYLAVIO.Diagnosis.Log
                 }
             }
 
-            UTF8Encoding utfCode = new UTF8Encoding();
-            _Writer = new StreamWriter(fileName, true, utfCode);
+            _Writer = new StreamWriter(fileName, true, new UTF8Encoding());
             _Writer.AutoFlush = true;
         }
 
@@ -227,8 +226,7 @@ namespace SYLAVIO.Diagnosis.Log
                     fileInfo.MoveTo(destFileName);
                     // Written without a byte-order mark, like the other opens, so the
                     // rolled-over file does not start with one.
-                    UTF8Encoding utfCode = new UTF8Encoding(false);
-                    _Writer = new StreamWriter(_fileName, false, utfCode);
+                    _Writer = new StreamWriter(_fileName, false, new UTF8Encoding(false));
                     _Writer.AutoFlush = true;
                 }
             }
