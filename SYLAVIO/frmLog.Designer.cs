@@ -46,7 +46,7 @@ namespace SYLAVIO
             this.rdbTodos.TabStop = true;
             this.rdbTodos.Text = "Exibir todos os log's do equipamento";
             this.rdbTodos.UseVisualStyleBackColor = true;
-            this.rdbTodos.CheckedChanged += new System.EventHandler(this.radioButton1_CheckedChanged);
+            this.rdbTodos.CheckedChanged += new System.EventHandler(this.rdbTodos_CheckedChanged);
             // 
             // rdbComErro
             // 
@@ -58,7 +58,7 @@ namespace SYLAVIO
             this.rdbComErro.TabStop = true;
             this.rdbComErro.Text = "Exibir log's com erro do equipamento";
             this.rdbComErro.UseVisualStyleBackColor = true;
-            this.rdbComErro.CheckedChanged += new System.EventHandler(this.radioButton2_CheckedChanged);
+            this.rdbComErro.CheckedChanged += new System.EventHandler(this.rdbComErro_CheckedChanged);
             // 
             // dataGridView1
             // 
@@ -80,7 +80,7 @@ namespace SYLAVIO
             this.rdbSemErro.TabStop = true;
             this.rdbSemErro.Text = "Exibir log's sem erros do equipamento";
             this.rdbSemErro.UseVisualStyleBackColor = true;
-            this.rdbSemErro.CheckedChanged += new System.EventHandler(this.radioButton3_CheckedChanged);
+            this.rdbSemErro.CheckedChanged += new System.EventHandler(this.rdbSemErro_CheckedChanged);
             // 
             // btnRelatorio
             // 

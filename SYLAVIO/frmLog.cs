@@ -155,7 +155,7 @@ namespace SYLAVIO
         }
 
 
-        private void radioButton1_CheckedChanged(object sender, EventArgs e)
+        private void rdbTodos_CheckedChanged(object sender, EventArgs e)
         {
 
             // A blank ID would match no rows, so the grid keeps its current contents. This also
@@ -208,7 +208,7 @@ namespace SYLAVIO
             }
         }
 
-        private void radioButton2_CheckedChanged(object sender, EventArgs e)
+        private void rdbComErro_CheckedChanged(object sender, EventArgs e)
         {
 
             if (comboID.Text == "")
@@ -253,7 +253,7 @@ namespace SYLAVIO
             }
         }
 
-        private void radioButton3_CheckedChanged(object sender, EventArgs e)
+        private void rdbSemErro_CheckedChanged(object sender, EventArgs e)
         {
 
             if (comboID.Text == "")
@@ -550,15 +550,15 @@ namespace SYLAVIO
         {
             if (rdbTodos.Checked)
             {
-                radioButton1_CheckedChanged(sender, e);
+                rdbTodos_CheckedChanged(sender, e);
             }
             if (rdbComErro.Checked)
             {
-                radioButton2_CheckedChanged(sender, e);
+                rdbComErro_CheckedChanged(sender, e);
             }
             if (rdbSemErro.Checked)
             {
-                radioButton3_CheckedChanged(sender, e);
+                rdbSemErro_CheckedChanged(sender, e);
             }
         }
 
@@ -574,15 +574,15 @@ namespace SYLAVIO
 
             if (rdbTodos.Checked)
             {
-                radioButton1_CheckedChanged(sender, e);
+                rdbTodos_CheckedChanged(sender, e);
             }
             if (rdbComErro.Checked)
             {
-                radioButton2_CheckedChanged(sender, e);
+                rdbComErro_CheckedChanged(sender, e);
             }
             if (rdbSemErro.Checked)
             {
-                radioButton3_CheckedChanged(sender, e);
+                rdbSemErro_CheckedChanged(sender, e);
             }
         }
 
@@ -596,17 +596,17 @@ namespace SYLAVIO
 
             if (rdbTodos.Checked)
             {
-                radioButton1_CheckedChanged(sender, e);
+                rdbTodos_CheckedChanged(sender, e);
 
             }
             if (rdbComErro.Checked)
             {
-                radioButton2_CheckedChanged(sender, e);
+                rdbComErro_CheckedChanged(sender, e);
                 
             }
             if (rdbSemErro.Checked)
             {
-                radioButton3_CheckedChanged(sender, e);
+                rdbSemErro_CheckedChanged(sender, e);
                 
             }
         }
