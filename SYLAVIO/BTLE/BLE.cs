@@ -454,11 +454,11 @@ namespace SYLAVIO.BTLE
                         sbFormat.Remove(0, sbFormat.Length);
                         // For example, "CMD\r\nMLDP\r\n" becomes "CMD", "MLDP" and "". The empty
                         // entries are skipped later by linePollTimer_Tick.
-                        string[] array = text.Replace("\r\n", "$").Split('$');
-                        for (int i = 0; i < array.Length; i++)
+                        string[] lines = text.Replace("\r\n", "$").Split('$');
+                        for (int i = 0; i < lines.Length; i++)
                         {
-                            array[i] = array[i].Trim('\r', '\n');
-                            buffer_DataReceive.Enqueue(array[i]);
+                            lines[i] = lines[i].Trim('\r', '\n');
+                            buffer_DataReceive.Enqueue(lines[i]);
                         }
                         // linePollStopped makes the polling timer start only once. "Connection End"
                         // stops that timer and sets linePollStopped back to true.
@@ -731,11 +731,11 @@ namespace SYLAVIO.BTLE
                 {
                     // For example, "DATA:LIVe:ECHO? 500" sets a 500 ms interval. With no argument
                     // the stored interval is kept.
-                    string[] arrayStr = commandInfo.Split(' ');
-                    if (arrayStr.Length > 1)
+                    string[] parts = commandInfo.Split(' ');
+                    if (parts.Length > 1)
                     {
                         //Update time interval.
-                        TIME_INTERVAL_LIVEDATA = int.Parse(arrayStr[1]);
+                        TIME_INTERVAL_LIVEDATA = int.Parse(parts[1]);
                     }
                 }
                 catch
