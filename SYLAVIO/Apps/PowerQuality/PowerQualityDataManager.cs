@@ -139,17 +139,17 @@ namespace SYLAVIO.Apps.PowerQuality
         /// </summary>
         private static Dictionary<string, object> GetPowerInfoKeyValues(PowerInfo info, bool isUpdate)
         {
-            Dictionary<string, object> d = new Dictionary<string, object>();
+            Dictionary<string, object> values = new Dictionary<string, object>();
             if (!isUpdate)
             {
-                d.Add("Guid", info.Guid);
+                values.Add("Guid", info.Guid);
             }
-            d.Add("Name", info.Name);
-            d.Add("Operator", info.Operator);
-            d.Add("Notes", info.Note);
+            values.Add("Name", info.Name);
+            values.Add("Operator", info.Operator);
+            values.Add("Notes", info.Note);
             // StartTime is written as text in a fixed 24-hour format so that SQLite's DATETIME
             // column reads it back in order. For example, 2:05 PM is stored as 14:05:00.
-            d.Add("StartTime", info.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
+            values.Add("StartTime", info.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
 
             MemoryStream ms = new MemoryStream();
             // The blob keeps the full record, including the config and sample lists; the other
@@ -157,11 +157,11 @@ namespace SYLAVIO.Apps.PowerQuality
             Serializer.Serialize<PowerInfo>(ms, info);
             // IsPassed is read from the getter, so a record with both sample lists stores the
             // result computed from its limits, not the flag that was set.
-            d.Add("IsPassed", info.IsPassed);
-            d.Add("binaryData", ms.ToArray());
+            values.Add("IsPassed", info.IsPassed);
+            values.Add("binaryData", ms.ToArray());
             ms.Close();
             ms.Dispose();
-            return d;
+            return values;
         }
 
         private static byte[] ListFloatGetBytes(List<float> data)

@@ -298,9 +298,9 @@ namespace SYLAVIO.Apps.PowerQuality
                 // The loop is paced to about one pass per second by sleeping for whatever remains
                 // of 1000 ms. For example, a pass that took 120 ms sleeps 880 ms; a pass over 1000
                 // ms does not sleep at all.
-                int t = 1000 - (tickEnd - tickStart);
-                if (t > 0)
-                    Thread.Sleep(t);
+                int sleepTime = 1000 - (tickEnd - tickStart);
+                if (sleepTime > 0)
+                    Thread.Sleep(sleepTime);
             }
         }
 
