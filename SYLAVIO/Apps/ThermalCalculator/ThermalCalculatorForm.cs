@@ -304,7 +304,7 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 {
                     if (double.IsNaN(elec) || double.IsNegativeInfinity(elec) || double.IsPositiveInfinity(elec))
                         throw new Exception("Not a legal number");
-                    double dValue = double.NaN;
+                    double tempC = double.NaN;
                     if (Sensor is TC)
                     {
                         // The cold-junction entry may be in C, F or K; thermocouple conversions
@@ -312,15 +312,15 @@ namespace SYLAVIO.Apps.ThermalCalculator
                         double cjc = cjcUnit.ConvertToCelsius(double.Parse(txtCJCValue.Text));
                         if (double.IsNaN(cjc) || double.IsNegativeInfinity(cjc) || double.IsPositiveInfinity(cjc))
                             throw new Exception("Not a legal number");
-                        dValue = (Sensor as TC).ConvertToTemperature(elec, cjc);
+                        tempC = (Sensor as TC).ConvertToTemperature(elec, cjc);
                     }
                     else
                     {
-                        dValue = Sensor.ConvertToTemperature(elec);
+                        tempC = Sensor.ConvertToTemperature(elec);
                     }
-                    TempCSetValue(dValue);
-                    TempFSetValue(dValue);
-                    TempKSetValue(dValue);
+                    TempCSetValue(tempC);
+                    TempFSetValue(tempC);
+                    TempKSetValue(tempC);
                 }
                 catch
                 {
@@ -349,18 +349,18 @@ namespace SYLAVIO.Apps.ThermalCalculator
                 {
                     if (double.IsNaN(tempC) || double.IsNegativeInfinity(tempC) || double.IsPositiveInfinity(tempC) || this.Sensor == null)
                         throw new Exception("Not a legal number");
-                    double dValue = double.NaN;
+                    double elec = double.NaN;
 
                     if (Sensor is TC)
                     {
                         double cjc = cjcUnit.ConvertToCelsius(double.Parse(txtCJCValue.Text));
                         if (double.IsNaN(cjc) || double.IsNegativeInfinity(cjc) || double.IsPositiveInfinity(cjc))
                             throw new Exception("Not a legal number");
-                        dValue = Sensor.ConvertToElectrical(tempC, cjc);
+                        elec = Sensor.ConvertToElectrical(tempC, cjc);
                     }
                     else
-                        dValue = Sensor.ConvertToElectrical(tempC);
-                    ElecSetValue(dValue);
+                        elec = Sensor.ConvertToElectrical(tempC);
+                    ElecSetValue(elec);
                 }
                 catch
                 {
