@@ -125,25 +125,25 @@ namespace SYLAVIO.Diagnosis
         }
 
         /// <summary>
-        /// The codes 106 to 109 match the err_code each callback reports. The 20000 ms interval is
-        /// 20 s.
+        /// The codes 106 to 109 match the err_code each callback reports. The interval,
+        /// SelfTestManager.INTERVAL_SECONDLEVEL, is 20000 ms (20 s).
         /// </summary>
         static void InitialItems()
         {
             //诊断Wifi状态
-            var wifi = new DiagnosisItem(BoardType.MainBoard, 106, 20000, Wifi_ItemCallback);
+            var wifi = new DiagnosisItem(BoardType.MainBoard, 106, SelfTestManager.INTERVAL_SECONDLEVEL, Wifi_ItemCallback);
             _diagItems.Add(wifi);
 
             //诊断蓝牙状态
-            var ble = new DiagnosisItem(BoardType.MainBoard, 107, 20000, Ble_ItemCallback);
+            var ble = new DiagnosisItem(BoardType.MainBoard, 107, SelfTestManager.INTERVAL_SECONDLEVEL, Ble_ItemCallback);
             _diagItems.Add(ble);
 
             //诊断SD卡状态
-            var sdCheck = new DiagnosisItem(BoardType.MainBoard, 108, 20000, SD_CheckItemCallback);
+            var sdCheck = new DiagnosisItem(BoardType.MainBoard, 108, SelfTestManager.INTERVAL_SECONDLEVEL, SD_CheckItemCallback);
             _diagItems.Add(sdCheck);//SD卡读写状态
 
 
-            var sdNorm = new DiagnosisItem(BoardType.MainBoard, 109, 20000, SD_NormalItemCallback);
+            var sdNorm = new DiagnosisItem(BoardType.MainBoard, 109, SelfTestManager.INTERVAL_SECONDLEVEL, SD_NormalItemCallback);
             _diagItems.Add(sdNorm);//SD卡挂载状态
         }
 

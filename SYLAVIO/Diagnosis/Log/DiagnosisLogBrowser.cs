@@ -104,16 +104,16 @@ namespace SYLAVIO.Diagnosis.Log
             {
                 // Fields are split on the no-break space U+00A0 and at least four are required.
                 // The first is a date in invariant format and the second an integer code.
-                var sp = line.Split('\u00A0');
-                if (sp != null && sp.Length >= 4)
+                var fields = line.Split('\u00A0');
+                if (fields != null && fields.Length >= 4)
                 {
                     try
                     {
-                        var datetime = DateTime.Parse(sp[0], System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                        var datetime = DateTime.Parse(fields[0], System.Globalization.DateTimeFormatInfo.InvariantInfo);
                         // The cast keeps only the low 16 bits, so 65537 becomes 1. Any parse error
                         // falls to the catch and yields false.
-                        var code = (ushort)int.Parse(sp[1]);  
-                        log = new DiagnosisLog((DateTimeEx)datetime, code, sp[2], sp[3], sp.Length > 4 ? sp[4] : string.Empty);
+                        var code = (ushort)int.Parse(fields[1]);  
+                        log = new DiagnosisLog((DateTimeEx)datetime, code, fields[2], fields[3], fields.Length > 4 ? fields[4] : string.Empty);
                         return true;
                     }
                     catch { }
