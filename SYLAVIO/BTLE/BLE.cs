@@ -19,7 +19,7 @@ namespace SYLAVIO.BTLE
     public partial class BLE : IClient
     {
         // [支持蓝牙下载升级程序需要]重定义了XmasCE.Comm.SerialPortClient类，涉及到SerialDataReceived事件的暴露，后续系统蓝牙下载升级程序默认使用该自定义类型，类名BLESlave 
-        BLESlave bleSlave = new BLESlave("COM2", 115200, Parity.None, 8, StopBits.One);
+        BLESalve bleSlave = new BLESalve("COM2", 115200, Parity.None, 8, StopBits.One);
 
         /// <summary>
         /// One-shot timer, rearmed 50 ms after the latest serial chunk, so a burst of chunks is

@@ -16,7 +16,7 @@ namespace SYLAVIO.BTLE
     /// buffer and raises OnSerialDataReceivedEvent whenever bytes arrive. The line settings are those of the
     /// device.
     /// </summary>
-    public class BLESlave
+    public class BLESalve
     {
         private readonly string portName;
 
@@ -24,7 +24,7 @@ namespace SYLAVIO.BTLE
 
         private FileStream port;
 
-        public BLESlave(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
+        public BLESalve(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
         {
             this.portName = portName;
         }
@@ -37,7 +37,7 @@ namespace SYLAVIO.BTLE
         /// <summary>
         /// The port, for writing.
         /// </summary>
-        public BLESlave Client
+        public BLESalve Client
         {
             get { return this; }
         }
@@ -64,10 +64,10 @@ namespace SYLAVIO.BTLE
             }
             catch (Exception ex)
             {
-                LogHelper.WriteInfo(typeof(BLESlave), string.Format("Open {0} ({1}) failed: {2}", portName, device, ex.Message));
+                LogHelper.WriteInfo(typeof(BLESalve), string.Format("Open {0} ({1}) failed: {2}", portName, device, ex.Message));
                 return false;
             }
-            new Thread(Listen) { IsBackground = true, Name = "BLESlave" }.Start();
+            new Thread(Listen) { IsBackground = true, Name = "BLESalve" }.Start();
             return true;
         }
 
@@ -129,7 +129,7 @@ namespace SYLAVIO.BTLE
                 }
                 catch (IOException ex)
                 {
-                    LogHelper.WriteInfo(typeof(BLESlave), "Read failed: " + ex.Message);
+                    LogHelper.WriteInfo(typeof(BLESalve), "Read failed: " + ex.Message);
                     Thread.Sleep(1000);
                 }
             }
