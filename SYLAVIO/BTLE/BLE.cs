@@ -18,7 +18,7 @@ namespace SYLAVIO.BTLE
     /// </summary>
     public partial class BLE : IClient
     {
-        // [支持蓝牙下载升级程序需要]重定义了XmasCE.Comm.SerialPortClient类，涉及到SerialDataReceived事件的暴露，后续系统蓝牙下载升级程序默认使用该自定义类型，类名BLESalve 
+        // [支持蓝牙下载升级程序需要]重定义了XmasCE.Comm.SerialPortClient类，涉及到SerialDataReceived事件的暴露，后续系统蓝牙下载升级程序默认使用该自定义类型，类名BLESlave 
         BLESalve bleSlave = new BLESalve("COM2", 115200, Parity.None, 8, StopBits.One);
 
         /// <summary>
@@ -377,14 +377,14 @@ namespace SYLAVIO.BTLE
         private void OnSerialDataReceived()
         {
             byte[] buffer = null;
-            int readlen = bleSlave.Available;
-            if (readlen > 0)
+            int byteCount = bleSlave.Available;
+            if (byteCount > 0)
             {
                 // Cancels any pending tick, so the tick fires only after a 50 ms gap with no new
                 // data.
                 triggerTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                buffer = new byte[readlen];
-                bleSlave.Read(buffer, 0, readlen);
+                buffer = new byte[byteCount];
+                bleSlave.Read(buffer, 0, byteCount);
 
                 try
                 {
@@ -454,11 +454,11 @@ namespace SYLAVIO.BTLE
                         sbFormat.Remove(0, sbFormat.Length);
                         // For example, "CMD\r\nMLDP\r\n" becomes "CMD", "MLDP" and "". The empty
                         // entries are skipped later by linePollTimer_Tick.
-                        string[] array = text.Replace("\r\n", "$").Split('$');
-                        for (int i = 0; i < array.Length; i++)
+                        string[] lines = text.Replace("\r\n", "$").Split('$');
+                        for (int i = 0; i < lines.Length; i++)
                         {
-                            array[i] = array[i].Trim('\r', '\n');
-                            buffer_DataReceive.Enqueue(array[i]);
+                            lines[i] = lines[i].Trim('\r', '\n');
+                            buffer_DataReceive.Enqueue(lines[i]);
                         }
                         // linePollStopped makes the polling timer start only once. "Connection End"
                         // stops that timer and sets linePollStopped back to true.
@@ -731,11 +731,11 @@ namespace SYLAVIO.BTLE
                 {
                     // For example, "DATA:LIVe:ECHO? 500" sets a 500 ms interval. With no argument
                     // the stored interval is kept.
-                    string[] arrayStr = commandInfo.Split(' ');
-                    if (arrayStr.Length > 1)
+                    string[] parts = commandInfo.Split(' ');
+                    if (parts.Length > 1)
                     {
                         //Update time interval.
-                        TIME_INTERVAL_LIVEDATA = int.Parse(arrayStr[1]);
+                        TIME_INTERVAL_LIVEDATA = int.Parse(parts[1]);
                     }
                 }
                 catch
